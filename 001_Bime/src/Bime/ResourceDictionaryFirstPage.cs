@@ -1,0 +1,4 @@
+namespace Bime {
+    public class ResourceDictionaryFirstPage {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Common.Cmn {
+
+    public enum ALTALIAProduct {
+        Bime,
+        BimeAgent,
+        BimeAPI,
+        BimeSite,
+    }
+}

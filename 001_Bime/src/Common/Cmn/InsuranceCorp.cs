@@ -1,0 +1,27 @@
+namespace Common.Cmn {
+    public enum InsuranceCorp {
+        Alb,
+        Razi,
+        Kar,
+        Day,
+        Saman,
+        Novin,
+        TIC,
+        Mihan,
+        Asia,
+        Moein,
+        Sina,
+        Kosar,
+        Ma,
+        Atie,
+        Arman,
+        Taavon,
+        Sarmad,
+        Tosee,
+        Dana,
+        Omid,
+        Hafez,
+        Tejarat,
+		Parsian,
+	}
+}

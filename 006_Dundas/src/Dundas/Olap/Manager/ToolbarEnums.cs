@@ -1,0 +1,20 @@
+namespace Dundas.Olap.Manager {
+  /// <summary>
+  /// Indicates where to display the separator relative
+  /// to the display
+  /// </summary>
+  public enum ToolbarSeparatorPlacement {
+    BeforeGroup,
+    AfterGroup,
+    None
+  }
+  /// <summary>
+  /// toggles between displaying a set of 
+  /// commands as a table of glyphs or as a menu
+  /// with submenus for command groups
+  /// </summary>
+  public enum ToolbarMenuStyle {
+    Menu,
+    Table
+  }
+}

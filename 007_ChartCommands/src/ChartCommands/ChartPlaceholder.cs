@@ -1,0 +1,9 @@
+namespace ChartCommands
+	{
+	class ChartPlaceholder
+		{
+		public ChartPlaceholder()
+			{
+			}
+		}
+	}

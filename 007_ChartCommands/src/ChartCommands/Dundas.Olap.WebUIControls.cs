@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Web;
+using System.Web.UI;
+using Dundas.Olap.WebOlapManager;
+
+namespace ChartCommands {
+    [ System.Serializable ]
+    internal class HorizontalSpanHeader : GridHeader {
+        private List<List<HeaderItem>> spanBuckets = new List<List<HeaderItem>>();
+        
+        public HorizontalSpanHeader() : 
+                base(Dundas.Olap.WebUIControls.Direction.Horisontal) {
+            
+            this.abf = StringDecoder.a("ᓛᓘᓠᒱᓎᓊᓍᓎᓛ");
+            this.abi = new Dundas.Olap.WebUIControls.OlapGridElementStyle(StringDecoder.a("ᒻᓘᓠᒱᓎᓊᓍᓎᓛ"));
+        }
+        
+        internal PointF ShiftByWidth(PointF point, Size size) {
+            point.X += size.Width;
+            return point;
+        }
+        
+        protected override void InitHeader() {
+            this.spanBuckets.Clear();
+            base.InitHeader();
+        }
+        
+        protected override void AssignSpan(HeaderItem item, int val) {
+            item.k(val);
+        }
+        
+        public override int CalcSpan(HeaderItem item) {
+            int span = base.CalcSpan(item);
+            item.m(span);
+            for (int missing = ((item.r() - this.spanBuckets.Count) + 1), index = 0; index < missing; index++) {
+                this.spanBuckets.Add(new List<HeaderItem>());
+            }
+            List<HeaderItem> bucket = this.spanBuckets[item.r()];
+            bucket.Insert(0, item);
+            return span;
+        }
+        
+        protected override void ExchangeTotal(int oldPosition, int newPosition) {
+            if (oldPosition < 0) {
+                return;
+            }
+            DataRow row = this.abj.NewRow();
+            row.ItemArray = this.abj.Rows[oldPosition].ItemArray;
+            this.abj.Rows.RemoveAt(oldPosition);
+            this.abj.Rows.InsertAt(row, newPosition);
+        }
+        
+        protected override int GetMaxPosition() {
+            return (this.abj.Rows.Count - 1);
+        }
+        
+        internal System.Collections.Generic.List<System.Collections.Generic.List<HeaderItem>> GetSpanBuckets() {
+            return this.spanBuckets;
+        }
+        
+        public Dundas.Olap.WebUIControls.OlapGridElementStyle GetRowStyle() {
+            return this.abi;
+        }
+        
+        public void SetRowStyle(Dundas.Olap.WebUIControls.OlapGridElementStyle style) {
+            this.abi = style;
+        }
+        
+        public override void Dispose(bool disposing) {
+            base.Dispose(disposing);
+            if ((this.spanBuckets != null)) {
+                foreach (List<HeaderItem> bucket in this.spanBuckets) {
+                    bucket.Clear();
+                }
+                this.spanBuckets.Clear();
+            }
+        }
+    }
+    
+    [ System.Serializable ]
+    internal class VerticalSpanHeader : GridHeader {
+        
+        public VerticalSpanHeader() : 
+                base(Dundas.Olap.WebUIControls.Direction.Vertical) {
+            
+            this.abf = StringDecoder.a("ᓌᓘᓕᓞᓖᓗᒱᓎᓊᓍᓎᓛ");
+            this.abi = new Dundas.Olap.WebUIControls.OlapGridElementStyle(StringDecoder.a("ᒬᓘᓕᓞᓖᓗᒱᓎᓊᓍᓎᓛ"));
+        }
+        
+        protected override void AssignSpan(HeaderItem item, int val) {
+            item.m(val);
+        }
+        
+        public override int CalcSpan(HeaderItem item) {
+            int span = base.CalcSpan(item);
+            item.k(span);
+            return span;
+        }
+        
+        protected override void ExchangeTotal(int oldPosition, int newPosition) {
+            if (oldPosition < 0) {
+                return;
+            }
+            DataColumn column = this.abj.Columns[oldPosition];
+            column.SetOrdinal(newPosition);
+            column.ExtendedProperties[StringDecoder.a("ᓝᓘᓝᓊᓕ")] = true;
+        }
+        
+        protected override int GetMaxPosition() {
+            return (this.abj.Columns.Count - 1);
+        }
+        
+        public Dundas.Olap.WebUIControls.OlapGridElementStyle GetColumnStyle() {
+            return this.abi;
+        }
+        
+        public void SetColumnStyle(Dundas.Olap.WebUIControls.OlapGridElementStyle style) {
+            this.abi = style;
+        }
+    }
+}
