@@ -17,6 +17,7 @@ namespace Dundas.Olap.Data
 		/// The level provides two aggregations for each of the parent level's children: All and specific value for the child level.
 		/// </summary>
 		All = 0x0001,
+		ALL = All,
 
 		/// <summary>
 		/// The level specifies a user-defined set that may consist of dimension members and other sets created by applying
@@ -239,7 +240,8 @@ namespace Dundas.Olap.Data
 	public enum FilterTopBottomValueType
 	{
 		Items = 0x00,
-		Percent = 0x01
+		Percent = 0x01,
+		Count = Items
 	}
 
 	/// <summary>
@@ -292,7 +294,11 @@ namespace Dundas.Olap.Data
 		/// <summary>
 		/// Not between filter condition, supported only for the MDX queries
 		/// </summary>
-		NotBetween = 0x08
+		NotBetween = 0x08,
+		GreaterThan = More,
+		GreaterThanOrEqual = MoreOrEqual,
+		LessThan = Less,
+		LessThanOrEqual = LessOrEqual
 	}
 
 
@@ -322,7 +328,11 @@ namespace Dundas.Olap.Data
 		/// <summary>
 		/// A cache on the application level. Requires Application cache log on but does not expire when session expires.
 		/// </summary>
-		Application = 2
+		Application = 2,
+		/// <summary>
+		/// The schema is loaded with its members; child members fetched later are replaced by the preloaded instances.
+		/// </summary>
+		PreloadedCache = 3
 	}
 
 

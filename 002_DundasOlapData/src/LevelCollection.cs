@@ -114,7 +114,7 @@ namespace Dundas.Olap.Data
 			if (l != null)
 			{
 				l.ParentHierarchy = ck;
-				l.SetParentHierarchyIndex(index);
+				l.SetLevelDepth(index);
 			}
 		}
 
