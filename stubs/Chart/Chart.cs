@@ -1,0 +1,254 @@
+// Stand-in for the chart engine the OLAP chart derives from and calls (not in this repo):
+// the chart web control. It owns the object model, paints the picture, stores the image through
+// ChartHttpHandler and writes the img tag with its image map.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Text;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using ChartCommands;
+using Dundas.Charting.WebControl.ChartTypes;
+using Dundas.Charting.WebControl.Utilities;
+
+namespace Dundas.Olap.WebUIControls
+{
+    public class Chart : DataBoundControl
+    {
+        private readonly ServiceContainer container = new ServiceContainer();
+        private readonly CommonElements common;
+        private Unit width = Unit.Pixel(300), height = Unit.Pixel(300);
+
+        public Chart()
+        {
+            common = new CommonElements { Chart = this, container = container };
+            container.AddService(typeof(Chart), this);
+            container.AddService(typeof(CommonElements), common);
+            container.AddService(typeof(ChartTypeRegistry), ChartTypeRegistry.Default);
+            container.AddService(typeof(ChartAttributeRegistry), new ChartAttributeRegistry());
+            container.AddService(typeof(KeywordsRegistry), new KeywordsRegistry());
+            atv = new ChartImage(container);
+            container.AddService(typeof(ChartImage), atv);
+            ChartAreas = new ChartAreaCollection(common);
+            Series = new SeriesCollection(container);
+            Titles = new TitleCollection();
+            Legends = new LegendCollection();
+            Legends.Add(new Legend("Default"));
+            Annotations = new AnnotationCollection();
+            Images = new NamedImagesCollection(this);
+            MapAreas = new MapAreasCollection();
+            Serializer = new ChartSerializer(this);
+            UI = new ChartUI(this);
+            DataManipulator = new DataManipulator(this);
+            common.DataManipulator = DataManipulator;
+            BorderSkin = new BorderSkinAttributes { ChartControl = this };
+        }
+
+        // object model
+        public ChartImage atv { get; set; }
+        public ChartPicture Core { get { return atv; } set { } }
+        public ChartPicture m_chartPicture { get { return atv; } set { } }
+        public CommonElements CommonElements { get { return common; } set { } }
+        public CommonElements ChartPicture { get { return common; } set { } }
+        public IServiceContainer Service { get { return container; } set { } }
+        public IServiceContainer serviceContainer { get { return container; } set { } }
+        public ChartAreaCollection ChartAreas { get; set; }
+        public SeriesCollection Series { get; set; }
+        public TitleCollection Titles { get; set; }
+        public LegendCollection Legends { get; set; }
+        public Legend Legend { get { return Legends.Count > 0 ? Legends[0] : null; } set { if (Legends.Count > 0) Legends.RemoveAt(0); Legends.Insert(0, value); } }
+        public AnnotationCollection Annotations { get; set; }
+        public NamedImagesCollection Images { get; set; }
+        public MapAreasCollection MapAreas { get; set; }
+        public ChartSerializer Serializer { get; set; }
+        public ChartUI UI { get; set; }
+        public DataManipulator DataManipulator { get; set; }
+        public ChartCallbackManager CallbackManager { get; set; }
+        public BorderSkinAttributes BorderSkin { get; set; }
+        public BorderSkinAttributes BorderSkinAttributes { get { return BorderSkin; } set { BorderSkin = value; } }
+
+        // appearance
+        public ChartColorPalette Palette { get; set; } = ChartColorPalette.Default;
+        public Color[] PaletteCustomColors { get; set; } = new Color[0];
+        public override Color BackColor { get { return base.BackColor; } set { base.BackColor = value; } }
+        public Color BackGradientEndColor { get; set; }
+        public GradientType BackGradientType { get; set; }
+        public ChartHatchStyle BackHatchStyle { get; set; }
+        public string BackImage { get; set; } = "";
+        public Color BorderLineColor { get; set; }
+        public int BorderLineWidth { get; set; } = 1;
+        public ChartDashStyle BorderLineStyle { get; set; } = ChartDashStyle.NotSet;
+        public AntiAliasing AntiAliasing { get { return atv.AntiAliasing; } set { atv.AntiAliasing = value; } }
+        public override Unit Width { get { return width; } set { width = value; atv.Width = (int)value.Value; } }
+        public override Unit Height { get { return height; } set { height = value; atv.Height = (int)value.Value; } }
+        public string ImageUrl { get; set; } = "~/ChartPic_#SEQ(300,3)";
+        public ChartImageType ImageType { get { return atv.ImageType; } set { atv.ImageType = value; } }
+        public string ChartAppearance { get; set; } = "";
+        public string CustomAppearance { get; set; } = "";
+        public string CustomAppearanceContent { get; set; } = "";
+        public string Title { get; set; } = "";
+        public bool SuppressExceptions { get; set; }
+        public bool ScriptingEnabled { get; set; } = true;
+        public bool IsDimensionDataSeriesChart { get; set; }
+        public string DefaultOlapManagerID { get; set; } = "";
+        public bool UseInternalDialogs { get; set; } = true;
+        public string DialogManagerPath { get; set; } = "";
+        public double MovablePopupOpacity { get; set; } = 1;
+        public bool MovablePopupShadow { get; set; }
+        public string MovablePopupBehaviorOnClose { get; set; } = "";
+        public string m_mapAreaDocument { get; set; } = "";
+        public bool m_isSaveData { get; set; }
+        internal SerializationStatus m_serializationStatus { get; set; }
+        internal SerializationStatus _serializationStatus { get { return m_serializationStatus; } set { m_serializationStatus = value; } }
+        internal Dundas.Charting.WebControl.Design.DundasChartDesigner m_designer { get; set; }
+        public static ITypeDescriptorContext atx { get; set; }
+        public static IServiceProvider serviceProvider { get; set; }
+        // the toolbar walks the control tree once per render
+        public bool _walkChartingTree { get; set; }
+        public bool _isWalking { get; set; }
+        public ChartGraphics _graph { get { return atv.og; } set { } }
+        // client zoom state
+        public bool agg { get; set; }
+        public bool avr { get; set; }
+
+        // events
+        public event PaintEventHandler PrePaint;
+        public event PaintEventHandler PostPaint;
+        public event CustomizeEventHandler Customize;
+
+        internal void OnPicturePaint(ChartPaintEventArgs e, bool post)
+        {
+            if (!post && Customize != null) Customize(this);
+            PaintEventHandler h = post ? PostPaint : PrePaint;
+            if (h != null) h(this, e);
+        }
+        internal void OnSeriesPaint(Series series, ChartPaintEventArgs e, bool post)
+        {
+            PaintEventHandler h = post ? PostPaint : PrePaint;
+            if (h != null) h(series, e);
+        }
+
+        public ArrayList GetSeries() { return new ArrayList(Series); }
+        public new object GetService(Type serviceType) { return container.GetService(serviceType); }
+        public string GetString(string name) { return ChartUI.GetResourceString(name); }
+        public bool IsManualBindingOptimized() { return false; }
+        public bool IsAjaxScriptingEnabled() { return ScriptingEnabled && Page != null; }
+        public bool ddf() { return Page != null && Page.IsCallback; }
+        public bool f() { return ChartAreas.Count > 0; }
+        public SeriesChartType GetChartSeriesType() { return Series.Count > 0 ? Series[0].Type : SeriesChartType.Column; }
+
+        /// <summary>Clears the values the painter computed (axis scales), so the next paint computes them again.</summary>
+        public void ResetAutoValues()
+        {
+            foreach (ChartArea area in ChartAreas)
+                foreach (Axis axis in area.Axes) axis.ResetComputed();
+        }
+        internal virtual void ResetColorTable() { }
+        internal virtual string GetNonSerializableContent() { return Serializer.NonSerializableContent; }
+
+        // property pages of the chart (the pages register with the UI)
+        public IEnumerator<object> GetEnumerator() { yield break; }
+        public object GetPropertyPage(Type pageType) { return null; }
+        public bool ContainPage(Type pageType) { return false; }
+
+        // state
+        protected virtual void OnLoadState(LoadStateEventArgs e) { }
+        protected virtual void OnSaveState(SaveStateEventArgs e) { }
+        protected virtual void OnCustomizeMapAreas(MapAreasCollection areaItems) { }
+        protected virtual void OnCommandFired(CommandFiredArgs e) { }
+        internal void RaiseCommandFired(CommandFiredArgs e) { OnCommandFired(e); }
+        /// <summary>Legend items of the legend were changed: the stand-in redraws on the next render.</summary>
+        public void a(LegendItemsCollection sender, EventArgs e) { }
+        /// <summary>Lets the page customize the map areas before they are written.</summary>
+        public void a(MapAreasCollection mapAreaItems) { OnCustomizeMapAreas(mapAreaItems); }
+        public void b(object sender, ChartPaintEventArgs e) { OnPicturePaint(e, true); }
+        public void b() { ResetAutoValues(); }
+        public void RaisePostBackEvent(string eventArgument) { }
+
+        // image output
+        public void Save(Stream stream) { Save(stream, FormatOf(ImageType)); }
+        public void Save(Stream stream, ChartImageFormat format)
+        {
+            atv.Width = (int)Width.Value;
+            atv.Height = (int)Height.Value;
+            using (Bitmap bmp = atv.GetImage(96f))
+            {
+                bmp.Save(stream, ToImageFormat(format));
+            }
+        }
+        public void Save(string fileName, ChartImageFormat format)
+        {
+            using (FileStream fs = File.Create(fileName)) Save(fs, format);
+        }
+
+        private static ChartImageFormat FormatOf(ChartImageType type)
+        {
+            switch (type)
+            {
+                case ChartImageType.Jpeg: return ChartImageFormat.Jpeg;
+                case ChartImageType.Bmp: return ChartImageFormat.Bmp;
+                default: return ChartImageFormat.Png;
+            }
+        }
+        private static ImageFormat ToImageFormat(ChartImageFormat format)
+        {
+            switch (format)
+            {
+                case ChartImageFormat.Jpeg: return ImageFormat.Jpeg;
+                case ChartImageFormat.Bmp: return ImageFormat.Bmp;
+                case ChartImageFormat.Gif: return ImageFormat.Gif;
+                case ChartImageFormat.Tiff: return ImageFormat.Tiff;
+                case ChartImageFormat.Emf: return ImageFormat.Emf;
+                default: return ImageFormat.Png;
+            }
+        }
+
+        /// <summary>Paints the chart, stores the image and writes the img tag and its image map.</summary>
+        protected override void Render(HtmlTextWriter writer)
+        {
+            if (DesignMode) { RenderDesignTime(writer); return; }
+            MapAreas.RemoveNonCustom();
+            string url;
+            using (MemoryStream ms = new MemoryStream())
+            {
+                Save(ms);
+                url = ChartHttpHandler.SaveChartImage(this, ms, ImageType, null);
+            }
+            OnCustomizeMapAreas(MapAreas);
+            string mapName = ClientID + "ImageMap";
+            writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+            writer.AddAttribute(HtmlTextWriterAttribute.Src, url);
+            writer.AddAttribute(HtmlTextWriterAttribute.Width, ((int)Width.Value).ToString());
+            writer.AddAttribute(HtmlTextWriterAttribute.Height, ((int)Height.Value).ToString());
+            writer.AddAttribute(HtmlTextWriterAttribute.Border, "0");
+            if (MapAreas.Count > 0) writer.AddAttribute("usemap", "#" + mapName);
+            writer.AddAttribute(HtmlTextWriterAttribute.Alt, Title ?? "");
+            writer.RenderBeginTag(HtmlTextWriterTag.Img);
+            writer.RenderEndTag();
+            if (MapAreas.Count > 0)
+            {
+                writer.AddAttribute(HtmlTextWriterAttribute.Name, mapName);
+                writer.AddAttribute(HtmlTextWriterAttribute.Id, mapName);
+                writer.RenderBeginTag(HtmlTextWriterTag.Map);
+                foreach (MapArea area in MapAreas) writer.Write(area.GetHtml(atv.og));
+                writer.RenderEndTag();
+            }
+        }
+
+        /// <summary>Design surface: a grey box of the chart size.</summary>
+        public void RenderDesignTime(HtmlTextWriter writer)
+        {
+            writer.AddStyleAttribute(HtmlTextWriterStyle.Width, Width.ToString());
+            writer.AddStyleAttribute(HtmlTextWriterStyle.Height, Height.ToString());
+            writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundColor, "#EEEEEE");
+            writer.RenderBeginTag(HtmlTextWriterTag.Div);
+            writer.Write(ID);
+            writer.RenderEndTag();
+        }
+    }
+}

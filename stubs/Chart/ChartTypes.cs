@@ -1,0 +1,435 @@
+// Stand-in for the chart engine the OLAP chart derives from and calls (not in this repo):
+// the chart type interface and registry, the base classes the repo's chart types derive from,
+// and plain column, bar, line, area, stock and pie types, all drawing through ChartGraphics.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Resources;
+using ChartCommands;
+using Dundas.Olap.WebUIControls;
+
+namespace Dundas.Charting.WebControl.ChartTypes
+{
+    public interface IChartType
+    {
+        string Name { get; }
+        Image GetImage(ChartTypeRegistry registry);
+        bool Stacked { get; }
+        bool SupportStackedGroups { get; }
+        bool StackSign { get; }
+        bool RequireAxes { get; }
+        bool SecondYScale { get; }
+        bool CircularChartArea { get; }
+        bool SupportLogarithmicAxes { get; }
+        bool SwitchValueAxes { get; }
+        bool SideBySideSeries { get; }
+        bool ZeroCrossing { get; }
+        bool DataPointsInLegend { get; }
+        bool ExtraYValuesConnectedToYAxis { get; }
+        bool HundredPercent { get; }
+        bool HundredPercentSupportNegative { get; }
+        bool ApplyPaletteColorsToPoints { get; }
+        LegendImageStyle GetLegendImageStyle(Series series);
+        int YValuesPerPoint { get; }
+        void Paint(ChartGraphics graph, CommonElements common, ChartArea area, Series seriesToDraw);
+        double GetYValue(CommonElements common, ChartArea area, Series series, DataPoint point, int pointIndex, int yValueIndex);
+        void AddSmartLabelMarkerPositions(CommonElements common, ChartArea area, Series series, ArrayList list);
+    }
+
+    /// <summary>Chart types by name (case-insensitive).</summary>
+    public class ChartTypeRegistry
+    {
+        public static readonly ChartTypeRegistry Default = new ChartTypeRegistry();
+        private readonly Hashtable types = new Hashtable(StringComparer.OrdinalIgnoreCase);
+
+        public ChartTypeRegistry()
+        {
+            foreach (IChartType t in new IChartType[] {
+                new ag(), new PlainBarChartType(), new SeriesRendererBase(), new PlainAreaChartType(), new ChartTypeBase2(),
+                new StockChartType(), new PieChartType(), new PieChartType("Doughnut"),
+                new BarChartType(), new ColumnChartType(), new RadarChartType(), new StackedRadarChartType(),
+                new RenkoChartType(), new CandleStickChartType(), new PercentStackedSeries(), new LineSeriesRenderer() })
+                Register(t);
+        }
+
+        public ResourceManager ResourceManager { get; set; }
+        // registered types by name
+        public Hashtable bub { get { return types; } set { } }
+
+        public void Register(IChartType type) { types[type.Name] = type; }
+        public IChartType GetChartType(string name)
+        {
+            IChartType t = (IChartType)types[name ?? ""];
+            if (t == null) throw new ArgumentException("Chart type '" + name + "' is not registered.");
+            return t;
+        }
+        public IChartType GetChartType(SeriesChartType type) { return GetChartType(Series.GetChartType(type)); }
+    }
+
+    /// <summary>Defaults shared by the plain chart types: an axes-based, non-stacked type with one Y value.</summary>
+    public abstract class PlainChartType : IChartType
+    {
+        public virtual string Name { get { return "Column"; } }
+        public virtual Image GetImage(ChartTypeRegistry registry) { return registry.ResourceManager == null ? null : (Image)registry.ResourceManager.GetObject(Name + "ChartType"); }
+        public virtual bool Stacked { get { return false; } }
+        public virtual bool SupportStackedGroups { get { return false; } }
+        public virtual bool StackSign { get { return false; } }
+        public virtual bool RequireAxes { get { return true; } }
+        public virtual bool SecondYScale { get { return false; } }
+        public virtual bool CircularChartArea { get { return false; } }
+        public virtual bool SupportLogarithmicAxes { get { return true; } }
+        public virtual bool SwitchValueAxes { get { return false; } }
+        public virtual bool SideBySideSeries { get { return false; } }
+        public virtual bool ZeroCrossing { get { return true; } }
+        public virtual bool DataPointsInLegend { get { return false; } }
+        public virtual bool ExtraYValuesConnectedToYAxis { get { return false; } }
+        public virtual bool HundredPercent { get { return false; } }
+        public virtual bool HundredPercentSupportNegative { get { return false; } }
+        public virtual bool ApplyPaletteColorsToPoints { get { return false; } }
+        public virtual LegendImageStyle GetLegendImageStyle(Series series) { return LegendImageStyle.Rectangle; }
+        public virtual int YValuesPerPoint { get { return 1; } }
+        public virtual double GetYValue(CommonElements common, ChartArea area, Series series, DataPoint point, int pointIndex, int yValueIndex)
+        {
+            return point.Empty ? 0 : point.YValues[Math.Max(0, Math.Min(yValueIndex, point.YValues.Length - 1))];
+        }
+        public virtual void AddSmartLabelMarkerPositions(CommonElements common, ChartArea area, Series series, ArrayList list) { }
+
+        /// <summary>Series of the area drawn by this type, in series order.</summary>
+        internal List<Series> OwnSeries(ChartArea area)
+        {
+            List<Series> list = new List<Series>();
+            foreach (Series s in area.AreaSeries()) if (string.Compare(s.ChartType, Name, true) == 0) list.Add(s);
+            return list;
+        }
+        internal static double XOf(Series s, int i) { return ChartElementExtensions.IsIndexed(s) ? i + 1 : s.Points[i].XValue; }
+
+        public virtual void Paint(ChartGraphics graph, CommonElements common, ChartArea area, Series seriesToDraw)
+        {
+            graph.djc(area.PlotArea);
+            try { PaintSeries(graph, common, area, OwnSeries(area)); }
+            finally { graph.ResetClip(); }
+        }
+        internal virtual void PaintSeries(ChartGraphics graph, CommonElements common, ChartArea area, List<Series> series) { }
+
+        /// <summary>Value label above the point when the series shows values.</summary>
+        internal static void Label(ChartGraphics graph, CommonElements common, Series s, DataPoint p, int index, PointF relPosition)
+        {
+            string text = p.Label.Length > 0 ? p.ReplaceKeywords(p.Label) : s.ShowLabelAsValue || p.ShowLabelAsValue ? ChartLabelFormatter.FormatLabel(common.Chart, p, p.YValues[0], s.LabelFormat, s.YValueType, ChartElementType.DataPoint) : "";
+            if (text.Length == 0) return;
+            using (Brush b = new SolidBrush(s.FontColor))
+            using (StringFormat f = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Far })
+                graph.DrawPointLabelStringRel(common, text, s.Font, b, relPosition, f, 0, RectangleF.Empty, Color.Empty, Color.Empty, 0, ChartDashStyle.NotSet, s, p, index);
+        }
+        internal static void HotRegion(ChartGraphics graph, CommonElements common, Series s, DataPoint p, int index, RectangleF relRect)
+        {
+            if (common.ProcessModeRegions) common.HotRegionsList.AddHotRegion(graph, relRect, p, s.Name, index);
+        }
+    }
+
+    /// <summary>Pie (and doughnut): one slice per point, in the area's square.</summary>
+    public class PieChartType : PlainChartType
+    {
+        private readonly string name;
+        public PieChartType() : this("Pie") { }
+        public PieChartType(string name) { this.name = name; }
+        public override string Name { get { return name; } }
+        public override bool RequireAxes { get { return false; } }
+        public override bool CircularChartArea { get { return false; } }
+        public override bool DataPointsInLegend { get { return true; } }
+        public override bool ApplyPaletteColorsToPoints { get { return true; } }
+        public override void Paint(ChartGraphics graph, CommonElements common, ChartArea area, Series seriesToDraw)
+        {
+            Series s = seriesToDraw ?? (OwnSeries(area).Count > 0 ? OwnSeries(area)[0] : null);
+            if (s == null) return;
+            double total = 0;
+            foreach (DataPoint p in s.Points) if (!p.Empty) total += Math.Abs(p.YValues[0]);
+            if (total <= 0) return;
+            RectangleF r = graph.GetAbsoluteRectangle(area.PlotArea);
+            float start = -90;
+            for (int i = 0; i < s.Points.Count; i++)
+            {
+                DataPoint p = s.Points[i];
+                if (p.Empty) continue;
+                float sweep = (float)(360 * Math.Abs(p.YValues[0]) / total);
+                if (sweep <= 0) continue;
+                using (Brush b = new SolidBrush(p.Color))
+                    graph.Graphics.FillPie(b, r.X, r.Y, r.Width, r.Height, start, sweep);
+                using (Pen pen = new Pen(p.BorderColor.IsEmpty ? Color.White : p.BorderColor, Math.Max(1, p.BorderWidth)))
+                    graph.Graphics.DrawPie(pen, r.X, r.Y, r.Width, r.Height, start, sweep);
+                if (name == "Doughnut")
+                {
+                    RectangleF hole = RectangleF.Inflate(r, -r.Width * 0.3f, -r.Height * 0.3f);
+                    using (Brush w = new SolidBrush(area.BackColor.IsEmpty ? Color.White : area.BackColor)) graph.Graphics.FillEllipse(w, hole);
+                }
+                double mid = (start + sweep / 2) * Math.PI / 180;
+                PointF c = new PointF(r.X + r.Width / 2 + (float)(Math.Cos(mid) * r.Width / 3), r.Y + r.Height / 2 + (float)(Math.Sin(mid) * r.Height / 3));
+                Label(graph, common, s, p, i, graph.GetRelativePoint(c));
+                HotRegion(graph, common, s, p, i, graph.GetRelativeRectangle(new RectangleF(c.X - 4, c.Y - 4, 8, 8)));
+                start += sweep;
+            }
+        }
+    }
+
+    internal class PlainBarChartType : ag
+    {
+        public override string Name { get { return "Bar"; } }
+        public override bool SwitchValueAxes { get { return true; } }
+    }
+
+    internal class PlainAreaChartType : ChartTypeBase2
+    {
+        public override string Name { get { return "Area"; } }
+        public override bool Stacked { get { return false; } }
+    }
+}
+
+namespace ChartCommands
+{
+    using Dundas.Charting.WebControl.ChartTypes;
+
+    /// <summary>Columns side by side (the plain "Column" type); the Renko type draws its bricks through DrawColumn2D.</summary>
+    public class ag : PlainChartType
+    {
+        public override string Name { get { return "Column"; } }
+        public override bool SideBySideSeries { get { return true; } }
+
+        internal override void PaintSeries(ChartGraphics graph, CommonElements common, ChartArea area, List<Series> series)
+        {
+            bool bars = SwitchValueAxes;
+            for (int si = 0; si < series.Count; si++)
+            {
+                Series s = series[si];
+                Axis hAxis = area.GetAxis(AxisName.X, s.XAxisType, s.XSubAxisName);
+                Axis vAxis = area.GetAxis(AxisName.Y, s.YAxisType, s.YSubAxisName);
+                double width = 0.8 / series.Count;
+                for (int i = 0; i < s.Points.Count; i++)
+                {
+                    DataPoint p = s.Points[i];
+                    if (p.Empty) continue;
+                    double x = XOf(s, i) - 0.4 + width * si;
+                    float c1 = (float)hAxis.GetPosition(x), c2 = (float)hAxis.GetPosition(x + width);
+                    double crossing = double.IsNaN(vAxis.Crossing) ? Math.Max(vAxis.ViewMin, Math.Min(0, vAxis.ViewMax)) : vAxis.Crossing;
+                    float v1 = (float)vAxis.GetPosition(crossing), v2 = (float)vAxis.GetPosition(GetYValue(common, area, s, p, i, 0));
+                    RectangleF rect = bars
+                        ? RectangleF.FromLTRB(Math.Min(v1, v2), Math.Min(c1, c2), Math.Max(v1, v2), Math.Max(c1, c2))
+                        : RectangleF.FromLTRB(Math.Min(c1, c2), Math.Min(v1, v2), Math.Max(c1, c2), Math.Max(v1, v2));
+                    graph.StartHotRegion(p);
+                    DrawColumn2D(graph, vAxis, rect, p, s);
+                    graph.EndHotRegion();
+                    HotRegion(graph, common, s, p, i, rect);
+                    Label(graph, common, s, p, i, bars ? new PointF(rect.Right, rect.Y + rect.Height / 2) : new PointF(rect.X + rect.Width / 2, rect.Y));
+                }
+            }
+        }
+
+        protected virtual void DrawColumn2D(ChartGraphics graph, Axis vAxis, RectangleF rectSize, DataPoint point, Series ser)
+        {
+            graph.a(rectSize, point.Color, point.BackHatchStyle, point.BackImage, point.BackImageMode, point.BackImageTranspColor, point.BackImageAlign, point.BackGradientType, point.BackGradientEndColor, point.BorderColor, point.BorderWidth, point.BorderStyle, ser.ShadowColor, ser.ShadowOffset, PenAlignment.Inset, BarDrawingStyle.Default, !SwitchValueAxes);
+        }
+    }
+
+    /// <summary>Lines through the points (the plain "Line" type); the step line draws its segments through DrawLine.</summary>
+    public class SeriesRendererBase : PlainChartType
+    {
+        public override string Name { get { return "Line"; } }
+        public override bool ZeroCrossing { get { return false; } }
+        public override LegendImageStyle GetLegendImageStyle(Series series) { return LegendImageStyle.Line; }
+        public int LastPointIndex3D { get; set; }
+        public bool texturedBorders { get; set; }
+        public int GetLast3DPointIndex(ArrayList points) { return points.Count - 1; }
+
+        internal override void PaintSeries(ChartGraphics graph, CommonElements common, ChartArea area, List<Series> series)
+        {
+            foreach (Series s in series)
+            {
+                Axis hAxis = area.GetAxis(AxisName.X, s.XAxisType, s.XSubAxisName);
+                Axis vAxis = area.GetAxis(AxisName.Y, s.YAxisType, s.YSubAxisName);
+                PointF[] pts = new PointF[s.Points.Count];
+                for (int i = 0; i < pts.Length; i++)
+                    pts[i] = graph.GetAbsolutePoint(new PointF((float)hAxis.GetPosition(XOf(s, i)), (float)vAxis.GetPosition(GetYValue(common, area, s, s.Points[i], i, 0))));
+                for (int i = 0; i < pts.Length; i++)
+                {
+                    DataPoint p = s.Points[i];
+                    if (i > 0 && !p.Empty && !s.Points[i - 1].Empty) DrawLine(graph, common, p, s, pts, i, 0f);
+                    if (p.MarkerStyle != MarkerStyle.None) graph.DrawMarkerAbs(pts[i], p.MarkerStyle, p.MarkerSize, p.MarkerColor.IsEmpty ? p.Color : p.MarkerColor, p.MarkerBorderColor, p.MarkerBorderWidth, p.MarkerImage, p.MarkerImageTranspColor, 0, Color.Empty, RectangleF.Empty, false);
+                    RectangleF hot = graph.GetRelativeRectangle(new RectangleF(pts[i].X - 4, pts[i].Y - 4, 8, 8));
+                    HotRegion(graph, common, s, p, i, hot);
+                    if (!p.Empty) Label(graph, common, s, p, i, graph.GetRelativePoint(pts[i]));
+                }
+            }
+        }
+
+        protected virtual void DrawLine(ChartGraphics graph, CommonElements common, DataPoint point, Series series, PointF[] points, int pointIndex, float tension)
+        {
+            graph.DrawLine(point.Color, Math.Max(1, point.BorderWidth), point.BorderStyle, graph.GetRelativePoint(points[pointIndex - 1]), graph.GetRelativePoint(points[pointIndex]), series.ShadowColor, series.ShadowOffset);
+        }
+
+        /// <summary>3D segments are not drawn by the stand-in; 2D lines go through DrawLine.</summary>
+        protected virtual GraphicsPath Draw3DSurface(ChartArea area, ChartGraphics graph, Matrix3D matrix, LightStyle lightStyle, DataPoint3D prevDataPointEx, float positionZ, float depth, ArrayList points, int pointIndex, int pointLoopIndex, float tension, DrawingOperationType operationType, float topDarkening, float bottomDarkening, PointF thirdPointPosition, PointF fourthPointPosition, bool clippedSegment)
+        {
+            return new GraphicsPath();
+        }
+    }
+
+    /// <summary>Stacked areas (the plain "StackedArea" type); the 100% type supplies percentages through GetYValue.</summary>
+    public class ChartTypeBase2 : PlainChartType
+    {
+        public override string Name { get { return "StackedArea"; } }
+        public override bool Stacked { get { return true; } }
+        public override bool StackSign { get { return true; } }
+        // per-point sums and the value being stacked: positive sum, negative sum and X
+        public bool uu { get; set; }
+        public double ut { get; set; }
+        public double b { get; set; }
+        public double c { get; set; }
+        protected virtual bool AllPointsZero(int pointIndex) { return false; }
+
+        internal override void PaintSeries(ChartGraphics graph, CommonElements common, ChartArea area, List<Series> series)
+        {
+            double[] baseLine = null;
+            foreach (Series s in series)
+            {
+                Axis hAxis = area.GetAxis(AxisName.X, s.XAxisType, s.XSubAxisName);
+                Axis vAxis = area.GetAxis(AxisName.Y, s.YAxisType, s.YSubAxisName);
+                int n = s.Points.Count;
+                if (n == 0) continue;
+                if (baseLine == null || baseLine.Length < n) Array.Resize(ref baseLine, n);
+                double zero = Math.Max(vAxis.ViewMin, Math.Min(0, vAxis.ViewMax));
+                PointF[] poly = new PointF[n * 2];
+                for (int i = 0; i < n; i++)
+                {
+                    double y0 = Stacked ? baseLine[i] : zero;
+                    double y1 = y0 + GetYValue(common, area, s, s.Points[i], i, 0);
+                    float x = (float)hAxis.GetPosition(XOf(s, i));
+                    poly[i] = graph.GetAbsolutePoint(new PointF(x, (float)vAxis.GetPosition(y1)));
+                    poly[2 * n - 1 - i] = graph.GetAbsolutePoint(new PointF(x, (float)vAxis.GetPosition(Stacked ? y0 : zero)));
+                    if (Stacked) baseLine[i] = y1;
+                }
+                using (GraphicsPath path = new GraphicsPath())
+                {
+                    path.AddPolygon(poly);
+                    using (Brush brush = graph.GetGradientBrush(path.GetBounds(), s.Color, s.BackGradientEndColor, s.BackGradientType)) graph.FillPath(brush, path);
+                    if (!s.BorderColor.IsEmpty) using (Pen pen = new Pen(s.BorderColor, Math.Max(1, s.BorderWidth))) graph.DrawPath(pen, path);
+                }
+                for (int i = 0; i < n; i++) HotRegion(graph, common, s, s.Points[i], i, graph.GetRelativeRectangle(new RectangleF(poly[i].X - 4, poly[i].Y - 4, 8, 8)));
+            }
+        }
+    }
+
+    /// <summary>Circular (radar) types: the polygon of the point positions.</summary>
+    internal class ChartTypeBase : PlainChartType
+    {
+        public override string Name { get { return "Radar"; } }
+        public override bool RequireAxes { get { return false; } }
+        public override bool CircularChartArea { get { return true; } }
+        public CommonElements Common { get; set; }
+        public ChartArea Area { get; set; }
+        public bool RequireClosedFigure() { return true; }
+
+        public override void Paint(ChartGraphics graph, CommonElements common, ChartArea area, Series seriesToDraw)
+        {
+            Common = common;
+            Area = area;
+            ProcessChartType(false, graph, common, area, seriesToDraw);
+        }
+
+        protected virtual void ProcessChartType(bool selection, ChartGraphics graph, CommonElements common, ChartArea area, Series seriesToDraw)
+        {
+            foreach (Series s in OwnSeries(area))
+            {
+                PointF[] pts = GetPointsPosition(graph, area, s);
+                if (pts.Length < 2) continue;
+                using (Pen pen = new Pen(s.Color, Math.Max(1, s.BorderWidth))) graph.Graphics.DrawPolygon(pen, pts);
+            }
+        }
+
+        /// <summary>Pixel positions of the points on their spokes, scaled to the largest value of the area.</summary>
+        protected virtual PointF[] GetPointsPosition(ChartGraphics graph, ChartArea area, Series series)
+        {
+            RectangleF r = graph.GetAbsoluteRectangle(area.PlotArea);
+            PointF center = new PointF(r.X + r.Width / 2, r.Y + r.Height / 2);
+            double max = 0;
+            foreach (Series s in OwnSeries(area)) foreach (DataPoint p in s.Points) max = Math.Max(max, Math.Abs(p.YValues[0]));
+            if (max <= 0) max = 1;
+            PointF[] pts = new PointF[series.Points.Count];
+            for (int i = 0; i < pts.Length; i++)
+            {
+                PointF spoke = area.GetPointsDimensionPositionAbs(graph, i);
+                double ratio = GetYValue(Common, area, series, series.Points[i], i, 0) / max;
+                pts[i] = new PointF(center.X + (float)((spoke.X - center.X) * ratio), center.Y + (float)((spoke.Y - center.Y) * ratio));
+            }
+            return pts;
+        }
+
+        public SizeF GetMarkerSize(ChartGraphics graph, CommonElements common, ChartArea area, DataPoint point, int markerSize, string markerImage)
+        {
+            if (!string.IsNullOrEmpty(markerImage))
+            {
+                Image img = common.a().a(markerImage);
+                if (img != null) return new SizeF(img.Width, img.Height);
+            }
+            return new SizeF(markerSize, markerSize);
+        }
+
+        /// <summary>Value label of the point at a pixel position.</summary>
+        public void DrawLabel(ChartArea area, ChartGraphics graph, CommonElements common, PointF position, int markerSize, DataPoint point, Series series, int pointIndex)
+        {
+            Label(graph, common, series, point, pointIndex, graph.GetRelativePoint(new PointF(position.X, position.Y - markerSize / 2f)));
+        }
+
+        protected virtual RadarDrawingStyle GetDrawingStyle(Series ser, DataPoint point) { return RadarDrawingStyle.Area; }
+    }
+
+    /// <summary>Stock: a high-low line with open/close marks (Y values: high, low, open, close).</summary>
+    internal class StockChartType : PlainChartType
+    {
+        private readonly StockOpenCloseMarkStyle markStyle;
+        public StockChartType() : this(StockOpenCloseMarkStyle.Line) { }
+        internal StockChartType(StockOpenCloseMarkStyle style) { markStyle = style; chx = style == StockOpenCloseMarkStyle.CandleStick; }
+        // drawn as candles
+        public bool chx { get; set; }
+        public override string Name { get { return "Stock"; } }
+        public override int YValuesPerPoint { get { return 4; } }
+        public override bool ExtraYValuesConnectedToYAxis { get { return true; } }
+
+        internal override void PaintSeries(ChartGraphics graph, CommonElements common, ChartArea area, List<Series> series)
+        {
+            foreach (Series s in series)
+            {
+                Axis hAxis = area.GetAxis(AxisName.X, s.XAxisType, s.XSubAxisName);
+                Axis vAxis = area.GetAxis(AxisName.Y, s.YAxisType, s.YSubAxisName);
+                for (int i = 0; i < s.Points.Count; i++)
+                {
+                    DataPoint p = s.Points[i];
+                    if (p.Empty || p.YValues.Length < 4) continue;
+                    float x = (float)hAxis.GetPosition(XOf(s, i));
+                    float w = (float)Math.Abs(hAxis.GetPosition(XOf(s, i) + 0.3) - x);
+                    graph.DrawLine(p.Color, Math.Max(1, p.BorderWidth), ChartDashStyle.Solid, new PointF(x, (float)vAxis.GetPosition(p.YValues[0])), new PointF(x, (float)vAxis.GetPosition(p.YValues[1])), Color.Empty, 0);
+                    float open = (float)vAxis.GetPosition(p.YValues[2]), close = (float)vAxis.GetPosition(p.YValues[3]);
+                    if (chx)
+                    {
+                        Color fill = p.YValues[3] >= p.YValues[2] ? Color.White : p.Color;
+                        RectangleF body = RectangleF.FromLTRB(x - w, Math.Min(open, close), x + w, Math.Max(open, close));
+                        graph.FillRectangle(body, fill, ChartHatchStyle.None, "", ChartImageWrapMode.Tile, Color.Empty, ChartImageAlign.Center, GradientType.None, Color.Empty, p.Color, 1, ChartDashStyle.Solid, PenAlignment.Inset);
+                    }
+                    else
+                    {
+                        graph.DrawLine(p.Color, 1, ChartDashStyle.Solid, new PointF(x - w, open), new PointF(x, open), Color.Empty, 0);
+                        graph.DrawLine(p.Color, 1, ChartDashStyle.Solid, new PointF(x, close), new PointF(x + w, close), Color.Empty, 0);
+                    }
+                    HotRegion(graph, common, s, p, i, RectangleF.FromLTRB(x - w, Math.Min(open, close), x + w, Math.Max(open, close)));
+                }
+            }
+        }
+    }
+
+    /// <summary>Options of a 3D point selection (the stand-in draws flat and keeps the area only).</summary>
+    public class bk
+    {
+        internal ChartArea area;
+        public bk() { }
+        internal bk(ChartArea area, bool selection, COPCoordinates coordinates) { this.area = area; }
+    }
+}

@@ -1,0 +1,502 @@
+// Stand-in for the chart engine the OLAP chart derives from and calls (not in this repo):
+// series, point attributes and the point collection, with plain behaviour judged from the callers.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Data;
+using System.Drawing;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using ChartCommands;
+using Dundas.Charting.WebControl.ChartTypes;
+using Dundas.Charting.WebControl.Utilities;
+
+namespace Dundas.Olap.WebUIControls
+{
+    /// <summary>Appearance and custom attributes shared by a series and its points.</summary>
+    public class DataPointAttributes
+    {
+        // owner series (points) or the series itself
+        public Series wm;
+        // custom attributes by name
+        public Hashtable wn = new Hashtable();
+        // true for a point, false for a series
+        public bool wl;
+        // colour assigned from the palette, not by the user
+        public bool b;
+        // empty point
+        public bool c;
+        internal bool dirty;
+
+        public DataPointAttributes() : this(null, false) { }
+        public DataPointAttributes(Series series, bool pointAttributes)
+        {
+            wm = series;
+            wl = pointAttributes;
+        }
+
+        public Series Series { get { return wm; } set { wm = value; } }
+        public Color Color { get; set; }
+        public ChartHatchStyle BackHatchStyle { get; set; }
+        public string BackImage { get; set; } = "";
+        public ChartImageWrapMode BackImageMode { get; set; }
+        public Color BackImageTranspColor { get; set; }
+        public ChartImageAlign BackImageAlign { get; set; }
+        public GradientType BackGradientType { get; set; }
+        public Color BackGradientEndColor { get; set; }
+        public Color BorderColor { get; set; }
+        public int BorderWidth { get; set; } = 1;
+        public ChartDashStyle BorderStyle { get; set; } = ChartDashStyle.Solid;
+        public bool ShowLabelAsValue { get; set; }
+        public string Label { get; set; } = "";
+        public string LabelFormat { get; set; } = "";
+        public int FontAngle { get; set; }
+        public Font Font { get; set; } = new Font(ChartPicture.GetDefaultFontFamily(), 8f);
+        public Color FontColor { get; set; } = Color.Black;
+        public Color LabelBackColor { get; set; }
+        public Color LabelBorderColor { get; set; }
+        public int LabelBorderWidth { get; set; } = 1;
+        public ChartDashStyle LabelBorderStyle { get; set; } = ChartDashStyle.Solid;
+        public MarkerStyle MarkerStyle { get; set; }
+        public string MarkerImage { get; set; } = "";
+        public int MarkerSize { get; set; } = 5;
+        public Color MarkerColor { get; set; }
+        public Color MarkerBorderColor { get; set; }
+        public int MarkerBorderWidth { get; set; } = 1;
+        public Color MarkerImageTranspColor { get; set; }
+        public int ShadowOffset { get; set; }
+        public Color ShadowColor { get; set; } = Color.FromArgb(128, 0, 0, 0);
+        public string AxisLabel { get; set; } = "";
+        public string ToolTip { get; set; } = "";
+        public string Href { get; set; } = "";
+        public string LegendToolTip { get; set; } = "";
+        public string LegendText { get; set; } = "";
+        public string LabelToolTip { get; set; } = "";
+
+        public string this[string name]
+        {
+            get { return (string)wn[name]; }
+            set { wn[name] = value; a(false); }
+        }
+        public bool IsAttributeSet(string name) { return wn.ContainsKey(name); }
+        public string GetAttribute(string name) { return (string)wn[name]; }
+        public void DeleteAttribute(string name) { wn.Remove(name); }
+
+        /// <summary>Custom attributes as "Name=Value, Name2=Value2".</summary>
+        public string CustomAttributes
+        {
+            get
+            {
+                StringBuilder sb = new StringBuilder();
+                foreach (DictionaryEntry e in wn)
+                {
+                    if (sb.Length > 0) sb.Append(", ");
+                    sb.Append(e.Key).Append('=').Append(e.Value);
+                }
+                return sb.ToString();
+            }
+            set
+            {
+                wn.Clear();
+                if (string.IsNullOrEmpty(value)) return;
+                foreach (string pair in value.Split(','))
+                {
+                    int eq = pair.IndexOf('=');
+                    if (eq <= 0) throw new FormatException("Invalid custom attributes format: " + value);
+                    wn[pair.Substring(0, eq).Trim()] = pair.Substring(eq + 1).Trim();
+                }
+            }
+        }
+
+        /// <summary>Marks the element changed; the picture is drawn again on the next paint.</summary>
+        public void a(bool invalidateLegend)
+        {
+            dirty = true;
+        }
+    }
+
+    /// <summary>One data series of the chart.</summary>
+    public class Series : DataPointAttributes
+    {
+        // attribute name whose value holds two numbers "a:b"
+        public static string xh = "PixelPointRange";
+        private DataPointCollection points;
+        private IServiceContainer container;
+        private List<DataPoint> legendPoints;
+
+        public Series() : this("", 1) { }
+        public Series(string name) : this(name, 1) { }
+        public Series(string name, int yValuesPerPoint) : base(null, false)
+        {
+            wm = this;
+            Name = name;
+            YValuesPerPoint = yValuesPerPoint;
+            points = new DataPointCollection(this);
+            CustomAttributesEx = new CustomAttributes(this);
+        }
+
+        public string Name { get; set; }
+        public string ChartType { get; set; } = "Column";
+        public string ChartArea { get; set; } = "";
+        public string Legend { get; set; } = "Default";
+        public bool Enabled { get; set; } = true;
+        public bool ShowInLegend { get; set; } = true;
+        public bool XValueIndexed { get; set; }
+        public AxisType XAxisType { get; set; }
+        public AxisType YAxisType { get; set; }
+        public string XSubAxisName { get; set; } = "";
+        public string YSubAxisName { get; set; } = "";
+        public ChartValueTypes XValueType { get; set; }
+        public ChartValueTypes YValueType { get; set; }
+        public bool autoXValueType { get; set; }
+        public bool autoYValueType { get; set; }
+        public int YValuesPerPoint { get; set; }
+        public DataPointCollection Points { get { return points; } set { points = value; } }
+        public SmartLabelsStyle SmartLabels { get; set; } = new SmartLabelsStyle();
+        public DataPointAttributes EmptyPointStyle { get; set; } = new DataPointAttributes(null, true);
+        public int MarkerStep { get; set; } = 1;
+        public ChartColorPalette Palette { get; set; } = ChartColorPalette.None;
+        public Color[] PaletteCustomColors { get; set; } = new Color[0];
+        public string ValueMemberX { get; set; } = "";
+        public string ValueMembersY { get; set; } = "";
+        public CustomAttributes CustomAttributesEx { get; set; }
+        // set while the palette gives the colour / the marker style was assigned automatically
+        public bool j { get; set; }
+        public bool i { get; set; }
+        public bool xr { get; set; }
+        // colour given by the palette for the series and for its points
+        public Color yb { get; set; }
+        public Color yk { get; set; }
+        public Chart chart { get; set; }
+        public Chart Chart { get { return chart; } set { chart = value; } }
+        public IServiceContainer ServiceContainer
+        {
+            get { return container; }
+            set
+            {
+                container = value;
+                if (value != null) chart = (Chart)value.GetService(typeof(Chart));
+            }
+        }
+        public IServiceContainer wk { get { return container; } set { ServiceContainer = value; } }
+
+        public SeriesChartType Type
+        {
+            get
+            {
+                try { return (SeriesChartType)Enum.Parse(typeof(SeriesChartType), ChartType, true); }
+                catch (ArgumentException) { return SeriesChartType.Column; }
+            }
+            set { ChartType = GetChartType(value); }
+        }
+
+        /// <summary>Name under which the chart type registry keeps the type.</summary>
+        public static string GetChartType(SeriesChartType type) { return a(type); }
+        public static string a(SeriesChartType type)
+        {
+            switch (type)
+            {
+                case SeriesChartType.StackedBar100: return "100%StackedBar";
+                case SeriesChartType.StackedColumn100: return "100%StackedColumn";
+                case SeriesChartType.StackedArea100: return "100%StackedArea";
+                default: return type.ToString();
+            }
+        }
+
+        /// <summary>Drops attributes that belong only to the previous chart type.</summary>
+        public void PrepareTypeChange()
+        {
+            foreach (string key in new[] { "DrawingStyle", "PieDrawingStyle", "BarDrawingStyle", "PieLabelStyle", "LabelStyle", "StackedGroupName" })
+            {
+                if (IsAttributeSet(key)) DeleteAttribute(key);
+            }
+        }
+
+        public void SetAttribute(string name, string value) { this[name] = value; }
+
+        public bool IsVisible()
+        {
+            return Enabled && !string.IsNullOrEmpty(ChartArea) || Enabled && chart != null;
+        }
+
+        /// <summary>Legend text of the series: its legend text or its name.</summary>
+        public string a() { return string.IsNullOrEmpty(LegendText) ? Name : LegendText; }
+
+        /// <summary>Removes the series from the chart when its area no longer exists.</summary>
+        public bool a(ISite site)
+        {
+            if (chart == null || ChartArea.Length == 0 || chart.ChartAreas.GetIndex(ChartArea) >= 0) return false;
+            if (chart.ChartAreas.Count > 0) { ChartArea = chart.ChartAreas[0].Name; return false; }
+            return false;
+        }
+
+        /// <summary>Applies palette colours to the points of the series.</summary>
+        public void a(ISite site, bool recalculatePointColors)
+        {
+            if (!recalculatePointColors) return;
+            Color[] colors = PaletteCustomColors.Length > 0 ? PaletteCustomColors : ChartPaletteColors.GetPaletteColors(Palette == ChartColorPalette.None ? ChartColorPalette.Default : Palette);
+            int n = 0;
+            foreach (DataPoint p in points)
+            {
+                if (p.Color == Color.Empty || ((DataPointAttributes)p).b)
+                {
+                    p.Color = colors[n++ % colors.Length];
+                    ((DataPointAttributes)p).b = true;
+                }
+            }
+        }
+
+        /// <summary>Sum of the Y values at the index over all points (for #PERCENT keywords).</summary>
+        public double a(int yValueIndex)
+        {
+            double total = 0;
+            foreach (DataPoint p in points)
+            {
+                if (!p.Empty && yValueIndex < p.YValues.Length) total += Math.Abs(p.YValues[yValueIndex]);
+            }
+            return total;
+        }
+        public double cyg() { return a(0); }
+
+        /// <summary>Replaces the keyword (optionally followed by "{format}") in the text with the formatted value.</summary>
+        public string a(Chart chart, DataPoint point, ChartElementType elementType, string text, string keyword, double value, ChartValueTypes valueType, string defaultFormat)
+        {
+            if (string.IsNullOrEmpty(text)) return text;
+            int pos;
+            while ((pos = text.IndexOf(keyword, StringComparison.Ordinal)) >= 0)
+            {
+                int end = pos + keyword.Length;
+                string format = defaultFormat;
+                if (end < text.Length && text[end] == '{')
+                {
+                    int close = text.IndexOf('}', end);
+                    if (close > end)
+                    {
+                        format = text.Substring(end + 1, close - end - 1);
+                        end = close + 1;
+                    }
+                }
+                string formatted = ChartLabelFormatter.FormatLabel(chart, point, value, format, valueType, elementType);
+                text = text.Substring(0, pos) + formatted + text.Substring(end);
+            }
+            return text;
+        }
+
+        public string ReplaceKeywords(string text)
+        {
+            if (string.IsNullOrEmpty(text)) return text;
+            text = text.Replace("#SERIESNAME", Name).Replace("#SER", Name);
+            text = a(chart, null, ChartElementType.DataPoint, text, "#TOTAL", cyg(), YValueType, "");
+            return text;
+        }
+
+        public bool cye() { return XValueType == ChartValueTypes.DateTime || XValueType == ChartValueTypes.Date || XValueType == ChartValueTypes.Time; }
+        public new bool b() { return YValueType == ChartValueTypes.DateTime || YValueType == ChartValueTypes.Date || YValueType == ChartValueTypes.Time; }
+        public bool isTimeStampXAxis() { return cye(); }
+
+        /// <summary>Width of a point in pixels: the interval scaled by the pixel size of the axis, times the width ratio.</summary>
+        public double GetPointWidth(ChartGraphics graph, Axis axis, double interval, double widthRatio)
+        {
+            double px = Math.Abs(axis.GetLinearPosition(interval) - axis.GetLinearPosition(0));
+            double w = graph.GetAbsoluteSize(new SizeF((float)px, 0)).Width * widthRatio;
+            return Math.Max(1.0, w);
+        }
+
+        /// <summary>Sorts the points by "X" or by a Y value ("Y", "Y2", ...).</summary>
+        public void Sort(PointsSortOrder order, string sortBy)
+        {
+            points.bzc.Sort(new DataPointComparer(this, order, sortBy));
+        }
+
+        /// <summary>Keeps a copy of the points, so the legend can list them after the points change.</summary>
+        public void BackupPointsforCustomLegends()
+        {
+            legendPoints = new List<DataPoint>();
+            foreach (DataPoint p in points) legendPoints.Add(p.Clone());
+        }
+        internal List<DataPoint> LegendPoints { get { return legendPoints; } }
+    }
+
+    /// <summary>The points of a series.</summary>
+    public class DataPointCollection : IList, IEnumerable<DataPoint>
+    {
+        internal ArrayList list = new ArrayList();
+        internal Series series;
+
+        internal DataPointCollection(Series series) { this.series = series; }
+
+        public ArrayList bzc { get { return list; } }
+        public int Count { get { return list.Count; } }
+        public DataPoint this[int index] { get { return (DataPoint)list[index]; } set { Own(value); list[index] = value; } }
+
+        private void Own(DataPoint p)
+        {
+            p.wm = series;
+            if (p.YValues.Length < series.YValuesPerPoint) p.ResizeYValues(series.YValuesPerPoint);
+        }
+        public int Add(DataPoint point) { Own(point); return list.Add(point); }
+        public int AddY(double y)
+        {
+            DataPoint p = new DataPoint(series);
+            p.SetValueY(y);
+            return Add(p);
+        }
+        public int AddXY(double x, double y)
+        {
+            DataPoint p = new DataPoint(series);
+            p.SetValueXY(x, y);
+            return Add(p);
+        }
+        public void Insert(int index, DataPoint point) { Own(point); list.Insert(index, point); }
+        public int IndexOf(DataPoint point) { return list.IndexOf(point); }
+        public void Clear() { list.Clear(); }
+        public void RemoveAt(int index) { list.RemoveAt(index); }
+        public void Remove(DataPoint point) { list.Remove(point); }
+
+        /// <summary>Prepares a point for the collection without adding it; the caller adds it next.</summary>
+        public void InternalAdd(ref DataPoint point)
+        {
+            point.wm = series;
+            if (point.YValues.Length < series.YValuesPerPoint) point.ResizeYValues(series.YValuesPerPoint);
+        }
+
+        public DataPoint FindMaxValue() { return FindMaxValue("Y"); }
+        public DataPoint FindMaxValue(string valueName) { return Find(valueName, 1); }
+        public DataPoint FindMinValue() { return FindMinValue("Y"); }
+        public DataPoint FindMinValue(string valueName) { return Find(valueName, -1); }
+        private DataPoint Find(string valueName, int sign)
+        {
+            DataPoint best = null;
+            double bestValue = 0;
+            foreach (DataPoint p in list)
+            {
+                if (p.Empty) continue;
+                double v = p.GetValueByReference(valueName);
+                if (best == null || sign * v > sign * bestValue) { best = p; bestValue = v; }
+            }
+            return best;
+        }
+
+        public IEnumerator<DataPoint> GetEnumerator() { foreach (DataPoint p in list) yield return p; }
+        IEnumerator IEnumerable.GetEnumerator() { return list.GetEnumerator(); }
+
+        /// <summary>Enumerator over a data source (data view, table, reader or any enumerable).</summary>
+        public static IEnumerator GetEnumerator(IEnumerable source)
+        {
+            if (source is DataSet ds && ds.Tables.Count > 0) return ((IEnumerable)ds.Tables[0].DefaultView).GetEnumerator();
+            if (source is DataTable dt) return ((IEnumerable)dt.DefaultView).GetEnumerator();
+            return source.GetEnumerator();
+        }
+
+        /// <summary>Value of a named field of a data row/record/object; null name means the first numeric field.</summary>
+        public static object GetValueByName(object row, string name)
+        {
+            if (row == null) return null;
+            if (row is DataRowView drv)
+            {
+                if (string.IsNullOrEmpty(name))
+                {
+                    foreach (DataColumn col in drv.Row.Table.Columns)
+                        if (IsNumeric(col.DataType)) return drv[col.ColumnName];
+                    return null;
+                }
+                return drv[name];
+            }
+            if (row is DataRow dr) return string.IsNullOrEmpty(name) ? dr[0] : dr[name];
+            if (row is IDataRecord rec)
+            {
+                if (string.IsNullOrEmpty(name))
+                {
+                    for (int i = 0; i < rec.FieldCount; i++)
+                        if (IsNumeric(rec.GetFieldType(i))) return rec[i];
+                    return null;
+                }
+                return rec[name];
+            }
+            if (string.IsNullOrEmpty(name)) return row;
+            PropertyDescriptor pd = TypeDescriptor.GetProperties(row).Find(name, true);
+            if (pd == null) throw new ArgumentException("Data member '" + name + "' was not found.");
+            return pd.GetValue(row);
+        }
+        private static bool IsNumeric(Type t)
+        {
+            return t == typeof(double) || t == typeof(float) || t == typeof(decimal) || t == typeof(int) || t == typeof(long) || t == typeof(short) || t == typeof(byte);
+        }
+
+        public static bool IsDataNull(object value) { return value == null || value is DBNull; }
+
+        /// <summary>Sets the X/Y value types of the series from the first row of the data source.</summary>
+        public static void SetDataSeriesValueTypes(Series s, IEnumerator xIter, string xMember, IEnumerator yIter, string yMember)
+        {
+            if (s.XValueType == ChartValueTypes.Auto && xMember.Length > 0)
+            {
+                s.XValueType = TypeOf(GetValueByName(xIter.Current, xMember));
+                s.autoXValueType = true;
+            }
+            if (s.YValueType == ChartValueTypes.Auto)
+            {
+                s.YValueType = TypeOf(GetValueByName(yIter.Current, yMember.Length > 0 ? yMember : null));
+                s.autoYValueType = true;
+            }
+        }
+        private static ChartValueTypes TypeOf(object v)
+        {
+            if (v is DateTime) return ChartValueTypes.DateTime;
+            if (v is string) return ChartValueTypes.String;
+            if (v is int || v is short) return ChartValueTypes.Int;
+            if (v is long) return ChartValueTypes.Long;
+            return v == null || v is DBNull ? ChartValueTypes.Auto : ChartValueTypes.Double;
+        }
+
+        /// <summary>Splits "Attribute=Member{format}, ..." into the attribute names, member names and formats.</summary>
+        public static void GetSeriesOtherValues(string otherValueMembers, ref string[] attributes, ref string[] members, ref string[] formats)
+        {
+            if (string.IsNullOrEmpty(otherValueMembers)) return;
+            string[] parts = otherValueMembers.Split(',');
+            attributes = new string[parts.Length];
+            members = new string[parts.Length];
+            formats = new string[parts.Length];
+            for (int i = 0; i < parts.Length; i++)
+            {
+                string[] pair = parts[i].Split('=');
+                if (pair.Length != 2) throw new FormatException("Invalid format of other value members: " + otherValueMembers);
+                attributes[i] = pair[0].Trim();
+                string member = pair[1].Trim();
+                int brace = member.IndexOf('{');
+                if (brace > 0 && member.EndsWith("}"))
+                {
+                    formats[i] = member.Substring(brace + 1, member.Length - brace - 2);
+                    member = member.Substring(0, brace);
+                }
+                else formats[i] = "";
+                members[i] = member.Trim();
+            }
+        }
+
+        /// <summary>Turns date X/Y values of a bound point into the numbers the series value types ask for.</summary>
+        public static void ConvertPointValues(Series ser, ref DataPoint point)
+        {
+            if (ser.XValueType == ChartValueTypes.Date) point.XValue = Math.Floor(point.XValue);
+            if (ser.YValueType == ChartValueTypes.Date)
+            {
+                for (int i = 0; i < point.YValues.Length; i++) point.YValues[i] = Math.Floor(point.YValues[i]);
+            }
+        }
+
+        // IList
+        int IList.Add(object value) { return Add((DataPoint)value); }
+        bool IList.Contains(object value) { return list.Contains(value); }
+        int IList.IndexOf(object value) { return list.IndexOf(value); }
+        void IList.Insert(int index, object value) { Insert(index, (DataPoint)value); }
+        void IList.Remove(object value) { list.Remove(value); }
+        object IList.this[int index] { get { return list[index]; } set { this[index] = (DataPoint)value; } }
+        bool IList.IsFixedSize { get { return false; } }
+        bool IList.IsReadOnly { get { return false; } }
+        void ICollection.CopyTo(Array array, int index) { list.CopyTo(array, index); }
+        bool ICollection.IsSynchronized { get { return false; } }
+        object ICollection.SyncRoot { get { return list; } }
+    }
+}
