@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 namespace Dundas.Olap.Data
 {
@@ -7,7 +8,7 @@ namespace Dundas.Olap.Data
 	/// Represents a collection of KPIs and gives access to their expressions.
 	/// </summary>
 	[Serializable()]
-	public class KpiCollection : CollectionBase
+	public class KpiCollection : CollectionBase, IEnumerable<Kpi>
 	{
 		#region Public Methods and Properties
 
@@ -98,6 +99,15 @@ namespace Dundas.Olap.Data
 					if (e.ToString().GetHashCode() == hashCode)
 						return e;
 			return null;
+		}
+
+		/// <summary>
+		/// Enumerates the KPIs as typed items, so the collection can be queried.
+		/// </summary>
+		IEnumerator<Kpi> IEnumerable<Kpi>.GetEnumerator()
+		{
+			foreach (Kpi k in List)
+				yield return k;
 		}
 
 		#endregion

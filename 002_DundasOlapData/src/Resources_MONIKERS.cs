@@ -4,13 +4,14 @@ namespace Dundas.Olap.Data
 	/// XML element and attribute names that AxisDescriptor.SaveAsXmlNode writes and
 	/// AxisDescriptor.LoadFromXmlNode expects, and the message of a mismatch.
 	/// </summary>
-	internal static class Resources_MONIKERS
+	public static class Resources_MONIKERS
 	{
-		internal const string Resource_AxisDescriptorXmlNodeName = "AxisDescriptor";
-		internal const string Resource_DimensionDescriptorsXmlNodeName = "DimensionDescriptors";
-		internal const string Resource_ExpandedTuplePathsXmlNodeName = "ExpandedTuplePaths";
-		internal const string Resource_TuplePathXmlNodeName = "TuplePath";
-		internal const string Resource_ValueXmlAttributeName = "Value";
-		internal const string Resource_InvalidXmlSchema = "Corrupted XML data. Should be '{0}' tag.";
+		public const string Resource_AxisDescriptorXmlNodeName = "AxisDescriptor";
+		public const string Resource_DimensionDescriptorsXmlNodeName = "DimensionDescriptors";
+		public const string Resource_ExpandedTuplePathsXmlNodeName = "ExpandedTuplePaths";
+		public const string Resource_TuplePathXmlNodeName = "TuplePath";
+		public const string Resource_ValueXmlAttributeName = "Value";
+		public const string Resource_UseTotalsXmlAttributeName = "UseTotals";
+		public const string Resource_InvalidXmlSchema = "Corrupted XML data. Should be '{0}' tag.";
 	}
 }
