@@ -5,7 +5,7 @@
  * descriptors, the sorting settings and the expanded paths into a given node, in that order.
  * LoadFromXmlNode reads the same layout back, validates element names and throws FormatException
  * on a mismatch. Clone copies the descriptors and the sorting settings through their own Clone
- * methods, and Dispose disposes the descriptors one by one.
+ * methods, plus the expanded paths and the totals flag, and Dispose disposes the descriptors one by one.
  */
 using System;
 using System.Collections.Specialized;
@@ -31,7 +31,7 @@ namespace Dundas.Olap.Data
         private DimensionDescriptorCollection m_dimensions = new DimensionDescriptorCollection();
         private MemberSortingAndFiltering m_sortingAndFiltering = new MemberSortingAndFiltering();
         /// <summary>
-        /// Defaults to true, and nothing in this class changes it.
+        /// Defaults to true; saved only when false.
         /// </summary>
         private bool m_useTotals = true;
 
@@ -99,7 +99,11 @@ namespace Dundas.Olap.Data
             {
                 clone.Dimensions.Add(dimensionDescriptor.Clone());
             }
-            clone.ExpandedTuples = this.ExpandedTuples;
+            foreach (string tuplePath in this.ExpandedTuples)
+            {
+                clone.ExpandedTuples.Add(tuplePath);
+            }
+            clone.UseTotals = this.UseTotals;
 
             return clone;
         }
@@ -139,6 +143,9 @@ namespace Dundas.Olap.Data
             {
                 throw new System.FormatException(String.Format(Resources_MONIKERS.Resource_InvalidXmlSchema, Resources_MONIKERS.Resource_AxisDescriptorXmlNodeName));
             }
+
+            XmlAttribute useTotalsAttr = xmlNode.Attributes[Resources_MONIKERS.Resource_UseTotalsXmlAttributeName];
+            this.UseTotals = useTotalsAttr == null || Boolean.Parse(useTotalsAttr.Value);
 
             //fetch DimensionDescriptors
             this.Dimensions.Clear();
@@ -208,6 +215,13 @@ namespace Dundas.Olap.Data
         /// <param name="xmlNodeAxisDescriptor"></param>
         public void SaveAsXmlNode(XmlDocument xmlDocument, XmlNode xmlNodeAxisDescriptor)
         {
+            if (!this.UseTotals)
+            {
+                XmlAttribute useTotalsAttr = xmlDocument.CreateAttribute(Resources_MONIKERS.Resource_UseTotalsXmlAttributeName);
+                useTotalsAttr.Value = Boolean.FalseString;
+                xmlNodeAxisDescriptor.Attributes.Append(useTotalsAttr);
+            }
+
             //save DimensionDescriptors
             if (this.Dimensions.Count > 0)
             {

@@ -787,25 +787,24 @@ namespace Dundas.Olap.Data
         private void LoadMembersRangeCollection(XmlNode xmlNode)
         {
             
-            // Reads at most one range. A "Left" or "Right" tag seen a second time, or any other
-            // tag, throws a FormatException.
+            // Reads the Left/Right pairs that SaveMembersRangeCollection writes; each "Left" starts
+            // a new range. A "Right" with no open range, a second "Right", or any other tag throws a
+            // FormatException.
             XmlNode memberRangesNode = AxisDescriptor.FindChildNode(xmlNode, "MemberRangeCollection");
             MembersRangeCollection.Clear();
             if (memberRangesNode != null)
             {
-                // The range is added before its ends are read, so an empty "MemberRangeCollection"
-                // element still leaves one range with no Left or Right.
-                DimensionMembersRange range = new DimensionMembersRange();
-                MembersRangeCollection.Add(range);
+                // An empty "MemberRangeCollection" element gives no range.
+                DimensionMembersRange range = null;
                 foreach (XmlNode memberRangesChildNode  in memberRangesNode.ChildNodes)
                 {
-                    // The null checks accept each end only once; for example Left, Right, Left
-                    // throws on the third element.
-                    if (memberRangesChildNode.Name == "Left" && null == range.Left)
+                    if (memberRangesChildNode.Name == "Left")
                     {
+                        range = new DimensionMembersRange();
+                        MembersRangeCollection.Add(range);
                         range.Left = LoadMember(memberRangesChildNode);
                     }
-                    else if(memberRangesChildNode.Name == "Right" && null == range.Right)
+                    else if(memberRangesChildNode.Name == "Right" && null != range && null == range.Right)
                     {
                         range.Right = LoadMember(memberRangesChildNode);
                     }

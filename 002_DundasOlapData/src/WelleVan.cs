@@ -676,10 +676,25 @@ namespace Dundas.Olap.Data
         }
 
         /// <summary>
-        /// A null uniqueName throws, because GetHashCode is called on it.
+        /// A null uniqueName throws, because GetHashCode is called on it. The index entry is
+        /// checked against the name; when another name holds that hash code, the list is scanned.
         /// </summary>
-        public Member FindByUniqueName(string uniqueName) => 
-            this.FindByHashCode(uniqueName.GetHashCode());
+        public Member FindByUniqueName(string uniqueName)
+        {
+            Member member = this.FindByHashCode(uniqueName.GetHashCode());
+            if ((member == null) || (member.UniqueName == uniqueName))
+            {
+                return member;
+            }
+            foreach (Member candidate in base.List)
+            {
+                if (candidate.UniqueName == uniqueName)
+                {
+                    return candidate;
+                }
+            }
+            return null;
+        }
 
         /// <summary>
         /// Sorts the inner list directly, which skips the collection's insert and set hooks. The
