@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using Dundas.Olap.Data.Mdx;
 
@@ -675,7 +676,7 @@ namespace Dundas.Olap.Data.Mdx
                     {
                         setSyntax.Append(", (" + GetTrimmedMemberUniqueName( sortAndFilter.FilterMeasure ) + ") ");
                         setSyntax.Append( GetConditionalOperator( sortAndFilter.FilterCondition ) );
-                        setSyntax.Append(" " + sortAndFilter.FilterValue.ToString());
+                        setSyntax.Append(" " + sortAndFilter.FilterValue.ToString(CultureInfo.InvariantCulture));
                     }
                     else
                     {
@@ -686,7 +687,7 @@ namespace Dundas.Olap.Data.Mdx
                             FilterCondition.LessThan;
 
                         setSyntax.Append( GetConditionalOperator( conditionToApply ) );
-                        setSyntax.Append(" " + sortAndFilter.FilterValue.ToString());
+                        setSyntax.Append(" " + sortAndFilter.FilterValue.ToString(CultureInfo.InvariantCulture));
 
                         string logicalOperator = 
                             sortAndFilter.FilterCondition == FilterCondition.Between ? 
@@ -700,7 +701,7 @@ namespace Dundas.Olap.Data.Mdx
                             FilterCondition.GreaterThan;
 
                         setSyntax.Append( GetConditionalOperator( conditionToApply ) );
-                        setSyntax.Append( " " + sortAndFilter.FilterValue2.ToString() );
+                        setSyntax.Append( " " + sortAndFilter.FilterValue2.ToString(CultureInfo.InvariantCulture) );
                     }
 
                     setSyntax.Append( ")" );
@@ -724,7 +725,7 @@ namespace Dundas.Olap.Data.Mdx
                             setSyntax.Append("(" + set);
                         }
 
-                        setSyntax.Append(", " + sortAndFilter.FilterTopBottomValue.ToString());
+                        setSyntax.Append(", " + sortAndFilter.FilterTopBottomValue.ToString(CultureInfo.InvariantCulture));
                         setSyntax.Append(", " + GetTrimmedMemberUniqueName(sortAndFilter.FilterTopBottomMeasure));
                         setSyntax.Append(")");
 
@@ -944,7 +945,7 @@ namespace Dundas.Olap.Data.Mdx
                         tmpSetExpression += ", " + GetDimensionExpression(fastestDimension, axis, false);
                         tmpSetExpression += ")";
                     }
-                    tmpSetExpression += ", " + axis.SortingAndFiltering.FilterTopBottomValue.ToString();
+                    tmpSetExpression += ", " + axis.SortingAndFiltering.FilterTopBottomValue.ToString(CultureInfo.InvariantCulture);
                     tmpSetExpression += ", " + GetTrimmedMemberUniqueName(axis.SortingAndFiltering.FilterTopBottomMeasure);
                     tmpSetExpression += "))"; 
 
