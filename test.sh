@@ -1,0 +1,21 @@
+#!/usr/bin/env bash
+# Builds the product, the stand-ins and the tests, then runs the tests under Mono.
+# Last line: "N passed, N failed".
+set -eo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build 001_Bime/src/Bime/Bime.csproj -nologo -v q -clp:ErrorsOnly
+dotnet build tests/Dundas.Olap.Tests.csproj -nologo -v q -clp:ErrorsOnly
+runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools" -name xunit.console.exe | grep -m1 net48 || true)
+[ -n "$runner" ] || runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools" -name xunit.console.exe | sort | tail -1)
+set +e
+run() { if [ -n "$DISPLAY" ] || ! command -v xvfb-run >/dev/null; then "$@"; else xvfb-run -a "$@"; fi; }
+run mono "$runner" tests/bin/Debug/net48/Dundas.Olap.Tests.dll -noshadow -parallel none "$@" | tee /tmp/olap-test-output.txt
+code=${PIPESTATUS[0]}
+set -e
+line=$(grep -E "Total: [0-9]+" /tmp/olap-test-output.txt | tail -1)
+total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$line"); failed=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$line")
+errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$line"); skipped=$(sed -E 's/.*Skipped: ([0-9]+).*/\1/' <<<"$line")
+total=${total:-0}; failed=$(( ${failed:-0} + ${errors:-0} )); skipped=${skipped:-0}
+echo "$(( total - failed - skipped )) passed, $failed failed"
+[ "$code" -eq 0 ] && [ "$total" -gt 0 ]
