@@ -43,7 +43,7 @@ namespace Dundas.Olap.WebUIControls
             MinorGrid = new Grid { OwnerAxis = this, Enabled = false, LineColor = Color.Black };
             MajorTickMark = new TickMark { OwnerAxis = this, Enabled = true, Size = 1 };
             MinorTickMark = new TickMark { OwnerAxis = this, Enabled = false, Size = 0.5f };
-            LabelStyle = new Label { Axis = this };
+            LabelStyle = new Dundas.Charting.WebControl.Label { Axis = this };
             ScrollBar = new AxisScrollBar();
             CustomLabels = new CustomLabelsCollection(this);
             SubAxes = new SubAxisCollection(this);
@@ -83,8 +83,8 @@ namespace Dundas.Olap.WebUIControls
         public string Title { get; set; } = "";
         public Font TitleFont { get; set; } = new Font(ChartPicture.GetDefaultFontFamily(), 8f);
         public Color TitleColor { get; set; } = Color.Black;
-        public Label LabelStyle { get; set; }
-        public Label labelStyle { get { return LabelStyle; } set { LabelStyle = value; } }
+        public Dundas.Charting.WebControl.Label LabelStyle { get; set; }
+        public Dundas.Charting.WebControl.Label labelStyle { get { return LabelStyle; } set { LabelStyle = value; } }
         public Grid MajorGrid { get; set; }
         public Grid MinorGrid { get; set; }
         public TickMark MajorTickMark { get; set; }
@@ -266,25 +266,6 @@ namespace Dundas.Olap.WebUIControls
         public TickMarkStyle Style { get; set; } = TickMarkStyle.Outside;
     }
 
-    /// <summary>Label style of an axis.</summary>
-    public class Label
-    {
-        internal Axis Axis;
-        public Axis GetAxis() { return Axis; }
-        public Font Font { get; set; } = new Font(ChartPicture.GetDefaultFontFamily(), 8f);
-        public Color FontColor { get; set; } = Color.Black;
-        public int FontAngle { get; set; }
-        public bool OffsetLabels { get; set; }
-        public bool Enabled { get; set; } = true;
-        public string Format { get; set; } = "";
-        public double Interval { get; set; } = double.NaN;
-        public double IntervalOffset { get; set; }
-        public DateTimeIntervalType IntervalType { get; set; }
-        public DateTimeIntervalType IntervalOffsetType { get; set; }
-        public double bwu { get { return Interval; } set { Interval = value; } }
-        public DateTimeIntervalType bww { get { return IntervalType; } set { IntervalType = value; } }
-        public double bwv { get { return IntervalOffset; } set { IntervalOffset = value; } }
-    }
 
     /// <summary>A label spanning From..To on the axis, in one of the label rows.</summary>
     public class CustomLabel
@@ -348,5 +329,30 @@ namespace Dundas.Olap.WebUIControls
 
     public class StripLine
     {
+    }
+}
+
+namespace Dundas.Charting.WebControl
+{
+    using Dundas.Olap.WebUIControls;
+
+    /// <summary>Label style of an axis.</summary>
+    public class Label
+    {
+        internal Axis Axis;
+        public Axis GetAxis() { return Axis; }
+        public Font Font { get; set; } = new Font(ChartPicture.GetDefaultFontFamily(), 8f);
+        public Color FontColor { get; set; } = Color.Black;
+        public int FontAngle { get; set; }
+        public bool OffsetLabels { get; set; }
+        public bool Enabled { get; set; } = true;
+        public string Format { get; set; } = "";
+        public double Interval { get; set; } = double.NaN;
+        public double IntervalOffset { get; set; }
+        public DateTimeIntervalType IntervalType { get; set; }
+        public DateTimeIntervalType IntervalOffsetType { get; set; }
+        public double bwu { get { return Interval; } set { Interval = value; } }
+        public DateTimeIntervalType bww { get { return IntervalType; } set { IntervalType = value; } }
+        public double bwv { get { return IntervalOffset; } set { IntervalOffset = value; } }
     }
 }

@@ -70,6 +70,11 @@ namespace Dundas.Olap.WebUIControls
         public DataManipulator DataManipulator { get; set; }
         public ChartCallbackManager CallbackManager { get; set; }
         public BorderSkinAttributes BorderSkin { get; set; }
+        public DialogSettings DialogSettings { get; set; } = new DialogSettings();
+        public AppearanceSettings AppearanceSettings { get; set; } = new AppearanceSettings();
+        // client options written into the non-serializable state
+        internal bool progressNotificationEnabled = true;
+        internal bool clientFilteringDisabled;
         public BorderSkinAttributes BorderSkinAttributes { get { return BorderSkin; } set { BorderSkin = value; } }
 
         // appearance
@@ -163,7 +168,10 @@ namespace Dundas.Olap.WebUIControls
         protected virtual void OnCommandFired(CommandFiredArgs e) { }
         internal void RaiseCommandFired(CommandFiredArgs e) { OnCommandFired(e); }
         /// <summary>Legend items of the legend were changed: the stand-in redraws on the next render.</summary>
-        public void a(LegendItemsCollection sender, EventArgs e) { }
+        /// <summary>Legend items of the named legend are being built: the page may add its own through CustomItems.</summary>
+        public void a(LegendItemsCollection items, string legendName) { }
+        /// <summary>Raises the chart pre-paint event for the sender.</summary>
+        public void a(object sender, ChartPaintEventArgs e) { OnPicturePaint(e, false); }
         /// <summary>Lets the page customize the map areas before they are written.</summary>
         public void a(MapAreasCollection mapAreaItems) { OnCustomizeMapAreas(mapAreaItems); }
         public void b(object sender, ChartPaintEventArgs e) { OnPicturePaint(e, true); }

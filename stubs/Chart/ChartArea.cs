@@ -108,7 +108,7 @@ namespace Dundas.Olap.WebUIControls
         public SmartLabels akd { get; set; } = new SmartLabels();
         // circular (radar) areas: series drawn and the matrix used for 3D
         public ArrayList air { get; set; } = new ArrayList();
-        public Matrix aig { get; set; } = new Matrix();
+        public Matrix3D aig { get; set; } = new Matrix3D();
         public ArrayList seriesNames { get; set; } = new ArrayList();
         public PointF _relativePosition { get; set; }
         internal AreaZoomer aiv { get; set; }
@@ -208,7 +208,12 @@ namespace Dundas.Olap.WebUIControls
         public void g() { ReCalc(); }
         public void dag() { }
         public void daq() { }
-        public string dai() { return Name; }
+        /// <summary>Chart type of the area's first series.</summary>
+        public object dai()
+        {
+            foreach (Series s in AreaSeries()) return ChartTypeRegistry.Default.GetChartType(s.ChartType);
+            return null;
+        }
     }
 
     public class ChartArea3DStyle
@@ -248,9 +253,9 @@ namespace Dundas.Olap.WebUIControls
         }
         internal void SetAuto(RectangleF r) { x = r.X; y = r.Y; width = r.Width; height = r.Height; }
         // picture the position belongs to
-        public ChartPicture ChartPicture { get; set; }
+        public ChartPicture ChartPicture { get { return _chartPicture == null || _chartPicture.Chart == null ? null : _chartPicture.Chart.atv; } set { } }
         public CommonElements _chartPicture { get; set; }
-        public CommonElements cpr { get { return _chartPicture; } set { _chartPicture = value; } }
+        public ChartPicture cpr { get { return ChartPicture; } set { } }
         public bool _ignoreKeepAspectRatio { get; set; }
         /// <summary>Keeps the element inside a picture of the given width/height (in pixels).</summary>
         public void a(int pictureWidth) { if (x + width > 100) width = Math.Max(0, 100 - x); }
@@ -305,7 +310,7 @@ namespace ChartCommands
             Dundas.Olap.WebUIControls.ChartArea area = element as Dundas.Olap.WebUIControls.ChartArea;
             if (area == null) return new Dundas.Olap.WebUIControls.ElementPosition();
             RectangleF r = area.PlotArea;
-            return new Dundas.Olap.WebUIControls.ElementPosition(r.X, r.Y, r.Width, r.Height) { cpr = area.Common };
+            return new Dundas.Olap.WebUIControls.ElementPosition(r.X, r.Y, r.Width, r.Height) { _chartPicture = area.Common };
         }
 
         /// <summary>True when all the named series are drawn by index rather than by X value.</summary>

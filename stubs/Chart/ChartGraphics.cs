@@ -172,7 +172,7 @@ namespace Dundas.Olap.WebUIControls
         }
 
         /// <summary>The 3D bar of the original engine is drawn flat here: its front rectangle.</summary>
-        public GraphicsPath a(RectangleF relRect, float depth, float position, Matrix matrix, LightStyle light, Color color, float topDarkening, float bottomDarkening, ChartHatchStyle hatch, string image, ChartImageWrapMode imageMode, Color imageTranspColor, ChartImageAlign imageAlign, GradientType gradient, Color gradientEnd, Color borderColor, int borderWidth, ChartDashStyle borderStyle, PenAlignment alignment, BarDrawingStyle drawingStyle, bool isVertical, DrawingOperationType operation)
+        public GraphicsPath a(RectangleF relRect, float depth, float position, Matrix3D matrix, LightStyle light, Color color, float topDarkening, float bottomDarkening, ChartHatchStyle hatch, string image, ChartImageWrapMode imageMode, Color imageTranspColor, ChartImageAlign imageAlign, GradientType gradient, Color gradientEnd, Color borderColor, int borderWidth, ChartDashStyle borderStyle, PenAlignment alignment, BarDrawingStyle drawingStyle, bool isVertical, DrawingOperationType operation)
         {
             a(relRect, color, hatch, image, imageMode, imageTranspColor, imageAlign, gradient, gradientEnd, borderColor, borderWidth, borderStyle, Color.Empty, 0, alignment, drawingStyle, isVertical);
             GraphicsPath path = new GraphicsPath();
@@ -263,7 +263,7 @@ namespace Dundas.Olap.WebUIControls
         }
 
         /// <summary>The 3D line surface of the original engine; the stand-in draws the segment flat.</summary>
-        public GraphicsPath Draw3DSurface(ChartArea area, Matrix3D matrix, LightStyle light, SurfaceName surface, float positionZ, float depth, Color backColor, Color borderColor, int borderWidth, ChartDashStyle borderStyle, DataPoint3D first, DataPoint3D second, ArrayList points, int pointIndex, float tension, DrawingOperationType operation, LineSegmentType segment, bool forceThinBorder, bool forceThickBorder, bool reversedSeriesOrder, bool multiSeries, int yValueIndex, bool clipInsideArea)
+        public GraphicsPath Draw3DSurface(ChartArea area, Matrix3D matrix, LightStyle light, SurfaceName surface, float positionZ, float depth, Color backColor, Color borderColor, int borderWidth, ChartDashStyle borderStyle, DataPoint3D first, DataPoint3D second, ArrayList points, int pointIndex, float tension, DrawingOperationType operation, LineSegmentType segment, bool forceThinBorder, bool forceThickBorder, int shadowIntensity, bool reversedSeriesOrder, int yValueIndex, bool clipInsideArea)
         {
             PointF p1 = new PointF((float)first.xPosition, (float)first.yPosition);
             PointF p2 = new PointF((float)second.xPosition, (float)second.yPosition);
@@ -279,13 +279,14 @@ namespace Dundas.Olap.WebUIControls
     public class ChartGraphics3D
     {
         /// <summary>Next point of the same series after the loop index in a 3D point list.</summary>
-        public static DataPoint3D GetNextDataPointEx(ArrayList points, DataPoint3D point, out int nextIndex, ref int nextPointLoopIndex)
+        /// <summary>Point of the 3D list that follows the given index in the same series (or the point itself when given).</summary>
+        public static DataPoint3D GetNextDataPointEx(ArrayList points, int index, DataPoint3D current, ref int nextPointLoopIndex)
         {
-            nextIndex = -1;
+            if (current != null) return current;
             for (int i = nextPointLoopIndex + 1; i < points.Count; i++)
             {
                 DataPoint3D p = (DataPoint3D)points[i];
-                if (p.Point.wm == point.Point.wm) { nextIndex = i; nextPointLoopIndex = i; return p; }
+                if (p.index == index + 1) { nextPointLoopIndex = i; return p; }
             }
             return null;
         }
@@ -294,5 +295,7 @@ namespace Dundas.Olap.WebUIControls
     /// <summary>3D view matrix; the stand-in draws flat, so it holds no transformation.</summary>
     public class Matrix3D
     {
+        /// <summary>Projects 3D points on the picture; flat drawing leaves them as they are.</summary>
+        public void TransformPoints(Point3D[] points) { }
     }
 }

@@ -151,6 +151,21 @@ namespace Dundas.Olap.WebUIControls
             return null;
         }
 
+        /// <summary>Sets the picture size in pixels.</summary>
+        public void a(int width, int height) { Width = width; Height = height; }
+        /// <summary>Picture size in pixels.</summary>
+        public Size djd() { return new Size(Width, Height); }
+        /// <summary>Lines the plot position of the areas aligned with the area up (vertical) or side by side (horizontal).</summary>
+        public void a(ChartArea master, AreaAlignOrientation orientation)
+        {
+            foreach (ChartArea other in ChartAreas)
+            {
+                if (other == master || other.AlignWithChartArea != master.Name) continue;
+                RectangleF m = master.PlotArea, o = other.PlotArea;
+                if (orientation == AreaAlignOrientation.Vertical) other.PlotArea = new RectangleF(m.X, o.Y, m.Width, o.Height);
+                else other.PlotArea = new RectangleF(o.X, m.Y, o.Width, m.Height);
+            }
+        }
         public void Resize(ChartGraphics graph) { Resize(graph, false); }
         public void Resize(ChartGraphics graph, bool second) { graph.width = Width; graph.height = Height; }
 

@@ -237,6 +237,9 @@ namespace ChartCommands
         public override bool ZeroCrossing { get { return false; } }
         public override LegendImageStyle GetLegendImageStyle(Series series) { return LegendImageStyle.Line; }
         public int LastPointIndex3D { get; set; }
+        // 3D surfaces: whether the base points are loaded and which back surfaces are drawn
+        public bool base3DLoaded { get; set; }
+        public bool drawBackSurfaces { get; set; }
         public bool texturedBorders { get; set; }
         public int GetLast3DPointIndex(ArrayList points) { return points.Count - 1; }
 

@@ -56,8 +56,12 @@ namespace ChartCommands
 
 namespace Dundas.Charting.WebControl.Utilities
 {
-    public class SerializationVisibilityAttribute : Attribute
+    /// <summary>How a property is written by the chart serializer.</summary>
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class SerializationVisibilityAttribute : Attribute
     {
+        public SerializationVisibilityAttribute(SerializationVisibility visibility) { Visibility = visibility; }
+        public SerializationVisibility Visibility { get; private set; }
     }
 
     public class ChartAttributeRegistry

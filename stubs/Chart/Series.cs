@@ -39,6 +39,9 @@ namespace Dundas.Olap.WebUIControls
         }
 
         public Series Series { get { return wm; } set { wm = value; } }
+        public Series series { get { return wm; } set { wm = value; } }
+        /// <summary>Attributes used for the marker: the series' empty point style for an empty point, else none.</summary>
+        public DataPointAttributes markerAttributes { get { return c && wm != null ? wm.EmptyPointStyle : null; } }
         public Color Color { get; set; }
         public ChartHatchStyle BackHatchStyle { get; set; }
         public string BackImage { get; set; } = "";
@@ -293,6 +296,16 @@ namespace Dundas.Olap.WebUIControls
             return text;
         }
 
+        /// <summary>Sets the X value type from the type of a bound X value, while it is automatic.</summary>
+        public void a(Type xValueType)
+        {
+            if (XValueType != ChartValueTypes.Auto && !autoXValueType) return;
+            XValueType = xValueType == typeof(DateTime) ? ChartValueTypes.DateTime : xValueType == typeof(string) ? ChartValueTypes.String : ChartValueTypes.Double;
+            autoXValueType = true;
+        }
+        /// <summary>True when the series is drawn (enabled).</summary>
+        public new bool c() { return Enabled; }
+
         public bool cye() { return XValueType == ChartValueTypes.DateTime || XValueType == ChartValueTypes.Date || XValueType == ChartValueTypes.Time; }
         public new bool b() { return YValueType == ChartValueTypes.DateTime || YValueType == ChartValueTypes.Date || YValueType == ChartValueTypes.Time; }
         public bool isTimeStampXAxis() { return cye(); }
@@ -498,5 +511,12 @@ namespace Dundas.Olap.WebUIControls
         void ICollection.CopyTo(Array array, int index) { list.CopyTo(array, index); }
         bool ICollection.IsSynchronized { get { return false; } }
         object ICollection.SyncRoot { get { return list; } }
+    }
+
+    /// <summary>The user part of a series' custom attributes (the attributes the registry does not know).</summary>
+    internal static class CustomAttributesExtensions
+    {
+        public static string GetCustomAttributesEx(this CustomAttributes attributes) { return attributes.GetCustomAttributeText(); }
+        public static void SetCustomAttributesEx(this CustomAttributes attributes, string text) { attributes.AddCustomAttributes(text); }
     }
 }

@@ -12,72 +12,122 @@ using Dundas.Olap.WebUIControls;
 using Dundas.Charting.WebControl.ChartTypes;
 using Dundas.Charting.WebControl.Utilities;
 
+using System.Globalization;
+using System.Resources;
+using System.Text;
 
 namespace Dundas.Olap.WebUIControls
 {
-    public class ChartUI
+    /// <summary>The chart's commanding part: commands, toolbar, formula registry and strings.</summary>
+    public class ChartUI : ChartCommands.ChartElement
     {
+        private static readonly ResourceManager resources = new ResourceManager("Dundas.Olap.WebUIControls.Resources", typeof(ChartUI).Assembly);
+        private readonly ChartImageImporter importer = new ChartImageImporter();
+        private readonly ChartUISettings settings = new ChartUISettings();
+
         public ChartUI() { }
-        internal ChartUI(Chart chart) { Chart = chart; ChartInternal = chart; }
-        public static string GetResourceString(string p0) {  return default; }
-        public static string GetResourceString(string p0, object[] p1) {  return default; }
-        public ToolbarAttributes Toolbar { get; set; }
+        internal ChartUI(Chart chart)
+        {
+            Chart = chart;
+            Commands = new CommandCollection(this);
+            Toolbar = new ToolbarAttributes(this);
+            Formulas = new FormulaRegistry(this);
+        }
+
         public Chart Chart { get; set; }
-        internal FormulaRegistry ChartServer { get; set; }
-        public static string GetSRString(string p0, object[] p1) {  return default; }
-        public static string GetSRString(string p0) {  return default; }
-        public void SaveState() { }
+        public Chart ChartInternal { get { return Chart; } set { Chart = value; } }
+        public Chart GetChart() { return Chart; }
+        /// <summary>The chart this UI belongs to.</summary>
+        public Chart a() { return Chart; }
         public CommandCollection Commands { get; set; }
-        public static string a(string p0) {  return default; }
-        public static Chart a() {  return default; }
-        public static string a(string p0, object p1) {  return default; }
-        internal FormulaRegistry crl { get; set; }
-        public Dundas.Olap.Manager.LocalizationManager GetLocalizationManager() {  return default; }
-        public Chart GetChart() {  return default; }
+        public ToolbarAttributes Toolbar { get; set; }
         internal FormulaRegistry Formulas { get; set; }
-        public ChartUISettings GetSettings() {  return default; }
-        public Chart ChartInternal { get; set; }
-        public string GetTranslatedValue(System.Web.UI.HtmlControls.HtmlSelect fontFamilyList, string name) {  return default; }
-        public static Dundas.Olap.Manager.LocalizationManager localizationmanager { get; set; }
-        public string PropertyDialogTitle { get; set; }
-        public ChartImageImporter GetImageImporter() {  return default; }
-        public void OnCommand(object args) { }
-        internal void OnCommand(CommandMessage msg, object source, object parameters) { }
-        public CommandLayoutManager LayoutManager { get; set; }
+        internal FormulaRegistry ChartServer { get { return Formulas; } set { Formulas = value; } }
+        internal FormulaRegistry crl { get { return Formulas; } set { Formulas = value; } }
+        public CommandLayoutManager LayoutManager { get; set; } = new CommandLayoutManager();
+        public ContextMenuClientEvents ContextMenuClientEvents { get; set; } = new ContextMenuClientEvents();
+        public string PropertyDialogTitle { get; set; } = "";
+        public bool AjaxEnabled { get; set; } = true;
+        // set while a command runs, so commands do not re-enter
         public bool _commandingControl { get; set; }
-        public ContextMenuClientEvents ContextMenuClientEvents { get; set; }
+        public static Dundas.Olap.Manager.LocalizationManager localizationmanager { get; set; }
+
+        ChartCommands.ChartElement ChartCommands.ChartElement.Parent { get; set; }
+        ChartPicture ChartCommands.ChartElement.Chart { get { return Chart == null ? null : Chart.atv; } set { } }
+
+        /// <summary>String resource by name; the name itself when the resource is not there.</summary>
+        public static string GetResourceString(string name)
+        {
+            string text = null;
+            try { text = resources.GetString(name, CultureInfo.CurrentUICulture); }
+            catch (MissingManifestResourceException) { }
+            return text ?? name;
+        }
+        public static string GetResourceString(string name, object[] args) { return string.Format(CultureInfo.CurrentCulture, GetResourceString(name), args); }
+        public static string GetSRString(string name) { return GetResourceString(name); }
+        public static string GetSRString(string name, object[] args) { return GetResourceString(name, args); }
+        /// <summary>Formats a (decoded) message.</summary>
+        public static string a(string text) { return text; }
+        public static string a(string format, object arg) { return string.Format(CultureInfo.CurrentCulture, format, arg); }
+
+        public Dundas.Olap.Manager.LocalizationManager GetLocalizationManager() { return localizationmanager; }
+        public ChartUISettings GetSettings() { return settings; }
+        public ChartImageImporter GetImageImporter() { return importer; }
+        /// <summary>Text of the selected option of a font list (the option's own text when not translated).</summary>
+        public string GetTranslatedValue(System.Web.UI.HtmlControls.HtmlSelect list, string name)
+        {
+            foreach (System.Web.UI.WebControls.ListItem item in list.Items) if (item.Value == name) return item.Text;
+            return name;
+        }
+
+        /// <summary>Command about to run / finished: the chart hears of the fired command.</summary>
+        public void OnCommand(CommandFiringArgs args) { }
+        public void OnCommand(CommandFiredArgs args) { if (Chart != null) Chart.RaiseCommandFired(args); }
+        internal void OnCommand(CommandMessage msg, object source, object parameters) { }
+        public void SaveState() { }
         public void RaiseContextMenuChangedEvent() { }
-        public bool AjaxEnabled { get; set; }
-        public void Invalidate() { }
+        /// <summary>The picture is drawn again on the next render.</summary>
+        public void Invalidate() { if (Chart != null) Chart.ResetAutoValues(); }
     }
 
+    /// <summary>In-picture toolbar of a chart.</summary>
     public class ChartToolbar : WebControl
     {
-        public static ChartToolbar GetToolbar(Chart chartUI) {  return default; }
-        public void RenderCommandButton(HtmlTextWriter p0, Command svgCommand, object p2, string empty) { }
         public Chart Chart { get; set; }
-        public static int BorderBandOffset(BorderSkinStyle skinStyle) {  return default; }
-        public static ChartToolbar Create(Chart chart) {  return default; }
+        public static ChartToolbar Create(Chart chart) { return new ChartToolbar { Chart = chart, ID = chart.ID + "_Toolbar" }; }
+        public static ChartToolbar GetToolbar(Chart chart) { return Create(chart); }
+        /// <summary>Pixels the frame of a border skin takes.</summary>
+        public static int BorderBandOffset(BorderSkinStyle style) { return style == BorderSkinStyle.None ? 0 : style.ToString().StartsWith("Frame") ? 10 : 4; }
         public void CheckMenuButtons() { }
-        public string GetDropDownCallback(object p0) {  return default; }
-        public object CreateCommandStub(string name, string parameters, bool p2, Point empty) {  return default; }
-        public string GetPostBackEventReference(object p0) {  return default; }
+        public void RenderCommandButton(HtmlTextWriter writer, Command command, object state, string cssClass)
+        {
+            writer.AddAttribute(HtmlTextWriterAttribute.Title, command.Description);
+            if (cssClass.Length > 0) writer.AddAttribute(HtmlTextWriterAttribute.Class, cssClass);
+            writer.RenderBeginTag(HtmlTextWriterTag.Span);
+            writer.WriteEncodedText(command.Text);
+            writer.RenderEndTag();
+        }
+        public string GetPostBackEventReference(object argument) { return Page == null ? "" : Page.ClientScript.GetPostBackEventReference(Chart, Convert.ToString(argument)); }
+        public string GetDropDownCallback(object argument) { return GetPostBackEventReference(argument); }
+        /// <summary>Command stub the client runs: the postback of the command with its parameters.</summary>
+        public string CreateCommandStub(string name, string parameters, bool postBack, Point location) { return GetPostBackEventReference(name + (parameters.Length > 0 ? "@" + parameters : "")); }
     }
 
     public class CommandUI
     {
-        public void OnUpdateUIPartState(UpdateUIPart complete) { }
+        public void OnUpdateUIPartState(UpdateUIPart part) { }
     }
 
     public class ChartUISettings
     {
-        public void Load() { }
         public bool RightToLeft { get; set; }
+        /// <summary>Takes the reading direction from the current UI culture.</summary>
+        public void Load() { RightToLeft = CultureInfo.CurrentUICulture.TextInfo.IsRightToLeft; }
     }
 
     public class CommandLayoutManager
     {
-        public bool AutoAddCommandElements { get; set; }
+        public bool AutoAddCommandElements { get; set; } = true;
     }
 
     public class ContextMenuClientEvents
@@ -87,54 +137,82 @@ namespace Dundas.Olap.WebUIControls
 
     public class ChartCallbackContext
     {
-        public object GetCallbackReference() {  return default; }
+        internal string reference = "";
+        public string GetCallbackReference() { return reference; }
     }
 
-    public class ChartImageImporter
+    /// <summary>Loads command images; design-time loading is off at run time.</summary>
+    public class ChartImageImporter : IImageService
     {
         public bool LoadingForDesignTimeUse { get; set; }
-        public bool IsActiveInstance() {  return default; }
-        public IImageService GetService(Type p0) {  return default; }
+        public bool IsActiveInstance() { return true; }
+        public IImageService GetService(Type serviceType) { return serviceType == typeof(IImageService) ? this : null; }
+        public System.Drawing.Image LoadImage(string name) { return System.IO.File.Exists(name) ? System.Drawing.Image.FromFile(name) : null; }
     }
 
     public interface IImageService
     {
-        System.Drawing.Image LoadImage(string p0);
+        System.Drawing.Image LoadImage(string name);
     }
 
     public class HitTestResult
     {
-        public Axis Axis { get; set; }
-        public object ChartArea { get; set; }
         public ChartElementType ChartElementType { get; set; }
-        public int PointIndex { get; set; }
+        public ChartArea ChartArea { get; set; }
+        public Axis Axis { get; set; }
         public Series Series { get; set; }
+        public int PointIndex { get; set; } = -1;
         public object Object { get; set; }
     }
 
+    /// <summary>Web UI settings of the current request: culture and the toolbar being rendered.</summary>
     public class WebUiHelper
     {
+        private static readonly WebUiHelper instance = new WebUiHelper();
+        public static WebUiHelper GetInstance() { return instance; }
         public static ToolbarAttributes Toolbar { get; set; }
-        public object CultureXmlPath { get; set; }
-        public static WebUiHelper GetInstance() {  return default; }
-        public System.Globalization.CultureInfo CurrentCulture { get; set; }
-        public void SaveControl(System.Xml.XmlElement dialogs, object pp) { }
+        public string CultureXmlPath { get; set; } = "";
+        public CultureInfo CurrentCulture { get { return CultureInfo.CurrentUICulture; } set { System.Threading.Thread.CurrentThread.CurrentUICulture = value; } }
+        /// <summary>Writes the control's type and ID under the dialogs element.</summary>
+        public void SaveControl(System.Xml.XmlElement dialogs, Control control)
+        {
+            System.Xml.XmlElement e = dialogs.OwnerDocument.CreateElement("control");
+            e.SetAttribute("type", control.GetType().Name);
+            e.SetAttribute("id", control.ID ?? "");
+            dialogs.AppendChild(e);
+        }
     }
 
+    /// <summary>Property dialog behaviour of a chart.</summary>
     public class DialogSettings
     {
-        public static object AutoShowPropDialogs { get; set; }
-        public static object AllowSelectingDataRegions { get; set; }
-        public static object ShowValidationErrors { get; set; }
-        public string SaveState() {  return default; }
+        public bool AutoShowPropDialogs { get; set; } = true;
+        public bool AllowSelectingDataRegions { get; set; } = true;
+        public bool ShowValidationErrors { get; set; } = true;
+        public string SaveState()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "AutoShowPropDialogs={0};AllowSelectingDataRegions={1};ShowValidationErrors={2}", AutoShowPropDialogs, AllowSelectingDataRegions, ShowValidationErrors);
+        }
     }
 
+    /// <summary>Colours of the chart's dialogs and toolbars.</summary>
     public class AppearanceSettings
     {
-        public object SaveState() {  return default; }
+        public Color BackColor { get; set; } = SystemColors.Control;
+        public Color ForeColor { get; set; } = SystemColors.ControlText;
+        public string SaveState()
+        {
+            return "BackColor=" + ColorTranslator.ToHtml(BackColor) + ";ForeColor=" + ColorTranslator.ToHtml(ForeColor);
+        }
     }
 
-    public class ChartLicenseProvider
+    /// <summary>Licence check of the chart engine: the stand-in grants no licence.</summary>
+    public class ChartLicenseProvider : LicenseProvider
     {
+        public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
+        {
+            if (allowExceptions) throw new LicenseException(type, instance, "No valid license was found for " + type.Name + ".");
+            return null;
+        }
     }
 }

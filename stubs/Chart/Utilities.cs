@@ -77,11 +77,13 @@ namespace Dundas.Olap.WebUIControls
             RectangleF r = path.GetBounds();
             Add(ChartOf(graph), graph, relative ? r : graph.GetRelativeRectangle(r), point, index);
         }
-        public void AddHotRegion(ChartGraphics graph, GraphicsPath path, bool relative, PointF[] points, DataPoint point, string seriesName, int index) { AddHotRegion(path, relative, graph, point, seriesName, index); }
+        public void AddHotRegion(ChartGraphics graph, GraphicsPath path, bool relative, float[] coordinates, DataPoint point, string seriesName, int index) { AddHotRegion(path, relative, graph, point, seriesName, index); }
         public void AddHotRegion(int insertIndex, ChartGraphics graph, float x, float y, float radius, DataPoint point, string seriesName, int index)
         {
             Add(ChartOf(graph), graph, new RectangleF(x - radius, y - radius, 2 * radius, 2 * radius), point, index);
         }
+        public void AddHotRegion(int insertIndex, GraphicsPath path, bool relative, ChartGraphics graph, DataPoint point, string seriesName, int index) { AddHotRegion(path, relative, graph, point, seriesName, index); }
+        public void AddHotRegion(int insertIndex, ChartGraphics graph, RectangleF relRect, DataPoint point, string seriesName, int index) { AddHotRegion(graph, relRect, point, seriesName, index); }
         public void AddHotRegion(RectangleF relRect, object selectedObject, ChartElementType type, bool relative)
         {
             regions.Add(new HotRegion { Bounds = relRect, Payload = selectedObject, ElementType = type });
@@ -90,9 +92,25 @@ namespace Dundas.Olap.WebUIControls
 
     public class ChartPaintEventArgs : EventArgs
     {
-        public ChartPaintEventArgs(ChartGraphics graph, CommonElements common, RectangleF p2) { }
+        private readonly CommonElements common;
         public ChartPaintEventArgs() { }
-        public object a() {  return default; }
+        public ChartPaintEventArgs(ChartGraphics graph, CommonElements common, RectangleF position)
+        {
+            ChartGraphics = graph;
+            this.common = common;
+            Position = new ElementPosition(position.X, position.Y, position.Width, position.Height);
+        }
+        public ChartPaintEventArgs(ChartGraphics graph, CommonElements common, ElementPosition position)
+        {
+            ChartGraphics = graph;
+            this.common = common;
+            Position = position;
+        }
+        public ChartGraphics ChartGraphics { get; private set; }
+        public ElementPosition Position { get; private set; }
+        public Chart Chart { get { return common == null ? null : common.Chart; } }
+        /// <summary>The chart's common elements.</summary>
+        public CommonElements a() { return common; }
     }
 
     public static class ChartRenderingState

@@ -151,7 +151,7 @@ namespace ChartCommands {
                     Series axisSeries = common.a().a()[ axisSeriesIndex ];
                     if ((string.Compare(axisSeries.ChartType, this.Name, true, CultureInfo.InvariantCulture) == 0) && (axisSeries.ChartArea == area.Name) && axisSeries.c()) {
                         string axisGroupName = ColumnChartType.GetStackGroupName(axisSeries);
-                        axisGroupName = (StringDecoder.a("ᓈᓁᓈ") + (( object )axisSeries.XAxisType).ToString()) + axisSeries.XSubAxisName + StringDecoder.a("ᓈᓂᓈ") + (( object )axisSeries.YAxisType).ToString() + axisSeries.YSubAxisName + StringDecoder.a("ᓈᓈ");
+                        axisGroupName = (StringDecoder.a("ᓈᓁᓈ") + (( object )axisSeries.XAxisType).ToString()) + axisSeries.XSubAxisName + StringDecoder.a("ᓈᓂᓈ") + (( object )axisSeries.YAxisType).ToString() + axisSeries.YSubAxisName + StringDecoder.a("ᓈᓈ") + axisGroupName;
                         axisSeries[StringDecoder.a("ᒼᓝᓊᓌᓔᓎᓍᒰᓛᓘᓞᓙᒷᓊᓖᓎ")] = axisGroupName;
                     }
                 }

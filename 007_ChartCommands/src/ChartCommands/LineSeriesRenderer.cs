@@ -309,9 +309,9 @@ namespace ChartCommands
             if (elementPath != null)
             {
                 // Add beam path as hot region
-                if (((Dundas.Olap.WebUIControls.ChartElement)area).Common.ProcessModeRegions && topPath != null && topPath.PointCount > 0)
+                if (area.Common.ProcessModeRegions && topPath != null && topPath.PointCount > 0)
                 {
-                    ((Dundas.Olap.WebUIControls.ChartElement)area).Common.HotRegionsList.AddHotRegion(
+                    area.Common.HotRegionsList.AddHotRegion(
                         topPath, false, graph, prevDataPointEx.Point, prevDataPointEx.Point.series.Name, prevDataPointEx.index - 1);
                 }
 

@@ -174,7 +174,7 @@ namespace ChartCommands
 						this.b = yValue;
 					}
 					this.c = current.Points[pointIndex].XValue;
-					if (this.c == 0.0 && Dundas.Olap.WebUIControls.ChartElement.a(series))
+					if (this.c == 0.0 && ChartElementExtensions.IsIndexed(series))
 					{
 						this.c = (double)(pointIndex + 1);
 					}

@@ -751,10 +751,7 @@ namespace Dundas.Olap.WebUIControls
 		                        // Bind all points in the series
 		                        if( firstEntry )
 		                        {
-			                        // The first-entry flag is shared by all series, so value types
-			                        // are detected only for the first series handled on the first
-			                        // row.
-			                        firstEntry = false;
+			                        // Value types are detected for every series on the first row.
 
 			                        // Check first or last DataTime value and set series
 			                        // XValueType property accordingly.
@@ -822,9 +819,9 @@ namespace Dundas.Olap.WebUIControls
 				                        else
 				                        {
 					                        // An empty member name yields today's date as an OLE
-					                        // Automation date when the first series in the list
-					                        // uses a time-stamp X axis, and 0 otherwise.
-					                        values[yValueNum] = ((Series)series[0]).isTimeStampXAxis() ? DateTime.Now.Date.ToOADate() : 0;
+					                        // Automation date when the series uses a time-stamp X
+					                        // axis, and 0 otherwise.
+					                        values[yValueNum] = s.isTimeStampXAxis() ? DateTime.Now.Date.ToOADate() : 0;
 				                        }
 			                        }
 	                            }
@@ -874,6 +871,7 @@ namespace Dundas.Olap.WebUIControls
 							}
                         }
                     }
+                    firstEntry = false;
 				}
 				while(moveNext);
 			}

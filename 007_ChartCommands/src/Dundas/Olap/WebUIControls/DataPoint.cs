@@ -312,9 +312,9 @@ namespace Dundas.Olap.WebUIControls {
                 dp.valuesY[i] = reader.ReadDouble();
             }
             BitVector32 bits = new BitVector32(reader.ReadInt32());
-            dp.wl = bits[0];
-            dp.b = bits[1];
-            dp.c = bits[2];
+            dp.wl = bits[1];
+            dp.b = bits[2];
+            dp.c = bits[4];
             return dp;
         }
         internal static void Serialize(DataPoint point, BinaryWriter writer, Stream stream) {
@@ -324,9 +324,9 @@ namespace Dundas.Olap.WebUIControls {
                 writer.Write(point.valuesY[i]);
             }
             BitVector32 bits = new BitVector32(0);
-            bits[0] = point.wl;
-            bits[1] = point.b;
-            bits[2] = point.c;
+            bits[1] = point.wl;
+            bits[2] = point.b;
+            bits[4] = point.c;
             writer.Write(bits .Data);
         }
         internal void ResizeYValues(int count) {

@@ -21,7 +21,7 @@ namespace Dundas.Olap.WebUIControls
 		/// <param name="series">Series to be sorted</param>
 		/// <param name="order">Order of sort.</param>
 		/// <param name="sortBy">Which X or Y should be sorted by. Possible values for sortBy parameter are:
-		/// "X", "Y", "AXISLABEL", "YN", where N is the one-based number of the Y value.</param>
+		/// "X", "Y", "AXISLABEL", "YN", where N is the zero-based number of the Y value.</param>
 		public DataPointComparer( Series series, PointsSortOrder order, string sortBy )
 		{
 			sortBy = sortBy.ToUpper(CultureInfo.InvariantCulture);
@@ -39,7 +39,7 @@ namespace Dundas.Olap.WebUIControls
 			}
 			else if (sortBy.Length == 2 && sortBy.StartsWith("Y") && Char.IsDigit(sortBy[1]))
 			{
-				m_YComponent = Int32.Parse(sortBy.Substring(1), CultureInfo.InvariantCulture) - 1;
+				m_YComponent = Int32.Parse(sortBy.Substring(1), CultureInfo.InvariantCulture);
 			}
 			else
 			{

@@ -509,7 +509,7 @@ namespace Dundas.Olap.WebUIControls {
                 finally {
                     // Reset intervals on all axes.
                     if (this.ChartAreas.Count > 0) {
-                        foreach (Dundas.Charting.WebControl.Axis axis in this.ChartAreas[0].Axes) {
+                        foreach (Dundas.Olap.WebUIControls.Axis axis in this.ChartAreas[0].Axes) {
                             axis.Interval = double.NaN;
                             axis.LabelStyle.Interval = double.NaN;
                             axis.MajorGrid.Interval = double.NaN;
@@ -962,7 +962,7 @@ namespace Dundas.Olap.WebUIControls {
 #pragma warning disable 219
 
             // Create temporary series to ensure that specific child controls can be saved correctly.
-            Dundas.Charting.WebControl.Series tempSeries = new Dundas.Charting.WebControl.Series();
+            Dundas.Olap.WebUIControls.Series tempSeries = new Dundas.Olap.WebUIControls.Series();
             this.Series.Add(tempSeries);
 
             bool turnedValOff = Page.EnableEventValidation;

@@ -796,7 +796,7 @@ namespace Dundas.Olap.WebUIControls
                 }
 
                 // Get total toolbar rectangle height in percents
-                float totalHeight = ((float)ItemsHeight + (float)Border * 2.0f) * 100.0f / (chart.Height - 1);
+                float totalHeight = ((float)ItemsHeight + (float)Border * 2.0f) * 100.0f / ((float)chart.Height.Value - 1);
 
                 // Check total rectangle height
                 float minimumHeight = totalHeight + skinPos.Y + skinPos.Height;
@@ -833,12 +833,12 @@ namespace Dundas.Olap.WebUIControls
 
                 // Convert to rectangle
                 Point pos = Point.Empty;
-                pos.X = (int)System.Math.Round((position.X * (float)(chart.Width - 1)) / 100.0f);
-                pos.Y = (int)System.Math.Round((position.Y * (float)(chart.Height - 1)) / 100.0f);
+                pos.X = (int)System.Math.Round((position.X * (float)((float)chart.Width.Value - 1)) / 100.0f);
+                pos.Y = (int)System.Math.Round((position.Y * (float)((float)chart.Height.Value - 1)) / 100.0f);
 
                 Size size = Size.Empty;
-                size.Width = (int)System.Math.Round((position.Width * (float)(chart.Width - 1)) / 100.0f);
-                size.Height = (int)System.Math.Round((position.Height * (float)(chart.Height - 1)) / 100.0f);
+                size.Width = (int)System.Math.Round((position.Width * (float)((float)chart.Width.Value - 1)) / 100.0f);
+                size.Height = (int)System.Math.Round((position.Height * (float)((float)chart.Height.Value - 1)) / 100.0f);
 
                 // +1 pixel - necessary when the chart is too small
                 size.Width += 1;
@@ -862,7 +862,7 @@ namespace Dundas.Olap.WebUIControls
 
             // Calculate retangle height (in percent)
             float totalHeight = (float)(ItemsHeight + Border * 2);
-            totalHeight = (totalHeight * 100) / (float)(GetChartUI().GetChart().Height - 1);
+            totalHeight = (totalHeight * 100) / (float)(GetChartUI().GetChart().Height.Value - 1);
 
             // Calculate skin adjustment size
             RectangleF skinSize = this.GetSkinMargins(g);
@@ -1023,11 +1023,11 @@ namespace Dundas.Olap.WebUIControls
             var padding = new RectangleF(leftPadding + BorderWidth / 2.0F, topPadding + BorderWidth / 2.0F, rightPadding + BorderWidth / 2.0F, bottomPadding + BorderWidth / 2.0F);
 
             // Convert to percentage value.
-            padding.X = padding.X * 100 / (chart.Width - 1);
-            padding.Width = padding.Width * 100 / (chart.Width - 1);
+            padding.X = padding.X * 100 / ((float)chart.Width.Value - 1);
+            padding.Width = padding.Width * 100 / ((float)chart.Width.Value - 1);
 
-            padding.Y = padding.Y * 100 / (chart.Height - 1);
-            padding.Height = padding.Height * 100 / (chart.Height - 1);
+            padding.Y = padding.Y * 100 / ((float)chart.Height.Value - 1);
+            padding.Height = padding.Height * 100 / ((float)chart.Height.Value - 1);
 
             return padding;
         }
@@ -1072,10 +1072,10 @@ namespace Dundas.Olap.WebUIControls
                 // Adjust to the default width
                 if(this.Position.Width <= 0f)
                 {
-                    boundingRect.Width = chart.Width;
-                    if(boundingRect.X + boundingRect.Width > chart.Width - skinPos.Width)
+                    boundingRect.Width = (float)chart.Width.Value;
+                    if(boundingRect.X + boundingRect.Width > (float)chart.Width.Value - skinPos.Width)
                     {
-                        boundingRect.Width = chart.Width - skinPos.Width - boundingRect.X;
+                        boundingRect.Width = (float)chart.Width.Value - skinPos.Width - boundingRect.X;
                     }
                 }
 
