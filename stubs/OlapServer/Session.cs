@@ -37,6 +37,16 @@ namespace OlapServer
             return SessionSets.TryGetValue(cubeName, out sets) ? sets.Keys.ToList() : new List<string>();
         }
 
+        /// <summary>The named sets of a cube followed by the session sets created on it.</summary>
+        public IList<NamedSet> GetNamedSets(string cubeName)
+        {
+            Cube cube = Catalog.FindCube(cubeName);
+            List<NamedSet> list = cube == null ? new List<NamedSet>() : cube.NamedSets.ToList();
+            foreach (string s in GetSessionSetNames(cubeName))
+                list.Add(new NamedSet { Name = s, Caption = s, Description = string.Empty, Expression = string.Empty, DisplayFolder = string.Empty, Dimensions = string.Empty });
+            return list;
+        }
+
         /// <summary>
         /// A schema rowset: DBSCHEMA_CATALOGS, MDSCHEMA_CUBES, MDSCHEMA_DIMENSIONS, MDSCHEMA_MEASUREGROUPS, MDSCHEMA_MEASURES,
         /// MDSCHEMA_SETS or MDSCHEMA_KPIS. Restrictions are matched by position against the rowset's restriction columns
