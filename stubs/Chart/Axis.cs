@@ -38,13 +38,14 @@ namespace Dundas.Olap.WebUIControls
             this.area = area;
             axisType = name;
             vertical = name == AxisName.Y || name == AxisName.Y2;
+            AxisPosition = name == AxisName.X ? AxisPosition.Bottom : name == AxisName.Y ? AxisPosition.Left : name == AxisName.X2 ? AxisPosition.Top : AxisPosition.Right;
             View = new AxisDataView(this);
             MajorGrid = new Grid { OwnerAxis = this, Enabled = true, LineColor = Color.Black };
             MinorGrid = new Grid { OwnerAxis = this, Enabled = false, LineColor = Color.Black };
             MajorTickMark = new TickMark { OwnerAxis = this, Enabled = true, Size = 1 };
             MinorTickMark = new TickMark { OwnerAxis = this, Enabled = false, Size = 0.5f };
             LabelStyle = new Dundas.Charting.WebControl.Label { Axis = this };
-            ScrollBar = new AxisScrollBar();
+            ScrollBar = new AxisScrollBar { axis = this };
             CustomLabels = new CustomLabelsCollection(this);
             SubAxes = new SubAxisCollection(this);
         }

@@ -80,6 +80,8 @@ namespace Dundas.Olap.WebUIControls
             AxisX2.Enabled = AxisEnabled.False;
             AxisY2.Enabled = AxisEnabled.False;
             Axes.Add(AxisX); Axes.Add(AxisY); Axes.Add(AxisX2); Axes.Add(AxisY2);
+            CursorX = new Cursor { axis = AxisX };
+            CursorY = new Cursor { axis = AxisY };
         }
         public ChartArea(string name) : this() { Name = name; }
 
@@ -103,8 +105,8 @@ namespace Dundas.Olap.WebUIControls
         public ElementPosition InnerPlotPosition { get; set; } = new ElementPosition();
         public string AlignWithChartArea { get; set; } = "NotSet";
         public List<string> AttachedSeriesNames { get; set; } = new List<string>();
-        public Cursor CursorX { get; set; } = new Cursor();
-        public Cursor CursorY { get; set; } = new Cursor();
+        public Cursor CursorX { get; set; }
+        public Cursor CursorY { get; set; }
         public SmartLabels akd { get; set; } = new SmartLabels();
         // circular (radar) areas: series drawn and the matrix used for 3D
         public ArrayList air { get; set; } = new ArrayList();

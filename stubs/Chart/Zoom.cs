@@ -12,42 +12,123 @@ using Dundas.Olap.WebUIControls;
 using Dundas.Charting.WebControl.ChartTypes;
 using Dundas.Charting.WebControl.Utilities;
 
-
 namespace ChartCommands
 {
+    /// <summary>
+    /// Zoom handler of one chart area: its axes' zoom states, the area and plot rectangles in pixels,
+    /// saving/restoring the axis states around a zoom step, and the points under a position.
+    /// </summary>
     public class AreaZoomer : IDisposable
     {
-        public RectangleF GetAreaRectangle() {  return default; }
-        public RectangleF GetPlotRectangle() {  return default; }
-        public ChartArea GetChartArea() {  return default; }
-        internal ChartZoomController GetController() {  return default; }
-        public Hashtable GetStateValues() {  return default; }
-        public object GetClientId(object p0) {  return default; }
-        public object GetChart() {  return default; }
-        public RectangleF GetPixelRectangle() {  return default; }
-        internal AreaZoomer(ChartArea area, ChartZoomController p1) { }
+        private readonly ChartArea area;
+        private readonly ChartZoomController controller;
+        private RectangleF areaRect, plotRect;
+        private int x = -1, y = -1;
+        private List<AxisState> captured;
+
         public AreaZoomer() { }
-        public bool b() {  return default; }
-        public void Dispose() { }
-        public string a() {  return default; }
-        internal AxisZoomState a(object savedStates) {  return default; }
-        public List<DataPoint2> a(object x, object y) {  return default; }
-        public void c() { }
+        internal AreaZoomer(ChartArea area, ChartZoomController controller)
+        {
+            this.area = area;
+            this.controller = controller;
+            bfi = new List<AxisZoomState>();
+            foreach (Axis axis in area.Axes) bfi.Add(new AxisZoomState(axis, this));
+        }
+
         internal List<AxisZoomState> bfi { get; set; }
-        public void h() { }
-        internal List<AxisState> dfs() {  return default; }
-        public void d() { }
-        public void l() { }
-        public void e() { }
-        public void m() { }
-        public RectangleF dfy() {  return default; }
-        public void n() { }
-        public void k() { }
-        public void i() { }
-        public void SetRegions(RectangleF p0, RectangleF p1) { }
-        public void Init(int x, int y) { }
-        public List<DataPoint2> Execute(Bitmap t, bool hover) {  return default; }
-        public void Release() { }
+        public ChartArea GetChartArea() { return area; }
+        internal ChartZoomController GetController() { return controller; }
+        public Chart GetChart() { return area.Common == null ? null : area.Common.Chart; }
+        /// <summary>Name of the area.</summary>
+        public string a() { return area.Name; }
+        /// <summary>True when zooming is on for the area (a cursor allows user zoom or selection).</summary>
+        public bool b() { return area.CursorX.UserEnabled || area.CursorX.UserSelection || area.CursorY.UserEnabled || area.CursorY.UserSelection; }
+
+        private RectangleF ToPixels(RectangleF rel)
+        {
+            Chart chart = GetChart();
+            float w = chart == null ? 100 : (float)chart.Width.Value - 1, h = chart == null ? 100 : (float)chart.Height.Value - 1;
+            return new RectangleF(rel.X * w / 100, rel.Y * h / 100, rel.Width * w / 100, rel.Height * h / 100);
+        }
+        public RectangleF GetAreaRectangle() { return areaRect.IsEmpty ? ToPixels(area.Position.ToRectangleF()) : areaRect; }
+        public RectangleF GetPlotRectangle() { return plotRect.IsEmpty ? ToPixels(area.PlotArea) : plotRect; }
+        public RectangleF GetPixelRectangle() { return Rectangle.Round(GetAreaRectangle()); }
+        /// <summary>Area position relative to the whole picture, in percent (the zoomed image keeps it).</summary>
+        public RectangleF dfy() { return area.Position.ToRectangleF(); }
+        /// <summary>Uses these pixel rectangles for the area and plot (empty: the painted ones).</summary>
+        public void a(RectangleF areaRectangle, RectangleF plotRectangle) { areaRect = areaRectangle; plotRect = plotRectangle; }
+        public void SetRegions(RectangleF areaRectangle, RectangleF plotRectangle) { a(areaRectangle, plotRectangle); }
+        public string GetClientId(string suffix) { Chart chart = GetChart(); return (chart == null ? "" : chart.ClientID) + "_" + area.Name + suffix; }
+
+        /// <summary>Zoom state of the axis at a side of the area.</summary>
+        internal AxisZoomState a(AxisPosition position)
+        {
+            foreach (AxisZoomState state in bfi) if (state.GetAxisPosition() == position) return state;
+            return null;
+        }
+        /// <summary>Values of each axis zoom state, by axis name.</summary>
+        public Hashtable GetStateValues()
+        {
+            Hashtable values = new Hashtable();
+            foreach (AxisZoomState state in bfi) values[state.GetAxis().Name] = new double[] { state.GetMinimumValue(), state.GetMaximumValue() };
+            return values;
+        }
+
+        /// <summary>Saved settings of the area's axes.</summary>
+        internal List<AxisState> dfs()
+        {
+            List<AxisState> list = new List<AxisState>();
+            foreach (Axis axis in area.Axes) { AxisState s = new AxisState(axis); s.Save(); list.Add(s); }
+            return list;
+        }
+        /// <summary>Puts the saved axis settings back.</summary>
+        internal void a(List<AxisState> saved) { foreach (AxisState s in saved) s.Restore(); }
+
+        // zoom steps: capture the axes, apply the zoom ranges and label fitting, paint, then restore
+        public void d() { captured = dfs(); foreach (AxisZoomState s in bfi) s.CaptureAxisState(); }
+        public void l() { foreach (AxisZoomState s in bfi) s.ApplyZoomRange(); }
+        public void e() { foreach (AxisZoomState s in bfi) s.SaveZoomState(); }
+        public void h() { foreach (AxisZoomState s in bfi) s.LoadZoomState(); }
+        public void c() { foreach (AxisZoomState s in bfi) s.SaveAxisIntervals(); }
+        public void n() { foreach (AxisZoomState s in bfi) s.BeginLabelAutoFitOverride(); }
+        public void k() { foreach (AxisZoomState s in bfi) s.ApplyAxisState(); }
+        public void i() { foreach (AxisZoomState s in bfi) s.EndLabelAutoFitOverride(); }
+        public void m() { if (captured != null) a(captured); }
+        /// <summary>Turns the zoomed ranges on or off for all axes.</summary>
+        public void a(bool enable) { foreach (AxisZoomState s in bfi) s.SetZoomedRange(enable); }
+
+        /// <summary>Remembers the pixel position the next lookup is for.</summary>
+        public void a(int px, int py) { x = px; y = py; }
+        public void Init(int px, int py) { a(px, py); }
+
+        /// <summary>Points of the area's series whose map region holds the remembered position.</summary>
+        public List<DataPoint2> a(Bitmap areaImage, bool force)
+        {
+            List<DataPoint2> found = new List<DataPoint2>();
+            Chart chart = GetChart();
+            if (chart == null || x < 0) return found;
+            PointF rel = chart.atv.og.GetRelativePoint(new PointF(x, y));
+            foreach (HotRegion region in area.Common.HotRegionsList.regions)
+            {
+                DataPoint p = region.Payload as DataPoint;
+                if (p == null || !region.Bounds.Contains(rel)) continue;
+                if (p.wm == null || p.wm.ChartArea != area.Name && p.wm.ChartArea.Length > 0) continue;
+                found.Add(new DataPoint2(p, region.Index));
+            }
+            if (found.Count == 0 && force)
+            {
+                double value = area.AxisX.PixelPositionToValue(x, true);
+                foreach (Series s in area.AreaSeries())
+                {
+                    int i = (int)Math.Round(value) - 1;
+                    if (i >= 0 && i < s.Points.Count) found.Add(new DataPoint2(s.Points[i], i));
+                }
+            }
+            return found;
+        }
+        public List<DataPoint2> Execute(Bitmap areaImage, bool force) { return a(areaImage, force); }
+        public void Release() { Dispose(); }
+        public void Dispose() { if (area != null && area.aiv == this) area.aiv = null; }
     }
 }
 
@@ -89,24 +170,43 @@ namespace Dundas.Olap.WebUIControls
 
     public class AxisScrollBar
     {
-        public RectangleF GetScrollBarRectangle() {  return default; }
+        internal Axis axis;
         public ScrollBarButtonStyle Buttons { get; set; }
-        public Color ButtonColor { get; set; }
-        public Color BackColor { get; set; }
+        public Color ButtonColor { get; set; } = SystemColors.Control;
+        public Color BackColor { get; set; } = SystemColors.Control;
+        public bool Enabled { get; set; } = true;
+        public double Size { get; set; } = 14;
+        /// <summary>Scroll bar band along the axis, in percent of the picture (below/left of the plot).</summary>
+        public RectangleF GetScrollBarRectangle()
+        {
+            if (axis == null || axis.ChartArea == null) return RectangleF.Empty;
+            RectangleF plot = axis.ChartArea.PlotArea;
+            return axis.vertical ? new RectangleF(plot.X - 2, plot.Y, 2, plot.Height) : new RectangleF(plot.X, plot.Bottom, plot.Width, 2);
+        }
     }
 
+    /// <summary>Selection cursor of an area axis.</summary>
     public class Cursor
     {
-        public Axis GetAxis() {  return default; }
+        internal Axis axis;
+        public Axis GetAxis() { return axis; }
         public bool UserEnabled { get; set; }
         public bool UserSelection { get; set; }
     }
 
+    /// <summary>A point found under a zoom position: its series, index, tooltip and link.</summary>
     public class DataPoint2
     {
-        public object c() {  return default; }
-        public string a() {  return default; }
-        public string b() {  return default; }
-        public object GetOutput() {  return default; }
+        private readonly DataPoint point;
+        private readonly int index;
+        public DataPoint2() { }
+        internal DataPoint2(DataPoint point, int index) { this.point = point; this.index = index; }
+        /// <summary>Index of the point in its series.</summary>
+        public int c() { return index; }
+        /// <summary>Series name.</summary>
+        public string a() { return point.wm == null ? "" : point.wm.Name; }
+        /// <summary>Tooltip of the point with its keywords replaced.</summary>
+        public string b() { return point.ReplaceKeywords(point.ToolTip); }
+        public DataPoint GetOutput() { return point; }
     }
 }
