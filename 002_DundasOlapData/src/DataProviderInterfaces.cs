@@ -217,6 +217,7 @@ namespace Dundas.Olap.Data
 		Unknown = 0,
 		Time = 0x0001,
 		Measure = 0x0002,
+		Measures = Measure,
 		Other = 0x0003,
 		Quantitative = 0x0005,
 		Accounts = 0x0006,
@@ -332,7 +333,11 @@ namespace Dundas.Olap.Data
 		/// <summary>
 		/// The schema is loaded with its members; child members fetched later are replaced by the preloaded instances.
 		/// </summary>
-		PreloadedCache = 3
+		PreloadedCache = 3,
+		/// <summary>
+		/// A cache held by the data provider instance itself.
+		/// </summary>
+		InMemoryCache = 4
 	}
 
 
