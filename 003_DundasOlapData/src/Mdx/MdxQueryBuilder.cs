@@ -182,7 +182,8 @@ namespace Dundas.Olap.Data.Mdx
                 namedSets.Clear();
 
                 positionMembers[0] = cellSetPaging.CategoricalPageIndex * cellSetPaging.PageSize;
-                positionMembers[1] = cellSetPaging.SeriesPageIndex * cellSetPaging.PageSize; ;
+                if( requestedAxes.Count > 1 )
+                    positionMembers[1] = cellSetPaging.SeriesPageIndex * cellSetPaging.PageSize;
 
                 // create the NamedSets
                 for( int index = 0; index < requestedAxes.Count; index++ )
@@ -232,13 +233,14 @@ namespace Dundas.Olap.Data.Mdx
                 int position = 0;
 
                 // get the members and paging information
-                string[] positionalMembers = new string[]{ string.Empty, string.Empty };
+                string[] positionalMembers = new string[ Math.Max( requestedAxes.Count, 2 ) ];
                 foreach( AxisDescriptor axis in requestedAxes )
                 {
                     string axisSetExpression = GetSetExpression( axis, false );
                     KeyValuePair<string, string> createSetSyntaxKV = new KeyValuePair<string, string>( namedSets[position], axisSetExpression );
 
-                    createSetSyntax.Add( createSetSyntaxKV );
+                    // the axis sets come first: the NONEMPTY sets name the sets of other axes
+                    createSetSyntax.Insert( position, createSetSyntaxKV );
 
                     if( axis.Dimensions.Count > 0 )
                     {
