@@ -301,7 +301,7 @@ namespace Dundas.Olap.Data.Adomd
 					if (this._catalog.ActiveConnection != null)
 					{
 						this._catalog.ActiveConnection = null;
-						Marshal.ReleaseComObject(this._catalog);
+						if (Marshal.IsComObject(this._catalog)) Marshal.ReleaseComObject(this._catalog);
 						this._catalog = null;
 					}
 
@@ -311,11 +311,11 @@ namespace Dundas.Olap.Data.Adomd
 						{
                             this._cellSet.Close();
 						}
-                        Marshal.ReleaseComObject(this._cellSet);
+                        if (Marshal.IsComObject(this._cellSet)) Marshal.ReleaseComObject(this._cellSet);
                         this._cellSet = null;
 					}
 
-					Marshal.ReleaseComObject(this._connection);
+					if (Marshal.IsComObject(this._connection)) Marshal.ReleaseComObject(this._connection);
                     this._connection = null;
 				}
 			}
@@ -435,7 +435,7 @@ namespace Dundas.Olap.Data.Adomd
 						// by the time we got here so no need for the one we just created
 						connection.Close();
 						// Execute the underlying COM function call needed to release the reference
-						Marshal.ReleaseComObject(connection);
+						if (Marshal.IsComObject(connection)) Marshal.ReleaseComObject(connection);
 					}
 				}
 			}
@@ -467,6 +467,7 @@ namespace Dundas.Olap.Data.Adomd
                     // Re-connect and create a new valid reference
                     this.CheckConnection();
                     adomdMember = _catalog.CubeDefs[member.GetDimension().ParentCubeDataSchema.CubeInfo.Name].GetSchemaObject(SchemaObjectTypeEnum.adObjectTypeMember, member.UniqueName) as ADOMD.Member;
+                    member.Properties.Remove( property );
                     member.Properties.Add( StringDecoder.DecodeString("ᒠᒟᒯᒯᒛᒡᒢᒫᒖᒫᒯᒢᒫᒖᒝᓋᒡᒜᒖᒪᒝᒭᒢᒖᒝᒙᒝᒡᒫᒯᒠᒜᒮᒞᒯᒟ") , adomdMember );
                 }
             }
@@ -1058,6 +1059,8 @@ namespace Dundas.Olap.Data.Adomd
 		/// <returns>Number of child members.</returns>
 		public virtual int GetLevelMembersCount(Level level)
 		{
+            this.CheckConnection();
+
 			ADOMD.Level adomdLevel = null;
 			foreach (CubeDef cube in this._catalog.CubeDefs)
 			{
@@ -1163,7 +1166,7 @@ namespace Dundas.Olap.Data.Adomd
         /// <returns></returns>
         public virtual CellSet ExecuteCellSet(string cubeName, CubeDataSchema cubeDataSchema, bool nonEmptyCellsOnly, AxisDescriptorCollection requestedAxes, AxisDescriptor slicerAxis)
         {
-            return this.ExecuteCellSet(cubeName, cubeDataSchema, nonEmptyCellsOnly, requestedAxes, slicerAxis, false);
+            return this.ExecuteCellSet(cubeName, cubeDataSchema, nonEmptyCellsOnly, requestedAxes, slicerAxis, true);
         }
 
 
@@ -1207,25 +1210,7 @@ namespace Dundas.Olap.Data.Adomd
 
                 this._currentCellSet = new CellSet(this);
 
-                foreach( ADOMD.Axis responseAxis in _cellSet.Axes )
-                {
-                    Axis nextAxis = new Axis();
-                    nextAxis.Name = responseAxis.Name;
-
-                    this._currentCellSet.Axes.Add( nextAxis );
-
-                    foreach( ADOMD.Position responsePosition in responseAxis.Positions )
-                    {
-                        Tuple nextTuple = new Tuple();
-                        nextAxis.TupleSet.Add( nextTuple );
-
-                        foreach( ADOMD.Member responseMember in responsePosition.Members)
-                        {
-                            Member nextMember = ConvertToMember( responseMember, null, null, true);
-                            nextTuple.Members.Add( nextMember );
-                        }
-                    }
-                }
+                Decompose(this._cellSet, this._currentCellSet, cubeName, isTotals);
                 this._currentCellSet.Parent = this._cellSet;
 
                 return this._currentCellSet;
@@ -1343,6 +1328,7 @@ namespace Dundas.Olap.Data.Adomd
             foreach (KeyValuePair<string, string> createSetExcpression in createSetExpressions)
             {
                 this.ExecuteCreateSessionSets(cubeName, createSetExcpression.Key, createSetExcpression.Value);
+                mdxQueryBuilder.GetDropSetCommand().Insert(0, createSetExcpression.Key);
             }
 
 
@@ -1361,7 +1347,7 @@ namespace Dundas.Olap.Data.Adomd
                     {
 
                         y = (int)totalCountCellSet.GetCell(new int[] { 0 }).Value;
-                        x = (int)totalCountCellSet.GetCell(new int[] { 1 }).Value;
+                        x = requestedAxes.Count > 1 ? (int)totalCountCellSet.GetCell(new int[] { 1 }).Value : 0;
 
                         paging.CellSetSize.SeriesCellSetCount = x;
                         paging.CellSetSize.CategoricalCellSetCount = y;
@@ -1373,6 +1359,7 @@ namespace Dundas.Olap.Data.Adomd
                     CellSet cellSet = null;
 
                     cellSet = this.ExecuteCellSet(cubeName, nonEmptyCellsOnly, NewQueryText);
+                    this._cellCount = 0;
 
                     foreach (string setName in mdxQueryBuilder.GetDropSetCommand())
                     {
@@ -1478,27 +1465,6 @@ namespace Dundas.Olap.Data.Adomd
                 nextAxis.Name = responseAxis.Name;
                 convertedCellSet.Axes.Add(nextAxis);
 
-                foreach (ADOMD.Position responsePosition in responseAxis.Positions)
-                {
-                    Tuple nextTuple = new Tuple();
-                    nextAxis.TupleSet.Add(nextTuple);
-
-                    foreach (ADOMD.Member responseMember in responsePosition.Members)
-                    {
-
-                        Member nextMember = ConvertToMember(responseMember, null, null, true );
-                        nextTuple.Members.Add(nextMember);
-
-                    }
-                }
-            }
-
-            foreach (ADOMD.Axis responseAxis in resultCellSet.Axes)
-            {
-                Axis nextAxis = new Axis();
-                nextAxis.Name = responseAxis.Name;
-                convertedCellSet.Axes.Add(nextAxis);
-
                 if( _cellCount == 0 || responseAxis.Positions.Count < ( _cellCount+1)  || isTotals )
                 {
                     foreach (ADOMD.Position responsePosition in responseAxis.Positions)
@@ -1557,12 +1523,12 @@ namespace Dundas.Olap.Data.Adomd
             bool nonEmptyCellsOnly, 
             AxisDescriptorCollection requestedAxisCollection, 
             AxisDescriptor slicerAxisDescriptor,
-            bool isTotals)
+            bool updateCurrentCellSet)
         {
             string commandText = string.Empty;
 
             commandText = this.mdxQueryBuilder.GetCommandText(cubeDataSchema, requestedAxisCollection, slicerAxisDescriptor, cubeName, nonEmptyCellsOnly);
-            return ExecuteCellSet(cubeName, nonEmptyCellsOnly, commandText, isTotals);
+            return ExecuteCellSet(cubeName, nonEmptyCellsOnly, commandText, !updateCurrentCellSet);
         }
 
 
