@@ -189,7 +189,7 @@ namespace Dundas.Olap.Data.AdomdNet
         private CellSet m_cellset2;
         private MdxQueryBuilder _mdxQueryBuilder;
         private bool _useImpersonation;
-        private Dictionary<string, Dundas.Olap.CubeDataSchema> _schemaMap;
+        private Dictionary<string, Dundas.Olap.Data.CubeDataSchema> _schemaMap;
         private bool _storeNativeObjects;
         private bool _sortDateDimensionByValue = true;
         private bool _dropSessionSetsEnabled = true;
@@ -198,7 +198,7 @@ namespace Dundas.Olap.Data.AdomdNet
         private bool _showBlankMembers = true;
         private string _blankMemberCaption = "[blank]";
         private string _sessionKey = string.Empty;
-        private SchemaCacheType cacheType = SchemaCacheType.Local;
+        private SchemaCacheType cacheType = SchemaCacheType.Session;
         private bool _shouldUpdateParentLevel = true;
         #endregion
 
@@ -206,7 +206,7 @@ namespace Dundas.Olap.Data.AdomdNet
         protected AdomdNetDataProvider(SerializationInfo info, StreamingContext context)
         {
             _mdxQueryBuilder = new MdxQueryBuilder(this.SupportsMultipleSlicerMemberSelection);
-            _connectionString = (string)info.GetValue("cs", typeof(string));
+            this.ConnectionString = (string)info.GetValue("cs", typeof(string));
             _commandTimeout = (int)info.GetValue("ct", typeof(int));
             this._sessionKey = (string)info.GetValue("Sn", typeof(string));
             this.CacheType = (SchemaCacheType)info.GetValue("cType", typeof(SchemaCacheType));
@@ -269,9 +269,10 @@ namespace Dundas.Olap.Data.AdomdNet
             }
             set
             {
-                if (!(string.IsNullOrEmpty(_connectionString) || _connectionString == value))
+                if (_connectionString != value)
                 {
                     _connectionString = value;
+                    _mdxQueryBuilder = new MdxQueryBuilder(this.SupportsMultipleSlicerMemberSelection);
                 }
             }
         }
@@ -360,7 +361,7 @@ namespace Dundas.Olap.Data.AdomdNet
             }
         }
 
-        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Browsable(true), Description("Gets or sets the location of the cube schema cache."), DefaultValue(SchemaCacheType.Local), Category("Caching")]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible), Browsable(true), Description("Gets or sets the location of the cube schema cache."), DefaultValue(SchemaCacheType.Session), Category("Caching")]
         public SchemaCacheType CacheType
         {
             get
@@ -374,30 +375,30 @@ namespace Dundas.Olap.Data.AdomdNet
         }
 
         [DefaultValue(null), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), Browsable(false), Description("Gets or sets the cached schema map.")]
-        public Dictionary<string, Dundas.Olap.CubeDataSchema> SchemaMap
+        public Dictionary<string, Dundas.Olap.Data.CubeDataSchema> SchemaMap
         {
             get
             {
                 if (_schemaMap == null && HttpContext.Current != null)
                 {
-                    if (this.CacheType == SchemaCacheType.Local && HttpContext.Current.Session != null)
+                    if (this.CacheType == SchemaCacheType.Session && HttpContext.Current.Session != null)
                     {
-                        _schemaMap = HttpContext.Current.Session[this.SessionKey] as Dictionary<string, Dundas.Olap.CubeDataSchema>;
+                        _schemaMap = HttpContext.Current.Session[this.SessionKey] as Dictionary<string, Dundas.Olap.Data.CubeDataSchema>;
                         if (_schemaMap == null)
                         {
-                            _schemaMap = new Dictionary<string, Dundas.Olap.CubeDataSchema>();
+                            _schemaMap = new Dictionary<string, Dundas.Olap.Data.CubeDataSchema>();
                             HttpContext.Current.Session[this.SessionKey] = _schemaMap;
                         }
                     }
-                    else if (this.CacheType == SchemaCacheType.Global && HttpContext.Current.Application != null)
+                    else if (this.CacheType == SchemaCacheType.Application && HttpContext.Current.Application != null)
                     {
                         try
                         {
                             this.Page.Application.Lock();
-                            _schemaMap = HttpContext.Current.Application[this.SessionKey] as Dictionary<string, Dundas.Olap.CubeDataSchema>;
+                            _schemaMap = HttpContext.Current.Application[this.SessionKey] as Dictionary<string, Dundas.Olap.Data.CubeDataSchema>;
                             if (_schemaMap == null)
                             {
-                                _schemaMap = new Dictionary<string, Dundas.Olap.CubeDataSchema>();
+                                _schemaMap = new Dictionary<string, Dundas.Olap.Data.CubeDataSchema>();
                                 HttpContext.Current.Application[this.SessionKey] = _schemaMap;
                             }
                         }
@@ -408,7 +409,7 @@ namespace Dundas.Olap.Data.AdomdNet
                     }
                     else
                     {
-                        _schemaMap = new Dictionary<string, Dundas.Olap.CubeDataSchema>();
+                        _schemaMap = new Dictionary<string, Dundas.Olap.Data.CubeDataSchema>();
                     }
                 }
 
@@ -417,11 +418,11 @@ namespace Dundas.Olap.Data.AdomdNet
             set
             {
                 this._schemaMap = value;
-                if (this.CacheType == SchemaCacheType.Local)
+                if (this.CacheType == SchemaCacheType.Session)
                 {
                     HttpContext.Current.Session[this.SessionKey] = this._schemaMap;
                 }
-                else if (this.CacheType == SchemaCacheType.Global)
+                else if (this.CacheType == SchemaCacheType.Application)
                 {
                     try
                     {
@@ -629,18 +630,18 @@ namespace Dundas.Olap.Data.AdomdNet
         /// </summary>
         /// <param name="cubeName">Name of the cube to retrieve OLAP schema information for.</param>
         /// <returns>Cube data schema containing all dimensions (and their hierarchies and levels), measures, etc.</returns>
-        public virtual Dundas.Olap.CubeDataSchema GetDataSchema(string cubeName)
+        public virtual Dundas.Olap.Data.CubeDataSchema GetDataSchema(string cubeName)
         {
             CheckConnection();
 
-            Dundas.Olap.CubeDataSchema dataSchema = GetCachedSchema(cubeName);
+            Dundas.Olap.Data.CubeDataSchema dataSchema = GetCachedSchema(cubeName);
 
             if (dataSchema != null)
             {
                 return dataSchema;
             }
 
-            dataSchema = new Dundas.Olap.CubeDataSchema(this);
+            dataSchema = new Dundas.Olap.Data.CubeDataSchema(this);
             if (cubeName.Length == 0 && _conn.Cubes.Count > 0)
             {
                 cubeName = _conn.Cubes[0].Name;
@@ -662,11 +663,11 @@ namespace Dundas.Olap.Data.AdomdNet
                     {
                         using (DataSet ds = (DataSet)_conn.GetSchemaDataSet(AdomdSchemaGuid.MeasureGroups, new object[] { null, null, cubeName, null }))
                         {
-                            if (ds.Tables.Count > 0 && ds.Tables[0].Columns.Contains("MEASUREGROUP_NAME") && ds.Tables[0].Columns.Contains("MEASURE_NAME"))
+                            if (ds.Tables.Count > 0 && ds.Tables[0].Columns.Contains("MEASUREGROUP_NAME") && ds.Tables[0].Columns.Contains("MEASUREGROUP_CAPTION"))
                             {
                                 foreach (DataRow row in ds.Tables[0].Rows)
                                 {
-                                    measureGroupMap.Add((string)row["MEASUREGROUP_NAME"], (string)row["MEASURE_NAME"]);
+                                    measureGroupMap.Add((string)row["MEASUREGROUP_NAME"], (string)row["MEASUREGROUP_CAPTION"]);
                                 }
                             }
                         }
@@ -758,7 +759,7 @@ namespace Dundas.Olap.Data.AdomdNet
                     nmembers = l.GetMembers(startPosition, count);
                 }
 
-                Dundas.Olap.CubeDataSchema dataSchema = this.GetDataSchema(cube.Name);
+                Dundas.Olap.Data.CubeDataSchema dataSchema = this.GetDataSchema(cube.Name);
                 if (dataSchema != null)
                 {
                     foreach (Microsoft.AnalysisServices.AdomdClient.Member mem in nmembers)
@@ -794,7 +795,7 @@ namespace Dundas.Olap.Data.AdomdNet
                 Microsoft.AnalysisServices.AdomdClient.Member nparentMember = nmember.Parent;
                 if (nparentMember != null)
                 {
-                    Dundas.Olap.CubeDataSchema dataSchema;
+                    Dundas.Olap.Data.CubeDataSchema dataSchema;
                     if (member.GetDimension() != null)
                     {
                         dataSchema = member.GetDimension().ParentCubeDataSchema;
@@ -842,7 +843,7 @@ namespace Dundas.Olap.Data.AdomdNet
 
             bool orderByProperty = this.ShouldOrderChildMembersByProperty(member);
 
-            string query = _mdxQueryBuilder.GetChildMembersCommandText(member, start, (int)count, memberSortOrder, orderByProperty);
+            string query = _mdxQueryBuilder.BuildMemberRankSet(member, start, (int)count, memberSortOrder, orderByProperty);
             if (!string.IsNullOrEmpty(query))
             {
                 using (AdomdCommand cmd = new AdomdCommand())
@@ -951,7 +952,7 @@ namespace Dundas.Olap.Data.AdomdNet
 
         public virtual CellSet ExecuteGetCount(string cubeName, string queryText, string slicer)
         {
-            string template = "SELECT Count(*) From [{0}] {1}";
+            string template = "WITH {1} FROM [{0}]";
             string query = string.Format(template, EscapeMdxName(cubeName), queryText);
             if (!string.IsNullOrEmpty(slicer))
                 query += " WHERE " + slicer;
@@ -984,10 +985,9 @@ namespace Dundas.Olap.Data.AdomdNet
             string priQueryText = string.Empty;
             KeyValuePair<string, string>[] expWithSet = this._mdxQueryBuilder.GetCreateSetCommand();
             string slicerClause = string.Empty;
-            for (int i = 0; i < expWithSet.Length / 2; ++i)
+            for (int i = 0; i < expWithSet.Length; ++i)
             {
                 this.ExecuteCreateSessionSets(cubeName, expWithSet[i].Key, expWithSet[i].Value);
-                this.ExecuteCreateSessionSets(cubeName, expWithSet[i + expWithSet.Length / 2].Key, expWithSet[i + expWithSet.Length / 2].Value);
             }
 
             priQueryText = queryText;
@@ -1203,11 +1203,11 @@ namespace Dundas.Olap.Data.AdomdNet
 
         #region PopulateInternalData
 
-        private static void PopulateMeasures(Dundas.Olap.CubeDataSchema dataSchema, CubeDef cube, Dictionary<string, string> measureGroupMap)
+        private static void PopulateMeasures(Dundas.Olap.Data.CubeDataSchema dataSchema, CubeDef cube, Dictionary<string, string> measureGroupMap)
         {
             foreach (Microsoft.AnalysisServices.AdomdClient.Measure m in cube.Measures)
             {
-                Dundas.Olap.Measure measure = new Dundas.Olap.Measure();
+                Dundas.Olap.Data.Measure measure = new Dundas.Olap.Data.Measure();
                 measure.Name = m.Name;
                 measure.UniqueName = m.UniqueName;
                 measure.Caption = m.Caption;
@@ -1252,7 +1252,7 @@ namespace Dundas.Olap.Data.AdomdNet
             }
         }
 
-        private static Dundas.Olap.DimensionType AdomdDimtype_to_DundasDimType(DimensionTypeEnum dimType)
+        private static Dundas.Olap.Data.DimensionType AdomdDimtype_to_DundasDimType(DimensionTypeEnum dimType)
         {
             try
             {
@@ -1264,7 +1264,7 @@ namespace Dundas.Olap.Data.AdomdNet
             return 0;
         }
 
-        private static Dundas.Olap.LevelType AdomdLevelType_to_DundasLevelType(LevelTypeEnum levelType)
+        private static Dundas.Olap.Data.LevelType AdomdLevelType_to_DundasLevelType(LevelTypeEnum levelType)
         {
             try
             {
@@ -1293,9 +1293,9 @@ namespace Dundas.Olap.Data.AdomdNet
             return ret;
         }
 
-        private Member AdomdMember2Member(Microsoft.AnalysisServices.AdomdClient.Member m, Dundas.Olap.Level parentLevel, Dundas.Olap.Member parentMember, bool lazy)
+        private Member AdomdMember2Member(Microsoft.AnalysisServices.AdomdClient.Member m, Dundas.Olap.Data.Level parentLevel, Dundas.Olap.Data.Member parentMember, bool lazy)
         {
-            Dundas.Olap.Member member = new Dundas.Olap.Member();
+            Dundas.Olap.Data.Member member = new Dundas.Olap.Data.Member();
             // In case if short member name is defined, use it instead of member name which is filled with path from root.
             Microsoft.AnalysisServices.AdomdClient.MemberProperty shortNameProp = m.MemberProperties.Find("MEMBER_NAME");
             if (null != shortNameProp)
@@ -1375,7 +1375,7 @@ namespace Dundas.Olap.Data.AdomdNet
             foreach (Microsoft.AnalysisServices.AdomdClient.NamedSet ns in cube.NamedSets)
             {
                 bool isHidden = false;
-                foreach (string dropSetName in this._mdxQueryBuilder.GetSessionSetNames())
+                foreach (string dropSetName in this._mdxQueryBuilder.GetMemberNames())
                 {
                     if (ns.Name == dropSetName)
                     {
@@ -1386,7 +1386,7 @@ namespace Dundas.Olap.Data.AdomdNet
 
                 if (!isHidden)
                 {
-                    Dundas.Olap.NamedSet set = new Dundas.Olap.NamedSet();
+                    Dundas.Olap.Data.NamedSet set = new Dundas.Olap.Data.NamedSet();
                     set.Name = ns.Name;
                     set.Expression = ns.Expression;
                     set.Description = ns.Description;
@@ -1420,7 +1420,7 @@ namespace Dundas.Olap.Data.AdomdNet
         {
             foreach (Microsoft.AnalysisServices.AdomdClient.Dimension dim in cube.Dimensions)
             {
-                Dundas.Olap.Dimension dimension = new Dundas.Olap.Dimension();
+                Dundas.Olap.Data.Dimension dimension = new Dundas.Olap.Data.Dimension();
                 dimension.DimensionType = AdomdDimtype_to_DundasDimType(dim.DimensionType);
                 dimension.Name = dim.Name;
                 dimension.UniqueName = dim.UniqueName;
@@ -1451,7 +1451,7 @@ namespace Dundas.Olap.Data.AdomdNet
             {
                 isAdhoc = true;
             }
-            Dundas.Olap.Hierarchy hier = new Dundas.Olap.Hierarchy(isAdhoc);
+            Dundas.Olap.Data.Hierarchy hier = new Dundas.Olap.Data.Hierarchy(isAdhoc);
             try
             {
                 hier.DisplayFolder = h.DisplayFolder;
@@ -1469,7 +1469,7 @@ namespace Dundas.Olap.Data.AdomdNet
 
             foreach (Microsoft.AnalysisServices.AdomdClient.Level l in h.Levels)
             {
-                Dundas.Olap.Level level = new Dundas.Olap.Level();
+                Dundas.Olap.Data.Level level = new Dundas.Olap.Data.Level();
                 level.LevelType = AdomdLevelType_to_DundasLevelType(l.LevelType);
                 level.Name = l.Name;
                 level.UniqueName = l.UniqueName;
@@ -1545,13 +1545,13 @@ namespace Dundas.Olap.Data.AdomdNet
             k.Methods.Add(expr);
             expr = new KpiExpression(k);
             expr.Name = "Status";
-            expr.Expression = (Dundas.Olap.MeasureType.Kpis + "Status");
+            expr.Expression = (Dundas.Olap.Data.MeasureType.Kpis + "Status");
             expr.Caption = "Status";
             ConfigureKpiExpression(expr, kpi, KpiExpression.KPI_STATUS);
             k.Methods.Add(expr);
             expr = new KpiExpression(k);
             expr.Name = "Trend";
-            expr.Expression = (Dundas.Olap.MeasureType.Kpis + "Trend");
+            expr.Expression = (Dundas.Olap.Data.MeasureType.Kpis + "Trend");
             expr.Caption = "Trend";
             ConfigureKpiExpression(expr, kpi, KpiExpression.KPI_TREND);
             k.Methods.Add(expr);
@@ -1561,7 +1561,7 @@ namespace Dundas.Olap.Data.AdomdNet
 
         private CellSet ConvertAdomdCellSet(Microsoft.AnalysisServices.AdomdClient.CellSet adomdCellSet, bool nonEmpty)
         {
-            Dundas.Olap.CellSet ret = new Dundas.Olap.CellSet(this);
+            Dundas.Olap.Data.CellSet ret = new Dundas.Olap.Data.CellSet(this);
 
             List<List<Cell>> cells = new System.Collections.Generic.List<System.Collections.Generic.List<Cell>>();
 
@@ -1611,7 +1611,7 @@ namespace Dundas.Olap.Data.AdomdNet
                     for (int i = 0; i < axis.Set.Tuples.Count; i++)
                     {
                         Microsoft.AnalysisServices.AdomdClient.Tuple tuple = adomdCellSet.Axes[0].Set.Tuples[i];
-                        cells.Add(new System.Collections.Generic.List<Dundas.Olap.Cell>());
+                        cells.Add(new System.Collections.Generic.List<Dundas.Olap.Data.Cell>());
 
                         Microsoft.AnalysisServices.AdomdClient.Cell theAdomdCell = adomdCellSet[tuple.TupleOrdinal];
                         Cell theOlapCell = null;
@@ -1686,7 +1686,7 @@ namespace Dundas.Olap.Data.AdomdNet
         /// <returns>Returns the number of members.</returns>
         public virtual int GetLevelMembersCount(Level level)
         {
-            string queryStr = _mdxQueryBuilder.GetMemberCountQueryExpression(level);
+            string queryStr = _mdxQueryBuilder.GetLevelReference(level);
             if (!string.IsNullOrEmpty(queryStr))
             {
                 int? count = this.ExecuteScalarCount(queryStr);
@@ -1722,7 +1722,7 @@ namespace Dundas.Olap.Data.AdomdNet
         /// <returns>Returns the number of members.</returns>
         public virtual int GetChildMembersCount(Member member)
         {
-            string queryStr = _mdxQueryBuilder.GetChildMemberCountQueryExpression(member);
+            string queryStr = _mdxQueryBuilder.GetMemberReference(member);
             if (!string.IsNullOrEmpty(queryStr))
             {
                 int? count = this.ExecuteScalarCount(queryStr);
@@ -1749,7 +1749,7 @@ namespace Dundas.Olap.Data.AdomdNet
 
             bool orderByProperty = this.ShouldOrderMembersByProperty(level);
 
-            string query = _mdxQueryBuilder.GetLevelMembersCommandText(level, start, count, memberSortOrder, orderByProperty);
+            string query = _mdxQueryBuilder.BuildLevelRankSet(level, start, count, memberSortOrder, orderByProperty);
             if (!string.IsNullOrEmpty(query))
             {
                 using (AdomdCommand cmd = new AdomdCommand())
