@@ -150,7 +150,7 @@ namespace Dundas.Charting.WebControl.Design
                     // While the last click hit a chart element, only the chart's own list is
                     // shown; the base data-source tasks appear only when nothing inside the chart
                     // is selected.
-                    if (this.ObjectInfo.HitElementType == ChartCommands.ContextElementType.None)
+                    if (this.ObjectInfo.HitElementType == Dundas.Olap.WebUIControls.ContextElementType.None)
                     {
                         designerActionLists.AddRange(base.ActionLists);
                     }
@@ -224,7 +224,7 @@ namespace Dundas.Charting.WebControl.Design
             ISelectionService selSvc = (ISelectionService)sender;
             // Selecting the chart itself keeps the current element selection; any other primary
             // selection, including none, resets it to (-1,-1), a point outside every chart pixel.
-            if (selSvc.PrimarySelection != base.Component)
+            if (selSvc.PrimarySelection != base.Component && this.Selector != null)
             {
                 this.Selector.SelectionPoint = new Point(-1, -1);
                 Invalidate();
@@ -257,11 +257,11 @@ namespace Dundas.Charting.WebControl.Design
                     if (handlerSection != null)
                     {
                         bool handlerFound = false;
-                        // Entries are matched on a Type string exactly equal to the handler's full
-                        // type name.
+                        // Entries are matched as the handler matches them: a Type string that starts
+                        // with the handler's type name, assembly-qualified or not.
                         foreach (HttpHandlerAction action in handlerSection.Handlers)
                         {
-                            if (action.Type == typeof(ChartHttpHandler).FullName)
+                            if (action.Type.StartsWith(ChartCommands.StringDecoder.Decode("ᒭᓞᓗᓍᓊᓜᒗᒸᓕᓊᓙᒗᓀᓎᓋᒾᒲᒬᓘᓗᓝᓛᓘᓕᓜᒗᒬᓑᓊᓛᓝᒱᓝᓝᓙᒱᓊᓗᓍᓕᓎᓛ")))
                             {
                                 handlerFound = true;
                                 break;
@@ -273,15 +273,15 @@ namespace Dundas.Charting.WebControl.Design
                             if (!handlerFound)
                             {
                                 HttpHandlerAction addedAction;
-                                addedAction = new HttpHandlerAction("ChartImg.axd",
-                                    "Dundas.Olap.WebUIControls.ChartHttpHandler,Dundas.Olap.WebUIControls,Version=6.0.0.0,Culture=neutral,PublicKeyToken=9ff39f4e82a918f9",
-                                    string.Empty, false);
+                                addedAction = new HttpHandlerAction(ChartCommands.StringDecoder.Decode("ᒸᓕᓊᓙᒬᓑᓊᓛᓝᒪᓡᓍᒗᓊᓡᓍ"),
+                                    ChartCommands.StringDecoder.Decode("ᒭᓞᓗᓍᓊᓜᒗᒸᓕᓊᓙᒗᓀᓎᓋᒾᒲᒬᓘᓗᓝᓛᓘᓕᓜᒗᒬᓑᓊᓛᓝᒱᓝᓝᓙᒱᓊᓗᓍᓕᓎᓛ"),
+                                    ChartCommands.StringDecoder.Decode("ᒓ"), false);
                                 handlerSection.Handlers.Add(addedAction);
                                 // The appSettings key is added only when missing, so an existing
                                 // value is kept as it is.
-                                if (config.AppSettings.Settings["Dundas.Olap.WebUIControls.ChartHttpHandler"] == null)
+                                if (config.AppSettings.Settings[ChartCommands.StringDecoder.Decode("ᒬᓑᓊᓛᓝᒱᓝᓝᓙᒱᓊᓗᓍᓕᓎᓛ")] == null)
                                     {
-                                        config.AppSettings.Settings.Add("Dundas.Olap.WebUIControls.ChartHttpHandler", "On|http://images.charts.example/Chart/Images/");
+                                        config.AppSettings.Settings.Add(ChartCommands.StringDecoder.Decode("ᒬᓑᓊᓛᓝᒱᓝᓝᓙᒱᓊᓗᓍᓕᓎᓛ"), ChartCommands.StringDecoder.Decode("ᒼᓝᓘᓛᓊᓐᓎᒦᓖᓎᓖᓘᓛᓢᒤᒽᓒᓖᓎᓘᓞᓝᒦᒚᒡᒙᒤᒾᓛᓕᒦᓧᒘᓝᓎᓖᓙᒘᒤ"));
                                     }
 
                                 // Modified mode writes only the changed sections back to the file.
@@ -1130,7 +1130,7 @@ namespace Dundas.Charting.WebControl.Design
             {
                 if (autoRun)
                 {
-                    if (MessageBox.Show("Unable to find Dundas.Olap.WebUIControls.dll assembly.\nSetup will not run the wizard.\nDo you wish to disable wizard auto run?", "Dundas.Olap.WebUIControls.dll", MessageBoxButtons.YesNo) == DialogResult.No)
+                    if (MessageBox.Show("Unable to find Dundas.Olap.WebUIControls.dll assembly.\nSetup will not run the wizard.\nDo you wish to disable wizard auto run?", "Dundas.Olap.WebUIControls.dll", MessageBoxButtons.YesNo) == DialogResult.Yes)
                     {
                         try
                         {
