@@ -19,6 +19,7 @@ using System.Security.Permissions;
 using Dundas.Olap.WebUIControls;
 using Dundas.UICompositionLibrary.Properties;
 using ChartCommands;
+using Cursor = System.Windows.Forms.Cursor;
 
 namespace Dundas.Charting.WebControl.Design
 {
@@ -80,7 +81,7 @@ namespace Dundas.Charting.WebControl.Design
 			{
 				items.Add(new DesignerActionMethodItem(
 					this,
-					"Icon", 
+					"InvokeProperties", 
 					string.Format("{0} '{1}' ICON", ChartLocalization.CE_SHOW_PROPERTIES, objectName), 
 					ChartLocalization.CE_CATEGORY_DUNDAS_ICON,
 					ChartLocalization.CE_CATEGORY_DUNDAS_ICON_DESCRIPTION
