@@ -155,7 +155,7 @@ namespace ChartCommands
                             // Exactly one value is treated as empty when its text contains a
                             // decoded marker, which hides the property; otherwise any value at all
                             // makes it visible.
-                            System.ComponentModel.TypeConverter.StandardValuesCollection standardValues = Converter.GetStandardValues(new Dundas.Charting.WebControl.Design.ChartActionList.TypeDescriptorContextImpl(this.GetTarget(), this));
+                            System.ComponentModel.TypeConverter.StandardValuesCollection standardValues = Converter.GetStandardValues(new ContextWrapper(new Dundas.Charting.WebControl.Design.ChartActionList.TypeDescriptorContextImpl(this.actionList, this), this.GetTarget()));
                             if (standardValues.Count == 1)
                             {
                                 return !standardValues[0].ToString().Contains(StringDecoder.Decode("ᒑᓗᓘᓗᓎᒒ"));
