@@ -121,6 +121,10 @@ namespace Dundas.Charting.WebControl.Design
 						
 					string[] s = ChartActionList.ExpandNames(value.ToString()).Split(' ');
 					title.Docking = (Docking)Enum.Parse(typeof(Docking), s[0], true);
+					// On a left or right side the placement's Top and Bottom are kept as the
+					// alignment's Left and Right, the reverse of the getter.
+					if (s[1] == ChartCommands.StringDecoder.a("ᒽᓘᓙ")) s[1] = ChartCommands.StringDecoder.a("ᒵᓎᓏᓝ");
+					else if (s[1] == ChartCommands.StringDecoder.a("ᒫᓘᓝᓝᓘᓖ")) s[1] = ChartCommands.StringDecoder.a("ᒻᓒᓐᓑᓝ");
 					title.Alignment = (System.Drawing.ContentAlignment)Enum.Parse(typeof(System.Drawing.ContentAlignment), ChartCommands.StringDecoder.a("ᒶᓒᓍᓍᓕᓎ")+s[1], true);
 				}	
 			}
