@@ -127,9 +127,9 @@ namespace ChartCommands{
                 if (serviceContainer != null)
                 {
                     ChartImage chartImage = (ChartImage)serviceContainer.GetService(typeof(ChartImage));
-                    if (chartImage != null)
+                    Series series = EditedSeries(context.Instance);
+                    if (chartImage != null && series != null)
                     {
-                        Series series = (Series)context.Instance;
 
                         string areaName = series.ChartArea;
                         Axis axis = null;
@@ -177,6 +177,23 @@ namespace ChartCommands{
 			return new StandardValuesCollection(list);
 
         }//End of method GetStandardValues
+
+        /// <summary>
+        /// Gets the series whose sub-axes are listed: the edited series, the first of several, or
+        /// the series selected in the smart-tag panel.
+        /// </summary>
+        private static Series EditedSeries(object instance)
+        {
+            if (instance is Array)
+            {
+                instance = ((Array)instance).Length > 0 ? ((Array)instance).GetValue(0) : null;
+            }
+            if (instance is Dundas.Charting.WebControl.Design.ChartActionList)
+            {
+                instance = ((Dundas.Charting.WebControl.Design.ChartActionList)instance).GetSelectedObject();
+            }
+            return instance as Series;
+        }
     }//End of class SubAxisNameConverter
 
 }
