@@ -54,7 +54,7 @@ namespace ChartCommands
 				}	
 			}
 
-			values.Add("(Not Set)");
+			values.Add(StringDecoder.Decode("ᒷᓘᓝᒼᓎᓝ"));
 
 			return new TypeConverter.StandardValuesCollection(values);
 		}

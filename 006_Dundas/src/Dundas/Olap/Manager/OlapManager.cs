@@ -634,7 +634,7 @@ namespace Dundas.Olap.Manager
 			{
 				if (dataProviderId == string.Empty && this.Site != null && this.Site.DesignMode)
 				{
-					return "(none)";
+					return DundasResSR.NotSet;
 				} 
 				return dataProviderId;
 			}
@@ -660,7 +660,7 @@ namespace Dundas.Olap.Manager
 		[EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
 		public bool ShouldSerializeDataProviderID()
 		{
-			if (this.dataProviderId.Equals("(none)"))
+			if (this.dataProviderId.Equals(DundasResSR.NotSet))
 			{
 				return false;
 			}

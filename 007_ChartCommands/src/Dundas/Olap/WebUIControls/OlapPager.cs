@@ -519,7 +519,7 @@ namespace Dundas.Olap.WebUIControls
             {
                 if ( ( olapManagerId == string.Empty ) && ( this.Site != null && this.Site.DesignMode ) )
                 {
-                    return ( "(none)" );
+                    return ( ChartCommands.StringDecoder.Decode("ᒷᓘᓝᒼᓎᓝ") );
                 }
 
                 return olapManagerId;
@@ -548,7 +548,7 @@ namespace Dundas.Olap.WebUIControls
         ]
         public bool ShouldSerializeOlapManagerID()
         {
-            if ( olapManagerId.Equals( "(none)" ) )
+            if ( olapManagerId.Equals( ChartCommands.StringDecoder.Decode("ᒷᓘᓝᒼᓎᓝ") ) )
             {
                 return false;
             }
