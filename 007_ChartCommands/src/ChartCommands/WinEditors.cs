@@ -20,7 +20,7 @@ namespace ChartCommands
 		private string m_propertyName = string.Empty;
 		public string ResultText = string.Empty;
 		private int m_maximumYValuesIndex = 9;
-        internal System.Collections.ArrayList Keywords;
+        internal System.Collections.ArrayList Keywords = new System.Collections.ArrayList();
 		private System.Windows.Forms.RichTextBox richTextBox;
         public Dundas.Charting.WebControl.Utilities.KeywordsRegistry Registry;
 		private System.Windows.Forms.GroupBox groupBox3;
@@ -325,10 +325,6 @@ namespace ChartCommands
 		private void okButton_Click(object sender, System.EventArgs e)
 		{
 			ResultText = richTextBox.Text;
-
-            // Turn all new keyword formats to old 
-            ResultText = ResultText.Replace("<<CHART:", "#" );
-            ResultText = ResultText.Replace("<<CHART>>", "#" );
 		}
 
         #endregion
@@ -367,20 +363,9 @@ namespace ChartCommands
 
             int position = richTextBox.SelectionStart;
 
-            // Turn backslashes into double backslashes
-            calcString = calcString.Replace( "\\", "<<<BSLASH>>>" );
-
-            // Determine the number of backslashes before the current text position
-            int backslashCount = 0;
-            for ( int i = 0; i < calcString.Length && i < position; i++)
-            {
-                if ( calcString[i] == '\\')
-                    backslashCount++;
-            }
-            position += backslashCount;
-
-            // Turn all other formatting characters into double characters
-            calcString = calcString.Replace( "\"", "\"\"" );
+            // Backslashes are held as one marker character until the text is escaped for RTF,
+            // so text positions do not move
+            calcString = calcString.Replace( "\\", "\u0004" );
 
 			string[] keywords;
 
@@ -432,7 +417,7 @@ namespace ChartCommands
                             string newStr = calcString.Substring(0, position2 );
                             string newInsert = string.Empty;
 
-                            newInsert += "<<CHART:";
+                            newInsert += "\u0001";
                             if( foundPosition)
                             {
                                 // Name of the keyword
@@ -441,18 +426,11 @@ namespace ChartCommands
                                 m_keywordStart = position2;
                                 m_keywordStart -= position - richTextBox.SelectionStart;
                                 m_keywordLength = calcKeywordLength;
-                                newInsert += "[";
+                                newInsert += "\u0002";
                             }
 
-                            newInsert += "<<<";
-                            newInsert += "<<<";
                             newInsert += calcString.Substring( position2 + 1, calcKeywordLength -1 );
-                            newInsert += ">>>";
-                            if( foundPosition)
-                            {
-                                newInsert += "]";
-                            }
-                            newInsert += ">>>>";
+                            newInsert += "\u0003";
 
                             newStr += newInsert;
                             newStr += calcString.Substring( position2 + calcKeywordLength );
@@ -481,12 +459,11 @@ namespace ChartCommands
                 updateButton.Enabled = false;
             }
 
-            // Second pass. Change the styling of the recognized text
-            calcString = calcString.Replace( "<<<<", "<<CHART:" );
-            calcString = calcString.Replace( ">>>>", ">>" );
-            calcString = calcString.Replace( "<<<BSLASH>>>", "<<CHART>>" );
-            calcString = calcString.Replace( "\"", "<<CHART>>" );
-            calcString = calcString.Replace( "<<CHART>><<CHART>>", "<<CHART>>" );
+            // Second pass. Escape the text for RTF, then turn the markers into RTF styling: keywords
+            // bold, the keyword at the cursor also underlined
+            calcString = calcString.Replace( "{", "\\{" ).Replace( "}", "\\}" ).Replace( "\u0004", "\\\\" );
+            calcString = calcString.Replace( "\r", "" ).Replace( "\n", "\\par " );
+            calcString = calcString.Replace( "\u0001", "{\\b #" ).Replace( "\u0002", "\\ul " ).Replace( "\u0003", "}" );
 
             return calcString.Replace( StringDecoder.Decode("ᒌᓈ"), StringDecoder.Decode("ᒌ") );
         }
