@@ -1,0 +1,188 @@
+// Client side of the OlapManager callbacks.
+// Every control's client action is written by OlapManager.GetCallbackEventReference as
+//   WebForm_DoCallback('<manager>', ScriptArguments, UpdateClientData, '-><target>||<types>-><args>->->', null, true);
+// ScriptArguments marks an argument that is built from that context string: the WebForm_DoCallback below
+// turns it into the <controlAction> request that the manager parses, and UpdateClientData applies the
+// manager's reply (<OlapControl ...>...</OlapControl> blocks joined by $$) to the page.
+
+var DundasOlap = window.DundasOlap || {};
+
+// The marker passed as the callback argument; it reads as empty text if it reaches the server unchanged.
+var ScriptArguments = { toString: function () { return ''; } };
+
+// Splits '-><target>||<type>|<type>-><args>->->' into target, comma-separated types and action.
+DundasOlap.parseContext = function (context) {
+    var text = context == null ? '' : String(context);
+    if (text.substring(0, 2) == '->') text = text.substring(2);
+    if (text.length >= 4 && text.substring(text.length - 4) == '->->') text = text.substring(0, text.length - 4);
+    var split = text.indexOf('->');
+    var head = split < 0 ? text : text.substring(0, split);
+    var bar = head.indexOf('||');
+    return {
+        target: bar < 0 ? head : head.substring(0, bar),
+        types: bar < 0 ? '' : head.substring(bar + 2).split('|').join(','),
+        action: split < 0 ? '' : text.substring(split + 2)
+    };
+};
+
+// An action naming a document value (the cube selector's) stands for the current value of the target's own field.
+DundasOlap.resolveAction = function (target, action) {
+    if (action.indexOf('document.') != 0) return action;
+    var fields = document.getElementsByName(target);
+    return fields.length > 0 && fields[0].value != null ? fields[0].value : '';
+};
+
+DundasOlap.buildControlAction = function (context) {
+    var c = DundasOlap.parseContext(context);
+    return '<controlAction><controlID>' + c.target + '</controlID><controlIDs>' + c.types +
+        '</controlIDs><action>' + DundasOlap.resolveAction(c.target, c.action) + '</action></controlAction>';
+};
+
+DundasOlap.callbackError = function (message) {
+    DundasOlap.showDialog('', '<div style="color:#b00000">' + String(message).replace(/&/g, '&amp;').replace(/</g, '&lt;') + '</div>');
+};
+
+// WebForm_DoCallback as the manager's script calls it: the platform's own function where the page has one
+// as a global, otherwise the one the form carries.
+(function () {
+    var platform = null;
+    function bridge(target, argument, callback, context, errorCallback, useAsync) {
+        if (argument === ScriptArguments) argument = DundasOlap.buildControlAction(context);
+        if (errorCallback == null) errorCallback = DundasOlap.callbackError;
+        if (platform) return platform(target, argument, callback, context, errorCallback, useAsync);
+        var form = window.theForm && window.theForm.WebForm_DoCallback ? window.theForm : null;
+        for (var i = 0; form == null && i < document.forms.length; i++) {
+            if (document.forms[i].WebForm_DoCallback) form = document.forms[i];
+        }
+        if (form == null) throw new Error('The page has no callback script.');
+        return form.WebForm_DoCallback(target, argument, callback, context, errorCallback, useAsync);
+    }
+    bridge.isOlapBridge = true;
+    function install() {
+        var current = window.WebForm_DoCallback;
+        if (current && current.isOlapBridge) return;
+        if (typeof current == 'function') platform = current;
+        window.WebForm_DoCallback = bridge;
+    }
+    install();
+    if (window.addEventListener) window.addEventListener('DOMContentLoaded', install, false);
+})();
+
+// Reads the reply into blocks { id, type, variable, content }.
+DundasOlap.parseReply = function (reply) {
+    var text = reply == null ? '' : String(reply), open = '<OlapControl', close = '</OlapControl>';
+    var blocks = [], pos = 0;
+    while ((pos = text.indexOf(open, pos)) != -1) {
+        var headEnd = text.indexOf('>', pos);
+        if (headEnd == -1) break;
+        var next = text.indexOf(close + '$$' + open, headEnd);
+        var end = next != -1 ? next : text.lastIndexOf(close);
+        if (end < headEnd) end = text.length;
+        var head = /^(?:\s+id=(.*?))?(?:\s+type="([^"]*)")?(?:\s+var="([^"]*)")?\s*$/.exec(text.substring(pos + open.length, headEnd)) || [];
+        blocks.push({ id: head[1] || '', type: head[2] || '', variable: head[3] || '', content: text.substring(headEnd + 1, end) });
+        pos = end + close.length;
+    }
+    return blocks;
+};
+
+DundasOlap.runScript = function (code, src) {
+    var script = document.createElement('script');
+    script.type = 'text/javascript';
+    if (src) script.src = src; else script.text = code;
+    (document.getElementsByTagName('head')[0] || document.documentElement).appendChild(script);
+    if (!src) script.parentNode.removeChild(script);
+};
+
+DundasOlap.runInlineScripts = function (node) {
+    var scripts = node.getElementsByTagName('script'), copy = [];
+    for (var i = 0; i < scripts.length; i++) copy.push(scripts[i]);
+    for (i = 0; i < copy.length; i++) DundasOlap.runScript(copy[i].text, copy[i].getAttribute('src'));
+};
+
+DundasOlap.findElementById = function (root, id) {
+    var all = root.getElementsByTagName('*');
+    for (var i = 0; i < all.length; i++) if (all[i].id == id) return all[i];
+    return null;
+};
+
+// Options of a list control from <tagData tag name isSelected> (cube selector) or
+// <olapreport value caption selected/> (report list, URL-encoded) items.
+DundasOlap.fillList = function (element, items) {
+    var list = element.tagName == 'SELECT' ? element : element.getElementsByTagName('select')[0];
+    if (!list) return;
+    function decode(s) { return decodeURIComponent((s || '').replace(/\+/g, ' ')); }
+    list.options.length = 0;
+    var item = /<(tagData|olapreport)\b([^>]*)>/gi, attribute = /(\w+)="([^"]*)"/g, m, a;
+    while ((m = item.exec(items)) != null) {
+        var values = {};
+        while ((a = attribute.exec(m[2])) != null) values[a[1]] = a[2];
+        var isTag = m[1].toLowerCase() == 'tagdata';
+        var option = isTag ? new Option(values.name, values.tag) : new Option(decode(values.caption), decode(values.value));
+        list.options[list.options.length] = option;
+        if ((isTag ? values.isSelected : values.selected) == 'true') list.selectedIndex = list.options.length - 1;
+    }
+};
+
+// Puts a control's new rendering in place of the element with its client id and runs the scripts it carries.
+DundasOlap.updateControl = function (id, html) {
+    var element = document.getElementById(id);
+    if (!element) return;
+    if (/^\s*<(tagData|olapreport)\b/i.test(html)) {
+        DundasOlap.fillList(element, html);
+        return;
+    }
+    var holder = document.createElement('div');
+    holder.innerHTML = html;
+    var fresh = DundasOlap.findElementById(holder, id);
+    if (fresh) {
+        element.parentNode.replaceChild(fresh, element);
+        DundasOlap.runInlineScripts(holder);
+    } else {
+        element.innerHTML = html;
+        DundasOlap.runInlineScripts(element);
+    }
+};
+
+// A floating box for the dialogs the manager sends (id=dialogText|<caption>) and for callback errors.
+DundasOlap.showDialog = function (caption, html) {
+    var box = document.getElementById('DundasOlapDialog');
+    if (!box) {
+        box = document.createElement('div');
+        box.id = 'DundasOlapDialog';
+        box.style.cssText = 'position:absolute;left:80px;top:60px;z-index:1000;background:#fff;border:1px solid #808080;padding:4px;min-width:200px';
+        (document.forms[0] || document.body).appendChild(box);
+    }
+    box.innerHTML = '<div style="background:#d8e0ec;padding:2px 4px"><span></span>' +
+        '<a href="#" style="float:right" onclick="DundasOlap.closeDialog();return false;">x</a></div><div></div>';
+    box.firstChild.firstChild.appendChild(document.createTextNode(caption));
+    box.lastChild.innerHTML = html;
+    box.style.display = '';
+    DundasOlap.runInlineScripts(box.lastChild);
+};
+
+DundasOlap.closeDialog = function () {
+    var box = document.getElementById('DundasOlapDialog');
+    if (box) box.style.display = 'none';
+};
+
+// The callback's result: control renderings by client id (toolbar and tab panels alike), a status message,
+// a dialog, and scripts (var="controlContent", var="clientManager") run after the controls are in place.
+function UpdateClientData(result, context) {
+    var blocks = DundasOlap.parseReply(result), scripts = [];
+    for (var i = 0; i < blocks.length; i++) {
+        var b = blocks[i];
+        if (b.variable) {
+            scripts.push(b.content);
+        } else if (b.id.indexOf('dialogText|') == 0) {
+            DundasOlap.showDialog(b.id.substring(11), b.content);
+        } else if (b.type == 'statusMessage') {
+            var status = document.getElementById(b.id);
+            if (status) status.innerHTML = b.content;
+        } else {
+            DundasOlap.updateControl(b.id, b.content);
+        }
+    }
+    for (i = 0; i < scripts.length; i++) {
+        if (/\S/.test(scripts[i])) DundasOlap.runScript(scripts[i]);
+    }
+}
