@@ -385,7 +385,7 @@ Examples:
 		        string[] IDs = keywordInfo.GetKeywords();
 		        foreach(string keywordID in IDs)
 		        {
-		            if(keyword.StartsWith(keywordID))
+		            if(keyword.StartsWith(keywordID) && this.IsWholeKeyword(keywordInfo, keywordID))
 		            {
 		                // Select attribute form list
 		                this.m_keywordList.SelectedItem = keywordInfo;
@@ -487,6 +487,19 @@ Examples:
 		            break;
 		        }
 		    }
+		}
+
+		/// <summary>
+		/// True when the edited keyword, which starts with the keyword ID, ends there or goes on
+		/// with a value index or a format the keyword supports; "#VALX{yyyy}" is then not taken
+		/// for "#VAL".
+		/// </summary>
+		private bool IsWholeKeyword(Dundas.Charting.WebControl.Utilities.KeywordInfo keywordInfo, string keywordID)
+		{
+		    string rest = this.keyword.Substring(keywordID.Length);
+		    return rest.Length == 0 ||
+		        keywordInfo.SupportsValueIndex && rest[0] == 'Y' ||
+		        keywordInfo.SupportsFormatting && rest[0] == '{';
 		}
 
 		/// <summary>
@@ -592,7 +605,7 @@ Examples:
 		private void OnValueIndexChanged(object sender, System.EventArgs e)
 		{
 		    // Check value range
-		    if(this.m_valueIndexNumericUpDown.Value > this.m_maximumYValueIndex && this.m_valueIndexNumericUpDown.Value < 0)
+		    if(this.m_valueIndexNumericUpDown.Value > this.m_maximumYValueIndex || this.m_valueIndexNumericUpDown.Value < 0)
 		    {
 		        System.Windows.Forms.MessageBox.Show(this, "The value index should be in the range between zero (0) and " + this.m_maximumYValueIndex.ToString(), "Validation");
 		        this.m_valueIndexNumericUpDown.Value = 0;
