@@ -66,7 +66,13 @@ namespace Dundas.Olap.WebUIControls
         public AxisDataView View { get; set; }
         public double Minimum { get { return double.IsNaN(userMin) ? min : userMin; } set { userMin = value; } }
         public double Maximum { get { return double.IsNaN(userMax) ? max : userMax; } set { userMax = value; } }
-        public double Crossing { get; set; } = double.NaN;
+        private double crossing = double.NaN;
+        /// <summary>Where the other axis crosses: the set value, or zero kept inside the visible range.</summary>
+        public double Crossing
+        {
+            get { return double.IsNaN(crossing) ? Math.Max(ViewMin, Math.Min(0, ViewMax)) : crossing; }
+            set { crossing = value; }
+        }
         public double Interval { get; set; } = double.NaN;
         public double interval { get { return Interval; } set { Interval = value; } }
         public DateTimeIntervalType IntervalType { get; set; } = DateTimeIntervalType.Auto;
@@ -149,7 +155,7 @@ namespace Dundas.Olap.WebUIControls
         /// <summary>Position in percent of the picture of a value on the (already transformed) scale.</summary>
         public double GetLinearPosition(double value)
         {
-            RectangleF plot = area == null ? new RectangleF(0, 0, 100, 100) : area.PlotArea;
+            RectangleF plot = area == null ? new RectangleF(0, 0, 100, 100) : area.AxisPlot;
             double lo = ViewMin, hi = ViewMax;
             double ratio = hi > lo ? (value - lo) / (hi - lo) : 0;
             if (Reverse) ratio = 1 - ratio;

@@ -47,6 +47,7 @@ namespace Dundas.Olap.WebUIControls
             DataManipulator = new DataManipulator(this);
             common.DataManipulator = DataManipulator;
             BorderSkin = new BorderSkinAttributes { ChartControl = this };
+            CallbackManager = new ChartCallbackManager(this);
         }
 
         // object model

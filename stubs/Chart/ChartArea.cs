@@ -29,7 +29,8 @@ namespace Dundas.Olap.WebUIControls
             if (common == null || common.Chart == null) yield break;
             foreach (Series s in common.Chart.Series)
             {
-                if (s.Enabled && (s.ChartArea == AreaName || s.ChartArea.Length == 0 && common.ChartAreas.Count > 0 && common.ChartAreas[0] == this)) yield return s;
+                // a series naming no existing area ("Default") is drawn in the first area
+                if (s.Enabled && (s.ChartArea == AreaName || common.ChartAreas.GetIndex(s.ChartArea) < 0 && common.ChartAreas.Count > 0 && common.ChartAreas[0] == this)) yield return s;
             }
         }
 
@@ -118,6 +119,8 @@ namespace Dundas.Olap.WebUIControls
         public bool akt { get; set; }
         public CommonElements Common { get { return common; } }
         internal RectangleF PlotArea;
+        // rectangle the axis values map onto: the plot, or for circular areas the radius from the centre up
+        internal RectangleF AxisPlot;
 
         ChartCommands.ChartElement ChartCommands.ChartElement.Parent { get; set; }
         ChartPicture ChartCommands.ChartElement.Chart { get { return common == null || common.Chart == null ? null : common.Chart.atv; } set { } }
@@ -178,14 +181,13 @@ namespace Dundas.Olap.WebUIControls
             return n;
         }
 
-        /// <summary>Pixel position of the radar spoke with the given index on the area circle.</summary>
+        /// <summary>Pixel position of the value axis minimum on the spoke with the given index (the centre when the axis starts at zero).</summary>
         public PointF GetPointsDimensionPositionAbs(ChartGraphics graph, int index)
         {
-            RectangleF r = graph.GetAbsoluteRectangle(PlotArea);
-            float count = Math.Max(1f, GetPointsCount());
-            double angle = 2 * Math.PI * index / count - Math.PI / 2;
-            float radius = Math.Min(r.Width, r.Height) / 2;
-            return new PointF((float)(r.X + r.Width / 2 + radius * Math.Cos(angle)), (float)(r.Y + r.Height / 2 + radius * Math.Sin(angle)));
+            PointF center = graph.GetAbsolutePoint(_relativePosition);
+            float radius = center.Y - graph.GetAbsolutePoint(new PointF(0, (float)AxisY.GetLinearPosition(AxisY.ViewMin))).Y;
+            double angle = 2 * Math.PI * index / Math.Max(1f, GetPointsCount()) - Math.PI / 2;
+            return new PointF((float)(center.X + radius * Math.Cos(angle)), (float)(center.Y + radius * Math.Sin(angle)));
         }
 
         /// <summary>Brackets a recalculation of the axis scales from the current data.</summary>

@@ -12,9 +12,11 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Text;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using ChartCommands;
 using Dundas.Charting.WebControl.ChartTypes;
+using Dundas.Charting.WebControl.Utilities;
 
 namespace Dundas.Olap.WebUIControls
 {
@@ -184,6 +186,9 @@ namespace Dundas.Olap.WebUIControls
                 Resize(og);
                 og.a(AntiAliasing);
                 commonElements.HotRegionsList.Clear();
+                // chart types that draw from prepared data (point and figure) prepare it now and revert it after the paint
+                List<Series> prepared = commonElements.Chart.Series.Cast<Series>().ToList();
+                foreach (Series s in prepared) RenkoChartType.CustomizeSeries(s, commonElements.container);
                 ChartPaintEventArgs args = new ChartPaintEventArgs(og, commonElements, new RectangleF(0, 0, 100, 100));
                 if (prePaint != null) prePaint(this, args);
                 commonElements.Chart.OnPicturePaint(args, false);
@@ -191,7 +196,11 @@ namespace Dundas.Olap.WebUIControls
                 if (postPaint != null) postPaint(this, args);
                 commonElements.Chart.OnPicturePaint(args, true);
             }
-            finally { h = false; }
+            finally
+            {
+                foreach (Series s in commonElements.Chart.Series.Cast<Series>().ToList()) RenkoChartType.RevertSeries(s, commonElements.container);
+                h = false;
+            }
         }
 
         /// <summary>Draws one area alone on the given background (zoomed area image).</summary>
@@ -221,6 +230,8 @@ namespace Dundas.Olap.WebUIControls
                     gr.DrawRectangle(pen, 0, 0, picture.Width - 1, picture.Height - 1);
             }
             RectangleF free = new RectangleF(1, 1, 98, 98);
+
+            PrepareColors(chart);
 
             // titles docked to the picture
             foreach (Title t in chart.Titles)
@@ -254,6 +265,39 @@ namespace Dundas.Olap.WebUIControls
             foreach (Annotation ann in chart.Annotations) ann.Paint(g, chart);
         }
 
+        /// <summary>Series without a colour take the chart palette; pie-like types colour each point.</summary>
+        internal static void PrepareColors(Chart chart)
+        {
+            Color[] colors = chart.PaletteCustomColors.Length > 0 ? chart.PaletteCustomColors : ChartPaletteColors.GetPaletteColors(chart.Palette);
+            for (int i = 0; i < chart.Series.Count; i++)
+            {
+                Series s = chart.Series[i];
+                s.chart = chart;
+                s.a((ISite)null);
+                if (s.Color.IsEmpty || ((DataPointAttributes)s).b)
+                {
+                    s.Color = colors[i % colors.Length];
+                    ((DataPointAttributes)s).b = true;
+                }
+                IChartType type = ChartTypeRegistry.Default.GetChartType(s.ChartType);
+                if (s.Palette != ChartColorPalette.None || type.ApplyPaletteColorsToPoints) s.a(null, true);
+                foreach (DataPoint p in s.Points) if (p.Color.IsEmpty) p.Color = s.Color;
+            }
+        }
+
+        /// <summary>Legend text of a point: its legend text, axis label, the category label over it, or its number.</summary>
+        private static string PointText(Chart chart, Series s, int index)
+        {
+            DataPoint p = s.Points[index];
+            if (p.LegendText.Length > 0) return p.LegendText;
+            if (p.AxisLabel.Length > 0) return p.AxisLabel;
+            double x = ChartElementExtensions.IsIndexed(s) ? index + 1 : p.XValue;
+            foreach (ChartArea area in chart.ChartAreas)
+                foreach (CustomLabel l in area.AxisX.CustomLabels)
+                    if (l.RowIndex == 0 && l.From <= x && x <= l.To) return l.Text;
+            return "Point " + (index + 1);
+        }
+
         internal static RectangleF DrawDockedTitle(ChartGraphics g, Title t, RectangleF free)
         {
             SizeF size = g.GetRelativeSize(g.Graphics.MeasureString(t.Text, t.Font, (int)g.GetAbsoluteSize(free.Size).Width));
@@ -283,8 +327,8 @@ namespace Dundas.Olap.WebUIControls
                 IChartType type = ChartTypeRegistry.Default.GetChartType(s.ChartType);
                 if (type != null && type.DataPointsInLegend)
                 {
-                    foreach (DataPoint p in s.Points)
-                        items.Add(new LegendItem(p.LegendText.Length > 0 ? p.LegendText : p.AxisLabel, p.Color, "") { SeriesName = s.Name });
+                    for (int i = 0; i < s.Points.Count; i++)
+                        items.Add(new LegendItem(PointText(chart, s, i), s.Points[i].Color, "") { SeriesName = s.Name });
                 }
                 else items.Add(new LegendItem(s.LegendText.Length > 0 ? s.LegendText : s.Name, s.Color, "") { SeriesName = s.Name });
             }
@@ -399,6 +443,7 @@ namespace Dundas.Olap.WebUIControls
                 IChartType type = ChartTypeRegistry.Default.GetChartType(s.ChartType);
                 if (type == null) continue;
                 if (type.CircularChartArea || !type.RequireAxes) circular = true; else anyAxes = true;
+                if (type.CircularChartArea) area.AxisX.SetComputed(0, s.Points.Count);
             }
 
             Axis cat = area.AxisX, val = area.AxisY;
@@ -433,6 +478,8 @@ namespace Dundas.Olap.WebUIControls
             }
             if (!area.InnerPlotPosition.Auto) plot = area.InnerPlotPosition.ToRectangleF();
             area.PlotArea = plot;
+            area._relativePosition = new PointF(plot.X + plot.Width / 2, plot.Y + plot.Height / 2);
+            area.AxisPlot = circular && !anyAxes ? new RectangleF(plot.X, plot.Y, plot.Width, plot.Height / 2) : plot;
             RectangleF absPlot = g.GetAbsoluteRectangle(plot);
 
             if (!circular)
@@ -452,8 +499,6 @@ namespace Dundas.Olap.WebUIControls
                 string typeName = s.ChartType.ToLowerInvariant();
                 IChartType type = ChartTypeRegistry.Default.GetChartType(s.ChartType);
                 if (type == null) continue;
-                if (s.Palette != ChartColorPalette.None || type.ApplyPaletteColorsToPoints) s.a(null, true);
-                foreach (DataPoint p in s.Points) if (p.Color.IsEmpty) p.Color = s.Color;
                 if (drawn.Contains(typeName) && !(type is PieChartType)) continue;
                 drawn.Add(typeName);
                 g.dje();

@@ -48,7 +48,7 @@ namespace Dundas.Charting.WebControl.ChartTypes
         {
             foreach (IChartType t in new IChartType[] {
                 new ag(), new PlainBarChartType(), new SeriesRendererBase(), new PlainAreaChartType(), new ChartTypeBase2(),
-                new StockChartType(), new PieChartType(), new PieChartType("Doughnut"),
+                new StockChartType(), new PieChartType(), new PieChartType("Doughnut"), new ChartTypeBase(),
                 new BarChartType(), new ColumnChartType(), new RadarChartType(), new StackedRadarChartType(),
                 new RenkoChartType(), new CandleStickChartType(), new PercentStackedSeries(), new LineSeriesRenderer() })
                 Register(t);
@@ -325,7 +325,6 @@ namespace ChartCommands
     internal class ChartTypeBase : PlainChartType
     {
         public override string Name { get { return "Radar"; } }
-        public override bool RequireAxes { get { return false; } }
         public override bool CircularChartArea { get { return true; } }
         public CommonElements Common { get; set; }
         public ChartArea Area { get; set; }
@@ -351,17 +350,13 @@ namespace ChartCommands
         /// <summary>Pixel positions of the points on their spokes, scaled to the largest value of the area.</summary>
         protected virtual PointF[] GetPointsPosition(ChartGraphics graph, ChartArea area, Series series)
         {
-            RectangleF r = graph.GetAbsoluteRectangle(area.PlotArea);
-            PointF center = new PointF(r.X + r.Width / 2, r.Y + r.Height / 2);
-            double max = 0;
-            foreach (Series s in OwnSeries(area)) foreach (DataPoint p in s.Points) max = Math.Max(max, Math.Abs(p.YValues[0]));
-            if (max <= 0) max = 1;
+            PointF center = graph.GetAbsolutePoint(area._relativePosition);
             PointF[] pts = new PointF[series.Points.Count];
             for (int i = 0; i < pts.Length; i++)
             {
-                PointF spoke = area.GetPointsDimensionPositionAbs(graph, i);
-                double ratio = GetYValue(Common, area, series, series.Points[i], i, 0) / max;
-                pts[i] = new PointF(center.X + (float)((spoke.X - center.X) * ratio), center.Y + (float)((spoke.Y - center.Y) * ratio));
+                float radius = center.Y - graph.GetAbsolutePoint(new PointF(0, (float)area.AxisY.GetPosition(GetYValue(Common, area, series, series.Points[i], i, 0)))).Y;
+                double angle = 2 * Math.PI * i / Math.Max(1, pts.Length) - Math.PI / 2;
+                pts[i] = new PointF((float)(center.X + radius * Math.Cos(angle)), (float)(center.Y + radius * Math.Sin(angle)));
             }
             return pts;
         }

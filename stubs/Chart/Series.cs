@@ -143,7 +143,7 @@ namespace Dundas.Olap.WebUIControls
 
         public string Name { get; set; }
         public string ChartType { get; set; } = "Column";
-        public string ChartArea { get; set; } = "";
+        public string ChartArea { get; set; } = "Default";
         public string Legend { get; set; } = "Default";
         public bool Enabled { get; set; } = true;
         public bool ShowInLegend { get; set; } = true;
@@ -228,11 +228,11 @@ namespace Dundas.Olap.WebUIControls
         /// <summary>Legend text of the series: its legend text or its name.</summary>
         public string a() { return string.IsNullOrEmpty(LegendText) ? Name : LegendText; }
 
-        /// <summary>Removes the series from the chart when its area no longer exists.</summary>
+        /// <summary>A series naming no existing area moves to the first area; false (it stays in the chart).</summary>
         public bool a(ISite site)
         {
-            if (chart == null || ChartArea.Length == 0 || chart.ChartAreas.GetIndex(ChartArea) >= 0) return false;
-            if (chart.ChartAreas.Count > 0) { ChartArea = chart.ChartAreas[0].Name; return false; }
+            if (chart == null || chart.ChartAreas.Count == 0 || chart.ChartAreas.GetIndex(ChartArea) >= 0) return false;
+            ChartArea = chart.ChartAreas[0].Name;
             return false;
         }
 
@@ -310,12 +310,13 @@ namespace Dundas.Olap.WebUIControls
         public new bool b() { return YValueType == ChartValueTypes.DateTime || YValueType == ChartValueTypes.Date || YValueType == ChartValueTypes.Time; }
         public bool isTimeStampXAxis() { return cye(); }
 
-        /// <summary>Width of a point in pixels: the interval scaled by the pixel size of the axis, times the width ratio.</summary>
-        public double GetPointWidth(ChartGraphics graph, Axis axis, double interval, double widthRatio)
+        /// <summary>Width of a point in percent of the picture: the interval on the axis times the width ratio ("PointWidth" attribute when set).</summary>
+        public double GetPointWidth(ChartGraphics graph, Axis axis, double interval, double defaultRatio)
         {
-            double px = Math.Abs(axis.GetLinearPosition(interval) - axis.GetLinearPosition(0));
-            double w = graph.GetAbsoluteSize(new SizeF((float)px, 0)).Width * widthRatio;
-            return Math.Max(1.0, w);
+            double ratio = defaultRatio, parsed;
+            if (IsAttributeSet("PointWidth") && double.TryParse(this["PointWidth"], NumberStyles.Float, CultureInfo.InvariantCulture, out parsed)) ratio = parsed;
+            double start = axis.cwu();
+            return Math.Abs(axis.GetLinearPosition(start + interval) - axis.GetLinearPosition(start)) * ratio;
         }
 
         /// <summary>Sorts the points by "X" or by a Y value ("Y", "Y2", ...).</summary>
