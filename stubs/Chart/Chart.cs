@@ -221,7 +221,6 @@ namespace Dundas.Olap.WebUIControls
         protected override void Render(HtmlTextWriter writer)
         {
             if (DesignMode) { RenderDesignTime(writer); return; }
-            MapAreas.RemoveNonCustom();
             string url;
             using (MemoryStream ms = new MemoryStream())
             {

@@ -186,6 +186,7 @@ namespace Dundas.Olap.WebUIControls
                 Resize(og);
                 og.a(AntiAliasing);
                 commonElements.HotRegionsList.Clear();
+                commonElements.Chart.MapAreas.RemoveNonCustom();
                 // chart types that draw from prepared data (point and figure) prepare it now and revert it after the paint
                 List<Series> prepared = commonElements.Chart.Series.Cast<Series>().ToList();
                 foreach (Series s in prepared) RenkoChartType.CustomizeSeries(s, commonElements.container);
