@@ -903,7 +903,7 @@ namespace Dundas.Olap.WebUIControls
             if (!resourcesHashtable.Contains(resourceKey))
             {
                 // get resource URL
-                string resourceUrl = this.Page.ResolveUrl(DundasGetResPage.ResolveImageUrl(@"res=" + resourceKey));
+                string resourceUrl = this.Page.ResolveUrl(DundasGetResPage.ResolveImageUrl(resourceKey));
 
                 // add resource URL to the hashtable so it can be cached
                 resourcesHashtable[resourceKey] = resourceUrl;

@@ -741,13 +741,15 @@ namespace Dundas.Olap.WebUIControls
         // Returns the URL of a resource or of a cached generated image
         static internal string ResolveImageUrl(string physicalName)
         {
-            QueryStringCollection valueList = QueryStringCollection.Parse(physicalName);
-            if(string.IsNullOrEmpty(valueList[StringDecoder.a("ᓛ")]))
+            // a bare name is the resource itself; "page?name=value" is read from its query part
+            QueryStringCollection valueList = QueryStringCollection.Parse(physicalName.Substring(physicalName.IndexOf('?') + 1));
+            string resourceName = physicalName.IndexOf('=') < 0 ? physicalName : valueList[StringDecoder.a("ᓛ")];
+            if(string.IsNullOrEmpty(resourceName))
             {
                 return GetOrCreateCachedFile(physicalName);
             }
 
-            return ChartHttpHandler.GetChartImageUrl(StringDecoder.a("ᒻᓎᓜᓘᓞᓛᓌᓎᓜᒗ") + valueList[StringDecoder.a("ᓛ")], null);
+            return ChartHttpHandler.GetChartImageUrl(StringDecoder.a("ᒻᓎᓜᓘᓞᓛᓌᓎᓜᒗ") + resourceName, null);
         }
 
         // Returns actual temporary cached file path

@@ -577,7 +577,7 @@ namespace Dundas.Olap.WebUIControls
             }
             if (!this.Page.IsClientScriptBlockRegistered(this.ClientID + ClientScripts.StringDecoder.Decode("ᒖᓜᓝᓢᓕᓎ")))
             {
-                Utils.AddHeaderScript(this.Page, this.BuildStylesheet());
+                ChartCommands.ChartWebHelpers.RegisterHashedScriptBlock(this.Page, this.BuildStylesheet());
             }
            
 
