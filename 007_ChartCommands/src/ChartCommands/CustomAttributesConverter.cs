@@ -477,9 +477,8 @@ namespace ChartCommands
         /// <returns></returns>
         public override bool CanConvertTo(System.ComponentModel.ITypeDescriptorContext context, Type destinationType)
         {
-            // Reports that conversion to the wrapper type is supported; string support comes from
-            // the base converter.
-            if (destinationType == typeof(Dundas.Olap.WebUIControls.CustomAttributes))
+            // Reports the string form ConvertTo writes.
+            if (destinationType == typeof(string))
             {
                 return true;
             }

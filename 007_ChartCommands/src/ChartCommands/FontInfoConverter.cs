@@ -1,8 +1,8 @@
 /*
  * Converts between comma-separated text and FontInfo objects by reading and writing FontInfo
- * properties through reflection. Text is lowercased, split on commas, and each piece is assigned
- * through SetFontProperty using a name from propertyNames. The reverse direction reads the same
- * named properties and joins the non-empty values with commas. CreateInstance builds a font from
+ * properties through reflection. Text is split on commas, and each piece is assigned through
+ * SetFontProperty to the next name of propertyNames. The reverse direction reads the same named
+ * properties and joins their values, empty ones too, with commas. CreateInstance builds a font from
  * name and value pairs through the same setter.
  */
 namespace ChartCommands
@@ -25,7 +25,7 @@ namespace ChartCommands
 
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            if (destinationType == typeof(FontInfo))
+            if (destinationType == typeof(string))
             {
                 return true;
             }
@@ -38,9 +38,9 @@ namespace ChartCommands
             {
                 return null;
             }
-            // The whole input is lowercased before splitting, so every value handed to a property
-            // is lowercase.
-            string str = ((string)value).ToLower();
+            // Pieces are read in the order ConvertTo writes them; an empty piece leaves its
+            // property unset.
+            string str = (string)value;
             // The returned FontInfo is taken from a new Style's Font property; the Style is
             // disposed when the block ends, but the font object is still returned.
             using (Style style = new Style())
@@ -50,7 +50,10 @@ namespace ChartCommands
                 int num = 0;
                 foreach (string str2 in strArray)
                 {
-                    this.SetFontProperty(font, this.propertyNames[num], str2);
+                    if (num < this.propertyNames.Length && this.propertyNames[num] == StringDecoder.Decode("ᒷᓊᓖᓎᓜ")) num++;
+                    if (num >= this.propertyNames.Length) break;
+                    if (str2.Length > 0) this.SetFontProperty(font, this.propertyNames[num], str2);
+                    num++;
                 }
                 return font;
             }
@@ -74,12 +77,12 @@ namespace ChartCommands
                     object obj2 = property.GetValue(value, null);
                     if (obj2 != null)
                     {
-                        string str3 = obj2.ToString();
-                        if (!string.IsNullOrEmpty(str3))
+                        string str3 = obj2 is FontUnit ? ((FontUnit)obj2).ToString(CultureInfo.InvariantCulture) : obj2.ToString();
                         {
-                            // Each non-empty value is followed by a comma, and the final comma is
-                            // cut off afterwards. For example, "Arial" and "12pt" build
-                            // "Arial,12pt," and end as "Arial,12pt".
+                            // Each value, an empty one too so that every value keeps its place,
+                            // is followed by a comma, and the final comma is cut off afterwards.
+                            // For example, "Arial" and "12pt" build "Arial,12pt," and then go on
+                            // with the style flags.
                             str = str + str3 + ",";
                         }
                     }
@@ -123,7 +126,7 @@ namespace ChartCommands
                 }
                 else if (str == StringDecoder.Decode("ᓏᓘᓗᓝᓞᓗᓒᓝ"))
                 {
-                    property.SetValue(font, FontUnit.Parse(value), null);
+                    property.SetValue(font, FontUnit.Parse(value, CultureInfo.InvariantCulture), null);
                 }
             }
         }

@@ -77,7 +77,7 @@ namespace ChartCommands
         /// <returns>True if conversion is possible, false otherwise</returns>
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            if (destinationType == typeof(RectangleF))
+            if (destinationType == typeof(string))
             {
                 return true;
             }
@@ -132,7 +132,7 @@ namespace ChartCommands
                 string[] vals = ((string)value).Split(',');
                 if (vals.Length == 4)
                 {
-                    return new RectangleF(float.Parse(vals[0], System.Globalization.CultureInfo.CurrentCulture), float.Parse(vals[1], System.Globalization.CultureInfo.CurrentCulture), float.Parse(vals[2], System.Globalization.CultureInfo.CurrentCulture), float.Parse(vals[3], System.Globalization.CultureInfo.CurrentCulture));
+                    return new RectangleF(float.Parse(vals[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(vals[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(vals[2], System.Globalization.CultureInfo.InvariantCulture), float.Parse(vals[3], System.Globalization.CultureInfo.InvariantCulture));
                 }
                 else
                 {

@@ -16,7 +16,7 @@ namespace ChartCommands
 
         public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
         {
-            if (destinationType == typeof(Dundas.Olap.WebUIControls.ElementPosition)) return true;
+            if (destinationType == typeof(String)) return true;
             return base.CanConvertTo(context, destinationType);
         }
 
@@ -24,7 +24,8 @@ namespace ChartCommands
         {
             if (destinationType == typeof(String))
             {
-                return ((Dundas.Olap.WebUIControls.ElementPosition)value).ToString();
+                Dundas.Olap.WebUIControls.ElementPosition position = (Dundas.Olap.WebUIControls.ElementPosition)value;
+                return position.Auto ? StringDecoder.a("ᒪᓞᓝᓘ") : string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", position.X, position.Y, position.Width, position.Height);
             }
             return base.ConvertTo(context, culture, value, destinationType);
         }
@@ -42,10 +43,10 @@ namespace ChartCommands
                 if (values.Length == 4)
                 {
                     return new Dundas.Olap.WebUIControls.ElementPosition(
-                        float.Parse(values[0], CultureInfo.CurrentCulture),
-                        float.Parse(values[1], CultureInfo.CurrentCulture),
-                        float.Parse(values[2], CultureInfo.CurrentCulture),
-                        float.Parse(values[3], CultureInfo.CurrentCulture));
+                        float.Parse(values[0], CultureInfo.InvariantCulture),
+                        float.Parse(values[1], CultureInfo.InvariantCulture),
+                        float.Parse(values[2], CultureInfo.InvariantCulture),
+                        float.Parse(values[3], CultureInfo.InvariantCulture));
                 }
                 throw new ArgumentException(StringDecoder.a("ᒮᓕᓎᓖᓎᓗᓝᒹᓘᓜᓒᓝᓒᓘᓗᒬᓘᓗᓟᓎᓛᓝᓎᓛᒉᒖᒉᒲᓗᓌᓘᓛᓛᓎᓌᓝᒉᓜᓝᓛᓒᓗᓐᒉᓏᓘᓛᓖᓊᓝᒗᒉᒽᓑᓎᒉᓁᒕᒉᓂᒕᒉᓀᓒᓍᓝᓑᒉᓊᓗᓍᒉᒱᓎᓒᓐᓑᓝᒉᓘᓏᒉᓝᓑᓎᒉᓛᓎᓌᓝᓊᓗᓐᓕᓎᒉᓖᓞᓜᓝᒉᓋᓎᒉᓜᓙᓎᓌᓒᓏᓒᓎᓍᒉᓎᒗᓐᒗᒉᒉᒋᒙᒕᒙᒕᒚᒙᒙᒕᒚᒙᒙᒋ"));
             }

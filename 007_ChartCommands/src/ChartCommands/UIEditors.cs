@@ -78,7 +78,7 @@ namespace ChartCommands
                 string[] parts = ((string)value).Split(',');
                 float[] returnValue = new float[parts.Length];
                 for (int i = 0; i < parts.Length; i++)
-                    returnValue[i] = float.Parse(parts[i], CultureInfo.CurrentCulture);
+                    returnValue[i] = float.Parse(parts[i], CultureInfo.InvariantCulture);
                 return returnValue;
             }
 
@@ -115,7 +115,7 @@ namespace ChartCommands
                 foreach (float v in valueArray)
                 {
                     float v2 = (float)v;
-                    result += v2.ToString(CultureInfo.CurrentCulture) + ",";
+                    result += v2.ToString(CultureInfo.InvariantCulture) + ",";
                 }
                 return result.TrimEnd(',');
             }
