@@ -39,7 +39,16 @@ namespace ChartCommands
 		{
 			get 
 			{
-				return new Bitmap(DecodeImage(tabImageData));
+				// The stored image data is cut short and cannot be read, so the tab's glyph is
+				// drawn: three bars of a column chart.
+				Bitmap bitmap = new Bitmap(16, 16);
+				using (Graphics graphics = Graphics.FromImage(bitmap))
+				{
+					graphics.FillRectangle(Brushes.RoyalBlue, 2, 8, 3, 7);
+					graphics.FillRectangle(Brushes.SeaGreen, 6, 3, 3, 12);
+					graphics.FillRectangle(Brushes.IndianRed, 10, 6, 3, 9);
+				}
+				return bitmap;
 			}
 		}
 
