@@ -81,14 +81,14 @@ namespace ManagerSupport
 			if (propertyName != null && propertyName.Length > 0 && propertyName != DundasResSR.NotSet)
 			{
 				// both designer and non-designer environment
+				object obj = null;
 				try
 				{
-					control.FindControl(propertyName);
+					obj = control.FindControl(propertyName);
 				}
 				catch
 				{ 
 				}
-				object obj = control.FindControl(propertyName);
 				if (obj != null)
 					return obj;
 
