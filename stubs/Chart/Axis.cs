@@ -26,8 +26,10 @@ namespace Dundas.Olap.WebUIControls
     }
 
     /// <summary>One axis of a chart area.</summary>
-    public class Axis : AxisScale
+    public class Axis : AxisScale, ChartCommands.ChartElement
     {
+        ChartCommands.ChartElement ChartCommands.ChartElement.Parent { get { return area; } set { } }
+        ChartPicture ChartCommands.ChartElement.Chart { get { return area == null || area.Common == null ? null : area.Common.Chart.atv; } set { } }
         private ChartArea area;
         // set by the painter: the axis runs vertically (Y axes, or X axes of bar charts)
         internal bool vertical;
@@ -130,7 +132,7 @@ namespace Dundas.Olap.WebUIControls
         {
             get
             {
-                if (!double.IsNaN(View.Position) && !double.IsNaN(View.Size)) return Min + View.Position;
+                if (!double.IsNaN(View.Position) && !double.IsNaN(View.Size)) return Math.Max(Min, View.Position);
                 return Min;
             }
         }
@@ -138,7 +140,7 @@ namespace Dundas.Olap.WebUIControls
         {
             get
             {
-                if (!double.IsNaN(View.Position) && !double.IsNaN(View.Size)) return Math.Min(Max, Min + View.Position + View.Size);
+                if (!double.IsNaN(View.Position) && !double.IsNaN(View.Size)) return Math.Min(Max, Math.Max(Min, View.Position) + View.Size);
                 return Max;
             }
         }

@@ -162,7 +162,15 @@ namespace Dundas.Olap.WebUIControls
         public object GetPropertyPage(Type pageType) { return null; }
         public bool ContainPage(Type pageType) { return false; }
 
-        // state
+        // state: loaded when the page loads, saved after the chart is written
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            LoadStateEventArgs args = new LoadStateEventArgs(this);
+            OnLoadState(args);
+            string state = args.ChartState as string;
+            if (!string.IsNullOrEmpty(state)) Serializer.Load(new StringReader(state));
+        }
         protected virtual void OnLoadState(LoadStateEventArgs e) { }
         protected virtual void OnSaveState(SaveStateEventArgs e) { }
         protected virtual void OnCustomizeMapAreas(MapAreasCollection areaItems) { }
@@ -246,6 +254,7 @@ namespace Dundas.Olap.WebUIControls
                 foreach (MapArea area in MapAreas) writer.Write(area.GetHtml(atv.og));
                 writer.RenderEndTag();
             }
+            OnSaveState(new SaveStateEventArgs(this, false, true));
         }
 
         /// <summary>Design surface: a grey box of the chart size.</summary>

@@ -312,6 +312,7 @@ namespace ChartCommands
         public static Dundas.Olap.WebUIControls.ElementPosition a(this ChartElement element)
         {
             Dundas.Olap.WebUIControls.ChartArea area = element as Dundas.Olap.WebUIControls.ChartArea;
+            if (area == null && element is Dundas.Olap.WebUIControls.Axis) area = ((Dundas.Olap.WebUIControls.Axis)element).ChartArea;
             if (area == null) return new Dundas.Olap.WebUIControls.ElementPosition();
             RectangleF r = area.PlotArea;
             return new Dundas.Olap.WebUIControls.ElementPosition(r.X, r.Y, r.Width, r.Height) { _chartPicture = area.Common };

@@ -608,7 +608,11 @@ namespace Dundas.Olap.WebUIControls
                         {
                             Image img = chart.Images[l.Image].Image;
                             float side = Math.Min(lineH, img.Height);
-                            gr.DrawImage(img, r.X + 1, r.Y + (r.Height - side) / 2, side, side);
+                            using (System.Drawing.Imaging.ImageAttributes transparency = new System.Drawing.Imaging.ImageAttributes())
+                            {
+                                if (!l.ImageTranspColor.IsEmpty) transparency.SetColorKey(l.ImageTranspColor, l.ImageTranspColor);
+                                gr.DrawImage(img, new Rectangle((int)(r.X + 1), (int)(r.Y + (r.Height - side) / 2), (int)side, (int)side), 0, 0, img.Width, img.Height, GraphicsUnit.Pixel, transparency);
+                            }
                             textRect = new RectangleF(r.X + side + 2, r.Y, Math.Max(1, r.Width - side - 2), r.Height);
                             AddMap(chart, g, new RectangleF(r.X + 1, r.Y, side, r.Height), l.ToolTip, l.ImageHref, l.ImageMapAreaAttributes);
                         }

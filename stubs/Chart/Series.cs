@@ -57,7 +57,7 @@ namespace Dundas.Olap.WebUIControls
         public string Label { get; set; } = "";
         public string LabelFormat { get; set; } = "";
         public int FontAngle { get; set; }
-        public Font Font { get; set; } = new Font(ChartPicture.GetDefaultFontFamily(), 8f);
+        public Font Font { get; set; } = ChartPicture.DefaultFont;
         public Color FontColor { get; set; } = Color.Black;
         public Color LabelBackColor { get; set; }
         public Color LabelBorderColor { get; set; }
