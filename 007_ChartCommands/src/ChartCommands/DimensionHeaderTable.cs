@@ -27,7 +27,6 @@ using System.Web.UI.WebControls.WebParts;
 using Dundas.Olap;
 using Dundas.Olap.Data;
 using Dundas.Olap.Manager;
-using Dundas.Olap.Manager.Design;
 using Dundas.Olap.WebUIControls;
 
 #endregion

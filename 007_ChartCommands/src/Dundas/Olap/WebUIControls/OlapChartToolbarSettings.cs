@@ -29,7 +29,6 @@ namespace Dundas.Olap.WebUIControls {
 
     using Dundas.Olap.Manager;
 
-    using IDesigner = Dundas.Olap.Manager.IDesigner;
     
 
     /// <summary>
