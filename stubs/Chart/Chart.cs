@@ -185,7 +185,15 @@ namespace Dundas.Olap.WebUIControls
         public void a(MapAreasCollection mapAreaItems) { OnCustomizeMapAreas(mapAreaItems); }
         public void b(object sender, ChartPaintEventArgs e) { OnPicturePaint(e, true); }
         public void b() { ResetAutoValues(); }
-        public void RaisePostBackEvent(string eventArgument) { }
+        /// <summary>A command posted back by the chart's toolbar ("Name@parameters") runs; other arguments re-render the chart.</summary>
+        public void RaisePostBackEvent(string eventArgument)
+        {
+            if (string.IsNullOrEmpty(eventArgument) || UI == null || UI.Commands == null) return;
+            int at = eventArgument.IndexOf('@');
+            string name = at < 0 ? eventArgument : eventArgument.Substring(0, at);
+            Command command = UI.Commands.FindCommand(name);
+            if (command != null) command.Execute(null, at < 0 ? "" : eventArgument.Substring(at + 1));
+        }
 
         // image output
         public void Save(Stream stream) { Save(stream, FormatOf(ImageType)); }

@@ -208,10 +208,16 @@ namespace Dundas.Olap.WebUIControls
         public void l() { akt = false; }
         public void m() { akt = false; }
         public void b() { foreach (Axis axis in Axes) axis.ResetComputed(); }
-        public void dap() { }
+        /// <summary>Computes the axis scales from the data.</summary>
+        public void dap() { ChartPainter.ComputeScales(this); }
         public void g() { ReCalc(); }
+        /// <summary>Axis label sizes are measured while the area is laid out (daq).</summary>
         public void dag() { }
-        public void daq() { }
+        /// <summary>Lays the area out (plot position, axes) on the chart graphics.</summary>
+        public void daq()
+        {
+            if (common != null && common.graph != null && common.graph.Graphics != null) ChartPainter.PaintArea(common.Chart.atv, common.graph, this);
+        }
         /// <summary>Chart type of the area's first series.</summary>
         public object dai()
         {
