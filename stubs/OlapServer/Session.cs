@@ -48,8 +48,7 @@ namespace OlapServer
         }
 
         /// <summary>
-        /// A schema rowset: DBSCHEMA_CATALOGS, MDSCHEMA_CUBES, MDSCHEMA_DIMENSIONS, MDSCHEMA_MEASUREGROUPS, MDSCHEMA_MEASURES,
-        /// MDSCHEMA_SETS or MDSCHEMA_KPIS. Restrictions are matched by position against the rowset's restriction columns
+        /// A schema rowset: DBSCHEMA_CATALOGS, MDSCHEMA_MEASUREGROUPS, MDSCHEMA_MEASURES or MDSCHEMA_SETS. Restrictions are matched by position against the rowset's restriction columns
         /// (CATALOG_NAME, SCHEMA_NAME, CUBE_NAME, then the object name); null means unrestricted.
         /// </summary>
         public DataTable GetSchemaRowset(string rowset, object[] restrictions)
@@ -62,17 +61,6 @@ namespace OlapServer
                     cols = new[] { "CATALOG_NAME", "DESCRIPTION", "DATE_MODIFIED" };
                     foreach (Catalog c in Catalogs)
                         rows.Add(new object[] { c.Name, c.Description, c.Cubes.Select(x => x.LastUpdated).DefaultIfEmpty().Max() });
-                    break;
-                case "MDSCHEMA_CUBES":
-                    cols = new[] { "CATALOG_NAME", "SCHEMA_NAME", "CUBE_NAME", "CUBE_TYPE", "LAST_SCHEMA_UPDATE", "DESCRIPTION", "CUBE_CAPTION" };
-                    foreach (Cube c in Catalog.Cubes)
-                        rows.Add(new object[] { Catalog.Name, null, c.Name, "CUBE", c.LastUpdated, c.Description, c.Caption });
-                    break;
-                case "MDSCHEMA_DIMENSIONS":
-                    cols = new[] { "CATALOG_NAME", "SCHEMA_NAME", "CUBE_NAME", "DIMENSION_NAME", "DIMENSION_UNIQUE_NAME", "DIMENSION_CAPTION", "DIMENSION_TYPE", "DEFAULT_HIERARCHY", "DESCRIPTION" };
-                    foreach (Cube c in Catalog.Cubes)
-                        foreach (Dimension d in c.Dimensions)
-                            rows.Add(new object[] { Catalog.Name, null, c.Name, d.Name, d.UniqueName, d.Caption, (short)d.DimensionType, d.DefaultHierarchy.UniqueName, d.Description });
                     break;
                 case "MDSCHEMA_MEASUREGROUPS":
                     cols = new[] { "CATALOG_NAME", "SCHEMA_NAME", "CUBE_NAME", "MEASUREGROUP_NAME", "DESCRIPTION", "IS_WRITE_ENABLED", "MEASUREGROUP_CAPTION" };
@@ -97,14 +85,6 @@ namespace OlapServer
                         foreach (string s in GetSessionSetNames(c.Name))
                             rows.Add(new object[] { Catalog.Name, null, c.Name, s, 2, string.Empty, string.Empty, string.Empty, s, string.Empty });
                     }
-                    break;
-                case "MDSCHEMA_KPIS":
-                    cols = new[] { "CATALOG_NAME", "SCHEMA_NAME", "CUBE_NAME", "MEASUREGROUP_NAME", "KPI_NAME", "KPI_CAPTION", "KPI_DESCRIPTION", "KPI_DISPLAY_FOLDER",
-                        "KPI_VALUE", "KPI_GOAL", "KPI_STATUS", "KPI_TREND", "KPI_STATUS_GRAPHIC", "KPI_TREND_GRAPHIC", "KPI_PARENT_KPI_NAME" };
-                    foreach (Cube c in Catalog.Cubes)
-                        foreach (Kpi k in c.Kpis)
-                            rows.Add(new object[] { Catalog.Name, null, c.Name, k.MeasureGroup == null ? null : k.MeasureGroup.Name, k.Name, k.Caption, k.Description,
-                                k.DisplayFolder, k.Value, k.Goal, k.Status, k.Trend, k.StatusGraphic, k.TrendGraphic, k.Parent == null ? null : k.Parent.Name });
                     break;
                 default:
                     throw new OlapException("The schema rowset '" + rowset + "' is not supported.");

@@ -48,6 +48,7 @@ namespace OlapServer.Mdx
                 return ToBool(ToScalar(Eval(b.Right, c), c));
             }
             object l = Eval(b.Left, c), r = Eval(b.Right, c);
+            if (b.Op == "IS") return l is Member && r is Member && ((Member)l).UniqueName == ((Member)r).UniqueName;
             if ((l is MdxSet || r is MdxSet) && (b.Op == "*" || b.Op == "+" || b.Op == "-"))
             {
                 MdxSet x = ToSet(l, c), y = ToSet(r, c);
@@ -60,7 +61,6 @@ namespace OlapServer.Mdx
             r = ToScalar(r, c);
             switch (b.Op)
             {
-                case "XOR": return ToBool(l) != ToBool(r);
                 case "=": return Compare(l, r) == 0;
                 case "<>": return Compare(l, r) != 0;
                 case "<": return Compare(l, r) < 0;
@@ -155,14 +155,8 @@ namespace OlapServer.Mdx
                     return new MdxSet(ToMember(t).Children.Select(m => new MdxTuple(m)));
                 case "PARENT":
                     return ToMember(t).Parent;
-                case "FIRSTCHILD":
-                    return ToMember(t).Children.FirstOrDefault();
-                case "LASTCHILD":
-                    return ToMember(t).Children.LastOrDefault();
                 case "CURRENTMEMBER":
                     return c.Get(t is Dimension ? ((Dimension)t).DefaultHierarchy : t as Hierarchy ?? ToMember(t).Hierarchy);
-                case "DEFAULTMEMBER":
-                    return (t is Dimension ? ((Dimension)t).DefaultHierarchy : t as Hierarchy ?? ToMember(t).Hierarchy).DefaultMember;
                 case "ITEM":
                     {
                         int i = (int)ToNumber(ToScalar(Eval(d.Args[0], c), c));
@@ -180,10 +174,6 @@ namespace OlapServer.Mdx
                     return t is Level ? ((Level)t).Hierarchy : t as Hierarchy ?? ToMember(t).Hierarchy;
                 case "DIMENSION":
                     return t is Level ? ((Level)t).Hierarchy.Dimension : t is Hierarchy ? ((Hierarchy)t).Dimension : t as Dimension ?? ToMember(t).Hierarchy.Dimension;
-                case "VALUE":
-                    return ToScalar(t, c);
-                case "PROPERTIES":
-                    return ToMember(t).GetProperty(Convert.ToString(ToScalar(Eval(d.Args[0], c), c), CultureInfo.InvariantCulture));
             }
             if (t is Level || t is Hierarchy || t is Dimension)
             {
@@ -224,11 +214,10 @@ namespace OlapServer.Mdx
                         return new MdxSet(ms.Skip(Math.Min(x, y)).Take(Math.Abs(y - x) + 1).Select(m => new MdxTuple(m)));
                     }
                 case "CROSSJOIN":
-                case "NONEMPTYCROSSJOIN":
-                    {
-                        MdxSet cj = CrossJoin(a.Select((x, i) => set(i)));
-                        return f.Name == "CROSSJOIN" ? cj : new MdxSet(cj.Tuples.Where(t => CellValue(c.With(t.Members)) != null));
-                    }
+                    return CrossJoin(a.Select((x, i) => set(i)));
+                case "GENERATE":
+                    // the second set for each tuple of the first as the current one, duplicates once
+                    return Distinct(set(0).Tuples.SelectMany(t => ToSet(Eval(a[1], Iterate(c, t)), c).Tuples));
                 case "NONEMPTY":
                     {
                         MdxSet s = set(0);
@@ -255,13 +244,10 @@ namespace OlapServer.Mdx
                     }
                 case "TOPPERCENT":
                 case "BOTTOMPERCENT":
-                case "TOPSUM":
-                case "BOTTOMSUM":
                     {
                         bool top = f.Name.StartsWith("TOP", StringComparison.Ordinal);
                         List<KeyValuePair<MdxTuple, object>> ranked = Ranked(set(0), a[2], c, top);
-                        double total = ranked.Sum(p => ToNumber(p.Value)), limit = ToNumber(scalar(1));
-                        if (f.Name.EndsWith("PERCENT", StringComparison.Ordinal)) limit = total * limit / 100.0;
+                        double limit = ranked.Sum(p => ToNumber(p.Value)) * ToNumber(scalar(1)) / 100.0;
                         List<MdxTuple> result = new List<MdxTuple>();
                         double sum = 0;
                         foreach (KeyValuePair<MdxTuple, object> p in ranked)
@@ -285,25 +271,8 @@ namespace OlapServer.Mdx
                         int start = (int)ToNumber(scalar(1));
                         return new MdxSet(a.Count > 2 ? s.Tuples.Skip(start).Take((int)ToNumber(scalar(2))) : s.Tuples.Skip(start));
                     }
-                case "HEAD":
-                    return new MdxSet(set(0).Tuples.Take(a.Count > 1 ? (int)ToNumber(scalar(1)) : 1));
-                case "TAIL":
-                    {
-                        List<MdxTuple> s = set(0).Tuples;
-                        int n = a.Count > 1 ? (int)ToNumber(scalar(1)) : 1;
-                        return new MdxSet(s.Skip(Math.Max(0, s.Count - n)));
-                    }
-                case "HIERARCHIZE":
-                    return Order(set(0), null, "HIERARCHIZE", c);
                 case "DISTINCT":
                     return Distinct(set(0).Tuples);
-                case "UNION":
-                    return Distinct(a.SelectMany((x, i) => set(i).Tuples));
-                case "EXCEPT":
-                    {
-                        HashSet<string> except = new HashSet<string>(set(1).Tuples.Select(t => t.Key));
-                        return new MdxSet(set(0).Tuples.Where(t => !except.Contains(t.Key)));
-                    }
                 case "EXISTING":
                     // keep the tuples that agree with the current coordinate (the slicer) on their hierarchies
                     return new MdxSet(set(0).Tuples.Where(t => t.Members.All(m =>
@@ -318,18 +287,10 @@ namespace OlapServer.Mdx
                         bool excludeEmpty = a.Count > 1 && a[1] is NameNode && ((NameNode)a[1]).Segments[0].Text.Equals("EXCLUDEEMPTY", StringComparison.OrdinalIgnoreCase);
                         return excludeEmpty ? s.Tuples.Count(t => CellValue(c.With(t.Members)) != null) : s.Tuples.Count;
                     }
-                case "SUM":
-                case "AGGREGATE":
-                    {
-                        MdxSet s = set(0);
-                        return Sum(s.Tuples.Select(t => a.Count > 1 ? ToScalar(Eval(a[1], Iterate(c, t)), Iterate(c, t)) : CellValue(c.With(t.Members))));
-                    }
                 case "MEMBERS":
-                case "STRTOMEMBER":
                     {
                         object v = Eval(a[0], c);
-                        if (v is string) return Eval(Parser.ParseExpression((string)v), c);
-                        return f.Name == "MEMBERS" ? ToSet(v, c) : (object)ToMember(v);
+                        return v is string ? Eval(Parser.ParseExpression((string)v), c) : ToSet(v, c);
                     }
                 case "IIF":
                     return ToBool(scalar(0)) ? Eval(a[1], c) : Eval(a[2], c);
@@ -340,6 +301,11 @@ namespace OlapServer.Mdx
                     }
                 case "ISEMPTY":
                     return scalar(0) == null;
+                case "ISANCESTOR":
+                    {
+                        Member ancestor = ToMember(Eval(a[0], c)), m = ToMember(Eval(a[1], c));
+                        return m.Parent != null && ancestor.IsAncestorOrSelfOf(m.Parent);
+                    }
             }
             throw new OlapException("Query: The '" + f.Name + "' function does not exist.");
         }
@@ -378,13 +344,13 @@ namespace OlapServer.Mdx
 
         /// <summary>
         /// ORDER: BASC/BDESC sort all tuples by value; ASC/DESC keep the hierarchy (a parent before its children, siblings
-        /// ordered by value) along the first member of each tuple. HIERARCHIZE orders by hierarchy position only.
+        /// ordered by value) along the first member of each tuple.
         /// </summary>
         private static MdxSet Order(MdxSet s, Node expr, string flag, Context c)
         {
             bool desc = flag == "DESC" || flag == "BDESC";
             Comparer<object> cmp = Comparer<object>.Create((x, y) => desc ? Compare(y, x) : Compare(x, y));
-            Func<MdxTuple, object> value = t => expr == null ? null : ToScalar(Eval(expr, Iterate(c, t)), Iterate(c, t));
+            Func<MdxTuple, object> value = t => ToScalar(Eval(expr, Iterate(c, t)), Iterate(c, t));
             if (flag == "BASC" || flag == "BDESC")
                 return new MdxSet(s.Tuples.Select(t => new { t, v = value(t) }).OrderBy(p => p.v, cmp).Select(p => p.t));
 

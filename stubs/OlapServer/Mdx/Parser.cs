@@ -66,8 +66,8 @@ namespace OlapServer.Mdx
     {
         private static readonly HashSet<string> s_dotWords = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
-            "MEMBERS", "ALLMEMBERS", "CHILDREN", "PARENT", "FIRSTCHILD", "LASTCHILD", "CURRENTMEMBER", "DEFAULTMEMBER", "CURRENT", "ITEM",
-            "COUNT", "LEVEL", "ORDINAL", "HIERARCHY", "DIMENSION", "NAME", "UNIQUENAME", "CAPTION", "MEMBERVALUE", "PROPERTIES", "VALUE",
+            "MEMBERS", "ALLMEMBERS", "CHILDREN", "PARENT", "CURRENTMEMBER", "CURRENT", "ITEM",
+            "COUNT", "LEVEL", "ORDINAL", "HIERARCHY", "DIMENSION", "NAME", "UNIQUENAME", "CAPTION", "MEMBERVALUE",
         };
         private static readonly string[] s_axisNames = { "COLUMNS", "ROWS", "PAGES", "SECTIONS", "CHAPTERS" };
 
@@ -219,7 +219,7 @@ namespace OlapServer.Mdx
         internal Node Expression()
         {
             Node left = And();
-            while (Peek.Is("OR") || Peek.Is("XOR"))
+            while (Peek.Is("OR"))
                 left = new BinaryNode { Op = Next().Text.ToUpperInvariant(), Left = left, Right = And() };
             return left;
         }
@@ -239,6 +239,11 @@ namespace OlapServer.Mdx
         {
             if (Accept("NOT")) return new UnaryNode { Op = "NOT", Operand = Not() };
             Node left = Additive();
+            if (Peek.Is("IS"))
+            {
+                Next();
+                return new BinaryNode { Op = "IS", Left = left, Right = Additive() };
+            }
             if (Peek.Kind == TokenKind.Op && (Peek.Text == "=" || Peek.Text == "<>" || Peek.Text == "<" || Peek.Text == ">" || Peek.Text == "<=" || Peek.Text == ">="))
                 return new BinaryNode { Op = Next().Text, Left = left, Right = Additive() };
             return left;
