@@ -42,30 +42,41 @@ DundasOlap.callbackError = function (message) {
     DundasOlap.showDialog('', '<div style="color:#b00000">' + String(message).replace(/&/g, '&amp;').replace(/</g, '&lt;') + '</div>');
 };
 
-// WebForm_DoCallback as the manager's script calls it: the platform's own function where the page has one
-// as a global, otherwise the one the form carries.
+// WebForm_DoCallback as the manager's script calls it. ASP.NET pages either have a global WebForm_DoCallback
+// or set one on the form (which is also what an inline handler inside the form finds first); both are wrapped
+// so that the marker argument becomes the <controlAction> request.
 (function () {
-    var platform = null;
-    function bridge(target, argument, callback, context, errorCallback, useAsync) {
-        if (argument === ScriptArguments) argument = DundasOlap.buildControlAction(context);
-        if (errorCallback == null) errorCallback = DundasOlap.callbackError;
-        if (platform) return platform(target, argument, callback, context, errorCallback, useAsync);
-        var form = window.theForm && window.theForm.WebForm_DoCallback ? window.theForm : null;
+    function wrap(platform) {
+        var call = function (target, argument, callback, context, errorCallback, useAsync) {
+            if (argument === ScriptArguments) argument = DundasOlap.buildControlAction(context);
+            if (errorCallback == null) errorCallback = DundasOlap.callbackError;
+            return platform.call(this, target, argument, callback, context, errorCallback, useAsync);
+        };
+        call.isOlapBridge = true;
+        return call;
+    }
+    function formCallback(target, argument, callback, context, errorCallback, useAsync) {
+        var form = null;
         for (var i = 0; form == null && i < document.forms.length; i++) {
-            if (document.forms[i].WebForm_DoCallback) form = document.forms[i];
+            if (document.forms[i].hasOwnProperty('WebForm_DoCallback')) form = document.forms[i];
         }
         if (form == null) throw new Error('The page has no callback script.');
         return form.WebForm_DoCallback(target, argument, callback, context, errorCallback, useAsync);
     }
-    bridge.isOlapBridge = true;
     function install() {
         var current = window.WebForm_DoCallback;
         if (current && current.isOlapBridge) return;
-        if (typeof current == 'function') platform = current;
-        window.WebForm_DoCallback = bridge;
+        window.WebForm_DoCallback = wrap(typeof current == 'function' ? current : formCallback);
     }
+    Object.defineProperty(HTMLFormElement.prototype, 'WebForm_DoCallback', {
+        configurable: true,
+        get: function () { return window.WebForm_DoCallback; },
+        set: function (platform) {
+            Object.defineProperty(this, 'WebForm_DoCallback', { value: wrap(platform), writable: true, configurable: true });
+        }
+    });
     install();
-    if (window.addEventListener) window.addEventListener('DOMContentLoaded', install, false);
+    window.addEventListener('DOMContentLoaded', install, false);
 })();
 
 // Reads the reply into blocks { id, type, variable, content }.
