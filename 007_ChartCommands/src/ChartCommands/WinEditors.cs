@@ -324,7 +324,8 @@ namespace ChartCommands
         /// <param name="e">Event arguments.</param>
 		private void okButton_Click(object sender, System.EventArgs e)
 		{
-			ResultText = richTextBox.Text;
+			// The paragraph mark that closes the RTF is not part of the title
+			ResultText = richTextBox.Text.TrimEnd( '\r', '\n' );
 		}
 
         #endregion
@@ -462,7 +463,6 @@ namespace ChartCommands
             // Second pass. Escape the text for RTF, then turn the markers into RTF styling: keywords
             // bold, the keyword at the cursor also underlined
             calcString = calcString.Replace( "{", "\\{" ).Replace( "}", "\\}" ).Replace( "\u0004", "\\\\" );
-            calcString = calcString.Replace( "\r", "" ).Replace( "\n", "\\par " );
             calcString = calcString.Replace( "\u0001", "{\\b #" ).Replace( "\u0002", "\\ul " ).Replace( "\u0003", "}" );
 
             return calcString.Replace( StringDecoder.Decode("ᒌᓈ"), StringDecoder.Decode("ᒌ") );
