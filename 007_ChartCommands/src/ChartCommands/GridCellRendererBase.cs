@@ -294,7 +294,7 @@ namespace ChartCommands
         {
             OlapGrid.HeaderCellRenderEventArgs cellrender = new OlapGrid.HeaderCellRenderEventArgs();
             cellrender.cellTuple = item.GetTuple();
-            cellrender.headerKind = (header.GetHeaderType() == 0 ? HeaderType.ROW : HeaderType.COL);
+            cellrender.headerKind = (header.GetHeaderType() == 0 ? HeaderType.Rows : HeaderType.Columns);
             writer.AddAttribute(HtmlTextWriterAttribute.Colspan, item.GetWidth().ToString());
             writer.AddAttribute(HtmlTextWriterAttribute.Rowspan, item.GetHeight().ToString());
             bool bIsTotal = false;

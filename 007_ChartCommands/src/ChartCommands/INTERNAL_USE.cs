@@ -401,6 +401,9 @@ namespace ChartCommands
 
     internal static class StringDecoder
     {
+        // Callers written against the short name use the same decoder.
+        internal static string a(string encoded) { return Decode(encoded); }
+
         internal static string Decode(string encoded)
         {
             // Each char is lowered by 5225 in place, walking from the last index to the first;

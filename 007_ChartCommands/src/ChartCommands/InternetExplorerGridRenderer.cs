@@ -35,7 +35,7 @@ namespace ChartCommands
                 writer.RenderBeginTag(HtmlTextWriterTag.Div);
 
 				// Write the inner header div.
-				this.AddRowIndexAttribute(writer, header.q() == Direction.Horizontal ? 1 : 0);
+				this.AddRowIndexAttribute(writer, header.q() == Direction.Horisontal ? 1 : 0);
 
 				// Write table control.
 				writer.AddAttribute(HtmlTextWriterAttribute.Id, grid.ClientID+StringDecoder.a("ᓁ")+header.c());
@@ -49,7 +49,7 @@ namespace ChartCommands
 
 				// Write header items.
 				OlapGridElementStyle style = header.r();
-				if(header.q() == Direction.Horizontal)
+				if(header.q() == Direction.Horisontal)
 				{
 					HorizontalSpanHeader uh = (HorizontalSpanHeader) header;
 					if (uh.GetSpanBuckets().Count == 0)

@@ -8,6 +8,7 @@ using Dundas.Olap.Manager;
 using Dundas.Olap.WebUIControls;
 using System.Data;
 using Tuple = Dundas.Olap.Data.Tuple;
+using Axis = Dundas.Olap.Data.Axis;
 
 namespace ChartCommands
 {

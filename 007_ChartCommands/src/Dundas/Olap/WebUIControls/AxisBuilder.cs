@@ -1299,29 +1299,29 @@ namespace Dundas.Olap.WebUIControls
             if (AxisType != DataAxisType.Slicer)
             {
                 item = GetMenuItemByName(StringDecoder.a("ᒭᓛᓒᓕᓕᒉᒭᓘᓠᓗᒉᓝᓘᒉᒵᓎᓟᓎᓕᒉᒐᓤᒙᓦᒐ"));
-                menu.BorderColor().Add(new ChartCommands.MenuItem(string.Format(item.ItemText.Text, previousName), item.ItemTooltip.Text, DundasGetResPage.ResolveImageUrl(StringDecoder.a("ᓛᒦᓘᓕᓊᓙᒖᓍᓛᓒᓕᓕᓍᓘᓠᓗᒗᓐᓒᓏ")), OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓊᓡᒘᓍᓍᒤ") + axisDimDescriptorIndex.ToString(), callBackOptionDims), previousName.Length > 0, false));
+                menu.MenuItems.Add(new ChartCommands.MenuItem(string.Format(item.ItemText.Text, previousName), item.ItemTooltip.Text, DundasGetResPage.ResolveImageUrl(StringDecoder.a("ᓛᒦᓘᓕᓊᓙᒖᓍᓛᓒᓕᓕᓍᓘᓠᓗᒗᓐᓒᓏ")), OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓊᓡᒘᓍᓍᒤ") + axisDimDescriptorIndex.ToString(), callBackOptionDims), previousName.Length > 0, false));
                 item = GetMenuItemByName(StringDecoder.a("ᒭᓛᓒᓕᓕᒉᒾᓙᒉᓝᓘᒉᒵᓎᓟᓎᓕᒉᒐᓤᒙᓦᒐ"));
-                menu.BorderColor().Add(new ChartCommands.MenuItem(string.Format(item.ItemText.Text, nextName), item.ItemTooltip.Text, DundasGetResPage.ResolveImageUrl(StringDecoder.a("ᓛᒦᓘᓕᓊᓙᒖᓍᓛᓒᓕᓕᓞᓙᒗᓐᓒᓏ")), OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓊᓡᒘᓍᓞᒤ") + axisDimDescriptorIndex.ToString(), callBackOptionDims), nextName.Length > 0, false));
-                menu.BorderColor().Add(new ChartCommands.MenuItem());
+                menu.MenuItems.Add(new ChartCommands.MenuItem(string.Format(item.ItemText.Text, nextName), item.ItemTooltip.Text, DundasGetResPage.ResolveImageUrl(StringDecoder.a("ᓛᒦᓘᓕᓊᓙᒖᓍᓛᓒᓕᓕᓞᓙᒗᓐᓒᓏ")), OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓊᓡᒘᓍᓞᒤ") + axisDimDescriptorIndex.ToString(), callBackOptionDims), nextName.Length > 0, false));
+                menu.MenuItems.Add(new ChartCommands.MenuItem());
 
                 item = GetMenuItemByName(StringDecoder.a("ᒼᓑᓘᓠᒉᒪᓕᓕᒉᒹᓊᓛᓎᓗᓝᒉᒵᓎᓟᓎᓕᓜ"));
-                menu.BorderColor().Add(new ChartCommands.MenuItem(item.ItemText.Text, item.ItemTooltip.Text, DundasGetResPage.ResolveImageUrl(StringDecoder.a("ᓛᒦ") + (dd.ShowAllParentLevels ? StringDecoder.a("ᓌᓋᓌᒗᓐᓒᓏ") : StringDecoder.a("ᓌᓋᓞᒗᓐᓒᓏ"))), OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓊᓡᒘᓜᓙᒤ") + axisDimDescriptorIndex.ToString(), callBackOptionDims), dimensionsRemovable, false));
+                menu.MenuItems.Add(new ChartCommands.MenuItem(item.ItemText.Text, item.ItemTooltip.Text, DundasGetResPage.ResolveImageUrl(StringDecoder.a("ᓛᒦ") + (dd.ShowAllParentLevels ? StringDecoder.a("ᓌᓋᓌᒗᓐᓒᓏ") : StringDecoder.a("ᓌᓋᓞᒗᓐᓒᓏ"))), OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓊᓡᒘᓜᓙᒤ") + axisDimDescriptorIndex.ToString(), callBackOptionDims), dimensionsRemovable, false));
 
-                menu.BorderColor().Add(new ChartCommands.MenuItem());
+                menu.MenuItems.Add(new ChartCommands.MenuItem());
             }
             item = GetMenuItemByName(StringDecoder.a("ᒪᓍᓍᒉᒭᓒᓖᓎᓗᓜᓒᓘᓗᒗᒗᒗ"));
-            menu.BorderColor().Add(new ChartCommands.MenuItem(item.ItemText.Text, item.ItemTooltip.Text, DundasGetResPage.ResolveImageUrl(StringDecoder.a("ᓛᒦᓘᓕᓊᓙᒖᓊᓍᓍᓍᓒᓖᓎᓗᓜᓒᓘᓗᒗᓐᓒᓏ")), OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓊᓡᒘᓊᓗᓍᒤ") + axisDimDescriptorIndex.ToString(), string.Empty), true, false));
+            menu.MenuItems.Add(new ChartCommands.MenuItem(item.ItemText.Text, item.ItemTooltip.Text, DundasGetResPage.ResolveImageUrl(StringDecoder.a("ᓛᒦᓘᓕᓊᓙᒖᓊᓍᓍᓍᓒᓖᓎᓗᓜᓒᓘᓗᒗᓐᓒᓏ")), OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓊᓡᒘᓊᓗᓍᒤ") + axisDimDescriptorIndex.ToString(), string.Empty), true, false));
             
             item = GetMenuItemByName(StringDecoder.a("ᒻᓎᓖᓘᓟᓎᒉᒭᓒᓖᓎᓗᓜᓒᓘᓗ"));
-            menu.BorderColor().Add(new ChartCommands.MenuItem(item.ItemText.Text, item.ItemTooltip.Text, DundasGetResPage.ResolveImageUrl(StringDecoder.a("ᓛᒦᓘᓕᓊᓙᒖᓛᓎᓖᓘᓟᓎᓍᓒᓖᓎᓗᓜᓒᓘᓗᒗᓐᓒᓏ")), OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓊᓡᒘᓛᓍᒤ") + axisDimDescriptorIndex.ToString(), callBackOptionDims), (OlapManager.AllowRemoveMeasures || dd.DimensionName != OlapManager.MeasuresName), false));
+            menu.MenuItems.Add(new ChartCommands.MenuItem(item.ItemText.Text, item.ItemTooltip.Text, DundasGetResPage.ResolveImageUrl(StringDecoder.a("ᓛᒦᓘᓕᓊᓙᒖᓛᓎᓖᓘᓟᓎᓍᓒᓖᓎᓗᓜᓒᓘᓗᒗᓐᓒᓏ")), OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓊᓡᒘᓛᓍᒤ") + axisDimDescriptorIndex.ToString(), callBackOptionDims), (OlapManager.AllowRemoveMeasures || dd.DimensionName != OlapManager.MeasuresName), false));
 
             if (AxisType != DataAxisType.Slicer)
             {
                 if (dimensionsRemovable)
                 {
-                    menu.BorderColor().Add(new ChartCommands.MenuItem());
+                    menu.MenuItems.Add(new ChartCommands.MenuItem());
                     item = GetMenuItemByName(StringDecoder.a("ᒼᓘᓛᓝᒉᓊᓗᓍᒉᒯᓒᓕᓝᓎᓛᒗᒗᒗ"));
-                    menu.BorderColor().Add(new ChartCommands.MenuItem(item.ItemText.Text, item.ItemTooltip.Text, DundasGetResPage.ResolveImageUrl(StringDecoder.a("ᓛᒦᓘᓕᓊᓙᒖᓏᓒᓕᓝᓎᓛᓎᓗᓊᓋᓕᓎᓍᒗᓐᓒᓏ")), OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓊᓡᒘᓜᓏᒤ") + axisDimDescriptorIndex.ToString(), string.Empty), true, false));
+                    menu.MenuItems.Add(new ChartCommands.MenuItem(item.ItemText.Text, item.ItemTooltip.Text, DundasGetResPage.ResolveImageUrl(StringDecoder.a("ᓛᒦᓘᓕᓊᓙᒖᓏᓒᓕᓝᓎᓛᓎᓗᓊᓋᓕᓎᓍᒗᓐᓒᓏ")), OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓊᓡᒘᓜᓏᒤ") + axisDimDescriptorIndex.ToString(), string.Empty), true, false));
                 }
             }
 

@@ -221,8 +221,15 @@ namespace Dundas.Olap.WebUIControls
 		/// <summary>
 		/// Flat2.
 		/// </summary>
-		Flat2
-	}
+		Flat2,
+		/// <summary>
+		/// No button image: plain text buttons.
+		/// </summary>
+		None,
+		/// <summary>
+		/// Buttons drawn from the ButtonStyle only.
+		/// </summary>
+		Custom
 
 	/// <summary>
 	/// Enumerator type which specifies direction in which axis dialog window will be placed.

@@ -41,6 +41,8 @@ namespace Dundas.Olap.WebUIControls
 
         private Color m_errorBackColor = Color.Red;
         private OlapGridPadding m_padding = new OlapGridPadding();
+        // Class of the empty cells; its rule is the cell rule of the style sheets.
+        internal static readonly string CssEmptyTagClass = StringDecoder.a("ᓎᓖᓙᓝᓢᓌᓎᓕᓕ");
         private Unit m_cellBorderWidth = (Unit)1;
         private OlapGridBuilder m_olapGridProperties = new OlapGridBuilder();
         private string m_olapManagerID = string.Empty;
@@ -1226,7 +1228,7 @@ namespace Dundas.Olap.WebUIControls
             if (axisType != DataAxisType.Slicer)
             {
                 item = GetMenuItemByText("DefaultToolbar_RemoveRow");
-                menu.BorderColor().Add(new MenuItem(string.Format(item.ItemText.Text, prevLevelUniqueName), 
+                menu.MenuItems.Add(new MenuItem(string.Format(item.ItemText.Text, prevLevelUniqueName), 
                                            item.ItemTooltip.Text, 
                                            DundasGetResPage.ResolveImageUrl("TOOLBAR_REMOVE"),
                                             this.OlapManager.GetCallbackEventReference(this, Utils.S_OlapActionPrefix + axisPosition.ToString() + "," + dimensionIndex.ToString() + ",drilldown;" + axisPosition.ToString(), callbackEventReference),
@@ -1235,7 +1237,7 @@ namespace Dundas.Olap.WebUIControls
                                            ));
 
                 item = GetMenuItemByText("DefaultToolbar_AddRow");
-                menu.BorderColor().Add(new MenuItem(string.Format(item.ItemText.Text, nextLevelUniqueName),
+                menu.MenuItems.Add(new MenuItem(string.Format(item.ItemText.Text, nextLevelUniqueName),
                                            item.ItemTooltip.Text, 
                                            DundasGetResPage.ResolveImageUrl("TOOLBAR_ADD"),
                                             this.OlapManager.GetCallbackEventReference(this, Utils.S_OlapActionPrefix + axisPosition.ToString() + "," + dimensionIndex.ToString() + ",drillup;" + axisPosition.ToString(), callbackEventReference),
@@ -1243,9 +1245,9 @@ namespace Dundas.Olap.WebUIControls
                                            false
                                            ));
 
-                menu.BorderColor().Add(new MenuItem());
+                menu.MenuItems.Add(new MenuItem());
                 item = GetMenuItemByText("DefaultToolbar_ToggleSubtotals");
-                menu.BorderColor().Add(new MenuItem(item.ItemText.Text, 
+                menu.MenuItems.Add(new MenuItem(item.ItemText.Text, 
                                             item.ItemTooltip.Text, 
                                             DundasGetResPage.ResolveImageUrl(string.Concat("TOOLBAR_", dimDesc.ShowAllParentLevels ? "SUBTOTALS_ON" : "SUBTOTALS")),
                                             this.OlapManager.GetCallbackEventReference(this, Utils.S_OlapActionPrefix + axisPosition.ToString() + "," + dimensionIndex.ToString() + ",showParentMembers;" + axisPosition.ToString(), callbackEventReference),
@@ -1253,10 +1255,10 @@ namespace Dundas.Olap.WebUIControls
                                             false
                                            ));
 
-                menu.BorderColor().Add(new MenuItem());
+                menu.MenuItems.Add(new MenuItem());
             }
             item = GetMenuItemByText("DefaultToolbar_AddColumn");
-            menu.BorderColor().Add(new MenuItem(item.ItemText.Text,
+            menu.MenuItems.Add(new MenuItem(item.ItemText.Text,
                                        item.ItemTooltip.Text, 
                                        DundasGetResPage.ResolveImageUrl("TOOLBAR_ADD"),
                                         this.OlapManager.GetCallbackEventReference(this, Utils.S_OlapActionPrefix + axisPosition.ToString() + "," + dimensionIndex.ToString() + ",add;", string.Empty),
@@ -1266,7 +1268,7 @@ namespace Dundas.Olap.WebUIControls
 
             item = GetMenuItemByText("DefaultToolbar_Remove");
 
-            menu.BorderColor().Add(new MenuItem(item.ItemText.Text,
+            menu.MenuItems.Add(new MenuItem(item.ItemText.Text,
                                         item.ItemTooltip.Text, 
                                         DundasGetResPage.ResolveImageUrl("TOOLBAR_CLOSE"),
                                         this.OlapManager.GetCallbackEventReference(this, Utils.S_OlapActionPrefix + axisPosition.ToString() + "," + dimensionIndex.ToString() + ",remove;" + axisPosition.ToString(), callbackEventReference),
@@ -1277,10 +1279,10 @@ namespace Dundas.Olap.WebUIControls
             {
                 if (canClick)
                 {
-                    menu.BorderColor().Add(new MenuItem());
+                    menu.MenuItems.Add(new MenuItem());
 
                     item = GetMenuItemByText("DefaultToolbar_ShowParentMembers");
-                    menu.BorderColor().Add(new MenuItem(item.ItemText.Text, 
+                    menu.MenuItems.Add(new MenuItem(item.ItemText.Text, 
                                                 item.ItemTooltip.Text, 
                                                 DundasGetResPage.ResolveImageUrl("TOOLBAR_EXPAND"),
                                                 this.OlapManager.GetCallbackEventReference(this, Utils.S_OlapActionPrefix + axisPosition.ToString() + "," + dimensionIndex.ToString() + ",filter;", string.Empty),
@@ -1444,12 +1446,12 @@ namespace Dundas.Olap.WebUIControls
             m_olapGridProperties.GetCornerHeader().GetStyle().UseDefaultCopy = false;
 
             //Apply the registered styles.
-            StyleRegistry.Instance().ApplyRegisteredStyle(m_olapGridProperties.GetGridStyle());
-            StyleRegistry.Instance().ApplyRegisteredStyle(m_olapGridProperties.GetAlternateRowStyle());
-            StyleRegistry.Instance().ApplyRegisteredStyle(m_olapGridProperties.GetColumnHeaders().GetStyle());
-            StyleRegistry.Instance().ApplyRegisteredStyle(m_olapGridProperties.GetRowHeaders().GetStyle());
-            StyleRegistry.Instance().ApplyRegisteredStyle(m_olapGridProperties.GetHeaderStyle());
-            StyleRegistry.Instance().ApplyRegisteredStyle(m_olapGridProperties.GetCornerHeader().GetStyle());
+            StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetGridStyle());
+            StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetAlternateRowStyle());
+            StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetColumnHeaders().GetStyle());
+            StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetRowHeaders().GetStyle());
+            StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetHeaderStyle());
+            StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetCornerHeader().GetStyle());
 
             //Merge the DefaultCopy styles with the Designers styles.
             m_olapGridProperties.GetGridStyle().UseDefaultCopy = true;

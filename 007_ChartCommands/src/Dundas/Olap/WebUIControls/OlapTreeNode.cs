@@ -445,6 +445,11 @@ namespace Dundas.Olap.WebUIControls
             return _nodes.Count > 0;
         }
 
+        internal bool HasNodes()
+        {
+            return this.HasChildNodes();
+        }
+
         /// <summary>
         /// Determines whether this node is seleted or not.
         /// </summary>

@@ -1146,7 +1146,7 @@ namespace Dundas.Olap.WebUIControls {
 
     /// <summary>
     /// Total is 1, and Data starts at Total &lt;&lt; 4 = 16. Each later member doubles the one
-    /// before: RowHeader is 32, ColumnHeader 64, Interlaced 128 and Error 256. The bits 2, 4 and 8
+    /// before: RowHeader is 32, ColumnHeader 64, Interlaced 128 and Error 256. Default is 2; the bits 4 and 8
     /// carry no member, and a combination such as Total | RowHeader is 33.
     /// </summary>
     [Flags]
@@ -1154,6 +1154,7 @@ namespace Dundas.Olap.WebUIControls {
     {
         None = 0,
         Total = 1,
+        Default = Total << 1,
         Data = Total << 4,
         RowHeader = Data << 1,
         ColumnHeader = RowHeader << 1,
@@ -1364,7 +1365,9 @@ namespace Dundas.Olap.WebUIControls {
         /// </summary>
         InternetExplorer,
         Gecko,
-        Designer
+        Designer,
+        BrowserWithCallback = InternetExplorer,
+        BrowserWithoutCallback = Gecko
     }
 
     /// <summary>

@@ -18,6 +18,15 @@ namespace Dundas.Olap.WebUIControls
 {
     public class Utils
     {
+        // Callback arguments the grid's client script sends back.
+        internal const string OlapToolbarAddRowEventName = "DrillUp";
+        internal const string OlapToolbarAddColumnEventName = "DrillDown";
+        internal const string OlapToolbarToggleMemberButtonsEventName = "MemberClick";
+        internal const string S_ToggleTotalsKey = "totals:";
+        internal const string S_OlapActionPrefix = "olapaction:";
+        internal const string S_CC_OPTIONBTN = "cc";
+        internal const string S_RC_OPTIONBTN = "rc";
+
         #region internal methods
 
         internal static System.Web.UI.WebControls.Image CreateEmptyImage()
