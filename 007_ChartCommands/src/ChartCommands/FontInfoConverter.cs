@@ -111,12 +111,12 @@ namespace ChartCommands
             System.Reflection.PropertyInfo property = font.GetType().GetProperty(propertyName);
             Type propertyType = property.PropertyType;
             string str;
-            // The parse is chosen by the lowercased name of the property's type, and properties of
-            // any other type are left unchanged. bool.Parse accepts only true or false text, and
+            // The parse is chosen by the property's type (bool, or the lowercased name of a string
+            // or font unit type), and properties of any other type are left unchanged. bool.Parse accepts only true or false text, and
             // FontUnit.Parse reads sizes such as "12pt".
             if ((str = propertyType.Name.ToLower()) != null)
             {
-                if (str == StringDecoder.Decode("ᓋᓘᓘᓕ"))
+                if (propertyType == typeof(bool))
                 {
                     property.SetValue(font, bool.Parse(value), null);
                 }
