@@ -224,13 +224,19 @@ namespace Dundas.Olap.WebUIControls
         {
             Chart chart = picture.Common.Chart;
             Graphics gr = g.Graphics;
-            gr.Clear(chart.BackColor.IsEmpty ? Color.White : chart.BackColor);
-            if (chart.BorderLineWidth > 0 && !chart.BorderLineColor.IsEmpty && chart.BorderLineStyle != ChartDashStyle.NotSet)
-            {
-                using (Pen pen = new Pen(chart.BorderLineColor, chart.BorderLineWidth) { DashStyle = g.GetPenStyle(chart.BorderLineStyle) })
-                    gr.DrawRectangle(pen, 0, 0, picture.Width - 1, picture.Height - 1);
-            }
+            gr.Clear(Color.White);
             RectangleF free = new RectangleF(1, 1, 98, 98);
+            RectangleF whole = new RectangleF(0, 0, 100, 100);
+            Color back = chart.BackColor.IsEmpty ? Color.White : chart.BackColor;
+            ChartArea2 skin = chart.BorderSkin.SkinStyle == BorderSkinStyle.None ? null : new ImageLoader(picture.Common).GetSkin(chart.BorderSkin.SkinStyle.ToString());
+            if (skin != null)
+            {
+                // page colour around a framed chart
+                skin.DrawBorder(g, chart.BorderSkin, whole, back, chart.BackHatchStyle, chart.BackImage, ChartImageWrapMode.Tile, Color.Empty, ChartImageAlign.Center, chart.BackGradientType, chart.BackGradientEndColor, chart.BorderLineColor, chart.BorderLineWidth, chart.BorderLineStyle);
+                skin.AdjustAreasPosition(g, ref free);
+            }
+            else g.FillRectangle(whole, back, chart.BackHatchStyle, chart.BackImage, ChartImageWrapMode.Tile, Color.Empty, ChartImageAlign.Center, chart.BackGradientType, chart.BackGradientEndColor,
+                chart.BorderLineStyle == ChartDashStyle.NotSet ? Color.Empty : chart.BorderLineColor, chart.BorderLineWidth, chart.BorderLineStyle, PenAlignment.Inset);
 
             PrepareColors(chart);
 
@@ -345,24 +351,51 @@ namespace Dundas.Olap.WebUIControls
             foreach (LegendItem item in items) maxW = Math.Max(maxW, gr.MeasureString(item.Name, font).Width);
             SizeF abs = new SizeF(Math.Min(maxW + lineH + 12, g.GetAbsoluteSize(free.Size).Width / 3), items.Count * lineH + 6);
             SizeF rel = g.GetRelativeSize(abs);
-            RectangleF r = legend.Position.Auto ? new RectangleF(free.Right - rel.Width, free.Y + (free.Height - rel.Height) / 2, rel.Width, Math.Min(rel.Height, free.Height)) : legend.Position.ToRectangleF();
+            bool horizontal = legend.Docking == LegendDocking.Top || legend.Docking == LegendDocking.Bottom;
+            if (horizontal)
+            {
+                // one row of items across the picture
+                float rowW = 0;
+                foreach (LegendItem item in items) rowW += gr.MeasureString(item.Name, font).Width + lineH + 10;
+                abs = new SizeF(Math.Min(rowW + 6, g.GetAbsoluteSize(free.Size).Width), lineH + 6);
+                rel = g.GetRelativeSize(abs);
+            }
+            RectangleF r;
+            switch (legend.Docking)
+            {
+                case LegendDocking.Left: r = new RectangleF(free.X, free.Y + (free.Height - rel.Height) / 2, rel.Width, Math.Min(rel.Height, free.Height)); break;
+                case LegendDocking.Top: r = new RectangleF(free.X + (free.Width - rel.Width) / 2, free.Y, rel.Width, rel.Height); break;
+                case LegendDocking.Bottom: r = new RectangleF(free.X + (free.Width - rel.Width) / 2, free.Bottom - rel.Height, rel.Width, rel.Height); break;
+                default: r = new RectangleF(free.Right - rel.Width, free.Y + (free.Height - rel.Height) / 2, rel.Width, Math.Min(rel.Height, free.Height)); break;
+            }
+            if (!legend.Position.Auto) r = legend.Position.ToRectangleF();
             if (legend.Position.Auto) legend.Position.SetAuto(r);
             RectangleF ar = g.GetAbsoluteRectangle(r);
             using (Brush back = new SolidBrush(legend.BackColor.IsEmpty ? Color.White : legend.BackColor)) gr.FillRectangle(back, ar);
             if (!legend.BorderColor.IsEmpty) using (Pen p = new Pen(legend.BorderColor)) gr.DrawRectangle(p, ar.X, ar.Y, ar.Width, ar.Height);
-            float y = ar.Y + 3;
+            float x = ar.X + 4, y = ar.Y + 3;
             using (Brush text = new SolidBrush(legend.FontColor))
             {
                 foreach (LegendItem item in items)
                 {
-                    RectangleF marker = new RectangleF(ar.X + 4, y + lineH * 0.2f, lineH * 0.6f, lineH * 0.6f);
+                    RectangleF marker = new RectangleF(x, y + lineH * 0.2f, lineH * 0.6f, lineH * 0.6f);
                     using (Brush mb = new SolidBrush(item.Color)) gr.FillRectangle(mb, marker);
                     gr.DrawRectangle(Pens.Gray, marker.X, marker.Y, marker.Width, marker.Height);
-                    gr.DrawString(item.Name, font, text, new RectangleF(marker.Right + 4, y, ar.Right - marker.Right - 6, lineH));
-                    y += lineH;
+                    float textW = horizontal ? gr.MeasureString(item.Name, font).Width + 2 : ar.Right - marker.Right - 6;
+                    gr.DrawString(item.Name, font, text, new RectangleF(marker.Right + 4, y, textW, lineH));
+                    if (horizontal) x = marker.Right + 4 + textW + 6; else y += lineH;
                 }
             }
-            if (legend.Position.Auto) free.Width -= rel.Width + Gap;
+            if (legend.Position.Auto)
+            {
+                switch (legend.Docking)
+                {
+                    case LegendDocking.Left: free.X += rel.Width + Gap; free.Width -= rel.Width + Gap; break;
+                    case LegendDocking.Top: free.Y += rel.Height + Gap; free.Height -= rel.Height + Gap; break;
+                    case LegendDocking.Bottom: free.Height -= rel.Height + Gap; break;
+                    default: free.Width -= rel.Width + Gap; break;
+                }
+            }
             return free;
         }
 
@@ -459,6 +492,8 @@ namespace Dundas.Olap.WebUIControls
             RectangleF plot = pos;
             if (anyAxes && !circular)
             {
+                // axis titles take a band at the outer side of their labels
+                pos = AxisTitles(g, area, pos);
                 SizeF catSize = g.GetRelativeSize(new SizeF(0, rows * (lineH + 4) + 4));
                 SizeF valSize = g.GetRelativeSize(new SizeF(valueLabelW + 8, 0));
                 if (((ChartAreaAxes)area).g)
@@ -508,6 +543,62 @@ namespace Dundas.Olap.WebUIControls
             }
             if (!circular && anyAxes && area.BorderStyle != ChartDashStyle.NotSet)
                 using (Pen pen = new Pen(area.BorderColor, area.BorderWidth)) gr.DrawRectangle(pen, absPlot.X, absPlot.Y, absPlot.Width, absPlot.Height);
+        }
+
+        /// <summary>Draws the category and value axis titles at the outer edges and returns the space left.</summary>
+        private static RectangleF AxisTitles(ChartGraphics g, ChartArea area, RectangleF pos)
+        {
+            bool bars = ((ChartAreaAxes)area).g;
+            Axis horizontal = bars ? area.AxisY : area.AxisX, vertical = bars ? area.AxisX : area.AxisY;
+            using (StringFormat f = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+            {
+                if (!string.IsNullOrEmpty(horizontal.Title))
+                {
+                    SizeF size = g.GetRelativeSize(g.Graphics.MeasureString(horizontal.Title, horizontal.TitleFont));
+                    RectangleF r = new RectangleF(pos.X, pos.Bottom - size.Height, pos.Width, size.Height);
+                    using (Brush b = new SolidBrush(horizontal.TitleColor)) g.Graphics.DrawString(horizontal.Title, horizontal.TitleFont, b, g.GetAbsoluteRectangle(r), f);
+                    pos.Height -= size.Height;
+                }
+                if (!string.IsNullOrEmpty(vertical.Title))
+                {
+                    SizeF text = g.Graphics.MeasureString(vertical.Title, vertical.TitleFont);
+                    SizeF size = g.GetRelativeSize(new SizeF(text.Height, text.Width));
+                    RectangleF a = g.GetAbsoluteRectangle(new RectangleF(pos.X, pos.Y, size.Width, pos.Height));
+                    GraphicsState st = g.Graphics.Save();
+                    g.Graphics.TranslateTransform(a.X + a.Width / 2, a.Y + a.Height / 2);
+                    g.Graphics.RotateTransform(-90);
+                    using (Brush b = new SolidBrush(vertical.TitleColor)) g.Graphics.DrawString(vertical.Title, vertical.TitleFont, b, PointF.Empty, f);
+                    g.Graphics.Restore(st);
+                    pos.X += size.Width; pos.Width -= size.Width;
+                }
+            }
+            return pos;
+        }
+
+        /// <summary>The label font made smaller (down to the axis minimum size) until every first-row label fits its span.</summary>
+        private static Font FitLabelFont(ChartGraphics g, Axis axis, List<CustomLabel> labels, bool bars)
+        {
+            Font font = axis.LabelStyle.Font;
+            if ((axis.LabelsAutoFitStyle & LabelsAutoFitStyle.DecreaseFont) == 0 || bars) return font;
+            float size = font.Size;
+            while (size > axis.LabelsAutoFitMinFontSize)
+            {
+                bool fits = true;
+                using (Font f = new Font(font.FontFamily, size, font.Style))
+                {
+                    foreach (CustomLabel l in labels)
+                    {
+                        if (l.RowIndex != 0) continue;
+                        double from = Math.Max(l.From, axis.ViewMin), to = Math.Min(l.To, axis.ViewMax);
+                        if (to <= from) continue;
+                        float width = Math.Abs(g.GetAbsoluteSize(new SizeF((float)(axis.GetLinearPosition(to) - axis.GetLinearPosition(from)), 0)).Width);
+                        if (g.Graphics.MeasureString(l.Text, f).Width > width) { fits = false; break; }
+                    }
+                }
+                if (fits) break;
+                size -= 1;
+            }
+            return size == font.Size ? font : new Font(font.FontFamily, Math.Max(size, axis.LabelsAutoFitMinFontSize), font.Style);
         }
 
         internal static List<double> Ticks(Axis axis)
@@ -579,6 +670,7 @@ namespace Dundas.Olap.WebUIControls
                     break;
                 }
             }
+            Font labelFont = FitLabelFont(g, cat, labels, bars);
             using (Brush text = new SolidBrush(cat.LabelStyle.FontColor))
             using (Pen mark = new Pen(cat.LineColor))
             using (StringFormat f = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center, Trimming = StringTrimming.EllipsisCharacter })
@@ -616,7 +708,7 @@ namespace Dundas.Olap.WebUIControls
                             textRect = new RectangleF(r.X + side + 2, r.Y, Math.Max(1, r.Width - side - 2), r.Height);
                             AddMap(chart, g, new RectangleF(r.X + 1, r.Y, side, r.Height), l.ToolTip, l.ImageHref, l.ImageMapAreaAttributes);
                         }
-                        gr.DrawString(l.Text, cat.LabelStyle.Font, lb, textRect, f);
+                        gr.DrawString(l.Text, labelFont, lb, textRect, f);
                     }
                     if (l.LabelMark == LabelMark.Box) gr.DrawRectangle(mark, r.X, r.Y, r.Width, r.Height);
                     else if (l.LabelMark != LabelMark.None) gr.DrawLine(mark, r.X, r.Bottom, r.Right, r.Bottom);
