@@ -1,4 +1,4 @@
-namespace Dundas.Olap.WebUIControls
+namespace Dundas.Charting.WebControl.Design
 {
 	/// <summary>
 	/// Placement of the chart title or legend offered by the smart-tag panel: the docking side
