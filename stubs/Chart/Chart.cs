@@ -29,7 +29,7 @@ namespace Dundas.Olap.WebUIControls
             common = new CommonElements { Chart = this, container = container };
             container.AddService(typeof(Chart), this);
             container.AddService(typeof(CommonElements), common);
-            container.AddService(typeof(ChartTypeRegistry), ChartTypeRegistry.Default);
+            container.AddService(typeof(ChartTypeRegistry), new ChartTypeRegistry());
             container.AddService(typeof(ChartAttributeRegistry), new ChartAttributeRegistry());
             container.AddService(typeof(KeywordsRegistry), new KeywordsRegistry());
             atv = new ChartImage(container);

@@ -221,7 +221,7 @@ namespace Dundas.Olap.WebUIControls
         /// <summary>Chart type of the area's first series.</summary>
         public object dai()
         {
-            foreach (Series s in AreaSeries()) return ChartTypeRegistry.Default.GetChartType(s.ChartType);
+            foreach (Series s in AreaSeries()) return ChartTypeRegistry.Of(common).GetChartType(s.ChartType);
             return null;
         }
     }

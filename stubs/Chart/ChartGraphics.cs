@@ -45,11 +45,13 @@ namespace Dundas.Olap.WebUIControls
         }
         public RenderingType GetRenderingType() { return RenderingType.Gdi; }
 
-        // coordinates
-        public PointF GetAbsolutePoint(PointF p) { return new PointF(p.X * (width - 1) / 100f, p.Y * (height - 1) / 100f); }
-        public PointF GetRelativePoint(PointF p) { return new PointF(p.X * 100f / (width - 1), p.Y * 100f / (height - 1)); }
-        public SizeF GetAbsoluteSize(SizeF s) { return new SizeF(s.Width * (width - 1) / 100f, s.Height * (height - 1) / 100f); }
-        public SizeF GetRelativeSize(SizeF s) { return new SizeF(s.Width * 100f / (width - 1), s.Height * 100f / (height - 1)); }
+        // coordinates: percent of the picture the graphics draws for
+        private float W { get { return (common != null && common.Chart != null ? common.Chart.atv.Width : width) - 1; } }
+        private float H { get { return (common != null && common.Chart != null ? common.Chart.atv.Height : height) - 1; } }
+        public PointF GetAbsolutePoint(PointF p) { return new PointF(p.X * W / 100f, p.Y * H / 100f); }
+        public PointF GetRelativePoint(PointF p) { return new PointF(p.X * 100f / W, p.Y * 100f / H); }
+        public SizeF GetAbsoluteSize(SizeF s) { return new SizeF(s.Width * W / 100f, s.Height * H / 100f); }
+        public SizeF GetRelativeSize(SizeF s) { return new SizeF(s.Width * 100f / W, s.Height * 100f / H); }
         public RectangleF GetAbsoluteRectangle(RectangleF r) { return new RectangleF(GetAbsolutePoint(r.Location), GetAbsoluteSize(r.Size)); }
         public RectangleF GetRelativeRectangle(RectangleF r) { return new RectangleF(GetRelativePoint(r.Location), GetRelativeSize(r.Size)); }
 

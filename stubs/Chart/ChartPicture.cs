@@ -53,7 +53,7 @@ namespace Dundas.Olap.WebUIControls
             return double.Parse(text.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture);
         }
 
-        public IChartType GetChartType(string name) { return ChartTypeRegistry.Default.GetChartType(name); }
+        public IChartType GetChartType(string name) { return ChartTypeRegistry.Of(this).GetChartType(name); }
         public IChartType GetChartType(SeriesChartType type) { return GetChartType(Series.GetChartType(type)); }
         public ImageLoader GetImageLoader() { return new ImageLoader(this); }
         /// <summary>Selection marks are not drawn by the stand-in (no designer).</summary>
@@ -286,7 +286,7 @@ namespace Dundas.Olap.WebUIControls
                     s.Color = colors[i % colors.Length];
                     ((DataPointAttributes)s).b = true;
                 }
-                IChartType type = ChartTypeRegistry.Default.GetChartType(s.ChartType);
+                IChartType type = chart.CommonElements.GetChartType(s.ChartType);
                 if (s.Palette != ChartColorPalette.None || type.ApplyPaletteColorsToPoints) s.a(null, true);
                 foreach (DataPoint p in s.Points) if (p.Color.IsEmpty) p.Color = s.Color;
             }
@@ -331,7 +331,7 @@ namespace Dundas.Olap.WebUIControls
             foreach (Series s in chart.Series)
             {
                 if (!s.Enabled || !s.ShowInLegend) continue;
-                IChartType type = ChartTypeRegistry.Default.GetChartType(s.ChartType);
+                IChartType type = chart.CommonElements.GetChartType(s.ChartType);
                 if (type != null && type.DataPointsInLegend)
                 {
                     for (int i = 0; i < s.Points.Count; i++)
@@ -408,7 +408,7 @@ namespace Dundas.Olap.WebUIControls
             Dictionary<string, double[]> stackPos = new Dictionary<string, double[]>(), stackNeg = new Dictionary<string, double[]>();
             foreach (Series s in area.AreaSeries())
             {
-                IChartType type = ChartTypeRegistry.Default.GetChartType(s.ChartType);
+                IChartType type = area.Common.GetChartType(s.ChartType);
                 if (type == null || !type.RequireAxes) continue;
                 any = true;
                 switchAxes |= type.SwitchValueAxes;
@@ -474,7 +474,7 @@ namespace Dundas.Olap.WebUIControls
             bool circular = false, anyAxes = false;
             foreach (Series s in area.AreaSeries())
             {
-                IChartType type = ChartTypeRegistry.Default.GetChartType(s.ChartType);
+                IChartType type = chart.CommonElements.GetChartType(s.ChartType);
                 if (type == null) continue;
                 if (type.CircularChartArea || !type.RequireAxes) circular = true; else anyAxes = true;
                 if (type.CircularChartArea) area.AxisX.SetComputed(0, s.Points.Count);
@@ -533,7 +533,7 @@ namespace Dundas.Olap.WebUIControls
             foreach (Series s in new List<Series>(area.AreaSeries()))
             {
                 string typeName = s.ChartType.ToLowerInvariant();
-                IChartType type = ChartTypeRegistry.Default.GetChartType(s.ChartType);
+                IChartType type = chart.CommonElements.GetChartType(s.ChartType);
                 if (type == null) continue;
                 if (drawn.Contains(typeName) && !(type is PieChartType)) continue;
                 drawn.Add(typeName);

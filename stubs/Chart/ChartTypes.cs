@@ -41,7 +41,12 @@ namespace Dundas.Charting.WebControl.ChartTypes
     /// <summary>Chart types by name (case-insensitive).</summary>
     public class ChartTypeRegistry
     {
-        public static readonly ChartTypeRegistry Default = new ChartTypeRegistry();
+        // chart types keep drawing state, so every chart has its own registry (a service of the chart)
+        internal static ChartTypeRegistry Of(CommonElements common)
+        {
+            ChartTypeRegistry registry = common == null || common.container == null ? null : (ChartTypeRegistry)common.container.GetService(typeof(ChartTypeRegistry));
+            return registry ?? new ChartTypeRegistry();
+        }
         private readonly Hashtable types = new Hashtable(StringComparer.OrdinalIgnoreCase);
 
         public ChartTypeRegistry()
