@@ -394,7 +394,7 @@ namespace ChartCommands
                 {
                     if (value.GetType() != attributeInfo.MinValue.GetType())
                     {
-                        throw new System.InvalidOperationException("Chart custom atttribute '" + name + "' processing failed - wrong MaxValue type specified.");
+                        throw new System.InvalidOperationException("Chart custom atttribute '" + name + "' processing failed - wrong MinValue type specified.");
                     }
                     if (value is float)
                     {
