@@ -9,7 +9,8 @@ namespace Dundas.UICompositionLibrary.Properties
 		internal const string CE_CATEGORY_DUNDAS_ICON = "Properties";
 		internal const string CE_CATEGORY_DUNDAS_ICON_DESCRIPTION = "Opens the property editor of the selected chart element.";
 		internal const string CE_UTILITIES_CATEGORY = "Utilities";
-		internal const string SR_DESIGNER_REMOVE_CHARTAREA_TRANSACTION_TEXT = "Change Chart Areas";
+		internal const string CE_MENU_ADD_SERIES_TEXT = "Add Series";
+		internal const string CE_MENU_ADD_CHARTAREA_TEXT = "Add Chart Area";
 		internal const string CE_MESSAGE_SERIES_PART_1 = "Delete the series '";
 		internal const string CE_MESSAGE_SERIES_PART_2 = "'?";
 		internal const string CE_CAPTION_CONFIRM_SERIAL_REMOVING = "Confirm Delete";

@@ -579,7 +579,7 @@ namespace Dundas.Charting.WebControl.Design
 
     public void ChartAreaAddSeries()
     {
-        this.InvokeMethodTransaction( ChartAreaAddSeriesCallBack, this.GetSelectedObject(), ChartLocalization.SR_DESIGNER_REMOVE_CHARTAREA_TRANSACTION_TEXT );
+        this.InvokeMethodTransaction( ChartAreaAddSeriesCallBack, this.GetSelectedObject(), ChartLocalization.CE_MENU_ADD_SERIES_TEXT );
     }
 
     private bool ChartAddAreaCallBack( object context )
@@ -595,7 +595,7 @@ namespace Dundas.Charting.WebControl.Design
 
     public void ChartAddArea()
     {
-        this.InvokeMethodTransaction( ChartAddAreaCallBack, this.GetSelectedObject(), ChartLocalization.SR_DESIGNER_REMOVE_CHARTAREA_TRANSACTION_TEXT );
+        this.InvokeMethodTransaction( ChartAddAreaCallBack, this.GetSelectedObject(), ChartLocalization.CE_MENU_ADD_CHARTAREA_TEXT );
     }
 
     private bool InvokePropertiesCallBack( object context )
