@@ -42,9 +42,9 @@ DundasOlap.callbackError = function (message) {
     DundasOlap.showDialog('', '<div style="color:#b00000">' + String(message).replace(/&/g, '&amp;').replace(/</g, '&lt;') + '</div>');
 };
 
-// WebForm_DoCallback as the manager's script calls it. ASP.NET pages either have a global WebForm_DoCallback
-// or set one on the form (which is also what an inline handler inside the form finds first); both are wrapped
-// so that the marker argument becomes the <controlAction> request.
+// WebForm_DoCallback as the manager's script calls it. The page's own callback function is set later, either as
+// a global (assigned, or declared by the platform script) or on the form, which an inline handler inside the form
+// finds first; each of them is wrapped so that the marker argument becomes the <controlAction> request.
 (function () {
     function wrap(platform) {
         var call = function (target, argument, callback, context, errorCallback, useAsync) {
@@ -55,24 +55,30 @@ DundasOlap.callbackError = function (message) {
         call.isOlapBridge = true;
         return call;
     }
-    function formCallback(target, argument, callback, context, errorCallback, useAsync) {
-        var form = null;
-        for (var i = 0; form == null && i < document.forms.length; i++) {
-            if (document.forms[i].hasOwnProperty('WebForm_DoCallback')) form = document.forms[i];
+    var platform = null;
+    var bridge = wrap(function (target, argument, callback, context, errorCallback, useAsync) {
+        if (platform) return platform(target, argument, callback, context, errorCallback, useAsync);
+        for (var i = 0; i < document.forms.length; i++) {
+            if (document.forms[i].hasOwnProperty('WebForm_DoCallback')) {
+                return document.forms[i].WebForm_DoCallback(target, argument, callback, context, errorCallback, useAsync);
+            }
         }
-        if (form == null) throw new Error('The page has no callback script.');
-        return form.WebForm_DoCallback(target, argument, callback, context, errorCallback, useAsync);
-    }
+        throw new Error('The page has no callback script.');
+    });
     function install() {
         var current = window.WebForm_DoCallback;
-        if (current && current.isOlapBridge) return;
-        window.WebForm_DoCallback = wrap(typeof current == 'function' ? current : formCallback);
+        if (typeof current == 'function' && current !== bridge) platform = current;
+        Object.defineProperty(window, 'WebForm_DoCallback', {
+            configurable: true,
+            get: function () { return bridge; },
+            set: function (value) { if (value !== bridge) platform = value; }
+        });
     }
     Object.defineProperty(HTMLFormElement.prototype, 'WebForm_DoCallback', {
         configurable: true,
         get: function () { return window.WebForm_DoCallback; },
-        set: function (platform) {
-            Object.defineProperty(this, 'WebForm_DoCallback', { value: wrap(platform), writable: true, configurable: true });
+        set: function (value) {
+            Object.defineProperty(this, 'WebForm_DoCallback', { value: wrap(value), writable: true, configurable: true });
         }
     });
     install();
