@@ -461,9 +461,9 @@ namespace ChartCommands
             }
 
             // Second pass. Escape the text for RTF, then turn the markers into RTF styling: keywords
-            // bold, the keyword at the cursor also underlined
+            // in the first colour of the table, the keyword at the cursor also underlined
             calcString = calcString.Replace( "{", "\\{" ).Replace( "}", "\\}" ).Replace( "\u0004", "\\\\" );
-            calcString = calcString.Replace( "\u0001", "{\\b #" ).Replace( "\u0002", "\\ul " ).Replace( "\u0003", "}" );
+            calcString = calcString.Replace( "\u0001", "{\\cf1 #" ).Replace( "\u0002", "\\ul " ).Replace( "\u0003", "}" );
 
             return calcString.Replace( StringDecoder.Decode("ᒌᓈ"), StringDecoder.Decode("ᒌ") );
         }
