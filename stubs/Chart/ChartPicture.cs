@@ -288,7 +288,6 @@ namespace Dundas.Olap.WebUIControls
                 }
                 IChartType type = chart.CommonElements.GetChartType(s.ChartType);
                 if (s.Palette != ChartColorPalette.None || type.ApplyPaletteColorsToPoints) s.a(null, true);
-                foreach (DataPoint p in s.Points) if (p.Color.IsEmpty) p.Color = s.Color;
             }
         }
 
@@ -535,10 +534,10 @@ namespace Dundas.Olap.WebUIControls
                 string typeName = s.ChartType.ToLowerInvariant();
                 IChartType type = chart.CommonElements.GetChartType(s.ChartType);
                 if (type == null) continue;
-                if (drawn.Contains(typeName) && !(type is PieChartType)) continue;
+                if (drawn.Contains(typeName)) continue;
                 drawn.Add(typeName);
                 g.dje();
-                try { type.Paint(g, picture.Common, area, type is PieChartType ? s : null); }
+                try { type.Paint(g, picture.Common, area, null); }
                 finally { g.b(); }
             }
             if (!circular && anyAxes && area.BorderStyle != ChartDashStyle.NotSet)

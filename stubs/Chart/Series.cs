@@ -38,43 +38,55 @@ namespace Dundas.Olap.WebUIControls
             wl = pointAttributes;
         }
 
+        // values set on this element; a point without its own value shows its series' value
+        private readonly Dictionary<string, object> values = new Dictionary<string, object>();
+        private T Get<T>(string name, T defaultValue)
+        {
+            object v;
+            if (values.TryGetValue(name, out v)) return (T)v;
+            if (wl && wm != null && !ReferenceEquals(wm, this)) return wm.Get(name, defaultValue);
+            return defaultValue;
+        }
+        private void Set(string name, object value) { values[name] = value; }
+        internal bool HasOwn(string name) { return values.ContainsKey(name); }
+
         public Series Series { get { return wm; } set { wm = value; } }
         public Series series { get { return wm; } set { wm = value; } }
         /// <summary>Attributes used for the marker: the series' empty point style for an empty point, else none.</summary>
         public DataPointAttributes markerAttributes { get { return c && wm != null ? wm.EmptyPointStyle : null; } }
-        public Color Color { get; set; }
-        public ChartHatchStyle BackHatchStyle { get; set; }
-        public string BackImage { get; set; } = "";
-        public ChartImageWrapMode BackImageMode { get; set; }
-        public Color BackImageTranspColor { get; set; }
-        public ChartImageAlign BackImageAlign { get; set; }
-        public GradientType BackGradientType { get; set; }
-        public Color BackGradientEndColor { get; set; }
-        public Color BorderColor { get; set; }
-        public int BorderWidth { get; set; } = 1;
-        public ChartDashStyle BorderStyle { get; set; } = ChartDashStyle.Solid;
-        public bool ShowLabelAsValue { get; set; }
-        public string Label { get; set; } = "";
-        public string LabelFormat { get; set; } = "";
-        public int FontAngle { get; set; }
-        public Font Font { get; set; } = ChartPicture.DefaultFont;
-        public Color FontColor { get; set; } = Color.Black;
-        public Color LabelBackColor { get; set; }
-        public Color LabelBorderColor { get; set; }
-        public int LabelBorderWidth { get; set; } = 1;
-        public ChartDashStyle LabelBorderStyle { get; set; } = ChartDashStyle.Solid;
-        public MarkerStyle MarkerStyle { get; set; }
-        public string MarkerImage { get; set; } = "";
-        public int MarkerSize { get; set; } = 5;
-        public Color MarkerColor { get; set; }
-        public Color MarkerBorderColor { get; set; }
-        public int MarkerBorderWidth { get; set; } = 1;
-        public Color MarkerImageTranspColor { get; set; }
-        public int ShadowOffset { get; set; }
-        public Color ShadowColor { get; set; } = Color.FromArgb(128, 0, 0, 0);
+        public Color Color { get { return Get("Color", default(Color)); } set { Set("Color", value); } }
+        public ChartHatchStyle BackHatchStyle { get { return Get("BackHatchStyle", default(ChartHatchStyle)); } set { Set("BackHatchStyle", value); } }
+        public string BackImage { get { return Get("BackImage", ""); } set { Set("BackImage", value); } }
+        public ChartImageWrapMode BackImageMode { get { return Get("BackImageMode", default(ChartImageWrapMode)); } set { Set("BackImageMode", value); } }
+        public Color BackImageTranspColor { get { return Get("BackImageTranspColor", default(Color)); } set { Set("BackImageTranspColor", value); } }
+        public ChartImageAlign BackImageAlign { get { return Get("BackImageAlign", default(ChartImageAlign)); } set { Set("BackImageAlign", value); } }
+        public GradientType BackGradientType { get { return Get("BackGradientType", default(GradientType)); } set { Set("BackGradientType", value); } }
+        public Color BackGradientEndColor { get { return Get("BackGradientEndColor", default(Color)); } set { Set("BackGradientEndColor", value); } }
+        public Color BorderColor { get { return Get("BorderColor", default(Color)); } set { Set("BorderColor", value); } }
+        public int BorderWidth { get { return Get("BorderWidth", 1); } set { Set("BorderWidth", value); } }
+        public ChartDashStyle BorderStyle { get { return Get("BorderStyle", ChartDashStyle.Solid); } set { Set("BorderStyle", value); } }
+        public bool ShowLabelAsValue { get { return Get("ShowLabelAsValue", default(bool)); } set { Set("ShowLabelAsValue", value); } }
+        public string Label { get { return Get("Label", ""); } set { Set("Label", value); } }
+        public string LabelFormat { get { return Get("LabelFormat", ""); } set { Set("LabelFormat", value); } }
+        public int FontAngle { get { return Get("FontAngle", default(int)); } set { Set("FontAngle", value); } }
+        public Font Font { get { return Get("Font", ChartPicture.DefaultFont); } set { Set("Font", value); } }
+        public Color FontColor { get { return Get("FontColor", Color.Black); } set { Set("FontColor", value); } }
+        public Color LabelBackColor { get { return Get("LabelBackColor", default(Color)); } set { Set("LabelBackColor", value); } }
+        public Color LabelBorderColor { get { return Get("LabelBorderColor", default(Color)); } set { Set("LabelBorderColor", value); } }
+        public int LabelBorderWidth { get { return Get("LabelBorderWidth", 1); } set { Set("LabelBorderWidth", value); } }
+        public ChartDashStyle LabelBorderStyle { get { return Get("LabelBorderStyle", ChartDashStyle.Solid); } set { Set("LabelBorderStyle", value); } }
+        public MarkerStyle MarkerStyle { get { return Get("MarkerStyle", default(MarkerStyle)); } set { Set("MarkerStyle", value); } }
+        public string MarkerImage { get { return Get("MarkerImage", ""); } set { Set("MarkerImage", value); } }
+        public int MarkerSize { get { return Get("MarkerSize", 5); } set { Set("MarkerSize", value); } }
+        public Color MarkerColor { get { return Get("MarkerColor", default(Color)); } set { Set("MarkerColor", value); } }
+        public Color MarkerBorderColor { get { return Get("MarkerBorderColor", default(Color)); } set { Set("MarkerBorderColor", value); } }
+        public int MarkerBorderWidth { get { return Get("MarkerBorderWidth", 1); } set { Set("MarkerBorderWidth", value); } }
+        public Color MarkerImageTranspColor { get { return Get("MarkerImageTranspColor", default(Color)); } set { Set("MarkerImageTranspColor", value); } }
+        public int ShadowOffset { get { return Get("ShadowOffset", default(int)); } set { Set("ShadowOffset", value); } }
+        public Color ShadowColor { get { return Get("ShadowColor", Color.FromArgb(128, 0, 0, 0)); } set { Set("ShadowColor", value); } }
         public string AxisLabel { get; set; } = "";
-        public string ToolTip { get; set; } = "";
-        public string Href { get; set; } = "";
+        public string ToolTip { get { return Get("ToolTip", ""); } set { Set("ToolTip", value); } }
+        public string Href { get { return Get("Href", ""); } set { Set("Href", value); } }
         public string LegendToolTip { get; set; } = "";
         public string LegendText { get; set; } = "";
         public string LabelToolTip { get; set; } = "";
@@ -244,7 +256,7 @@ namespace Dundas.Olap.WebUIControls
             int n = 0;
             foreach (DataPoint p in points)
             {
-                if (p.Color == Color.Empty || ((DataPointAttributes)p).b)
+                if (!p.HasOwn("Color") || ((DataPointAttributes)p).b)
                 {
                     p.Color = colors[n++ % colors.Length];
                     ((DataPointAttributes)p).b = true;

@@ -72,8 +72,8 @@ namespace ChartCommands
 				if (locChar >= 0)
 					{
 					while (locChar >= 0)
-						{	          // 判断字符串在该位置是不是以{:开头
-						if (!format.Substring(locChar).StartsWith("{:"))
+						{	          // 判断字符串在该位置是不是以{0:开头
+						if (!format.Substring(locChar).StartsWith("{0:"))
 							{
 							// 判断字符串转换到locChar-1  的字符是不是\字符 
 							if (locChar >= 1 && format.Substring(locChar - 1, 1) == @"\")
@@ -81,8 +81,8 @@ namespace ChartCommands
 								locChar = format.IndexOf('{', locChar + 1);
 								continue;
 								}
-								// 在{的后面的一个位置加上  :字符
-							format = format.Insert(locChar + 1, ":");
+								// 在{的后面的一个位置加上  0:字符
+							format = format.Insert(locChar + 1, "0:");
 							}
 
 						// 查找下一个字符{的位置
@@ -91,8 +91,8 @@ namespace ChartCommands
 					}
 				else
 					{
-					// 字符串里面没有{，就把整个字符串放到{:和}之间
-					format = "{:" + format + "}";
+					// 字符串里面没有{，就把整个字符串放到{0:和}之间
+					format = "{0:" + format + "}";
 					}
 				}
 
@@ -101,10 +101,10 @@ namespace ChartCommands
 			if (valueType == ChartValueTypes.DateTime ||
 				valueType == ChartValueTypes.Date)
 				{
-				   // 如果字符串是""，就向字符串中插入{:d}
+				   // 如果字符串是""，就向字符串中插入{0:d}
 				if (format.Length == 0)
 					{
-					format = "{:d}";
+					format = "{0:d}";
 					}
 
 				// 转换时间类型并且按照一定的格式保存                //将double类型转换为时间类型
@@ -112,10 +112,10 @@ namespace ChartCommands
 				}
 			else if (valueType == ChartValueTypes.Time)
 				{
-				  // 如果字符串是""，就向字符串中插入{:t}
+				  // 如果字符串是""，就向字符串中插入{0:t}
 				if (format.Length == 0)
 					{
-					format = "{:t}";
+					format = "{0:t}";
 					}
 					// 转换时间类型并且按照一定的格式保存                //将double类型转换为时间类型
 				retValue = String.Format(format, DateTime.FromOADate(rounding));
@@ -166,11 +166,11 @@ namespace ChartCommands
 					{
 					rounding = rounding / 100;
 					}
-					// 如果字符串的格式为空白的话，那么就默认是："{:c}"货币类型的转换
+					// 如果字符串的格式为空白的话，那么就默认是："{0:c}"货币类型的转换
 				if (format.Length == 0)
 					{
 					// No format string.
-					format = "{:c}";
+					format = "{0:c}";
 					}
 
 
