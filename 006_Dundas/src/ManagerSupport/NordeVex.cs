@@ -652,7 +652,7 @@ namespace ManagerSupport
 			else
 			{
 				DecimalRange prev_r = null;
-                foreach (DecimalRange r in this.Keys)
+                foreach (DecimalRange r in this.Keys.OrderBy(range => range.GetRangeStart()))
                 {
 					if (prev_r != null)
 					{

@@ -32,7 +32,7 @@ namespace Dundas.Olap.Manager
     /// CubeBrowserSettings class encapsulates settings used by control's CubeBrowser and DimensionBrowser
     /// </summary>
     [Serializable]
-    [TypeConverter(typeof(Data.NoNameExpandableObjectConverter))]
+    [TypeConverter(typeof(WebUIControls.Design.NoNameExpandableObjectConverter))]
     public class CubeBrowserSettings
     {
         #region Members

@@ -150,7 +150,7 @@ namespace Dundas.Olap.Manager
                                 }
 
                                 string memberUniqueName = tuple.ToUniqueString();
-                                string[] memberUniqueNameArray = this.SplitUniqueName(memberUniqueName);
+                                string[] memberUniqueNameArray = SplitUniqueName(memberUniqueName);
 
                                 List<string> expandedTupleString = new List<string>();
 
@@ -161,7 +161,7 @@ namespace Dundas.Olap.Manager
                                     if (expandedTuple2.StartsWith(memberUniqueName))
                                     {
                                         List<string> memberArray2 = new List<string>();
-                                        memberArray2.AddRange(this.SplitUniqueName(expandedTuple2));
+                                        memberArray2.AddRange(SplitUniqueName(expandedTuple2));
                                         List<string> firstPathMember = memberArray2.GetRange(0, memberUniqueNameArray.Length - 1);
                                         List<string> lastPathMember = memberArray2.GetRange(memberUniqueNameArray.Length, memberArray2.Count - memberUniqueNameArray.Length);
 
@@ -173,7 +173,7 @@ namespace Dundas.Olap.Manager
                                             newPath.AddRange(lastPathMember);
 
 
-                                            string newPathString = ListExtensions.Join(newPath, "~ !}");
+                                            string newPathString = ListExtensions.Join(newPath, ",");
                                             if (false == expandedTupleString.Contains(newPathString))
                                             {
                                                 expandedTupleString.Add(newPathString);
@@ -223,6 +223,7 @@ namespace Dundas.Olap.Manager
                                 }
 
                                 LoadData();
+                                this.OnDrillUpDown(new System.Web.UI.WebControls.CommandEventArgs("DrillDown", memberUniqueName));
                                 break;
                             }
 
@@ -247,18 +248,18 @@ namespace Dundas.Olap.Manager
 
         public List<string> GetMembersFromTupleString(string tupleString)
         {
-            string[] stringSep1 = new string[] { "~ !}", "~!}" };
+            string[] stringSep1 = new string[] { ResourceStrings.a("ᓆᒕᓄ"), ResourceStrings.a("ᓆᒕᒉᓄ") };
             List<string> stringList = new List<string>();
             stringList.AddRange(tupleString.Split(stringSep1, StringSplitOptions.None));
 
             if (stringList.Count > 1)
             {
-                stringList[0] = stringList[0] + "~";
+                stringList[0] = stringList[0] + ResourceStrings.a("ᓆ");
                 for (int i = 1; i < (stringList.Count - 1); i++)
                 {
-                    stringList[i] = "}" + stringList[i] + "~";
+                    stringList[i] = ResourceStrings.a("ᓄ") + stringList[i] + ResourceStrings.a("ᓆ");
                 }
-                stringList[stringList.Count - 1] = "}" + stringList[stringList.Count - 1];
+                stringList[stringList.Count - 1] = ResourceStrings.a("ᓄ") + stringList[stringList.Count - 1];
             }
 
             return stringList;

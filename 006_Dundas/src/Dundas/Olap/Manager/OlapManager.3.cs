@@ -6,7 +6,7 @@ using System.Web;
 using System.Web.UI;
 using Dundas.Olap;
 using Dundas.Olap.Data;
-using Dundas.Olap.Data.Providers;
+using ManagerSupport;
 
 namespace Dundas.Olap.Manager
 {
@@ -292,17 +292,17 @@ namespace Dundas.Olap.Manager
 				string axisName = GetLocalizationInfo(axisType.ToString()).Text;
 				// Format sorting text.
 				retStr = LocalizableStrings.SortingText;
-				if (retStr.IndexOf("{SortOrder}") > -1)
+				if (retStr.IndexOf(ExtendedLocalizationKeywords.SortOrder) > -1)
 				{
-					retStr = retStr.Replace("{SortOrder}", soTxt);
+					retStr = retStr.Replace(ExtendedLocalizationKeywords.SortOrder, soTxt);
 				}
-				if (retStr.IndexOf("{SortMeasure}") > -1)
+				if (retStr.IndexOf(ExtendedLocalizationKeywords.MeasureName) > -1)
 				{
-					retStr = retStr.Replace("{SortMeasure}", ResolveMeasureCaption(axisDescr.SortingAndFiltering.SortMeasure));
+					retStr = retStr.Replace(ExtendedLocalizationKeywords.MeasureName, ResolveMeasureCaption(axisDescr.SortingAndFiltering.SortMeasure));
 				}
-				if (retStr.IndexOf("{AxisName}") > -1)
+				if (retStr.IndexOf(ExtendedLocalizationKeywords.AxisText) > -1)
 				{
-					retStr = retStr.Replace("{AxisName}", axisName);
+					retStr = retStr.Replace(ExtendedLocalizationKeywords.AxisText, axisName);
 				}
 	
 			}
@@ -351,17 +351,17 @@ namespace Dundas.Olap.Manager
 				}
 				retStr = this.managerStrings.FilteringText;
 				// Set measure caption.
-				if (retStr.IndexOf("{Measure}") > -1)
+				if (retStr.IndexOf(ExtendedLocalizationKeywords.MeasureName) > -1)
 				{
-					retStr = retStr.Replace("{Measure}", ResolveMeasureCaption(axisDescr.SortingAndFiltering.FilterMeasure));
+					retStr = retStr.Replace(ExtendedLocalizationKeywords.MeasureName, ResolveMeasureCaption(axisDescr.SortingAndFiltering.FilterMeasure));
 				}
 
 				// Add condition and value.
 				if (axisDescr.SortingAndFiltering.FilterCondition != FilterCondition.Between &&
 					axisDescr.SortingAndFiltering.FilterCondition != FilterCondition.NotBetween)
 				{
-					retStr += ";" + GetFilterConditionText(axisDescr.SortingAndFiltering.FilterCondition);
-					retStr += ";" + axisDescr.SortingAndFiltering.FilterValue.ToString() + "]";
+					retStr += " " + GetFilterConditionText(axisDescr.SortingAndFiltering.FilterCondition);
+					retStr += " " + axisDescr.SortingAndFiltering.FilterValue.ToString();
 				}
 				// Add value2.
 				else
@@ -375,15 +375,15 @@ namespace Dundas.Olap.Manager
 					{
 						txt = this.managerStrings.NotBetween;
 					}
-					if (txt.IndexOf("~{Value}") > -1)
+					if (txt.IndexOf(ExtendedLocalizationKeywords.Value1) > -1)
 					{
-						txt = txt.Replace("~{Value}", axisDescr.SortingAndFiltering.FilterValue.ToString());
+						txt = txt.Replace(ExtendedLocalizationKeywords.Value1, axisDescr.SortingAndFiltering.FilterValue.ToString());
 					}
-					if (txt.IndexOf("~{Value2}") > -1)
+					if (txt.IndexOf(ExtendedLocalizationKeywords.Value2) > -1)
 					{
-						txt = txt.Replace("~{Value2}", axisDescr.SortingAndFiltering.FilterValue2.ToString());
+						txt = txt.Replace(ExtendedLocalizationKeywords.Value2, axisDescr.SortingAndFiltering.FilterValue2.ToString());
 					}
-					retStr += txt;
+					retStr += " " + txt;
 				}
 			}
 			return retStr;
@@ -395,11 +395,11 @@ namespace Dundas.Olap.Manager
 			{
 				return "=";
 			}
-			else if (condition == FilterCondition.Greater)
+			else if (condition == FilterCondition.GreaterThan)
 			{
 				return ">";
 			}
-			else if (condition == FilterCondition.GreaterOrEqual)
+			else if (condition == FilterCondition.GreaterThanOrEqual)
 			{
 				return ">=";
 			}
@@ -452,12 +452,13 @@ namespace Dundas.Olap.Manager
 				{
 					retStr += this.managerStrings.BottomText;
 				}
+				retStr = this.managerStrings.FilteringTopBottom.Replace(ExtendedLocalizationKeywords.SortOrder, retStr + "{Value}{Percent}");
 				// Replace value.
 				if (retStr.IndexOf("{Value}") > -1)
 				{
 					retStr = retStr.Replace("{Value}", axisDescr.SortingAndFiltering.FilterTopBottomValue.ToString());
 				}
-				if (axisDescr.SortingAndFiltering.FilterTopBottomValueType == FilterTopBottomValueType.Percents)
+				if (axisDescr.SortingAndFiltering.FilterTopBottomValueType == FilterTopBottomValueType.Percent)
 				{
 					if (retStr.IndexOf("{Percent}") > -1)
 					{
@@ -472,13 +473,13 @@ namespace Dundas.Olap.Manager
 					}
 				}
 				// Set measure caption.
-				if (retStr.IndexOf("{AxisName}") > -1)
+				if (retStr.IndexOf(ExtendedLocalizationKeywords.AxisText) > -1)
 				{
-					retStr = retStr.Replace("{AxisName}", GetLocalizationInfo(axisType.ToString()).Text);
+					retStr = retStr.Replace(ExtendedLocalizationKeywords.AxisText, GetLocalizationInfo(axisType.ToString()).Text);
 				}
-				if (retStr.IndexOf("{Measure}") > -1)
+				if (retStr.IndexOf(ExtendedLocalizationKeywords.MeasureName) > -1)
 				{
-					retStr = retStr.Replace("{Measure}", ResolveMeasureCaption(axisDescr.SortingAndFiltering.FilterTopBottomMeasure));
+					retStr = retStr.Replace(ExtendedLocalizationKeywords.MeasureName, ResolveMeasureCaption(axisDescr.SortingAndFiltering.FilterTopBottomMeasure));
 				}
 			}
 			return retStr;
@@ -539,7 +540,7 @@ namespace Dundas.Olap.Manager
 					}
 					// Other dimensions.
 					Dimension dim = schema.Dimensions.FindByName(dimDescr.DimensionName);
-					if (dim != null && dim.DimensionType != DimensionType.Detail)
+					if (dim != null && dim.DimensionType.ToString() != "Detail")
 					{
 						if (axisType == DataAxisType.Slicer)
 						{
@@ -672,7 +673,7 @@ namespace Dundas.Olap.Manager
 					else
 					{
 						Dimension dim = schema.Dimensions.FindByName(dimDescr.DimensionName);
-						if (dim != null && dim.DimensionType != DimensionType.Detail)
+						if (dim != null && dim.DimensionType.ToString() != "Detail")
 						{
 							if (axisType == DataAxisType.Slicer)
 							{

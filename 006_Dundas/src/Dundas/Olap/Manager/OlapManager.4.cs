@@ -111,12 +111,12 @@ namespace Dundas.Olap.Manager
 			document.XmlResolver = null;
 			document.Load( stream );
 
-			// Clear current reports
-			this.OlapReports.Clear();
-
 			XmlElement documentElement = document.DocumentElement;
 			if (documentElement != null && documentElement.Name == "olap-reports")
 			{
+				// Clear current reports
+				this.OlapReports.Clear();
+
 				// Suspend 'ReportsChanged' and 'CurrentReportChanged' events while loading reports
 				BeginUpdate();
 

@@ -54,7 +54,7 @@ namespace Dundas.Olap.Manager
         /// <param name="axisType">The <see cref="DataAxisType"/> object representing the axis type.</param>
         public void ExecuteSortAndFilterDialog(DataAxisType axisType)
         {
-            ShowDialog("Dundas.Olap.Manager.ToolbarDialogs.SortAndFilterDialog", string.Format("AxisType={0}", axisType));
+            ShowDialog("Dundas.Olap.WebUIControls.Dialogs.Controls_DataAxisFilterDlg", string.Format("AxisType={0}", axisType));
         }
 
 
@@ -63,7 +63,7 @@ namespace Dundas.Olap.Manager
         /// </summary>
         public void ExecuteRenameReportDialog()
         {
-            ShowDialog("Dundas.Olap.Manager.ToolbarDialogs.RenameReportDialog", string.Empty);
+            ShowDialog("Dundas.Olap.WebUIControls.Dialogs.Controls_RenameReportDlg", string.Empty);
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Dundas.Olap.Manager
         /// </summary>
         public void ExecuteLoadReportsDialog()
         {
-            ShowDialog("Dundas.Olap.Manager.ToolbarDialogs.LoadReportDialog", string.Empty);
+            ShowDialog("Dundas.Olap.WebUIControls.Dialogs.Controls_LoadReportsDlg", string.Empty);
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace Dundas.Olap.Manager
             if (Context.Items["AllSubsetDescriptors"] is String)
                 altDescriptors = "&" + (string)Context.Items["AllSubsetDescriptors"];
 
-            ShowDialogWithCaption("Dundas.Olap.Manager.ToolbarDialogs.EditDimensionDialog", altDescriptors, string.Format("dimensionDescriptorIndex={0}&AxisType={1}",dimensionDescriptorIndex, axisType), axisType);
+            ShowDialogWithCaption("Dundas.Olap.WebUIControls.Dialogs.Controls_DimensionMembersDlg", altDescriptors, string.Format("dimensionDescriptorIndex={0}&AxisType={1}",dimensionDescriptorIndex, axisType), axisType);
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Dundas.Olap.Manager
         /// <param name="axisType">The <see cref="DataAxisType"/> object representing the axis type.</param>
         public void ExecuteAddDimensionDialog(int dimensionDescriptorIndex, DataAxisType axisType)
         {
-            ShowDialogWithCaption("Dundas.Olap.Manager.ToolbarDialogs.EditDimensionDialog", string.Empty, string.Format("dimensionDescriptorIndex={0}&AxisType={1}", dimensionDescriptorIndex, axisType), axisType);
+            ShowDialogWithCaption("Dundas.Olap.WebUIControls.Dialogs.Controls_DimensionBrowserDlg", string.Empty, string.Format("dimensionDescriptorIndex={0}&AxisType={1}", dimensionDescriptorIndex, axisType), axisType);
         }
 
         private void EnsureCallback()
@@ -175,7 +175,7 @@ namespace Dundas.Olap.Manager
                 if (!userControlVirtualPath.EndsWith(".ascx"))
                 {
                     ((UserControl)dialog).InitializeAsUserControl(this.Page);
-                    if (popupdialog.GetType().Name == "EditDimensionDialog")
+                    if (popupdialog.GetType().Name == "Controls_DimensionMembersDlg")
                     {
                         Control ctrl = popupdialog as Control;
 
@@ -270,15 +270,13 @@ namespace Dundas.Olap.Manager
         {
             if (dialogInfo.EndsWith(".ascx"))
             {
-                string virtualPath = dialogInfo.Replace(".ascx", "");
-
-                UserControl uc = Page.LoadControl(virtualPath) as UserControl;
+                UserControl uc = Page.LoadControl(dialogInfo) as UserControl;
 
                 return uc as IOlapPopupDialog;
             }
             else
             {
-                ObjectHandle handle = Activator.CreateInstance("Dundas.Olap.Manager", dialogInfo);
+                ObjectHandle handle = Activator.CreateInstance("Dundas.Olap.WebUIControls", dialogInfo);
 
                 return handle != null ? handle.Unwrap() as IOlapPopupDialog : null;
             }
@@ -464,7 +462,7 @@ namespace Dundas.Olap.Manager
             Page.Session[SessionKey] = model;
 
             // put a cookie for track postbacks
-            if (this.PreventBackNavigation == PreventBackNavigation.True || (this.PreventBackNavigation == PreventBackNavigation.Default && !UsePageViewState))
+            if (this.PreventBackNavigation == PreventBackNavigation.True || (this.PreventBackNavigation == PreventBackNavigation.Auto && !UsePageViewState))
             {
                 WriteCounterCookie();
             }
@@ -529,6 +527,8 @@ namespace Dundas.Olap.Manager
 
                     if (DataProvider == null)
                     {
+                        isRestoringState = false;
+                        EndUpdate();
                         return;
                     }
 
@@ -594,13 +594,18 @@ namespace Dundas.Olap.Manager
 
                     try
                     {
-                        OnErrorDetected(new Dundas.Olap.Data.OlapSessionExpiredException());
+                        OnErrorDetected(new OlapSessionExpiredException());
                     }
                     catch (OlapSessionExpiredException oseexc)
                     {
                         if (Page.IsCallback)
                         {
                             pendingException = oseexc;
+                        }
+                        else
+                        {
+                            // Read by ShowSessionExpiredScript while the page is prepared for rendering.
+                            Page.Session[SessionKey + "_fake"] = oseexc;
                         }
                     }
                     catch (ApplicationException aex)
@@ -769,7 +774,7 @@ namespace Dundas.Olap.Manager
             {
                 sb.Append(affectedControlTypes[i].Name);
                 if (i < affectedControlTypes.Length - 1)
-                    sb.Append("|");
+                    sb.Append(",");
 
             }
 

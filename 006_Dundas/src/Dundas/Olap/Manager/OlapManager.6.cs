@@ -231,7 +231,7 @@ namespace Dundas.Olap.Manager
                 for (int i = 0; i < callBackHandlersClone.Count; i++)
                 {
                     Control toolbarControl = callBackHandlersClone[i] as Control;
-                    if (toolbarControl.GetType().Name != typeof(OlapToolbar).Name && toolbarControl != null && !string.IsNullOrEmpty(toolbarControl.ID))
+                    if (toolbarControl != null && toolbarControl.GetType().Name != typeof(OlapToolbar).Name && !string.IsNullOrEmpty(toolbarControl.ID))
                     {
                         for (int ctrlIdx = 0; ctrlIdx < callBackHandlersClone.Count; ctrlIdx++)
                         {
@@ -241,7 +241,7 @@ namespace Dundas.Olap.Manager
 
                                 if (ContainsNestedControl(containedControl, toolbarControl))
                                 {
-                                    callBackHandlersClone.RemoveAt(i);
+                                    callBackHandlersClone.RemoveAt(i--);
                                     break;
                                 }
                             }
@@ -944,16 +944,16 @@ namespace Dundas.Olap.Manager
                             }
                         }
 
-                        newKey.AppendFormat("[{0}], ", uniqueName);
+                        newKey.AppendFormat("{0},", uniqueName);
                         idx++;
                     }
                 }
 
                 removeKeys.Add(key);
 
-                if (!actualDescendsFromPrevious && newKey.Length > 2)
+                if (!actualDescendsFromPrevious && newKey.Length > 1)
                 {
-                    newKey = newKey.Remove(newKey.Length - 2, 2);
+                    newKey = newKey.Remove(newKey.Length - 1, 1);
                     if (!newTuples.Contains(newKey.ToString()))
                     {
                         newTuples.Add(newKey.ToString());
@@ -1024,7 +1024,7 @@ namespace Dundas.Olap.Manager
                             //Block if the dim in question isn't part of the axis or the member in question isn't in the parent's list
                             if (null != dimDesc && dimDesc.ParentList.Contains(tuples[i].UniqueName))
                             {
-                                newKey.AppendFormat("[{0}], ", tuples[i].UniqueName);
+                                newKey.AppendFormat("{0},", tuples[i].UniqueName);
                                 continue;
                             }
                             else
@@ -1035,7 +1035,7 @@ namespace Dundas.Olap.Manager
                         }
                     }
 
-                    newKey.AppendFormat("[{0}], ", tuples[i].UniqueName);
+                    newKey.AppendFormat("{0},", tuples[i].UniqueName);
                 }
             }
 

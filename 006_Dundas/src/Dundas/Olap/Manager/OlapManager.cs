@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Web.UI;
 using Dundas.Olap.Data;
 using ManagerSupport;
+using Dundas.Olap.WebUIControls.Design;
 using Tuple = Dundas.Olap.Data.Tuple;
 
 namespace Dundas.Olap.Manager
@@ -881,7 +882,7 @@ namespace Dundas.Olap.Manager
 		{
 			bool refreshRequired = false;
 
-			if( this.CurrentOlapReport.ExpandedTuples.Count > 0 )
+			if( this.CurrentOlapReport.ExpandedTuples.Count > 0 && this.GetAxisDescriptor(axisType) != null )
 			{
 				Dundas.Olap.Data.AxisDescriptor axisDescriptor = this.CurrentOlapReport.AxisDescriptors[(int)axisType];
 				foreach (Dundas.Olap.Data.DimensionDescriptor dimensionDescriptor in axisDescriptor.Dimensions)
@@ -1102,14 +1103,22 @@ namespace Dundas.Olap.Manager
 						this.DrillPathUpdate( dimensionDescriptor, newLevel);
 					}
 
+					// The level must be set before the descriptor is applied, which loads the data.
+					DimensionDescriptor oldDescriptor = dimensionDescriptor.Clone();
+					dimensionDescriptor.LevelName = nextLevelUniqueName;
+					dimensionDescriptor.Members.Clear();
 					if( SetAxisDimensionDescriptor(axisType, dimensionDescriptor) )
 					{
-						dimensionDescriptor.LevelName = nextLevelUniqueName;
-						dimensionDescriptor.Members.Clear();
+						this.OnDrillUpDown(new System.Web.UI.WebControls.CommandEventArgs(up ? "DrillUp" : "DrillDown", dimensionName));
 						return true;
 					}
 					else
 					{
+						dimensionDescriptor.LevelName = oldDescriptor.LevelName;
+						foreach (DimensionMemberDescriptor member in oldDescriptor.Members)
+						{
+							dimensionDescriptor.Members.Add(member);
+						}
 						// if new levl has not been applied then keep the old parent list
 						dimensionDescriptor.ParentList.Clear();
 						dimensionDescriptor.ParentList.AddRange(oldParentList.ToArray());
@@ -1205,6 +1214,7 @@ namespace Dundas.Olap.Manager
 						foreach (string value in this.CurrentOlapReport.ExpandedTuples) {
 							if (value.EndsWith(member.UniqueName)) {
 								this.LoadData();
+								this.OnDrillUpDown(new System.Web.UI.WebControls.CommandEventArgs("DrillUp", uniqueString));
 								return;
 							}
 						}
@@ -1212,6 +1222,7 @@ namespace Dundas.Olap.Manager
 						this.ReplaceMemberWithChildren(tuple, member, true);
 
 						dimensionDescriptor.ParentList.Remove(member.UniqueName);
+						this.OnDrillUpDown(new System.Web.UI.WebControls.CommandEventArgs("DrillUp", uniqueString));
 					}
 				}
 			}

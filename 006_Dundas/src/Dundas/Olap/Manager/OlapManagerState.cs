@@ -14,6 +14,16 @@ namespace Dundas.Olap.Manager {
 		DataAxisDimensionsChanged = 1 << 2,
 		DataSchemaChanged = 1 << 3,
 		CurrentOlapReportsChanged = 1 << 4,
-		CellSetPageChanged = 1 << 5
+		CellSetPageChanged = 1 << 5,
+		// Names the controls ask by: each is the set of changes that makes that control refresh.
+		CurrentOlapReport = CurrentOlapReportsChanged,
+		OlapReportCollection = OlapReportsChanged,
+		Measures = DataSchemaChanged | CurrentCubeChanged,
+		AllDimensions = DataSchemaChanged | CurrentCubeChanged,
+		NamedSets = DataSchemaChanged | CurrentCubeChanged,
+		NullOlapChart = CurrentCubeChanged | DataSchemaChanged,
+		SelectionContext = DataAxisDimensionsChanged | CurrentOlapReportsChanged | CellSetPageChanged | CurrentCubeChanged,
+		OlapGrid = DataAxisDimensionsChanged | CellSetPageChanged | CurrentCubeChanged,
+		All = CurrentCubeChanged | OlapReportsChanged | DataAxisDimensionsChanged | DataSchemaChanged | CurrentOlapReportsChanged | CellSetPageChanged
 	}
 }

@@ -299,6 +299,78 @@ namespace Dundas.Olap.Manager{
         string _measuresCaption     = OlapManager.MeasuresName;
         string _kpisCaption         = OlapManager.KpisName;
         string _valueCaption        = ManagerSupport.ResourceStrings.a("ᒿᓊᓕᓞᓎᒣᒉ");
+        /// <summary>
+        /// Gets or sets the caption of the ascending sort order.
+        /// </summary>
+        public string MemberSortOrderAscending {
+            get { return _memberSortOrderAscending; }
+            set { _memberSortOrderAscending = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the caption of the descending sort order.
+        /// </summary>
+        public string MemberSortOrderDescending {
+            get { return _memberSortOrderDescending; }
+            set { _memberSortOrderDescending = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the caption of the unsorted order.
+        /// </summary>
+        public string MemberSortOrderNone {
+            get { return _memberSortOrderNone; }
+            set { _memberSortOrderNone = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the name of the categorical axis.
+        /// </summary>
+        public string DataAxisTypeCategorical {
+            get { return _dataAxisTypeCategorical; }
+            set { _dataAxisTypeCategorical = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the name of the series axis.
+        /// </summary>
+        public string DataAxisTypeSeries {
+            get { return _dataAxisTypeSeries; }
+            set { _dataAxisTypeSeries = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the name of the slicer axis.
+        /// </summary>
+        public string DataAxisTypeSlicer {
+            get { return _dataAxisTypeSlicer; }
+            set { _dataAxisTypeSlicer = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the text before the dimension name in the message of an unknown dimension.
+        /// </summary>
+        public string UnableToFindDimensionException1 {
+            get { return _unableToFindDimensionException1; }
+            set { _unableToFindDimensionException1 = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the text after the dimension name in the message of an unknown dimension.
+        /// </summary>
+        public string UnableToFindDimensionException2 {
+            get { return _unableToFindDimensionException2; }
+            set { _unableToFindDimensionException2 = value; }
+        }
+
+        string _memberSortOrderAscending = "Ascending";
+        string _memberSortOrderDescending = "Descending";
+        string _memberSortOrderNone = "None";
+        string _dataAxisTypeCategorical = "Columns";
+        string _dataAxisTypeSeries = "Rows";
+        string _dataAxisTypeSlicer = "Slicer";
+        string _unableToFindDimensionException1 = "Unable to find dimension '";
+        string _unableToFindDimensionException2 = "' on the categorical or series axis.";
         #region ctor
         /// <summary>
         /// Creates a new OlapManagerStrings.

@@ -6,7 +6,16 @@ namespace Dundas.Olap.Manager {
   public enum ToolbarSeparatorPlacement {
     BeforeGroup,
     AfterGroup,
-    None
+    None,
+    /// <summary>
+    /// Separators before and after the group
+    /// </summary>
+    OnBothSides,
+    /// <summary>
+    /// Separators only between the group and other groups,
+    /// never at the ends of the toolbar
+    /// </summary>
+    Outside
   }
   /// <summary>
   /// toggles between displaying a set of 

@@ -15,6 +15,7 @@ using System.ComponentModel;
 using Dundas.Olap.Data;
 using System.Reflection;
 using ManagerSupport;
+using Dundas.Olap.WebUIControls.Design;
 
 namespace Dundas.Olap.Manager
 {

@@ -1,0 +1,18 @@
+namespace Dundas.Olap.Manager
+{
+	/// <summary>
+	/// Orientation of an OLAP toolbar.
+	/// </summary>
+	public enum OlapToolbarOrientation
+	{
+		/// <summary>
+		/// Commands are laid out in a row.
+		/// </summary>
+		Horizontal,
+
+		/// <summary>
+		/// Commands are laid out in a column.
+		/// </summary>
+		Vertical
+	}
+}
