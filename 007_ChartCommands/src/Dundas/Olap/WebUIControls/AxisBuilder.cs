@@ -1381,7 +1381,7 @@ namespace Dundas.Olap.WebUIControls
             {
                 System.IO.TextWriter writer = new System.IO.StreamWriter(stream);
                 HtmlTextWriter output = new HtmlTextWriter(writer);
-                dlg.OlapManager(OlapManager);
+                dlg.OlapManager = OlapManager;
                 dlg.InitializeAsUserControl(null);
                 dlg.RenderControl(output);
             }

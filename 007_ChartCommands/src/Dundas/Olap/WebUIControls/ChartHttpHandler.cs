@@ -19,6 +19,9 @@ namespace Dundas.Olap.WebUIControls
 	/// </summary>
 	public class ChartHttpHandler : IHttpHandler, IRequiresSessionState
 	{
+		// Background image of the pager, one of the embedded resources.
+		internal const string BackgroundImageUrl = "pagerSprite.png";
+
 		#region Static methods
 
 		// Handler link was found in Web.Config

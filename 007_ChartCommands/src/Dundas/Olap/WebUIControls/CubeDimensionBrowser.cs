@@ -21,7 +21,7 @@ namespace Dundas.Olap.WebUIControls
     using System.Xml;
 
     using Dundas.Olap.WebUIControls;
-    using Support;
+    using ChartCommands;
 
     /// <summary>
     /// Web control that shows the measures, KPIs, named sets and dimensions of the cube as a tree.
@@ -34,6 +34,12 @@ namespace Dundas.Olap.WebUIControls
     public class CubeDimensionBrowser : WebControl, IOlapCallbackHandler, IOlapConditionalCallbackHandler, ILocalizableControl
     {
         private OlapTreeView _olapTree;
+
+        /// <summary>The client-side state the browser's dialog hands to the page.</summary>
+        internal DimensionBrowserDataManager DataManager
+        {
+            get { return new DimensionBrowserDataManager(this._olapTree); }
+        }
         private DataAxisType _axisType;
         private OlapManager _olapManager;
         private bool _bDataCreated;

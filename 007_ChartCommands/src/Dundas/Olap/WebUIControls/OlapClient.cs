@@ -24,7 +24,7 @@ namespace Dundas.Olap.WebUIControls
     /// </summary>
     [
     ToolboxData("<{0}:OlapClient runat=\"server\" width=\"900px\" height=\"540px\"></{0}:OlapClient>"),
-    Designer(typeof(Support.OlapClientDesigner)),
+    Designer(typeof(ChartCommands.OlapClientDesigner)),
     ToolboxBitmap(typeof(OlapClient), "OLAP-MainClient.ico")
     ]
     public class OlapClient : WebControl, IOlapCallbackHandler, IToolbarClient, IOlapConditionalCallbackHandler, IPostBackEventHandler 
@@ -189,7 +189,7 @@ namespace Dundas.Olap.WebUIControls
         [
         Browsable(true),
         Description("Gets or sets the DataProviderID object that is used in the client."),
-        TypeConverter(typeof(Support.DataProviderNameConverter)) 
+        TypeConverter(typeof(ChartCommands.DataProviderNameConverter)) 
         ]
         public string DataProviderID 
         {
@@ -1460,14 +1460,14 @@ namespace Dundas.Olap.WebUIControls
         /// Gets the design mode controller.
         /// </summary>
         /// <returns>Returns a design mode controller.</returns>
-        private Support.OlapClientDesigner GetDesigner()
+        private ChartCommands.OlapClientDesigner GetDesigner()
         {
             if (Utils.IsInDesignMode(this)) 
             {
                 IDesignerHost host = this.Site.GetService(typeof(IDesignerHost)) as IDesignerHost;
                 if (host != null) 
                 {
-                    return host.GetDesigner(this) as Support.OlapClientDesigner;
+                    return host.GetDesigner(this) as ChartCommands.OlapClientDesigner;
                 }
             }
             return null;
@@ -1628,7 +1628,7 @@ namespace Dundas.Olap.WebUIControls
 
             if (this.Page != null && this.Page.IsCallback) 
             {
-                Support.ScriptRegistry.RegisterAnonymousStartupScript(
+                ChartCommands.ScriptRegistry.RegisterAnonymousStartupScript(
                     string.Format(StringDecoder.a("ᒭᓞᓗᓍᓊᓜᒽᓛᓎᓎᒗᓊᓕᓒᓐᓗᒬᓞᓋᓎᒫᓛᓘᓠᓜᓎᓛᒑᒐᓤᒙᓦᒐᒒ"), this.ClientID)
                 );
             }
@@ -1863,7 +1863,7 @@ namespace Dundas.Olap.WebUIControls
             {
                 if (handler.ShouldPopulateCallbackContent())
                 {
-                    Support.ScriptRegistry.RegisterAnonymousStartupScript(
+                    ChartCommands.ScriptRegistry.RegisterAnonymousStartupScript(
                         string.Format(StringDecoder.a("ᒭᓞᓗᓍᓊᓜᒽᓛᓎᓎᒗᓊᓕᓒᓐᓗᒬᓞᓋᓎᒫᓛᓘᓠᓜᓎᓛᒑᒐᓤᒙᓦᒐᒒ"), this.ClientID)
                     );
                 }

@@ -583,7 +583,7 @@ namespace Dundas.Olap.WebUIControls
 
             if (this.OlapManager != null)
             {
-                this.reportListBox.Attributes[HtmlTextWriterAttribute.Onkeyup.ToString().ToLower()] =
+                this.reportListBox.Attributes["onkeyup"] =
                     OlapManager.GetCallbackEventReference(this, "\'+event.keyCode+\'", "onOlapReportListKeyUp");
             }
 

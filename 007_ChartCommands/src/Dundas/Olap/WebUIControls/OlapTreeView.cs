@@ -1006,7 +1006,7 @@ namespace Dundas.Olap.WebUIControls
                         }
                         foreach (WebControl item in collectionChildNodes)
                         {
-                            item.RenderControl(output.GetText());
+                            item.RenderControl(output.HtmlTextWriter);
                         }
                         sRet = ClientScripts.StringDecoder.Decode("ᓘᓞᓝᓕᓒᓜᓝᒣ");
                     }
@@ -1015,7 +1015,7 @@ namespace Dundas.Olap.WebUIControls
                         collectionChildNodes = node.BuildChildControls();
                         foreach (WebControl item in collectionChildNodes)
                         {
-                            item.RenderControl(output.GetText());
+                            item.RenderControl(output.HtmlTextWriter);
                         }
                         sRet = ClientScripts.StringDecoder.Decode("ᓘᓞᓝᒣ");
                     }

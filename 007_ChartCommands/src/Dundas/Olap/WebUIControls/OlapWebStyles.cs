@@ -83,53 +83,20 @@ namespace Dundas.Olap.WebUIControls
         }
     }
 
-    /// <summary>The style of the OLAP client's toolbar: the toolbar's own control style.</summary>
+    /// <summary>The style of the OLAP client's toolbar, starting from the toolbar's own control style.</summary>
     [TypeConverter(typeof(ExpandableObjectConverter))]
     public class OlapToolbarAppearanceStyle : Style
     {
-        private readonly OlapToolbar toolbar;
-
         public OlapToolbarAppearanceStyle()
         {
         }
 
         public OlapToolbarAppearanceStyle(OlapToolbar olapToolbar)
         {
-            this.toolbar = olapToolbar;
             if (olapToolbar != null)
             {
                 base.CopyFrom(olapToolbar.ControlStyle);
             }
-        }
-
-        public override Color BackColor
-        {
-            get { return base.BackColor; }
-            set { base.BackColor = value; if (this.toolbar != null) this.toolbar.BackColor = value; }
-        }
-
-        public override Color ForeColor
-        {
-            get { return base.ForeColor; }
-            set { base.ForeColor = value; if (this.toolbar != null) this.toolbar.ForeColor = value; }
-        }
-
-        public override Color BorderColor
-        {
-            get { return base.BorderColor; }
-            set { base.BorderColor = value; if (this.toolbar != null) this.toolbar.BorderColor = value; }
-        }
-
-        public override Unit BorderWidth
-        {
-            get { return base.BorderWidth; }
-            set { base.BorderWidth = value; if (this.toolbar != null) this.toolbar.BorderWidth = value; }
-        }
-
-        public override BorderStyle BorderStyle
-        {
-            get { return base.BorderStyle; }
-            set { base.BorderStyle = value; if (this.toolbar != null) this.toolbar.BorderStyle = value; }
         }
     }
 

@@ -5,9 +5,8 @@ namespace Dundas.Olap.WebUIControls.Dialogs
 	using System.Web.UI;
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
-	using ASP = Dundas.Olap.WebUIControls.Dialogs.ASP;
 	using Dundas.Olap.Manager;
-	using Dundas.Olap.WebUIControls.ClientScripts;
+	using ChartCommands;
  
 	using Dundas.Olap;
 
@@ -129,7 +128,7 @@ namespace Dundas.Olap.WebUIControls.Dialogs
         /// </summary>
         private void BtnOK_Click(object sender, EventArgs e)
         {
-            this.CubeDimensionBrowser.AddSelectedDimension(SelectedDimensionIndex, AxisType);
+            this.CubeDimensionBrowser.AddSelectedDimension(AxisType, SelectedDimensionIndex);
             ScriptRegistry.RegisterAnonymousStartupScript(StringDecoder.Decode("ᒭᓞᓗᓍᓊᓜᒬᓑᓊᓛᓝᒗᓝᓘᓙᒭᓒᓊᓕᓘᓐᒑᒒᒗᓌᓕᓘᓜᓎᒑᒒᒤ"));
         }
 
