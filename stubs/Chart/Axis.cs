@@ -314,12 +314,6 @@ namespace Dundas.Olap.WebUIControls
         public int Count { get { return list.Count; } }
         public CustomLabel this[int index] { get { return list[index]; } set { value.axis = axis; list[index] = value; } }
         public void Add(CustomLabel label) { label.axis = axis; list.Add(label); }
-        public CustomLabel Add(double from, double to, string text)
-        {
-            CustomLabel label = new CustomLabel(from, to, text, 0, LabelMark.None);
-            Add(label);
-            return label;
-        }
         public void Clear() { list.Clear(); }
         public void RemoveAt(int index) { list.RemoveAt(index); }
         public IEnumerator<CustomLabel> GetEnumerator() { return list.GetEnumerator(); }

@@ -206,10 +206,6 @@ namespace Dundas.Olap.WebUIControls
                 bmp.Save(stream, ToImageFormat(format));
             }
         }
-        public void Save(string fileName, ChartImageFormat format)
-        {
-            using (FileStream fs = File.Create(fileName)) Save(fs, format);
-        }
 
         private static ChartImageFormat FormatOf(ChartImageType type)
         {

@@ -147,7 +147,6 @@ namespace Dundas.Olap.WebUIControls
             foreach (Series s in AreaSeries()) names.Add(s.Name);
             return names;
         }
-        public ArrayList a(string chartTypeName, bool all) { return all ? GetSeriesNames() : a(chartTypeName); }
         public ArrayList GetXAxesSeries(AxisType type, string subAxisName)
         {
             ArrayList names = new ArrayList();

@@ -259,10 +259,6 @@ namespace Dundas.Olap.WebUIControls
             }
             else graphics.DrawString(text, font, brush, abs, format);
         }
-        public void DrawPointLabelStringRel(CommonElements common, string text, Font font, Brush brush, RectangleF relRect, StringFormat format, int angle, RectangleF relBox, Color backColor, Color borderColor, int borderWidth, ChartDashStyle borderStyle, Series series, DataPoint point, int pointIndex)
-        {
-            graphics.DrawString(text, font, brush, GetAbsoluteRectangle(relRect), format);
-        }
 
         /// <summary>The 3D line surface of the original engine; the stand-in draws the segment flat.</summary>
         public GraphicsPath Draw3DSurface(ChartArea area, Matrix3D matrix, LightStyle light, SurfaceName surface, float positionZ, float depth, Color backColor, Color borderColor, int borderWidth, ChartDashStyle borderStyle, DataPoint3D first, DataPoint3D second, ArrayList points, int pointIndex, float tension, DrawingOperationType operation, LineSegmentType segment, bool forceThinBorder, bool forceThickBorder, int shadowIntensity, bool reversedSeriesOrder, int yValueIndex, bool clipInsideArea)

@@ -364,18 +364,6 @@ namespace Dundas.Olap.WebUIControls
             if (p.YValues.Length < series.YValuesPerPoint) p.ResizeYValues(series.YValuesPerPoint);
         }
         public int Add(DataPoint point) { Own(point); return list.Add(point); }
-        public int AddY(double y)
-        {
-            DataPoint p = new DataPoint(series);
-            p.SetValueY(y);
-            return Add(p);
-        }
-        public int AddXY(double x, double y)
-        {
-            DataPoint p = new DataPoint(series);
-            p.SetValueXY(x, y);
-            return Add(p);
-        }
         public void Insert(int index, DataPoint point) { Own(point); list.Insert(index, point); }
         public int IndexOf(DataPoint point) { return list.IndexOf(point); }
         public void Clear() { list.Clear(); }
@@ -391,7 +379,6 @@ namespace Dundas.Olap.WebUIControls
 
         public DataPoint FindMaxValue() { return FindMaxValue("Y"); }
         public DataPoint FindMaxValue(string valueName) { return Find(valueName, 1); }
-        public DataPoint FindMinValue() { return FindMinValue("Y"); }
         public DataPoint FindMinValue(string valueName) { return Find(valueName, -1); }
         private DataPoint Find(string valueName, int sign)
         {
