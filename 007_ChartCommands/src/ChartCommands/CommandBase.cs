@@ -13,7 +13,7 @@ namespace ChartCommands
 
 
 {
-	internal class CommandBase
+	internal partial class CommandBase
 	{
 
 		/// <summary>

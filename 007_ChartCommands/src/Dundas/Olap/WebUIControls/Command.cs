@@ -518,7 +518,7 @@ namespace Dundas.Olap.WebUIControls
 			get
 			{
                 if (m_imageName == string.Empty && ChartUI != null && !IsRestrictedInDesign() && !ChartUI.GetImageImporter().LoadingForDesignTimeUse)
-                    return this.GetCommandDefinition().GetImageName();
+                    return this.GetCommandDefinition().Image;
                 else
                     return m_imageName;
 			}
@@ -543,7 +543,7 @@ namespace Dundas.Olap.WebUIControls
 		[Browsable(false)]
 		public bool ShouldSerializeImage()
 		{
-            if (this.GetCommandDefinition() != null &&  this.GetCommandDefinition().GetImageName().CompareTo(m_imageName) == 0)
+            if (this.GetCommandDefinition() != null &&  this.GetCommandDefinition().Image.CompareTo(m_imageName) == 0)
 				return false;
 			else
 				return m_imageName != string.Empty;
@@ -1150,7 +1150,7 @@ namespace Dundas.Olap.WebUIControls
                     throw new ApplicationException(result.ErrorMessage);
             }
 
-			return result.Success;
+			return result.Success();
 		}
 
         /// <summary>
@@ -1608,7 +1608,7 @@ namespace Dundas.Olap.WebUIControls
 				if( !useParentImage && GetDefaultSubCommand() != null )
 					return GetDefaultSubCommand().GetImageName();
 				else
-					return GetCommandDefinition().GetImageName();
+					return GetCommandDefinition().Image;
 			}
 			
 			return m_imageName;
