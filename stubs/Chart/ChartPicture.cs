@@ -404,7 +404,8 @@ namespace Dundas.Olap.WebUIControls
             double xMin = double.MaxValue, xMax = double.MinValue, yMin = 0, yMax = double.MinValue;
             int maxCount = 0;
             bool indexed = false, any = false, switchAxes = false, hundred = false;
-            Dictionary<string, double[]> stackPos = new Dictionary<string, double[]>(), stackNeg = new Dictionary<string, double[]>();
+            // stacked sums by chart type, stack group and point index
+            Dictionary<string, double> stackPos = new Dictionary<string, double>(), stackNeg = new Dictionary<string, double>();
             foreach (Series s in area.AreaSeries())
             {
                 IChartType type = area.Common.GetChartType(s.ChartType);
@@ -424,17 +425,19 @@ namespace Dundas.Olap.WebUIControls
                     {
                         if (type.Stacked)
                         {
-                            Dictionary<string, double[]> d = y >= 0 ? stackPos : stackNeg;
-                            if (!d.ContainsKey(key)) d[key] = new double[Math.Max(1, maxCount) + 1024];
-                            if (i < d[key].Length) d[key][i] += y;
+                            Dictionary<string, double> d = y >= 0 ? stackPos : stackNeg;
+                            string at = key + "|" + i;
+                            double sum;
+                            d.TryGetValue(at, out sum);
+                            d[at] = sum + y;
                         }
                         else { yMin = Math.Min(yMin, y); yMax = Math.Max(yMax, y); }
                         if (type.Stacked) break;
                     }
                 }
             }
-            foreach (double[] sums in stackPos.Values) foreach (double v in sums) yMax = Math.Max(yMax, v);
-            foreach (double[] sums in stackNeg.Values) foreach (double v in sums) yMin = Math.Min(yMin, v);
+            foreach (double v in stackPos.Values) yMax = Math.Max(yMax, v);
+            foreach (double v in stackNeg.Values) yMin = Math.Min(yMin, v);
             if (!any) { yMax = 1; maxCount = 0; }
             if (hundred) { yMax = 100; yMin = Math.Min(0, yMin) < 0 ? -100 : 0; }
             if (yMax == double.MinValue || yMax <= yMin) yMax = yMin + 1;
@@ -448,6 +451,8 @@ namespace Dundas.Olap.WebUIControls
             double interval = Axis.NiceInterval(yMax - yMin, yAxis.IntervalAutoMode == IntervalAutoMode.VariableCount ? 6 : 5);
             double lo = Math.Floor(yMin / interval) * interval, hi = Math.Ceiling(yMax / interval) * interval;
             if (hi <= lo) hi = lo + interval;
+            // the tallest value keeps a step of room above it (for its label), except on 100% scales
+            if (!hundred && yAxis.Margin && yMax > 0 && hi - yMax < interval * 0.05) hi += interval;
             yAxis.SetComputed(lo, hi);
             yAxis.to = interval;
             xAxis.to = 1;
