@@ -139,7 +139,7 @@ namespace Dundas.Olap.WebUIControls
             if (h != null) h(series, e);
         }
 
-        public ArrayList GetSeries() { return new ArrayList(Series); }
+        public SeriesCollection GetSeries() { return Series; }
         public new object GetService(Type serviceType) { return container.GetService(serviceType); }
         public string GetString(string name) { return ChartUI.GetResourceString(name); }
         public bool IsManualBindingOptimized() { return false; }

@@ -58,7 +58,8 @@ namespace ChartCommands
         /// <summary>Uses these pixel rectangles for the area and plot (empty: the painted ones).</summary>
         public void a(RectangleF areaRectangle, RectangleF plotRectangle) { areaRect = areaRectangle; plotRect = plotRectangle; }
         public void SetRegions(RectangleF areaRectangle, RectangleF plotRectangle) { a(areaRectangle, plotRectangle); }
-        public string GetClientId(string suffix) { Chart chart = GetChart(); return (chart == null ? "" : chart.ClientID) + "_" + area.Name + suffix; }
+        /// <summary>Client id of the chart the area belongs to.</summary>
+        public string GetClientId(Chart chart) { return chart == null ? "" : chart.ClientID; }
 
         /// <summary>Zoom state of the axis at a side of the area.</summary>
         internal AxisZoomState a(AxisPosition position)
