@@ -126,6 +126,13 @@ namespace Dundas.Olap.WebUIControls
         public event PaintEventHandler PrePaint;
         public event PaintEventHandler PostPaint;
         public event CustomizeEventHandler Customize;
+        public event ZoomResetEventHandler AxisViewReset;
+
+        /// <summary>Tells the page an axis view is about to go back; handlers may change the number of steps (below zero: keep the view).</summary>
+        public void a(ZoomResetEventArgs e)
+        {
+            if (AxisViewReset != null) AxisViewReset(this, e);
+        }
 
         internal void OnPicturePaint(ChartPaintEventArgs e, bool post)
         {

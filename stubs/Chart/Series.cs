@@ -366,6 +366,7 @@ namespace Dundas.Olap.WebUIControls
         public int Add(DataPoint point) { Own(point); return list.Add(point); }
         public void Insert(int index, DataPoint point) { Own(point); list.Insert(index, point); }
         public int IndexOf(DataPoint point) { return list.IndexOf(point); }
+        public int IndexOf(object point) { return list.IndexOf(point); }
         public void Clear() { list.Clear(); }
         public void RemoveAt(int index) { list.RemoveAt(index); }
         public void Remove(DataPoint point) { list.Remove(point); }

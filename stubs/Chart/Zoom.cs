@@ -159,12 +159,17 @@ namespace Dundas.Olap.WebUIControls
             if (saveState) SaveDataState();
             Position = position; Size = size; SizeType = sizeType;
         }
-        /// <summary>Goes back the given number of saved views (all of them when resetting).</summary>
-        public void a(int numberOfViews, bool resetAll)
+        /// <summary>Goes back the given number of saved views (0: all of them); with none left the axis is not zoomed.</summary>
+        public void a(int numberOfViews, bool fireEvents)
         {
             double[] view = null;
-            for (int i = 0; i < numberOfViews && saved.Count > 0; i++) view = saved.Pop();
-            if (resetAll || view == null) { Position = double.NaN; Size = double.NaN; saved.Clear(); dataState.Clear(); }
+            int steps = numberOfViews <= 0 ? saved.Count : numberOfViews;
+            for (int i = 0; i < steps && saved.Count > 0; i++)
+            {
+                view = saved.Pop();
+                dataState.RemoveAt(dataState.Count - 1);
+            }
+            if (view == null) { Position = double.NaN; Size = double.NaN; }
             else { Position = view[0]; Size = view[1]; }
         }
     }
