@@ -109,7 +109,7 @@ namespace Dundas.Olap.WebUIControls
                 foreach (DictionaryEntry e in wn)
                 {
                     if (sb.Length > 0) sb.Append(", ");
-                    sb.Append(e.Key).Append('=').Append(e.Value);
+                    sb.Append(e.Key).Append('=').Append(Convert.ToString(e.Value).Replace(",", "\\,").Replace("=", "\\="));
                 }
                 return sb.ToString();
             }
@@ -117,11 +117,12 @@ namespace Dundas.Olap.WebUIControls
             {
                 wn.Clear();
                 if (string.IsNullOrEmpty(value)) return;
-                foreach (string pair in value.Split(','))
+                // "\," and "\=" stand for a comma and an equals sign inside a value
+                foreach (string pair in value.Replace("\\,", "\u0001").Replace("\\=", "\u0002").Split(','))
                 {
                     int eq = pair.IndexOf('=');
                     if (eq <= 0) throw new FormatException("Invalid custom attributes format: " + value);
-                    wn[pair.Substring(0, eq).Trim()] = pair.Substring(eq + 1).Trim();
+                    wn[pair.Substring(0, eq).Trim()] = pair.Substring(eq + 1).Trim().Replace('\u0001', ',').Replace('\u0002', '=');
                 }
             }
         }
