@@ -114,11 +114,17 @@ namespace Dundas.Olap.WebUIControls
             commonElements.graph = og;
         }
 
+        private static FontFamily defaultFamily;
         public static Font DefaultFont { get; set; } = new Font(GetDefaultFontFamily(), 8f);
+        /// <summary>Microsoft Sans Serif where it is installed, else the generic sans serif family.</summary>
         public static FontFamily GetDefaultFontFamily()
         {
-            try { return new FontFamily("Microsoft Sans Serif"); }
-            catch (ArgumentException) { return FontFamily.GenericSansSerif; }
+            if (defaultFamily == null)
+            {
+                try { defaultFamily = new FontFamily("Microsoft Sans Serif"); }
+                catch (ArgumentException) { defaultFamily = FontFamily.GenericSansSerif; }
+            }
+            return defaultFamily;
         }
         public static string cwp() { return GetDefaultFontFamily().Name; }
         public static bool IsDataSourceCompatible(IComponent component) { return component is IEnumerable || component is System.Data.IDataReader; }
