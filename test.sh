@@ -8,12 +8,13 @@ dotnet build 001_Bime/src/Bime/Bime.csproj -nologo -v q -clp:ErrorsOnly
 dotnet build tests/Dundas.Olap.Tests.csproj -nologo -v q -clp:ErrorsOnly
 runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools" -name xunit.console.exe | grep -m1 net48 || true)
 [ -n "$runner" ] || runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools" -name xunit.console.exe | sort | tail -1)
+out=$(mktemp)
 set +e
 run() { if [ -n "$DISPLAY" ] || ! command -v xvfb-run >/dev/null; then "$@"; else xvfb-run -a "$@"; fi; }
-run mono "$runner" tests/bin/Debug/net48/Dundas.Olap.Tests.dll -noshadow -parallel none "$@" | tee /tmp/olap-test-output.txt
+run mono "$runner" tests/bin/Debug/net48/Dundas.Olap.Tests.dll -noshadow -parallel none "$@" | tee "$out"
 code=${PIPESTATUS[0]}
 set -e
-line=$(grep -E "Total: [0-9]+" /tmp/olap-test-output.txt | tail -1)
+line=$(grep -E "Total: [0-9]+" "$out" | tail -1)
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$line"); failed=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$line")
 errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$line"); skipped=$(sed -E 's/.*Skipped: ([0-9]+).*/\1/' <<<"$line")
 total=${total:-0}; failed=$(( ${failed:-0} + ${errors:-0} )); skipped=${skipped:-0}
