@@ -805,6 +805,11 @@ namespace Dundas.Olap.Manager
 					this.EndDataAccess();
 				}
 			}
+			else
+			{
+				// Loading is suspended: drop the cell set of the former query, so the next GetCurrentData loads the new one.
+				this.cellSet = null;
+			}
 		}
 
 		void EnsureReportExpanded( OlapReport report )

@@ -471,7 +471,7 @@ namespace Dundas.Olap.Manager
             string type;
 			GetType(ctrl.GetType(), out type);
 			XPathNavigator navigator = doc.CreateNavigator();
-            XPathExpression exprs = navigator.Compile(String.Format(@"//control[@id='{0}']", controlid));
+            XPathExpression exprs = navigator.Compile(String.Format(@"//*[@id='{0}']", controlid));
             XPathNodeIterator nodeset = navigator.Select(exprs);			
 			if (nodeset.Count == 0)
 			{
@@ -894,7 +894,7 @@ namespace Dundas.Olap.Manager
             if (ctrl is ITollbarClientProvider)
             {
                 ToolbarXmlSerializer localizationSerializer = new ToolbarXmlSerializer(doc);
-                XPathNavigator nav = element.CreateNavigator().SelectSingleNode("ToolBarNode");
+                XPathNavigator nav = element.CreateNavigator().SelectSingleNode("ToolbarClients");
                 if (nav is IHasXmlNode)
                     localizationSerializer.ApplyToolbarXml((nav as IHasXmlNode).GetNode() as XmlElement, ctrl as ITollbarClientProvider);
             }
@@ -1023,9 +1023,9 @@ namespace Dundas.Olap.Manager
 							//responsible for loading a LocalizableStrings type object information
 							try
 							{
-								if (child.Attributes["id"] != null)
+								if (child.Attributes["ID"] != null)
 								{
-									string attrName = child.Attributes["id"].Value;
+									string attrName = child.Attributes["ID"].Value;
 									prop = ctrl.GetType().GetProperty(attrName);
 									if (prop == null)
 									{
