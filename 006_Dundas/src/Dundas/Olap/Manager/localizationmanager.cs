@@ -390,6 +390,17 @@ namespace Dundas.Olap.Manager
 		}
 
 		/// <summary>
+		/// Gets the translation of a text the controls name by a key, or the key when the
+		/// localization file holds no translation for it.
+		/// </summary>
+		/// <param name="key">The key of the text.</param>
+		/// <returns>The translated text, or the key.</returns>
+		public string LocalizationString(string key)
+		{
+			return GetTranslatedValue(key, "String", key);
+		}
+
+		/// <summary>
 		/// Gets translated value for a string property of a control
 		/// </summary>
 		/// <param name="locId"></param>
