@@ -284,6 +284,13 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void APostbackAfterTheSessionExpiredTellsSo()
+        {
+            site.Runner.Request("first", null);
+            Assert.Equal("message shown", site.Runner.Request("expired", null));
+        }
+
+        [Fact]
         public void CallbackHubHandsTheActionToARegisteredControlAndReturnsItsContent()
         {
             site.Runner.Request("first", null);
@@ -339,18 +346,32 @@ namespace Dundas.Olap.Tests
 
         public string Request(string scenario, string callbackArgument)
         {
-            string form = callbackArgument == null ? null
+            string form = scenario == "expired" ? "__VIEWSTATE=" + HttpUtility.UrlEncode(viewState)
+                : callbackArgument == null ? null
                 : "__VIEWSTATE=" + HttpUtility.UrlEncode(viewState) + "&__CALLBACKID=manager&__CALLBACKPARAM=" + HttpUtility.UrlEncode(callbackArgument);
             var output = new StringWriter();
             var context = new HttpContext(new FormRequest("scenario=" + scenario, form, output));
-            SessionStateUtility.AddHttpSessionStateToContext(context, session);
+            // a postback in a new session finds no saved state
+            SessionStateUtility.AddHttpSessionStateToContext(context, scenario == "expired" ? new HttpSessionStateContainer("new-session",
+                new SessionStateItemCollection(), new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false) : session);
             HttpContext.Current = context;
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
             var page = new ManagerPage();
-            page.ProcessRequest(context);
-            context.Response.Flush();
+            try
+            {
+                page.ProcessRequest(context);
+                context.Response.Flush();
+            }
+            finally
+            {
+                HttpContext.Current = null;
+                System.Threading.Thread.CurrentThread.CurrentUICulture = culture;
+            }
             Match field = Regex.Match(output.ToString(), "id=\"__VIEWSTATE\" value=\"([^\"]*)\"");
             if (field.Success)
                 viewState = field.Groups[1].Value;
+            if (scenario == "expired")
+                return output.ToString().Contains(page.Result) ? "message shown" : "no message";
             return form == null ? page.Result : output.ToString();
         }
 
@@ -415,6 +436,9 @@ namespace Dundas.Olap.Tests
                     break;
                 case "localized":
                     Result = manager.GetDataTitle();
+                    break;
+                case "expired":
+                    Result = string.Format(manager.Messages.SessionExpired, Session.Timeout);
                     break;
             }
         }
