@@ -17,7 +17,7 @@ using Dundas.Olap.WebUIControls.Ajax;
 
 namespace ChartCommands
 {
-	internal class ChartEditorContext : UserControl
+	internal partial class ChartEditorContext : UserControl
 	{
     protected PropertyPagesClassControl PropertyPage;
     private bool chartEnabled;

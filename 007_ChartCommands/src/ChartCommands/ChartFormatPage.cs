@@ -45,7 +45,7 @@ namespace ChartCommands
 		/// </summary>
 		internal override bool IsVisible()
 		{
-			foreach (Object obj in GetChart())
+			foreach (Object obj in GetSelectedObjects())
 			{
 				if (obj == null ||
 					obj is Chart ||
@@ -391,7 +391,7 @@ namespace ChartCommands
 			this.ProcessRequest();
 
 			chart = GetChart();
-			objectsToEdit = GetChart();
+			objectsToEdit = GetSelectedObjects();
 
 			// If no selected object qualifies, target stays null, every type test below fails, and
 			// all sections remain enabled.

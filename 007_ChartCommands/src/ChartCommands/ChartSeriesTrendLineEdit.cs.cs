@@ -133,7 +133,7 @@ namespace ChartCommands
                 base.ls = ChartHttpHandler.GetCommandImageUrl(command);
             }
             this.chart = base.a();
-            this.selectedObjects = base.a();
+            this.selectedObjects = base.GetSelectedObjects();
             this.dataSeries = null;
             this.indicatorSeries = null;
         }

@@ -1,6 +1,8 @@
 // What a command object reads from its definition: name, texts, shortcut, popup style, type,
 // interface type and the definitions of its sub-commands.
 using System.Collections.Generic;
+using System.Globalization;
+using System.Resources;
 using System.Windows.Forms;
 using Dundas.Olap.WebUIControls;
 
@@ -9,6 +11,31 @@ namespace ChartCommands
     internal partial class CommandBase
     {
         private CommandInterfaceType? commandInterface;
+        private static ResourceManager resources;
+
+        /// <summary>The command's type.</summary>
+        internal ChartCommandType CommandType
+        {
+            get { return this.CommandKind; }
+        }
+
+        /// <summary>A string of the chart's resources, or null when there is none under the key.</summary>
+        internal static string FindResource(string key)
+        {
+            if (resources == null)
+            {
+                resources = new ResourceManager("Dundas.Olap.WebUIControls.Resources", typeof(CommandBase).Assembly);
+            }
+
+            try
+            {
+                return resources.GetString(key, CultureInfo.CurrentUICulture);
+            }
+            catch (MissingManifestResourceException)
+            {
+                return null;
+            }
+        }
 
         /// <summary>The command's type; commands that stand for a group compare it with the group's type.</summary>
         public ChartCommandType UpdateDisplayName()

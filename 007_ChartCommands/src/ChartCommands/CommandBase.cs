@@ -337,7 +337,7 @@ namespace ChartCommands
 		/// <returns>Resource string, or an empty string if the resource is not found</returns>
 		protected string GetResource(string suffix)
 		{
-			string propName = ChartUI.a().GetString(String.Format(StringDecoder.a("ᓤᒙᓦᒗᓤᒚᓦ"), this.InternalName, suffix));
+			string propName = FindResource(String.Format(StringDecoder.a("ᓤᒙᓦᒗᓤᒚᓦ"), this.InternalName, suffix));
 			if(propName == null)
 				return String.Empty;
 			return propName;

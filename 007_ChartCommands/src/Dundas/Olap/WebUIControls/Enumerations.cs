@@ -230,6 +230,7 @@ namespace Dundas.Olap.WebUIControls
 		/// Buttons drawn from the ButtonStyle only.
 		/// </summary>
 		Custom
+	}
 
 	/// <summary>
 	/// Enumerator type which specifies direction in which axis dialog window will be placed.

@@ -13,14 +13,13 @@ using Dundas.Olap.WebUIControls.Ajax.ASP;
 using System.ComponentModel;
 using System.Xml;
 using System.Collections;
-using Dundas.Olap.CallbackManager;
 using System.Globalization;
 using System.Text;
 using ChartCommands;
 
 namespace Dundas.Olap.WebUIControls.Ajax
 {
-    internal class PropertyPagesClassControl : Dundas.Olap.WebUIControls.Ajax.PropertyPagesClass
+    internal partial class PropertyPagesClassControl : Dundas.Olap.WebUIControls.Ajax.PropertyPagesClass
     {
         internal string Text
         {

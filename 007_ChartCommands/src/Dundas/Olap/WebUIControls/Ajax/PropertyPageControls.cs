@@ -1,0 +1,399 @@
+/*
+ * The user-control classes of the chart property dialog, its pages and its color and font
+ * dialogs, which a page compiler would generate from their markup: each creates the child
+ * controls its code-behind uses, inside one panel, once, before the code-behind uses them.
+ */
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using ChartCommands;
+
+namespace Dundas.Olap.WebUIControls.Ajax.ASP
+{
+    using System.Web.UI.HtmlControls;
+    using Button = System.Web.UI.WebControls.Button;
+    using CheckBox = System.Web.UI.WebControls.CheckBox;
+    using Label = System.Web.UI.WebControls.Label;
+    using Panel = System.Web.UI.WebControls.Panel;
+    using Table = System.Web.UI.WebControls.Table;
+    using TableRow = System.Web.UI.WebControls.TableRow;
+    internal static class PageParts
+    {
+        internal static T Add<T>(Control parent, T control, string id) where T : Control
+        {
+            control.ID = id;
+            parent.Controls.Add(control);
+            return control;
+        }
+    }
+
+    internal class PropertyPagesChart : ChartCommands.ChartPropertyPage
+    {
+        /// <summary>Set when the chart page shows a round-corner border skin; the appearance page then leaves the chart's frame alone.</summary>
+        public bool IsRoundCornerStyle { get; set; }
+
+        protected override void FrameworkInitialize()
+        {
+            if (this.OptionsPanel == null)
+            {
+                this.OptionsPanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "OptionsPanel");
+                this.TitleLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "TitleLabel");
+                this.AppearanceLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "AppearanceLabel");
+                this.ChartAppearanceList = PageParts.Add(this.OptionsPanel, new ChartCommands.DundasImageListBox(), "ChartAppearanceList");
+                this.StyleLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "StyleLabel");
+                this.CustomAppearanceList = PageParts.Add(this.OptionsPanel, new ChartCommands.DundasImageListBox(), "CustomAppearanceList");
+                this.PaletteLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "PaletteLabel");
+                this.FontLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "FontLabel");
+                this.TitleTextBox = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.TextBox(), "TitleTextBox");
+                this.ColorLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ColorLabel");
+                this.DockTopRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockTopRadio");
+                this.DockBottomRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockBottomRadio");
+                this.DockLeftRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockLeftRadio");
+                this.DockRightRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockRightRadio");
+                this.DockCenterRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockCenterRadio");
+                this.DockNoneRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockNoneRadio");
+                this.AlignNearRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignNearRadio");
+                this.AlignCenterRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignCenterRadio");
+                this.AlignFarRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignFarRadio");
+                this.AlignTopRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignTopRadio");
+                this.AlignMiddleRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignMiddleRadio");
+                this.AlignBottomRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignBottomRadio");
+                this.PositionLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "PositionLabel");
+                this.DockLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "DockLabel");
+                this.ColorPicker = PageParts.Add(this.OptionsPanel, new ChartCommands.ColorEditor(), "ColorPicker");
+                this.ChartTypeLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ChartTypeLabel");
+                this.FontEditor = PageParts.Add(this.OptionsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor(), "FontEditor");
+                this.AppearanceStateField = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.HiddenField(), "AppearanceStateField");
+            }
+            base.FrameworkInitialize();
+        }
+    }
+
+    internal class PropertyPagesLegend : ChartCommands.LegendPropertyPage
+    {
+        protected override void FrameworkInitialize()
+        {
+            if (this.LegendPanel == null)
+            {
+                this.LegendPanel = PageParts.Add(this, new Panel(), "LegendPanel");
+                this.LegendLabel = PageParts.Add(this.LegendPanel, new Label(), "LegendLabel");
+                this.LegendRow = PageParts.Add(this.LegendPanel, new HtmlTableRow(), "LegendRow");
+                this.LegendEnabledLabel = PageParts.Add(this.LegendPanel, new Label(), "LegendEnabledLabel");
+                this.LegendEnabledCheckBox = PageParts.Add(this.LegendPanel, new HtmlInputCheckBox(), "LegendEnabledCheckBox");
+                this.DockInsideLabel = PageParts.Add(this.LegendPanel, new Label(), "DockInsideLabel");
+                this.DockInsideCheckBox = PageParts.Add(this.LegendPanel, new HtmlInputCheckBox(), "DockInsideCheckBox");
+                this.StyleLabel = PageParts.Add(this.LegendPanel, new Label(), "StyleLabel");
+                this.StyleDropDown = PageParts.Add(this.LegendPanel, new DropDownList(), "StyleDropDown");
+                this.StyleCell = PageParts.Add(this.LegendPanel, new HtmlTableCell(), "StyleCell");
+                this.DockingLabel = PageParts.Add(this.LegendPanel, new Label(), "DockingLabel");
+                this.AlignmentLabel = PageParts.Add(this.LegendPanel, new Label(), "AlignmentLabel");
+                this.TopLeftRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "TopLeftRadio");
+                this.TopCenterRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "TopCenterRadio");
+                this.TopRightRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "TopRightRadio");
+                this.BottomLeftRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "BottomLeftRadio");
+                this.BottomCenterRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "BottomCenterRadio");
+                this.AlignmentRow = PageParts.Add(this.LegendPanel, new HtmlTableRow(), "AlignmentRow");
+                this.MiddleLeftRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "MiddleLeftRadio");
+                this.MiddleCenterRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "MiddleCenterRadio");
+                this.MiddleRightRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "MiddleRightRadio");
+                this.BottomRightRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "BottomRightRadio");
+                this.CenterLeftRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "CenterLeftRadio");
+                this.CenterRightRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "CenterRightRadio");
+                this.DockNoneRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "DockNoneRadio");
+                this.DockingTable = PageParts.Add(this.LegendPanel, new HtmlTable(), "DockingTable");
+                this.DockingCell = PageParts.Add(this.LegendPanel, new HtmlTableCell(), "DockingCell");
+            }
+            base.FrameworkInitialize();
+        }
+    }
+
+    internal class PropertyPages3D : ChartCommands.ChartSettingsPage
+    {
+        protected override void FrameworkInitialize()
+        {
+            if (this.SettingsPanel == null)
+            {
+                this.SettingsPanel = PageParts.Add(this, new Panel(), "SettingsPanel");
+                this.Enable3DCell = PageParts.Add(this.SettingsPanel, new HtmlTableCell(), "Enable3DCell");
+                this.Enable3DCaptionLabel = PageParts.Add(this.SettingsPanel, new Label(), "Enable3DCaptionLabel");
+                this.Enable3DLabel = PageParts.Add(this.SettingsPanel, new Label(), "Enable3DLabel");
+                this.Enable3DCheckBox = PageParts.Add(this.SettingsPanel, new HtmlInputCheckBox(), "Enable3DCheckBox");
+                this.RightAngleAxesLabel = PageParts.Add(this.SettingsPanel, new Label(), "RightAngleAxesLabel");
+                this.RightAngleAxesCheckBox = PageParts.Add(this.SettingsPanel, new HtmlInputCheckBox(), "RightAngleAxesCheckBox");
+                this.PerspectiveLabel = PageParts.Add(this.SettingsPanel, new Label(), "PerspectiveLabel");
+                this.PerspectiveEditor = PageParts.Add(this.SettingsPanel, new DundasNumericEditor(), "PerspectiveEditor");
+                this.ClusteredHeadingLabel = PageParts.Add(this.SettingsPanel, new Label(), "ClusteredHeadingLabel");
+                this.ClusteredLabel = PageParts.Add(this.SettingsPanel, new Label(), "ClusteredLabel");
+                this.ClusteredCheckBox = PageParts.Add(this.SettingsPanel, new HtmlInputCheckBox(), "ClusteredCheckBox");
+                this.PointDepthLabel = PageParts.Add(this.SettingsPanel, new Label(), "PointDepthLabel");
+                this.PointDepthEditor = PageParts.Add(this.SettingsPanel, new DundasNumericEditor(), "PointDepthEditor");
+                this.PointGapDepthLabel = PageParts.Add(this.SettingsPanel, new Label(), "PointGapDepthLabel");
+                this.PointGapDepthEditor = PageParts.Add(this.SettingsPanel, new DundasNumericEditor(), "PointGapDepthEditor");
+                this.OuterTable = PageParts.Add(this.SettingsPanel, new HtmlTable(), "OuterTable");
+                this.InnerTable = PageParts.Add(this.SettingsPanel, new HtmlTable(), "InnerTable");
+                this.Angle3DLabel = PageParts.Add(this.SettingsPanel, new Label(), "Angle3DLabel");
+                this.YAngleLabel = PageParts.Add(this.SettingsPanel, new Label(), "YAngleLabel");
+                this.YAngleEditor = PageParts.Add(this.SettingsPanel, new DundasNumericEditor(), "YAngleEditor");
+                this.XAngleLabel = PageParts.Add(this.SettingsPanel, new Label(), "XAngleLabel");
+                this.XAngleEditor = PageParts.Add(this.SettingsPanel, new DundasNumericEditor(), "XAngleEditor");
+            }
+            base.FrameworkInitialize();
+        }
+    }
+
+    internal class PropertyPagesLabel : ChartCommands.ChartLabelSeriesPage
+    {
+        protected override void FrameworkInitialize()
+        {
+            if (this.SettingsPanel == null)
+            {
+                this.SettingsPanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "SettingsPanel");
+                this.TitleLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "TitleLabel");
+                this.ShowValueLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "ShowValueLabel");
+                this.ShowValueCheckBox = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.CheckBox(), "ShowValueCheckBox");
+                this.SmartLabelsLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "SmartLabelsLabel");
+                this.SmartLabelsCheckBox = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.CheckBox(), "SmartLabelsCheckBox");
+                this.FontAngleLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FontAngleLabel");
+                this.FontAngleEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "FontAngleEditor");
+                this.FontColorLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FontColorLabel");
+                this.FontColorEditor = PageParts.Add(this.SettingsPanel, new ColorEditor(), "FontColorEditor");
+                this.FontLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FontLabel");
+                this.FontEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor(), "FontEditor");
+                this.LabelFormatTable = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTable(), "LabelFormatTable");
+                this.LabelFormatLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "LabelFormatLabel");
+                this.LabelFormatList = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.DropDownList(), "LabelFormatList");
+                this.LabelFormatDigitsEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "LabelFormatDigitsEditor");
+                this.FormatTypeTable = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTable(), "FormatTypeTable");
+                this.FormatDigitsLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FormatDigitsLabel");
+                this.RadioLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "RadioLabel");
+                this.FormatRadioGeneral = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioGeneral");
+                this.FormatRadioFixed = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioFixed");
+                this.FormatRadioCurrency = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioCurrency");
+                this.FormatRadioScientific = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioScientific");
+                this.FormatRadioNumber = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioNumber");
+                this.FormatRadioPercent = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioPercent");
+                this.FormatRadioExponent = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioExponent");
+                this.FormatRadioLongDate = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioLongDate");
+                this.FormatRadioShortDate = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioShortDate");
+                this.FormatRadioOther = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioOther");
+                this.NumericFormatRow = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTableRow(), "NumericFormatRow");
+                this.TextFormatList = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.DropDownList(), "TextFormatList");
+                this.TextFormatRow = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTableRow(), "TextFormatRow");
+                this.OptionsTable = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTable(), "OptionsTable");
+            }
+            base.FrameworkInitialize();
+        }
+    }
+
+    internal class PropertyPagesAxis : ChartCommands.AxisPropertyPage
+    {
+        /// <summary>True for the horizontal axis page, false for the vertical one.</summary>
+        public bool minMaxStyle
+        {
+            get { return this.IsHorizontal; }
+            set { this.IsHorizontal = value; }
+        }
+
+        protected override void FrameworkInitialize()
+        {
+            if (this.TitlePanel == null)
+            {
+                this.TitlePanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "TitlePanel");
+                this.EnabledLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "EnabledLabel");
+                this.EnabledCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "EnabledCheckBox");
+                this.MajorGridLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "MajorGridLabel");
+                this.MajorGridCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "MajorGridCheckBox");
+                this.MinorGridLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "MinorGridLabel");
+                this.MinorGridCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "MinorGridCheckBox");
+                this.InterlacedLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "InterlacedLabel");
+                this.InterlacedCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "InterlacedCheckBox");
+                this.ReverseLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "ReverseLabel");
+                this.ReverseCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "ReverseCheckBox");
+                this.MarginLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "MarginLabel");
+                this.MarginCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "MarginCheckBox");
+                this.GridTableLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "GridTableLabel");
+                this.GridTable = PageParts.Add(this.TitlePanel, new System.Web.UI.HtmlControls.HtmlTable(), "GridTable");
+                this.LabelFormatLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "LabelFormatLabel");
+                this.LabelFormatList = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.DropDownList(), "LabelFormatList");
+                this.LabelDigitsEditor = PageParts.Add(this.TitlePanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "LabelDigitsEditor");
+                this.LabelTable = PageParts.Add(this.TitlePanel, new System.Web.UI.HtmlControls.HtmlTable(), "LabelTable");
+                this.TitleTextLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleTextLabel");
+                this.TitleFontLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleFontLabel");
+                this.TitleTextBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.TextBox(), "TitleTextBox");
+                this.TitleColorLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleColorLabel");
+                this.LabelStyleLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "LabelStyleLabel");
+                this.TitleColorPicker = PageParts.Add(this.TitlePanel, new ColorEditor(), "TitleColorPicker");
+                this.TitleFontCaption = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleFontCaption");
+                this.TitleFontEditor = PageParts.Add(this.TitlePanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor(), "TitleFontEditor");
+            }
+            base.FrameworkInitialize();
+        }
+    }
+
+    internal class PropertyPagesErrorBar : ChartCommands.ErrorBarPage
+    {
+        protected override void FrameworkInitialize()
+        {
+            if (this.OptionsPanel == null)
+            {
+                this.OptionsPanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "OptionsPanel");
+                this.NoneLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "NoneLabel");
+                this.FirstPreviewImage = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlImage(), "FirstPreviewImage");
+                this.SecondPreviewImage = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlImage(), "SecondPreviewImage");
+                this.NoneRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "NoneRadio");
+                this.FirstChoiceLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "FirstChoiceLabel");
+                this.FirstChoiceRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FirstChoiceRadio");
+                this.ModeOneLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ModeOneLabel");
+                this.ThirdPreviewImage = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlImage(), "ThirdPreviewImage");
+                this.FourthPreviewImage = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlImage(), "FourthPreviewImage");
+                this.SecondChoiceRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "SecondChoiceRadio");
+                this.ModeTwoLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ModeTwoLabel");
+                this.ThirdChoiceRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "ThirdChoiceRadio");
+                this.ModeThreeLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ModeThreeLabel");
+                this.ChoiceTable = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlTable(), "ChoiceTable");
+                this.ModeFourLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ModeFourLabel");
+                this.ConstantLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ConstantLabel");
+                this.ModeOneRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "ModeOneRadio");
+                this.ModeOneValueEditor = PageParts.Add(this.OptionsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "ModeOneValueEditor");
+                this.ModeFiveLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ModeFiveLabel");
+                this.ModeTwoRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "ModeTwoRadio");
+                this.ModeTwoValueEditor = PageParts.Add(this.OptionsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "ModeTwoValueEditor");
+                this.ModeSixLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ModeSixLabel");
+                this.ModeThreeRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "ModeThreeRadio");
+                this.ModeThreeValueEditor = PageParts.Add(this.OptionsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "ModeThreeValueEditor");
+                this.ModeSevenLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ModeSevenLabel");
+                this.ModeFourRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "ModeFourRadio");
+                this.ModeFourValueEditor = PageParts.Add(this.OptionsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "ModeFourValueEditor");
+                this.ModeTable = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlTable(), "ModeTable");
+            }
+            base.FrameworkInitialize();
+        }
+    }
+
+    internal class PropertyPagesFormulas : ChartCommands.IndicatorPage
+    {
+        protected override void FrameworkInitialize()
+        {
+            if (this.OptionsPanel == null)
+            {
+                this.OptionsPanel = PageParts.Add(this, new Panel(), "OptionsPanel");
+                this.TitleLabel = PageParts.Add(this.OptionsPanel, new Label(), "TitleLabel");
+                this.DefaultRadio = PageParts.Add(this.OptionsPanel, new HtmlInputRadioButton(), "DefaultRadio");
+                this.NoteLabel = PageParts.Add(this.OptionsPanel, new Label(), "NoteLabel");
+                this.CommandTable = PageParts.Add(this.OptionsPanel, new HtmlTable(), "CommandTable");
+                this.RadioTable = PageParts.Add(this.OptionsPanel, new HtmlTable(), "RadioTable");
+                this.PeriodLabel = PageParts.Add(this.OptionsPanel, new Label(), "PeriodLabel");
+                this.FirstLengthLabel = PageParts.Add(this.OptionsPanel, new Label(), "FirstLengthLabel");
+                this.PeriodEditor = PageParts.Add(this.OptionsPanel, new DundasNumericEditor(), "PeriodEditor");
+                this.SecondLengthLabel = PageParts.Add(this.OptionsPanel, new Label(), "SecondLengthLabel");
+                this.FirstPeriodEditor = PageParts.Add(this.OptionsPanel, new DundasNumericEditor(), "FirstPeriodEditor");
+                this.ThirdLengthLabel = PageParts.Add(this.OptionsPanel, new Label(), "ThirdLengthLabel");
+                this.SecondPeriodEditor = PageParts.Add(this.OptionsPanel, new DundasNumericEditor(), "SecondPeriodEditor");
+                this.FourthLengthLabel = PageParts.Add(this.OptionsPanel, new Label(), "FourthLengthLabel");
+                this.ThirdPeriodEditor = PageParts.Add(this.OptionsPanel, new DundasNumericEditor(), "ThirdPeriodEditor");
+                this.OptionsTable = PageParts.Add(this.OptionsPanel, new HtmlTable(), "OptionsTable");
+                this.LegendLabel = PageParts.Add(this.OptionsPanel, new Label(), "LegendLabel");
+                this.CustomLegendCheck = PageParts.Add(this.OptionsPanel, new CheckBox(), "CustomLegendCheck");
+                this.LegendTextBox = PageParts.Add(this.OptionsPanel, new TextBox(), "LegendTextBox");
+                this.LegendTable = PageParts.Add(this.OptionsPanel, new HtmlTable(), "LegendTable");
+            }
+            base.FrameworkInitialize();
+        }
+    }
+
+    internal class PropertyPagesAppearance : ChartCommands.ChartFormatPage
+    {
+        protected override void FrameworkInitialize()
+        {
+            if (this.FormatPanel == null)
+            {
+                this.FormatPanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "FormatPanel");
+                this.backGroup = PageParts.Add(this.FormatPanel, new System.Web.UI.HtmlControls.HtmlGenericControl("div"), "backGroup");
+                this.backColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), "backColorPopup");
+                this.backEndColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), "backEndColorPopup");
+                this.backGradientPopup = PageParts.Add(this.FormatPanel, new ChartCommands.HatchGradientListBox(), "backGradientPopup");
+                this.backHatchPopup = PageParts.Add(this.FormatPanel, new ChartCommands.HatchGradientListBox(), "backHatchPopup");
+                this.borderGroup = PageParts.Add(this.FormatPanel, new System.Web.UI.HtmlControls.HtmlGenericControl("div"), "borderGroup");
+                this.borderColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), "borderColorPopup");
+                this.cmbLineStyle = PageParts.Add(this.FormatPanel, new System.Web.UI.WebControls.DropDownList(), "cmbLineStyle");
+                this.borderWidthEditor = PageParts.Add(this.FormatPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "borderWidthEditor");
+                this.labelGroup = PageParts.Add(this.FormatPanel, new System.Web.UI.HtmlControls.HtmlGenericControl("div"), "labelGroup");
+                this.labelBackColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), "labelBackColorPopup");
+                this.dlgFont = PageParts.Add(this.FormatPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor(), "dlgFont");
+                this.chkShowEndLabels = PageParts.Add(this.FormatPanel, new System.Web.UI.WebControls.CheckBox(), "chkShowEndLabels");
+            }
+            base.FrameworkInitialize();
+        }
+    }
+
+    /// <summary>The chart property dialog: the page buttons, the page container and the OK, Cancel and Apply buttons.</summary>
+    internal class PropertyPages : PropertyPagesClassControl
+    {
+        protected override void FrameworkInitialize()
+        {
+            if (this.Panel1 == null)
+            {
+                this.Panel1 = PageParts.Add(this, new Panel(), "Panel1");
+                this.Table1 = PageParts.Add(this.Panel1, new Table(), "Table1");
+                this.Buttons = PageParts.Add(this.Panel1, new Table(), "Buttons");
+                this.Buttons.Rows.Add(new TableRow());
+                this.Container = PageParts.Add(this.Panel1, new Panel(), "Container");
+                this.Button_Ok = PageParts.Add(this.Panel1, new Button(), "Button_Ok");
+                this.Button_Cancel = PageParts.Add(this.Panel1, new Button(), "Button_Cancel");
+                this.Button_Apply = PageParts.Add(this.Panel1, new Button(), "Button_Apply");
+            }
+
+            base.FrameworkInitialize();
+        }
+    }
+
+    /// <summary>The color dialog: the color list, the alpha, red, green and blue editors and the preview.</summary>
+    internal class ColorSelectorDlg : ColorSelectorDlgClassControl
+    {
+        protected override void FrameworkInitialize()
+        {
+            if (this.colorPanel == null)
+            {
+                Panel root = PageParts.Add(this, new Panel(), "Root");
+                this.ColorTable = PageParts.Add(root, new Table(), "ColorTable");
+                this.scroller_alpha = PageParts.Add(root, new DundasNumericEditor(), "scroller_alpha");
+                this.scroller_red = PageParts.Add(root, new DundasNumericEditor(), "scroller_red");
+                this.scroller_green = PageParts.Add(root, new DundasNumericEditor(), "scroller_green");
+                this.scroller_blue = PageParts.Add(root, new DundasNumericEditor(), "scroller_blue");
+                this.colorPanel = PageParts.Add(root, new Panel(), "colorPanel");
+                this.okButton = PageParts.Add(root, new Button(), "okButton");
+                this.cancelButton = PageParts.Add(root, new Button(), "cancelButton");
+            }
+
+            base.FrameworkInitialize();
+        }
+    }
+
+    /// <summary>The font dialog: family, size, style check boxes, color button and preview.</summary>
+    internal class FontSelectDlg : FontSelectorDlgClassControl
+    {
+        protected override void FrameworkInitialize()
+        {
+            if (this.PreviewPanel == null)
+            {
+                Panel root = PageParts.Add(this, new Panel(), "Root");
+                this.FontLabel = PageParts.Add(root, new Label(), "FontLabel");
+                this.FontFamilyList = PageParts.Add(root, new System.Web.UI.HtmlControls.HtmlSelect(), "FontFamilyList");
+                this.SizeLabel = PageParts.Add(root, new Label(), "SizeLabel");
+                this.FontSizeList = PageParts.Add(root, new System.Web.UI.HtmlControls.HtmlSelect(), "FontSizeList");
+                this.BoldLabel = PageParts.Add(root, new Label(), "BoldLabel");
+                this.BoldCheckBox = PageParts.Add(root, new System.Web.UI.HtmlControls.HtmlInputCheckBox(), "BoldCheckBox");
+                this.ItalicLabel = PageParts.Add(root, new Label(), "ItalicLabel");
+                this.ItalicCheckBox = PageParts.Add(root, new System.Web.UI.HtmlControls.HtmlInputCheckBox(), "ItalicCheckBox");
+                this.UnderlineLabel = PageParts.Add(root, new Label(), "UnderlineLabel");
+                this.UnderlineCheckBox = PageParts.Add(root, new System.Web.UI.HtmlControls.HtmlInputCheckBox(), "UnderlineCheckBox");
+                this.StrikeoutLabel = PageParts.Add(root, new Label(), "StrikeoutLabel");
+                this.StrikeoutCheckBox = PageParts.Add(root, new System.Web.UI.HtmlControls.HtmlInputCheckBox(), "StrikeoutCheckBox");
+                this.SelectColorButton = PageParts.Add(root, new System.Web.UI.HtmlControls.HtmlInputButton(), "SelectColorButton");
+                this.CloseButton = PageParts.Add(root, new System.Web.UI.HtmlControls.HtmlInputButton(), "CloseButton");
+                this.PreviewPanel = PageParts.Add(root, new Panel(), "PreviewPanel");
+            }
+
+            base.FrameworkInitialize();
+        }
+    }
+}
