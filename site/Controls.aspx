@@ -1,0 +1,16 @@
+<%@ Page Language="C#" %>
+<%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.Manager" TagPrefix="dos" %>
+<script runat="server">
+    // The ADOMD provider is a component, not a control: the manager finds it as a field of the page.
+    protected Dundas.Olap.Data.Adomd.AdomdDataProvider AdomdDataProvider1 = new Dundas.Olap.Data.Adomd.AdomdDataProvider { ConnectionString = "Provider=MSOLAP; Data Source=localhost; Initial Catalog=SalesSample" };
+</script>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title>OLAP reporting: the separate controls</title></head>
+<body>
+  <form id="form1" runat="server">
+    <dos:OlapManager ID="OlapManager1" runat="server" DataProviderID="AdomdDataProvider1" />
+    <h1>OLAP reporting: the separate controls</h1>
+  </form>
+</body>
+</html>
