@@ -8,7 +8,6 @@ namespace ChartCommands
 
 	using Dundas.Olap.WebUIControls;
 	using Dundas.Olap.WebUIControls.Ajax;
-	using Dundas.Olap.OlapDataProvider;
 
 	internal class AxisZoomState : IDisposable
 	{
@@ -415,7 +414,7 @@ namespace ChartCommands
 			if (size != this.GetAxis().View.Size)
 			{
 				this.SavedViewPosition = this.GetAxis().View.Position;
-				this.areaZoom.GetController().refreshRequired = true;
+				this.areaZoom.GetController().IsRefreshPending = true;
 				return;
 			}
 			this.SavedViewPosition = this.GetAxis().View.Position;

@@ -828,8 +828,8 @@ namespace ChartCommands
 			RectangleF scaledPosition = ChartWebHelpers.ScaleRectangleByPercent(zoomer.dfy(), area.Position.ToRectangleF());
 			Size originalSize = ((ChartElement)area).a().cpr.djd();
 			area.aiv = zoomer;
-			((ChartElement)leftAxis.a()).a().ChartPicture.a(area, AreaAlignOrientation.Horizontal);
-			((ChartElement)bottomAxis.a()).a().ChartPicture.a(area, AreaAlignOrientation.Vertical);
+			((ChartElement)leftAxis.GetAxis()).a().ChartPicture.a(area, AreaAlignOrientation.Horizontal);
+			((ChartElement)bottomAxis.GetAxis()).a().ChartPicture.a(area, AreaAlignOrientation.Vertical);
 			area.g();
 			SizeF scale = area.dal();
 			int width = float.IsNaN(scale.Width) ? originalSize.Width : (int)Math.Ceiling((decimal)originalSize.Width / (decimal)scale.Width);

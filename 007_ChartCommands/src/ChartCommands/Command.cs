@@ -479,7 +479,7 @@ namespace ChartCommands
 			if(fileName != string.Empty)
 			{
 				byte [] data;
-				ChartHttpHandler.CurrentStorage().a().Retrieve(ChartHttpHandler.CurrentStorage(), fileName, out data);
+				ChartHttpHandler.CurrentStorage().CreateImageHandler().Retrieve(ChartHttpHandler.CurrentStorage(), fileName, out data);
 				
 				if(data != null)
 				{

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Linq;
 using System.Web;
 using System.Web.UI;
-using Dundas.Olap.WebOlapManager;
 
 namespace ChartCommands {
     [ System.Serializable ]

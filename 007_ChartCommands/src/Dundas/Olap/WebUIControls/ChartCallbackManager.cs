@@ -346,6 +346,19 @@ namespace Dundas.Olap.WebUIControls
             return this.manager.IsCallback;
         }
 
+        public Control FindControl(string id)
+        {
+            foreach (Control control in this.Controls)
+            {
+                if (control.ID == id)
+                {
+                    return control;
+                }
+            }
+
+            return null;
+        }
+
         /// <summary>The controls shown with the chart outside callbacks.</summary>
         public ControlCollection Controls
         {

@@ -289,9 +289,9 @@ namespace Dundas.Olap.WebUIControls
 			}
             fullName = fullName + StringDecoder.Decode("ᒗ") + fileName;
 
-            HashResult hash = HashFactory.Create(fullName);
+            HashResult hash = HashFactory.GetRotation(fullName);
 
-            return hash.GetValue();
+            return hash.NextKey();
         }
 
 		/// <summary>
@@ -1977,6 +1977,8 @@ namespace Dundas.Olap.WebUIControls
 		{
 			Memory = 0,
 			File = 1,
+			// The in-process table of the default handler, which memory storage uses.
+			Session = Memory,
 		}
 
 		#endregion

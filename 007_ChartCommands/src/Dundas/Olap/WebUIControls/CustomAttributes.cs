@@ -6,6 +6,8 @@ using ChartCommands;
 namespace Dundas.Olap.WebUIControls {
     [TypeConverter(typeof(CustomAttributesConverter))]
     public class CustomAttributes {
+        // Name under which the whole custom attributes string shows in the property grid.
+        internal const string CustomAttributesPropertyName = "CustomAttributes";
         internal DataPointAttributes attributeSource;
         public CustomAttributes(DataPointAttributes attributes) {
             attributeSource = attributes;

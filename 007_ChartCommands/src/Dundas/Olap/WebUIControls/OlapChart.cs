@@ -350,7 +350,7 @@ namespace Dundas.Olap.WebUIControls {
                     }
                 }
             }
-            WebUiHelper.Toolbar.Invalidate();
+            WebUiHelper.Toolbar.NotifyChanged();
         }
         #endregion
         #region OnLoadState
@@ -446,7 +446,7 @@ namespace Dundas.Olap.WebUIControls {
         /// <returns></returns>
         private Tuple Tuple(string s) {
             Tuple tuple = new Tuple();
-            DataSchema schema = OlapManager.GetDataSchema();
+            CubeDataSchema schema = OlapManager.GetDataSchema();
 
             foreach (String h in s.Split(','))
             {

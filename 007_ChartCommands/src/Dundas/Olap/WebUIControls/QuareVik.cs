@@ -61,6 +61,22 @@ namespace Dundas.Olap.WebUIControls {
     public delegate void ViewEventHandler(object sender, ViewEventArgs e);
 
     /// <summary>
+    /// View event data: the chart area and axis whose view changed.
+    /// </summary>
+    public class ViewEventArgs : EventArgs
+    {
+        public ViewEventArgs(ChartArea chartArea, Axis axis)
+        {
+            this.ChartArea = chartArea;
+            this.Axis = axis;
+        }
+
+        public ChartArea ChartArea { get; private set; }
+
+        public Axis Axis { get; private set; }
+    }
+
+    /// <summary>
     /// Zoom reset event handler
     /// </summary>
     /// <param name="sender">The sender.</param>

@@ -727,6 +727,21 @@ namespace Dundas.Olap.WebUIControls
         }
 
         /// <summary>
+        /// Takes the chart's background and border colors, after a chart style was applied.
+        /// </summary>
+        internal void ApplyColorScheme()
+        {
+            if (GetChartUI() == null || GetChartUI().GetChart() == null)
+            {
+                return;
+            }
+
+            Chart chart = GetChartUI().GetChart();
+            this.BackColor = chart.BackColor;
+            this.BorderColor = chart.BorderLineColor;
+        }
+
+        /// <summary>
         /// Marks the toolbar as changed and invalidates the chart.
         /// </summary>
         internal void NotifyChanged()
@@ -822,7 +837,7 @@ namespace Dundas.Olap.WebUIControls
 
                 if(this.Position.Width <= 0)
                 {
-                    position.Width = (1000.0f / ((float)chart.Width - 1.0f));
+                    position.Width = (1000.0f / ((float)chart.Width.Value - 1.0f));
                     float width = 2.0f * skinPos.Width;
 
                     if(position.X + position.Width > 100.0f - width)
