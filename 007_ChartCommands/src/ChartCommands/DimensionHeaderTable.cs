@@ -142,7 +142,7 @@ namespace ChartCommands
 
 					if (level != null)
 					{
-						if (level.LevelType == LevelType.Detail && level.ParentHierarchy != null)
+						if (level.LevelType.ToString() == "Detail" && level.ParentHierarchy != null)
 						{
 							caption = level.ParentHierarchy.ToString();
 						}

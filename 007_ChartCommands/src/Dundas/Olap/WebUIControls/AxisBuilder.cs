@@ -649,11 +649,11 @@ namespace Dundas.Olap.WebUIControls
         private string GetSortIconName()
         {
             MemberSortingAndFiltering msf = GetCurrentAxisDescriptor().SortingAndFiltering;
-            if (msf.SortOrder == MemberSortOrder.Asc)
+            if (msf.SortOrder == MemberSortOrder.Ascending)
             {
                 return StringDecoder.a("ᓘᓕᓊᓙᒖᓜᓘᓛᓝᓊᓜᓌᓎᓗᓊᓋᓕᓎᓍᒗᓐᓒᓏ");
             }
-            if (msf.SortOrder == MemberSortOrder.Desc)
+            if (msf.SortOrder == MemberSortOrder.Descending)
             {
                 return StringDecoder.a("ᓘᓕᓊᓙᒖᓜᓘᓛᓝᓍᓎᓜᓌᓎᓗᓊᓋᓕᓎᓍᒗᓐᓒᓏ");
             }
@@ -1230,12 +1230,12 @@ namespace Dundas.Olap.WebUIControls
                     {
                         msf.SortMeasure = GetSortMeasure();
                     }
-                    if (msf.SortOrder == MemberSortOrder.Asc)
+                    if (msf.SortOrder == MemberSortOrder.Ascending)
                     {
                         // asc to desc
-                        msf.SortOrder = MemberSortOrder.Desc;
+                        msf.SortOrder = MemberSortOrder.Descending;
                     }
-                    else if (msf.SortOrder == MemberSortOrder.Desc)
+                    else if (msf.SortOrder == MemberSortOrder.Descending)
                     {
                         // desc to no sort
                         msf.SortOrder = MemberSortOrder.None;
@@ -1244,7 +1244,7 @@ namespace Dundas.Olap.WebUIControls
                     else
                     {
                         // no sort to asc
-                        msf.SortOrder = MemberSortOrder.Asc;
+                        msf.SortOrder = MemberSortOrder.Ascending;
                     }
                     OlapManager.OnDataAxisDimensionsChanged(AxisType, false);
                 }
