@@ -8,6 +8,7 @@ namespace ChartCommands
 
 	using Dundas.Olap.WebUIControls;
 	using Dundas.Olap.WebUIControls.Ajax;
+	using Label = Dundas.Charting.WebControl.Label;
 
 	internal class AxisZoomState : IDisposable
 	{

@@ -2,6 +2,7 @@ namespace ChartCommands
 {
     using System;
     using Dundas.Olap.WebUIControls;
+    using Label = Dundas.Charting.WebControl.Label;
 
     /// <summary>
     /// Describes the chart elements found at a hit point or for a chart object.

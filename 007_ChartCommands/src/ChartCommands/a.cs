@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using System.Web;
 using Dundas.Olap;
 using Dundas.Olap.WebUIControls;
+using Label = Dundas.Charting.WebControl.Label;
 
 namespace ChartCommands
 {

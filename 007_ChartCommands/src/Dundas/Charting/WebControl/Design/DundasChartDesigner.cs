@@ -456,7 +456,7 @@ namespace Dundas.Charting.WebControl.Design
                 }
 
                 // Image map data
-                chart.MapAreas.UpdateAreaEvents();
+                chart.MapAreas.RemoveNonCustom();
 
 
                 // Create a image control
