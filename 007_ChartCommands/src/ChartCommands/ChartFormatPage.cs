@@ -647,7 +647,7 @@ namespace ChartCommands
 		/// <summary>
 		/// Default font for the dialog: ChartPicture.DefaultFont at 8 points.
 		/// </summary>
-		private Font font = new Font(ChartPicture.DefaultFont, 8f);
+		private Font font = new Font(ChartPicture.DefaultFont.FontFamily, 8f);
 
 		public ChartFormatPage()
 		{

@@ -516,6 +516,12 @@ namespace ChartCommands
             foreach (DataAxisType axis in Enum.GetValues(typeof(DataAxisType)))
             {
                 AxisDescriptor axisDescriptor = this.myOlapManager.GetAxisDescriptor(axis);
+                if (axisDescriptor == null)
+                {
+                    // the manager keeps descriptors for the report's axes only
+                    continue;
+                }
+
                 foreach (DimensionDescriptor dimension in axisDescriptor.Dimensions)
                 {
                     this.dimensionsPresent = true;

@@ -147,7 +147,7 @@ namespace ChartCommands
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             if (Chart.serviceProvider != null)
-                return base.EditValue(Chart.serviceProvider, provider, value);
+                return base.EditValue(context, Chart.serviceProvider, value);
             return base.EditValue(context, provider, value);
         }
 

@@ -94,11 +94,11 @@ namespace Dundas.Olap.WebUIControls {
         #region Internal
         #region ContextCustomDataName
         /// <summary>
-        /// Context data name during saving the latest layout.
+        /// Context data name during saving the latest layout; the chart's unique ID until one is set.
         /// </summary>
         private string contextCustomDataName;
         internal string ContextCustomDataName {
-            get { return this.contextCustomDataName; }
+            get { return this.contextCustomDataName ?? this.UniqueID; }
             set { this.contextCustomDataName = value; }
         }
         #endregion

@@ -716,7 +716,7 @@ namespace Dundas.Olap.WebUIControls
 				                                                                 ColorToString( this.TotalsColor ),
 				                                                                 this.Height,
 				                                                                 ColorToString( PageNumbersColor ),
-				                                                                 FontToString( this.pagerPageFontInfo ) ) );
+				                                                                 FontToString( this.pagerPageFontInfo ), ColorToString( PageNumbersColor ) ) );
             }
 
             if ( ( OlapManager != null ) && ( OlapManager.LocalizationManager.Enabled ) )
@@ -1172,7 +1172,6 @@ namespace Dundas.Olap.WebUIControls
 
             System.Web.UI.WebControls.Image imgPrev = new System.Web.UI.WebControls.Image();
             imgPrev.ImageUrl = GetImageURL( PagerImageType.DisabledPrevPage );
-            cell.Controls.Add( imgPrev );
 
             System.Web.UI.WebControls.Image imgNext = new System.Web.UI.WebControls.Image();
             imgNext.ImageUrl = GetImageURL( PagerImageType.DisablesNextPage );

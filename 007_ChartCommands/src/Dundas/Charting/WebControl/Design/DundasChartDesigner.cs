@@ -353,7 +353,7 @@ namespace Dundas.Charting.WebControl.Design
             if (chart.ImageType == ChartImageType.Svg)
             {
                 chart.ImageType = ChartImageType.Bmp;
-                chart.Save(this.imageFileName);
+                using (System.IO.FileStream file = System.IO.File.Create(this.imageFileName)) chart.Save(file);
                 chart.ImageType = ChartImageType.Svg;
             }
             else
@@ -364,7 +364,7 @@ namespace Dundas.Charting.WebControl.Design
                 try
                 {
                     chart.ImageType = ChartImageType.Bmp;
-                    chart.Save(this.imageFileName);
+                    using (System.IO.FileStream file = System.IO.File.Create(this.imageFileName)) chart.Save(file);
                 }
                 finally
                 {
