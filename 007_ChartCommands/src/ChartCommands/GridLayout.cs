@@ -203,10 +203,13 @@ namespace ChartCommands
             this.state = value;
         }
 
-        /// <summary>Position of the cell in its header, passed back by the expand/collapse request.</summary>
+        /// <summary>
+        /// The member's unique name as a script string: the expand/collapse request sends it back,
+        /// and the grid drills by that name.
+        /// </summary>
         public object GetId()
         {
-            return this.start;
+            return System.Web.HttpUtility.JavaScriptStringEncode(this.key, true);
         }
 
         public object GetCaption()
