@@ -1,7 +1,9 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.Hosting;
 using System.Web.SessionState;
@@ -31,6 +33,16 @@ namespace Dundas.Olap.Tests
             string[] result = site.Runner.Render("grid");
             Assert.NotEmpty(result.Skip(1));
             Assert.All(result.Skip(1), value => Assert.Contains(value, result[0]));
+        }
+
+        [Fact]
+        public void GridTotalRowSumsTheMembersOfTheAxis()
+        {
+            string[] result = site.Runner.Render("grid");
+            Match total = Regex.Match(result[0], "<td[^>]*total=\"1\"[^>]*><div[^>]*>\\s*([\\d.,]+)\\s*<");
+            Assert.True(total.Success);
+            Assert.Equal(result.Skip(1).Sum(v => double.Parse(v, NumberStyles.Any, CultureInfo.InvariantCulture)),
+                double.Parse(total.Groups[1].Value, NumberStyles.Any, CultureInfo.InvariantCulture));
         }
 
         [Fact]
