@@ -18,6 +18,7 @@ using Dundas.Charting.WebControl.Utilities;
 
 namespace Dundas.Olap.WebUIControls
 {
+    [Designer(typeof(Dundas.Charting.WebControl.Design.DundasChartDesigner))]
     public class Chart : DataBoundControl
     {
         private readonly ServiceContainer container = new ServiceContainer();
@@ -32,6 +33,7 @@ namespace Dundas.Olap.WebUIControls
             container.AddService(typeof(ChartTypeRegistry), new ChartTypeRegistry());
             container.AddService(typeof(ChartAttributeRegistry), new ChartAttributeRegistry());
             container.AddService(typeof(KeywordsRegistry), new KeywordsRegistry());
+            container.AddService(typeof(SelectorManager), new SelectorManager(this));
             atv = new ChartImage(container);
             container.AddService(typeof(ChartImage), atv);
             ChartAreas = new ChartAreaCollection(common);

@@ -364,16 +364,18 @@ namespace Dundas.Charting.WebControl.Utilities
     /// <summary>The keywords labels and tooltips may hold (#VALY, #PERCENT, ...).</summary>
     public class KeywordsRegistry
     {
+        // text properties of series and points that the keywords are replaced in
+        const string PointTexts = "Label,LabelToolTip,ToolTip,LegendText,LegendToolTip,Href";
         public List<KeywordInfo> Keywords { get; set; } = new List<KeywordInfo>
         {
-            new KeywordInfo { Name = "Value Y", Keyword = "#VALY", SupportsFormatting = true, SupportsValueIndex = true, AppliesToTypes = "Series,DataPoint" },
-            new KeywordInfo { Name = "Value X", Keyword = "#VALX", SupportsFormatting = true, AppliesToTypes = "Series,DataPoint" },
-            new KeywordInfo { Name = "Percent", Keyword = "#PERCENT", SupportsFormatting = true, AppliesToTypes = "Series,DataPoint" },
-            new KeywordInfo { Name = "Total", Keyword = "#TOTAL", SupportsFormatting = true, AppliesToTypes = "Series" },
-            new KeywordInfo { Name = "Series name", Keyword = "#SERIESNAME", AppliesToTypes = "Series,DataPoint" },
-            new KeywordInfo { Name = "Axis label", Keyword = "#AXISLABEL", AppliesToTypes = "DataPoint" },
-            new KeywordInfo { Name = "Legend text", Keyword = "#LEGENDTEXT", AppliesToTypes = "Series,DataPoint" },
-            new KeywordInfo { Name = "Index", Keyword = "#INDEX", AppliesToTypes = "DataPoint" },
+            new KeywordInfo { Name = "Value Y", Keyword = "#VALY", SupportsFormatting = true, SupportsValueIndex = true, AppliesToTypes = "Series,DataPoint", AppliesToProperties = PointTexts },
+            new KeywordInfo { Name = "Value X", Keyword = "#VALX", SupportsFormatting = true, AppliesToTypes = "Series,DataPoint", AppliesToProperties = PointTexts },
+            new KeywordInfo { Name = "Percent", Keyword = "#PERCENT", SupportsFormatting = true, AppliesToTypes = "Series,DataPoint", AppliesToProperties = PointTexts },
+            new KeywordInfo { Name = "Total", Keyword = "#TOTAL", SupportsFormatting = true, AppliesToTypes = "Series", AppliesToProperties = PointTexts },
+            new KeywordInfo { Name = "Series name", Keyword = "#SERIESNAME", AppliesToTypes = "Series,DataPoint", AppliesToProperties = PointTexts },
+            new KeywordInfo { Name = "Axis label", Keyword = "#AXISLABEL", AppliesToTypes = "DataPoint", AppliesToProperties = PointTexts },
+            new KeywordInfo { Name = "Legend text", Keyword = "#LEGENDTEXT", AppliesToTypes = "Series,DataPoint", AppliesToProperties = PointTexts },
+            new KeywordInfo { Name = "Index", Keyword = "#INDEX", AppliesToTypes = "DataPoint", AppliesToProperties = PointTexts },
         };
     }
 
@@ -388,5 +390,7 @@ namespace Dundas.Charting.WebControl.Utilities
         public bool SupportsValueIndex { get; set; }
         /// <summary>The keyword and its synonyms.</summary>
         public string[] GetKeywords() { return Keyword == "#SERIESNAME" ? new[] { Keyword, "#SER" } : new[] { Keyword }; }
+        /// <summary>The name the keyword lists show.</summary>
+        public override string ToString() { return Name; }
     }
 }

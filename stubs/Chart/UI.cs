@@ -91,6 +91,7 @@ namespace Dundas.Olap.WebUIControls
     }
 
     /// <summary>In-picture toolbar of a chart.</summary>
+    [System.ComponentModel.Designer(typeof(ChartCommands.OlapChartDesigner))]
     public class ChartToolbar : WebControl
     {
         public Chart Chart { get; set; }
