@@ -32,7 +32,9 @@ namespace ChartCommands
 			PropertyDescriptor chartProperty = TypeDescriptor.GetProperties(this.Component).Find("Chart", true);
 			if (chartProperty != null)
 			{
-				return (string)chartProperty.GetValue(this.Component);
+				// The toolbar holds the chart itself; the link is the chart's name on the page.
+				object chart = chartProperty.GetValue(this.Component);
+				return chart is IComponent && ((IComponent)chart).Site != null ? ((IComponent)chart).Site.Name : chart as string ?? "";
 			}
 			return "";
 		}
@@ -46,7 +48,7 @@ namespace ChartCommands
 			PropertyDescriptor chartProperty = TypeDescriptor.GetProperties(this.Component).Find("Chart", true);
 			if (chartProperty != null)
 			{
-				chartProperty.SetValue(this.Component, value);
+				chartProperty.SetValue(this.Component, chartProperty.PropertyType == typeof(string) ? value : (service != null ? service.Container.Components[value] : null));
 			}
 		}
 

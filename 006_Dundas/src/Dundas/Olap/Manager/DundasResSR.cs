@@ -38,7 +38,8 @@ namespace Dundas.Olap.Manager
 
 		internal static string NotSet
 		{
-			get { return "(none)"; }
+			// the unset value the OLAP manager and data provider name lists offer
+			get { return ChartCommands.StringDecoder.Decode("ᒷᓘᓝᒼᓎᓝ"); }
 		}
 
 		internal static string ControlDoesntImplementOlapCallbackHandler
