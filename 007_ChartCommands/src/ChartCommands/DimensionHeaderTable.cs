@@ -208,11 +208,11 @@ namespace ChartCommands
 					tableCell.Width = (axisBuilder.AxisButtonStyle == AxisButtonStyle.None) ? 8 : 3;
 					if (ChartWebHelpers.IsNonStandardBrowser() && axisBuilder.AxisButtonStyle != AxisButtonStyle.None)
 					{
-						tableCell.Style["background-image"] = String.Format(@"url(""{0}"")", axisBuilder.GetButtonImageUrl("#DimensionLeft", false));
+						tableCell.Style["background-image"] = String.Format(@"url(""{0}"")", axisBuilder.GetButtonImageUrl("l", false));
 					}
 					else
 					{
-						tableCell.Style["background-color"] = String.Format(CultureInfo.CurrentCulture, "{0}", axisBuilder.GetButtonImageUrl("#DimensionLeft", false));
+						tableCell.Style["background-image"] = String.Format(@"url(""{0}"")", axisBuilder.GetButtonImageUrl("l", false));
 					}
 					tableCell.Controls.Add(NewImage((int)tableCell.Width.Value, 1));
 					break;
@@ -220,11 +220,11 @@ namespace ChartCommands
 				case DimensionBtnCommands.Text:
 					if (ChartWebHelpers.IsNonStandardBrowser() && axisBuilder.AxisButtonStyle != AxisButtonStyle.None)
 					{
-						tableCell.Style["background-image"] = String.Format(@"url(""{0}"")", axisBuilder.GetButtonImageUrl("#DimensionMiddle", false));
+						tableCell.Style["background-image"] = String.Format(@"url(""{0}"")", axisBuilder.GetButtonImageUrl("c", false));
 					}
 					else
 					{
-						tableCell.Style["background-color"] = String.Format(CultureInfo.CurrentCulture, "{0}", axisBuilder.GetButtonImageUrl("#DimensionMiddle", false));
+						tableCell.Style["background-image"] = String.Format(@"url(""{0}"")", axisBuilder.GetButtonImageUrl("c", false));
 					}
 					tableCell.Font.MergeWith(axisBuilder.Font);
 
@@ -244,11 +244,11 @@ namespace ChartCommands
 				case DimensionBtnCommands.Properties:
 					if (ChartWebHelpers.IsNonStandardBrowser() && axisBuilder.AxisButtonStyle != AxisButtonStyle.None)
 					{
-						tableCell.Style["background-image"] = String.Format(@"url(""{0}"")", axisBuilder.GetButtonImageUrl("#DimensionRight2", false));
+						tableCell.Style["background-image"] = String.Format(@"url(""{0}"")", axisBuilder.GetButtonImageUrl("r2", false));
 					}
 					else
 					{
-						tableCell.Style["background-color"] = String.Format(CultureInfo.CurrentCulture, "{0}", axisBuilder.GetButtonImageUrl("#DimensionRight2", false));
+						tableCell.Style["background-image"] = String.Format(@"url(""{0}"")", axisBuilder.GetButtonImageUrl("r2", false));
 					}
 					tableCell.Width = 22;
 					tableCell.Wrap = false;
@@ -284,11 +284,11 @@ namespace ChartCommands
 					tableCell.Width = (axisBuilder.AxisButtonStyle == AxisButtonStyle.None) ? 8 : 3;
 					if (ChartWebHelpers.IsNonStandardBrowser() && axisBuilder.AxisButtonStyle != AxisButtonStyle.None)
 					{
-						tableCell.Style["background-image"] = String.Format(@"url(""{0}"")", axisBuilder.GetButtonImageUrl("#DimensionRight", false));
+						tableCell.Style["background-image"] = String.Format(@"url(""{0}"")", axisBuilder.GetButtonImageUrl("r", false));
 					}
 					else
 					{
-						tableCell.Style["background-color"] = String.Format(CultureInfo.CurrentCulture, "{0}", axisBuilder.GetButtonImageUrl("#DimensionRight", false));
+						tableCell.Style["background-image"] = String.Format(@"url(""{0}"")", axisBuilder.GetButtonImageUrl("r", false));
 					}
 					tableCell.Controls.Add(NewImage((int)tableCell.Width.Value, 1));
 					break;

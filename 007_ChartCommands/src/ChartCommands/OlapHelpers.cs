@@ -363,7 +363,11 @@ namespace ChartCommands
                   if (@if == candidate.UniqueName.GetHashCode() || @if == candidate.Name.GetHashCode())
                     {
                       level = candidate;
-                      return level.Members.FindByHashCode(@in);
+                      Member member = level.Members.FindByHashCode(@in);
+                      if (member != null)
+                        {
+                          return member;
+                        }
                     }
                 }
             }
@@ -526,7 +530,7 @@ namespace ChartCommands
                               // Maybe it's a named set.
                               if (id.StartsWith("[NamedSet]."))
                                 {
-                                  NamedSet set = schema.NamedSets.FindByName(id.Substring(3));
+                                  NamedSet set = schema.NamedSets.FindByName(id.Substring(11));
                                   
                                   if (set != null)
                                     {
@@ -684,10 +688,10 @@ namespace ChartCommands
     
     static OlapHelpers()
     {
-      axl.Add("bin", "bin");
-      axl.Add("lib", "lib");
-      axl.Add("obj", "obj");
-      axl.Add("www", "www");
+      axl.Add("Value", "measure.gif");
+      axl.Add("Goal", "measure.gif");
+      axl.Add("Status", "kpi.gif");
+      axl.Add("Trend", "kpi.gif");
     }
   }
 }

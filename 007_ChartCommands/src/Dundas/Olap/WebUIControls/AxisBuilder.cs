@@ -1203,6 +1203,10 @@ namespace Dundas.Olap.WebUIControls
                                     this.Context.Items[StringDecoder.a("ᓈᓍᓜᓈᓙᓘᓜᓝᓍᓕᓐᓈᓜᓌᓛᓒᓙᓝ")] = string.Format(StringDecoder.a("ᒭᓞᓗᓍᓊᓜᒸᓕᓊᓙᒗᓜᓎᓝᒶᓎᓖᓋᓎᓛᓜᒭᓕᓐᒹᓘᓜᒑᒐᓤᒙᓦᒐᒕᒐᓤᒚᓦᒐᒕᒐᓤᒛᓦᒐᒒᒤ"), EncodeScriptString(array_event_args[2]), AxisType, DialogDirection);
                                 }
                                 OlapManager.ExecuteEditDimensionDialog(dimIdx, AxisType);
+                                if (this.Context.Items[StringDecoder.a("ᓈᓍᓜᓈᓙᓘᓜᓝᓍᓕᓐᓈᓜᓌᓛᓒᓙᓝ")] is string)
+                                {
+                                    OlapManager.ExecuteClientScript((string)this.Context.Items[StringDecoder.a("ᓈᓍᓜᓈᓙᓘᓜᓝᓍᓕᓐᓈᓜᓌᓛᓒᓙᓝ")]);
+                                }
                             }
                             else if (dialog == StringDecoder.a("ᓜᓙ"))
                             {

@@ -494,7 +494,7 @@ namespace Dundas.Olap.WebUIControls
                 {
                     foreach (Dimension dimension in cds.Dimensions)
                     {
-                        if (dimension.DimensionType != DimensionType.Time && dimension.Visible == true)
+                        if (dimension.Visible == true)
                         {
                             OlapTreeNode dimNode = _olapTree.Nodes.Add(dimension.ToString(), dimension.UniqueName);
                             dimNode.ImageUrl = this.GetResourceUrl(@"dimension.gif");
@@ -546,7 +546,7 @@ namespace Dundas.Olap.WebUIControls
                 {
                     foreach (Dimension dimension in cds.Dimensions)
                     {
-                        if (dimension.DimensionType != DimensionType.Time && dimension.Visible == true)
+                        if (dimension.Visible == true)
                         {
                             // node for a dimension
                             OlapTreeNode dimNode = _olapTree.Nodes.Add(dimension.ToString(), dimension.UniqueName);
@@ -1057,18 +1057,18 @@ namespace Dundas.Olap.WebUIControls
                 {
                     if (ns.Visible == true)
                     {
-                        OlapTreeNode namedSetNode = e.Node.Nodes.Add(ns.ToString(), @"#S" + ns.Name);
+                        OlapTreeNode namedSetNode = e.Node.Nodes.Add(ns.ToString(), @"[NamedSet]." + ns.Name);
                         namedSetNode.ImageUrl = this.GetResourceUrl(@"measuresfolder.gif");
                     }
                 }
             }
-            else if (e.Node.Value.StartsWith(@"_D"))
+            else if (e.Node.Value.StartsWith(@"#F"))
             {
                 string[] paths = e.Node.Path.Split(new char[] { '/' });
                 if (paths.Length == 2)
                 {
                     string dimUniqueName = paths[0];
-                    string displayFolder = paths[1].Substring(4);
+                    string displayFolder = paths[1].Substring(2);
                     Dimension dimension = cds.Dimensions.FindByUniqueName(dimUniqueName);
                     if (dimension != null)
                     {
@@ -1107,6 +1107,7 @@ namespace Dundas.Olap.WebUIControls
                         {
                             AddHierarchyNodes(e.Node, h);
                         }
+                        AddHierarchiesNamedSets(e.Node, cds, dimension, displayFolder);
                     }
                 }
             }
@@ -1492,7 +1493,7 @@ namespace Dundas.Olap.WebUIControls
                             {
                                 if (String.Compare(ns.DisplayFolder, displayFolder, true) == 0)
                                 {
-                                    OlapTreeNode nsNode = treeNode.Nodes.Add(ns.ToString(), @"#S" + ns.Name);
+                                    OlapTreeNode nsNode = treeNode.Nodes.Add(ns.ToString(), @"[NamedSet]." + ns.Name);
                                     nsNode.ImageUrl = this.GetResourceUrl(@"measuresfolder.gif");
                                 }
                             }
@@ -1525,7 +1526,7 @@ namespace Dundas.Olap.WebUIControls
                                 }
                                 else
                                 {
-                                    OlapTreeNode nsNode = treeNode.Nodes.Add(ns.ToString(), @"#S" + ns.Name);
+                                    OlapTreeNode nsNode = treeNode.Nodes.Add(ns.ToString(), @"[NamedSet]." + ns.Name);
                                     nsNode.ImageUrl = this.GetResourceUrl(@"measuresfolder.gif");
                                 }
                             }

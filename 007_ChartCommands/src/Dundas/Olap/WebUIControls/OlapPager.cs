@@ -881,7 +881,7 @@ namespace Dundas.Olap.WebUIControls
             if ( OlapManager != null )
             {
                 int before = this.totalNumberOfPages;
-                this.totalNumberOfPages = olapManager.CellSetPaging.PageSize;
+                this.totalNumberOfPages = this.GetPageCount();
                 if ( before > this.totalNumberOfPages )
                 {
                     this.PagerCurrentPage = 0;
@@ -1278,18 +1278,18 @@ namespace Dundas.Olap.WebUIControls
                 if ( OlapManager != null )
                 {
                     string script = string.Format(
-@"Dundas.olap[""{1}""] = new $OlapPager();
-Dundas.olap[""{1}""].currentPageNumber = {2};
-Dundas.olap[""{1}""].axisIsCategorical = {10};
-Dundas.olap[""{1}""].pagerPageSize = {3};
-Dundas.olap[""{1}""].currentNumberOfPages = {4};
-Dundas.olap[""{1}""].pagerPreviousImageUrl = ""{5}"";
-Dundas.olap[""{1}""].pagerNextImageUrl = ""{6}"";
-Dundas.olap[""{1}""].pagerDisabledPreviousImageUrl = ""{7}"";
-Dundas.olap[""{1}""].pagerDisabledNextImageUrl = ""{8}"";
-Dundas.olap[""{1}""].hasNavigation = {9};
-Dundas.olap[""{1}""].page = null;
-Dundas.olap[""{1}""].init();
+@"Dundas.olap[""{0}""] = new $OlapPager();
+Dundas.olap[""{0}""].currentPageNumber = {1};
+Dundas.olap[""{0}""].axisIsCategorical = {10};
+Dundas.olap[""{0}""].pagerPageSize = {3};
+Dundas.olap[""{0}""].currentNumberOfPages = {4};
+Dundas.olap[""{0}""].pagerPreviousImageUrl = ""{5}"";
+Dundas.olap[""{0}""].pagerNextImageUrl = ""{6}"";
+Dundas.olap[""{0}""].pagerDisabledPreviousImageUrl = ""{7}"";
+Dundas.olap[""{0}""].pagerDisabledNextImageUrl = ""{8}"";
+Dundas.olap[""{0}""].hasNavigation = function(args) {{ {9} }};
+Dundas.olap[""{0}""].page = {2};
+Dundas.olap[""{0}""].init();
 ",
                                   this.ClientID,
                                   this.GetCurrentPageIndex(),
@@ -1300,8 +1300,8 @@ Dundas.olap[""{1}""].init();
                                   GetImageURL( PagerImageType.ActiveNextPage ),
                                   GetImageURL( PagerImageType.DisabledPrevPage ),
                                   GetImageURL( PagerImageType.DisablesNextPage ),
-                                  olapManager.GetCallbackEventReference( this, "args", new Type[] { typeof( OlapPager ), typeof( OlapChart ), typeof( OlapGrid ), typeof( AxisBuilder ) } ),
-                                  this.invalidateAfterEndingInit ? 0d : this.Width.Value );
+                                  olapManager.GetCallbackEventReference( this, "'+args+'", new Type[] { typeof( OlapPager ), typeof( OlapChart ), typeof( OlapGrid ), typeof( AxisBuilder ) } ),
+                                  this.AxisType == DataAxisType.Categorical ? 1 : 0 );
                     if ( this.Page != null )
                     {
                         if ( this.Page.IsCallback )

@@ -90,12 +90,13 @@ namespace Dundas.Olap.WebUIControls
         }
 
         /// <summary>
-        /// Adds the nodes of a '/'-separated path of values below this collection, reusing the
-        /// nodes that exist.
+        /// Marks (bold) the node of a '/'-separated path of values below this collection, an item the
+        /// report uses; a path that names no node of the tree is left alone.
         /// </summary>
         public void AddEditNode(string path)
         {
             OlapTreeNodeCollection collection = this;
+            OlapTreeNode found = null;
             foreach (string value in path.Split('/'))
             {
                 if (value.Length == 0)
@@ -103,7 +104,7 @@ namespace Dundas.Olap.WebUIControls
                     continue;
                 }
 
-                OlapTreeNode found = null;
+                found = null;
                 foreach (OlapTreeNode node in collection.nodes)
                 {
                     if (node.Value == value)
@@ -115,10 +116,15 @@ namespace Dundas.Olap.WebUIControls
 
                 if (found == null)
                 {
-                    found = collection.Add(value, value);
+                    return;
                 }
 
                 collection = found.Nodes;
+            }
+
+            if (found != null)
+            {
+                found.Bold = true;
             }
         }
 

@@ -257,9 +257,9 @@ namespace Dundas.Olap.WebUIControls
 
         internal bool GetSelectAllMode()
         {
-            if (HttpContext.Current != null && HttpContext.Current.Session != null && HttpContext.Current.Session[SelectAllSessionKey] != null)
+            if (HttpContext.Current != null && HttpContext.Current.Session != null && HttpContext.Current.Session[SelectAllSessionKey + this.UniqueID] != null)
             {
-                return (bool)HttpContext.Current.Session[SelectAllSessionKey];
+                return (bool)HttpContext.Current.Session[SelectAllSessionKey + this.UniqueID];
             }
             return Nodes.SelectAllMode;
         }
@@ -269,7 +269,7 @@ namespace Dundas.Olap.WebUIControls
             if (Nodes.SelectAllMode != selectAll)
             {
                 Nodes.SelectAllMode = selectAll;
-                HttpContext.Current.Session[SelectAllSessionKey] = selectAll;
+                HttpContext.Current.Session[SelectAllSessionKey + this.UniqueID] = selectAll;
                 this.GetClosedNodePaths();
             }
         }
@@ -595,7 +595,7 @@ namespace Dundas.Olap.WebUIControls
         //detects any change of state during postback. Useful, if the tree is not covered by a UpdatePanel
         protected internal virtual bool IsChanged()
         {
-            return Page == null || !Page.IsCallback || this.Page.Request[this.ID + ClientScripts.StringDecoder.Decode("ᒿᓊᓕᓞᓎ")] != GetCallBackState();
+            return Page == null || !Page.IsCallback || this.Page.Request[this.UniqueID + ClientScripts.StringDecoder.Decode("ᒿᓊᓕᓞᓎ")] != GetCallBackState();
         }
 
         /// <summary>
@@ -624,9 +624,9 @@ namespace Dundas.Olap.WebUIControls
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            if (HttpContext.Current != null && HttpContext.Current.Session != null && HttpContext.Current.Session[SelectAllSessionKey] != null)
+            if (HttpContext.Current != null && HttpContext.Current.Session != null && HttpContext.Current.Session[SelectAllSessionKey + this.UniqueID] != null)
             {
-                this.SetSelectAllMode((bool)HttpContext.Current.Session[SelectAllSessionKey]);
+                this.SetSelectAllMode((bool)HttpContext.Current.Session[SelectAllSessionKey + this.UniqueID]);
             }
             if (!EnableViewState && Page.IsPostBack)
             {
