@@ -802,7 +802,7 @@ control.Attributes.CssStyle.Remove("position");
 internal static void RegisterPageScriptBlock(System.Web.UI.Page page,string scriptUrl) {
 string key = "ChartScripts_" + scriptUrl;
 bool registeredInHeader = false;
-string script = string.Format("\t\n<script language='javascript' type='{0}'>{1}</script>\t\n", page.ResolveUrl(scriptUrl), Environment.NewLine);
+string script = string.Format("\t\n<script language='javascript' src='{0}'>{1}</script>\t\n", page.ResolveUrl(scriptUrl), Environment.NewLine);
 if(page.Header != null)
 {
 if(page.Header.FindControl(key) == null)
@@ -835,7 +835,7 @@ page.RegisterClientScriptBlock(key, script);
 
 internal static void RegisterStartupScriptBlock(System.Web.UI.Page page,string scriptUrl) {
 string key = "ChartScripts_" + scriptUrl;
-string script = string.Format("\t\n<script language='javascript' type='{0}'>{1}</script>\t\n", page.ResolveUrl(scriptUrl), Environment.NewLine);
+string script = string.Format("\t\n<script language='javascript' src='{0}'>{1}</script>\t\n", page.ResolveUrl(scriptUrl), Environment.NewLine);
 if(page.IsStartupScriptRegistered(key) == false)
 {
 page.RegisterStartupScript(key, script);

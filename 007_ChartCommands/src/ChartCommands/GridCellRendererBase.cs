@@ -523,7 +523,7 @@ namespace ChartCommands
         /// </summary>
         internal void RegisterStyleSheet()
         {
-            Utils.AddHeaderScriptBlock(grid.Page, BuildStyleCss(), this.GetContainerId());
+            ChartWebHelpers.RegisterHashedScriptBlock(grid.Page, BuildStyleCss());
         }
 
         internal virtual void RegisterScript(Page page)

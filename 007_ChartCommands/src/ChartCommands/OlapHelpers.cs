@@ -659,8 +659,7 @@ namespace ChartCommands
     
     internal static void RegisterPageResources(System.Web.UI.Page id)
     {
-      string text2 = string.Format("<link href=\"{0}\"  type=\"text/css\" rel=\"stylesheet\"/>", id.ResolveUrl(DundasGetResPage.GetDefaultCacheDirectory()));
-      Utils.QueueStartupBlock("DUNDAS_STYLE", text2);
+      ChartWebHelpers.RegisterCallbackScriptBlock(id, DundasGetResPage.ResolveImageUrl("mschart.css"));
     }
 
     internal static void RegisterPageScripts(System.Web.UI.Page id)

@@ -434,7 +434,7 @@ namespace Dundas.Olap.WebUIControls
 
 			if (IsHandlerRegistered() && ! shouldCacheOnServer)
 			{
-				return GetHandlerBaseUrl() + StringDecoder.Decode("ᓛᓜᒦ") + EncodeState(file) + UrlSuffix;
+				return GetHandlerBaseUrl() + StringDecoder.Decode("ᓛᓜᒦ") + HttpUtility.UrlEncode(EncodeState(file)) + UrlSuffix;
 			}
 
 			string directoryPath = string.Empty;
@@ -1489,7 +1489,7 @@ namespace Dundas.Olap.WebUIControls
 			if(IsHandlerRegistered())
 			{
 				imageName = ChartWebHelpers.SerializeToLosString(imageName);
-				return GetHandlerBaseUrl() + StringDecoder.Decode("ᓝᓋᓏᒦ") + imageName + UrlSuffix;
+				return GetHandlerBaseUrl() + StringDecoder.Decode("ᓝᓋᓏᒦ") + HttpUtility.UrlEncode(imageName) + UrlSuffix;
 			}
 
 			string directoryPath = string.Empty;

@@ -549,8 +549,8 @@ namespace Dundas.Olap.WebUIControls {
 
             // Initialize the manager, if any.
             if (OlapManager != null) {
-                string localReportXmlPath = string.Format(CultureInfo.InvariantCulture, "OlapChartCds{{path:\"{0}\",clientID:\"{1}\",id:\"{2}\"}}", this.UniqueID, this.ClientID, ((Control)this.OlapManager).UniqueID);
-                Utils.QueueScriptLine(this.ClientID + "_eventsStore", localReportXmlPath);
+                string localReportXmlPath = string.Format(CultureInfo.InvariantCulture, "var {1}_eventsStore = OlapChartCds({{path:\"{0}\",clientID:\"{1}\",id:\"{2}\"}});", this.UniqueID, this.ClientID, ((Control)this.OlapManager).UniqueID);
+                Page.ClientScript.RegisterClientScriptBlock(typeof(OlapChart), this.ClientID + "_eventsStore", localReportXmlPath, true);
 
                 OlapManager.RegisterCallBackControl(this);
             }

@@ -235,7 +235,7 @@ namespace Dundas.Olap.WebUIControls
             {
                 string code = String.Format
                 (
-"<script type=\"text/javascript\">\r\n//<!--\r\nalert('{0}')\r\n// -->\r\n</script>",
+"<script type=\"text/javascript\">\r\n//<!--\r\n{0}\r\n// -->\r\n</script>",
 value
 );
                 page.RegisterStartupScript(key, code);
@@ -338,10 +338,9 @@ src, Environment.NewLine, callback
                 Page page = System.Web.HttpContext.Current.Handler as Page;
                 if (page != null)
                 {
-                    ChartCommands.ChartWebHelpers.RegisterPageScriptBlock(
-                        page,
+                    page.ClientScript.RegisterClientScriptBlock(typeof(Utils), "tr.gif", "new Image().src='" + page.ResolveUrl(
                         ChartHttpHandler.GetChartImageUrl("Dundas.Olap.WebUIControls.src.tr.gif", (Chart)null)
-                        );
+                        ) + "';", true);
                 }
             }
         }
@@ -418,7 +417,7 @@ src, Environment.NewLine, callback
                 if (add)
                 {
                     ctrl.Attributes.CssStyle["BORDER-STYLE"] = "none";
-                    ctrl.Attributes.CssStyle["backgrOund"] = "gif('tr.gif') repeat";
+                    ctrl.Attributes.CssStyle["backgrOund"] = "url(" + ChartHttpHandler.GetChartImageUrl("Dundas.Olap.WebUIControls.src.tr.gif", (Chart)null) + ") repeat";
                     ctrl.Attributes.CssStyle[HtmlTextWriterStyle.Cursor] = "pointer";
                     ctrl.Attributes["onMouseOver"] = "this.style.cursor='pointer';";
                     ctrl.Attributes.Remove("onMouseOut");
@@ -499,11 +498,11 @@ src, Environment.NewLine, callback
                 if (!p.IsClientScriptBlockRegistered("DundasUtils.js"))
                 {
 
-                    QueueScriptLine("DundasUtils.js", string.Format(@"var _dpath='';var src = document.getElementsByTagName('script');for(var a=0;a<src.length;a++){{if(src[a].src && src[a].src.indexOf('DundasUtils.js')!=-1){{_dpath=src[a].src.substring(0,src[a].src.indexOf('DundasUtils.js'));break;}}}}{0}",
-p.ResolveUrl(DundasGetResPage.ResolveImageUrl("scripts/Dundas.WebChartControl/DundasUtils.js")),
-p.ResolveUrl(DundasGetResPage.ResolveImageUrl("scripts/Dundas.WebChartControl/DundasXmlHttp.js"))
+                    QueueScriptLine("DundasUtils.js", string.Format(@"var _dpath='';var src = document.getElementsByTagName('script');for(var a=0;a<src.length;a++){{if(src[a].src && src[a].src.indexOf('DundasUtils.js')!=-1){{_dpath=src[a].src.substring(0,src[a].src.indexOf('DundasUtils.js'));break;}}}}"
        )
                     );
+                    ChartCommands.ChartWebHelpers.RegisterPageScriptBlock(p, DundasGetResPage.ResolveImageUrl("scripts/Dundas.WebChartControl/DundasUtils.js"));
+                    ChartCommands.ChartWebHelpers.RegisterPageScriptBlock(p, DundasGetResPage.ResolveImageUrl("scripts/Dundas.WebChartControl/DundasXmlHttp.js"));
                 }
             }
         }
