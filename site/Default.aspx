@@ -1,14 +1,13 @@
 <%@ Page Language="C#" %>
 <%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.Data.AdomdNet" TagPrefix="dos" %>
-<%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.Manager" TagPrefix="dos" %>
+<%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.WebUIControls" TagPrefix="dos" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>OLAP reporting</title></head>
 <body>
   <form id="form1" runat="server">
     <dos:AdomdNetDataProvider ID="AdomdNetDataProvider1" runat="server" ConnectionString="Data Source=localhost; Catalog=SalesSample" />
-    <dos:OlapManager ID="OlapManager1" runat="server" DataProviderID="AdomdNetDataProvider1" />
-    <h1>OLAP reporting</h1>
+    <dos:OlapClient ID="OlapClient1" runat="server" DataProviderID="AdomdNetDataProvider1" Width="900px" Height="540px" />
   </form>
 </body>
 </html>
