@@ -780,7 +780,7 @@ namespace Dundas.Olap.WebUIControls
                     {
                         cell = new TableCell();
                         AddPager(cell);
-                        if (Page.Request.ServerVariables[StringDecoder.a("ᒱᒽᒽᒹᓈᒾᒼᒮᒻᓈᒪᒰᒮᒷᒽ")].Contains(StringDecoder.a("ᒶᒼᒲᒮ")))
+                        if (("" + Page.Request.ServerVariables[StringDecoder.a("ᒱᒽᒽᒹᓈᒾᒼᒮᒻᓈᒪᒰᒮᒷᒽ")]).Contains(StringDecoder.a("ᒶᒼᒲᒮ")))
                         {
                             cell.Width = Unit.Parse(StringDecoder.a("ᒚᒙᒙᒎ"));
                         }
@@ -790,7 +790,7 @@ namespace Dundas.Olap.WebUIControls
                         }
                         row.Cells.Add(cell);
                         cell = CreateSortFilterCell();
-                        if (!Page.Request.ServerVariables[StringDecoder.a("ᒱᒽᒽᒹᓈᒾᒼᒮᒻᓈᒪᒰᒮᒷᒽ")].Contains(StringDecoder.a("ᒶᒼᒲᒮ")))
+                        if (!("" + Page.Request.ServerVariables[StringDecoder.a("ᒱᒽᒽᒹᓈᒾᒼᒮᒻᓈᒪᒰᒮᒷᒽ")]).Contains(StringDecoder.a("ᒶᒼᒲᒮ")))
                         {
                             cell.Width = Unit.Parse(StringDecoder.a("ᒠᓙᓡ"));
                         }
