@@ -177,12 +177,12 @@ namespace ChartCommands
 			case AxisName.Y:
 			{
 				RectangleF rect3 = this.areaZoom.GetAreaRectangle();
-				return (int)Math.Round((double)(rect3.Left - this.areaZoom.GetPlotRectangle().Left));
+				return (int)Math.Round((double)(this.areaZoom.GetPlotRectangle().Left - rect3.Left));
 			}
 			case AxisName.Y2:
 			{
 				RectangleF rect4 = this.areaZoom.GetPlotRectangle();
-				return (int)Math.Round((double)(rect4.Right - this.areaZoom.GetAreaRectangle().Right));
+				return (int)Math.Round((double)(this.areaZoom.GetAreaRectangle().Right - rect4.Right));
 			}
 			default:
 				return 0;

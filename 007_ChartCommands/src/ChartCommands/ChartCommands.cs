@@ -312,8 +312,8 @@ namespace ChartCommands
                             int seriesCount = 0;
                             foreach (Series s in list)
                             {
+                                if (seriesCount >= oldChartTypeList.Count) break;
                                 s.PrepareTypeChange();
-                                oldChartTypeList.Add(s.ChartType);
                                 s.ChartType = (string)oldChartTypeList[seriesCount++];
                             }
                             System.IO.Stream stream = System.IO.Stream.Null; // Stream of test bitmap
@@ -412,7 +412,7 @@ namespace ChartCommands
         }
         internal override bool GetToggleState(Command cmd, object context, string parameters)
         {
-            bool toggleState = false;
+            bool toggleState = true;
             ArrayList refElements = CollectTargets(cmd, context, parameters, ContextElementType.Series);
             if (refElements.Count == 0)
             {
@@ -565,6 +565,7 @@ namespace ChartCommands
             {
                // Special case - Revert to the Series' defaults.           
                this.ResetChartStyle(chart);
+               chart.ChartAppearance = string.Empty;
             }
             else
             {

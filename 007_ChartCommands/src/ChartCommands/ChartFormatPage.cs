@@ -596,13 +596,13 @@ namespace ChartCommands
 				{
 					labelBackColor = (Color)ChartWebHelpers.GetPropertyValue(labelObject, StringDecoder.Decode("ᒯᓘᓗᓝᒬᓘᓕᓘᓛ"));
 				}
-				else if (ChartWebHelpers.GetPropertyValue(labelObject, StringDecoder.Decode("ᒬᓘᓕᓘᓛ")) != null)
-				{
-					labelBackColor = (Color)ChartWebHelpers.GetPropertyValue(labelObject, StringDecoder.Decode("ᒬᓘᓕᓘᓛ"));
-				}
 				else if (ChartWebHelpers.GetPropertyValue(labelObject, StringDecoder.Decode("ᒽᓎᓡᓝᒬᓘᓕᓘᓛ")) != null)
 				{
 					labelBackColor = (Color)ChartWebHelpers.GetPropertyValue(labelObject, StringDecoder.Decode("ᒽᓎᓡᓝᒬᓘᓕᓘᓛ"));
+				}
+				else if (ChartWebHelpers.GetPropertyValue(labelObject, StringDecoder.Decode("ᒬᓘᓕᓘᓛ")) != null)
+				{
+					labelBackColor = (Color)ChartWebHelpers.GetPropertyValue(labelObject, StringDecoder.Decode("ᒬᓘᓕᓘᓛ"));
 				}
 				labelBackColorPopup.SelectedColor = labelBackColor;
 

@@ -323,7 +323,7 @@ namespace ChartCommands
                             string resultName = resultNames[j];
                             Series resultSeries = chart.Series[resultName];
                             resultSeries.Type = (SeriesChartType)Enum.Parse(typeof(SeriesChartType), chartTypeName, true);
-                            resultSeries.XValueIndexed = resultSeries.XValueIndexed;
+                            resultSeries.XValueIndexed = series.XValueIndexed;
                             if (StringDecoder.a("ᓊᓛᓎᓊᒕᓛᓊᓗᓐᓎ").IndexOf(chartTypeName.ToLower()) != -1)
                             {
                                 chart.Series.Remove(resultSeries);

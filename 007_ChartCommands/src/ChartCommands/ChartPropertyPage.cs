@@ -215,8 +215,8 @@ internal class ChartPropertyPage : ChartPropertyControls {
         this.ColorPicker.LinkedChart = this.FontEditor.Chart = this.GetChart();
 
         global::Dundas.Olap.WebUIControls.Title title = null;
-        if ((this.GetChart().Titles.IndexOf(StringDecoder.Decode("ᒶᓊᓒᓗᒽᓒᓝᓕᓎ")) >= 0)) {
-            title = this.GetChart().Titles[StringDecoder.Decode("ᒶᓊᓒᓗᒽᓒᓝᓕᓎ")];
+        if (this.GetChart().Titles.Count > 0) {
+            title = this.GetChart().Titles[0];
             if ((this.GetChart() is global::Dundas.Olap.WebUIControls.OlapChart)) {
                 global::Dundas.Olap.WebUIControls.OlapChart olapChart = ((global::Dundas.Olap.WebUIControls.OlapChart)(this.GetChart() as global::Dundas.Olap.WebUIControls.OlapChart));
                 if (((olapChart.OlapManager != null)

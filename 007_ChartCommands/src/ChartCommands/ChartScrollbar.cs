@@ -275,7 +275,7 @@ namespace ChartCommands
 				ctrl.Style[StringDecoder.a("ᓏᓒᓕᓝᓎᓛ")] = StringDecoder.a("ᓙᓛᓘᓐᓒᓍᒣᒭᓁᒲᓖᓊᓐᓎᒽᓛᓊᓗᓜᓏᓘᓛᓖᒗᒶᓒᓌᓛᓘᓜᓘᓏᓝᒗᒪᓕᓙᓑᓊᒲᓖᓊᓐᓎᒵᓘᓊᓍᓎᓛᒑᓜᓛᓌᒦᒐ") + arrowUri + StringDecoder.a("ᒐᒕᒉᓜᓒᓣᓒᓗᓐᒶᓎᓝᓑᓘᓍᒦᒐᓜᓌᓊᓕᓎᒐᒒᒤ");
 				return;
 			}
-			ctrl.Style["background-image"] = ChartHttpHandler.GetChartImageUrl(_arrowIconUri + aUri, _chart);
+			ctrl.Style["background-image"] = "url(" + ChartHttpHandler.GetChartImageUrl(_arrowIconUri + aUri, _chart) + ")";
 			ctrl.Style["background-repeat"] = StringDecoder.a("ᓛᓎᓙᓎᓊᓝ");
 		}
 

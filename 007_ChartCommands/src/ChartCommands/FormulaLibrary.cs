@@ -201,7 +201,7 @@ namespace ChartCommands
             {
                 smoothingTimes = 9;
             }
-            if (avgPeriod <= 0)
+            if (smoothingTimes <= 0)
             {
                 throw new InvalidOperationException("Period value for formula must be greater than zero");
             }

@@ -30,6 +30,18 @@ namespace ChartCommands
         /// </summary>
         internal static string GetResource(string htmlElement)
         {
+            return GetResource(htmlElement, true);
+        }
+
+        /// <summary>
+        /// Builds the page around the given HTML element; it opens the print dialog when loaded only if print is set (a preview does not).
+        /// </summary>
+        internal static string GetResource(string htmlElement, bool print)
+        {
+            if (!print)
+            {
+                return "<html><head><title></title></head><body>" + htmlElement + "</body></html>";
+            }
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             sb.Append(StringDecoder.Decode("ᒥᒊᒭᒸᒬᒽᓂᒹᒮᒉᓑᓝᓖᓕᒉᒹᒾᒫᒵᒲᒬᒉᒋᒖᒘᒘᓀᒜᒬᒘᒘᒭᒽᒭᒉᓁᒱᒽᒶᒵᒉᒚᒗᒙᒉᒽᓛᓊᓗᓜᓒᓝᓒᓘᓗᓊᓕᒘᒘᒮᒷᒋᒉᒋᓑᓝᓝᓙᒣᒘᒘᓠᓠᓠᒗᓠᒜᒗᓘᓛᓐᒘᒽᒻᒘᓡᓑᓝᓖᓕᒚᒘᒭᒽᒭᒘᓡᓑᓝᓖᓕᒚᒖᓝᓛᓊᓗᓜᓒᓝᓒᓘᓗᓊᓕᒗᓍᓝᓍᒋᒧ"));
             sb.Append(StringDecoder.Decode("ᒥᓑᓝᓖᓕᒉᓡᓖᓕᓗᓜᒦᒋᓑᓝᓝᓙᒣᒘᒘᓠᓠᓠᒗᓠᒜᒗᓘᓛᓐᒘᒚᒢᒢᒢᒘᓡᓑᓝᓖᓕᒋᒉᒧ"));
@@ -80,7 +92,7 @@ namespace ChartCommands
             {
                 context.Response.Clear();
 
-                context.Response.Write(GetResource(output));
+                context.Response.Write(GetResource(output, parameters == null || parameters.IndexOf("invisible", StringComparison.Ordinal) < 0));
 
                 context.Response.End();
             }

@@ -60,7 +60,7 @@ namespace ChartCommands
                 ChartImageFormat format;
 
                 format = ChartImageFormat.Png;
-                if(("jpg,jpeg,jpe,jfif").IndexOf(extension) != -1)
+                if(Array.IndexOf(new string[] { "jpg", "jpeg", "jpe", "jfif" }, extension) != -1)
                 {
                     format = ChartImageFormat.Jpeg;
                 }

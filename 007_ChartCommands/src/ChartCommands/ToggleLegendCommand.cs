@@ -13,7 +13,7 @@ namespace ChartCommands
         }
 		internal override bool GetToggleState(Command cmd, object context, string parameters)
 		{
-			bool toggleState = false;
+			bool toggleState = true;
 			ArrayList refElements = CollectTargets(cmd,context,parameters,ContextElementType.Legend);
             if (refElements.Count == 0)
             {

@@ -268,6 +268,14 @@ namespace Dundas.Olap.WebUIControls
 				string longJpeg = ext.Substring(1).Replace(StringDecoder.Decode("ᓓᓙᓐ"), StringDecoder.Decode("ᓓᓙᓎᓐ"));
 				return StringDecoder.Decode("ᓒᓖᓊᓐᓎᒘ") + longJpeg;
 			}
+			else if(ext == ".svg")
+			{
+				return "image/svg+xml";
+			}
+			else if(ext == ".bmp" || ext == ".tiff" || ext == ".emf")
+			{
+				return (ext == ".emf" ? "image/x-" : "image/") + ext.Substring(1);
+			}
 			else
 			{
 				return StringDecoder.Decode("ᓝᓎᓡᓝᒘᓙᓕᓊᓒᓗ");

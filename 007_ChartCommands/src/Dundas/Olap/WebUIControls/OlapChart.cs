@@ -416,9 +416,9 @@ namespace Dundas.Olap.WebUIControls {
             Tuple tuple = customLabel.Tag as Tuple;
 
             if (tuple != null && this.Page != null) {
-                string eventName = (customLabel.Image == "ArrowDownGIF") ? "ExpandLevel" : "CollapseLevel";
+                string eventName = (customLabel.Image == OlapChartCore.ExpandableCustomLabelImage) ? "ExpandLevel" : "CollapseLevel";
                 string eventReference = OlapManager.GetCallbackEventReference(this, eventName + "$" + ToHex(tuple), new Type[] { typeof(OlapChart) });
-                customLabel.ImageMapAreaAttributes = "onMouseOver=OnMouseOver() onmouseout=OnMouseOut() onClick=" + eventReference + ";";
+                customLabel.ImageMapAreaAttributes = "onMouseOver=OnMouseOver() onmouseout=OnMouseOut() onClick=\"" + eventReference + ";\"";
             }
 
             // Use the label text as its tool tip
@@ -1000,6 +1000,7 @@ namespace Dundas.Olap.WebUIControls {
 
             // Need to remove it we don't need this series any more
             this.Series.Remove(tempSeries);
+            this.Enabled = chartEnabled;
 
         }
         #endregion

@@ -30,7 +30,7 @@ namespace Dundas.Olap.WebUIControls
 		protected const string axisLabelPlusImage = "AXIS_LABEL_PLUS";
 		protected const string axisLabelMinusImage = "AXIS_LABEL_MINUS";
 
-		private const string ExpandableCustomLabelImage = "CUBEBROWSER_CHART_EXPAND_DISABLED.gif";
+		internal const string ExpandableCustomLabelImage = "CUBEBROWSER_CHART_EXPAND_DISABLED.gif";
 		private const string CollapsableCustomLabelImage = "CUBEBROWSER_CHART_EXPAND_DOWN.gif";
 
 		private Dundas.Olap.Manager.OlapManager _olapManager;
@@ -103,7 +103,7 @@ namespace Dundas.Olap.WebUIControls
         }
 
 		[
-			DefaultValue(false),
+			DefaultValue(true),
 			Category("Appearance"),
 			Description("Enables KPI images.")
 		]

@@ -81,7 +81,7 @@ namespace Dundas.Olap.WebUIControls.Ajax
                 }
                 else
                 {
-                    this.Attributes.CssStyle.Add(System.Web.UI.HtmlTextWriterStyle.Direction,"ltr");
+                    this.Attributes.CssStyle.Add(System.Web.UI.HtmlTextWriterStyle.Direction,"rtl");
                 }
             }
         }
@@ -202,7 +202,7 @@ namespace Dundas.Olap.WebUIControls.Ajax
                     string p = str.Trim();
                     if(p.StartsWith("DisabledTabIndexes"))
                     {
-                        p = p.Substring(14);
+                        p = p.Substring("DisabledTabIndexes".Length);
                         p = p.Trim(new Char [] {' ', '='});
                         try{
                             disabledTabPageIndexes.Add(Int32.Parse(p, CultureInfo.InvariantCulture));
