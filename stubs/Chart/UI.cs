@@ -171,7 +171,9 @@ namespace Dundas.Olap.WebUIControls
     {
         private static readonly WebUiHelper instance = new WebUiHelper();
         public static WebUiHelper GetInstance() { return instance; }
-        public static ToolbarAttributes Toolbar { get; set; }
+        private static ToolbarAttributes toolbar;
+        /// <summary>The toolbar told of report changes; a detached one until a toolbar is set.</summary>
+        public static ToolbarAttributes Toolbar { get { return toolbar ?? (toolbar = new ToolbarAttributes()); } set { toolbar = value; } }
         public string CultureXmlPath { get; set; } = "";
         public CultureInfo CurrentCulture { get { return CultureInfo.CurrentUICulture; } set { System.Threading.Thread.CurrentThread.CurrentUICulture = value; } }
         /// <summary>Writes the control's type and ID under the dialogs element.</summary>
