@@ -30,6 +30,7 @@ namespace Dundas.Olap.WebUIControls
         {
             Chart = chart;
             Commands = new CommandCollection(this);
+            Commands.AddPredefinedCommands();
             Toolbar = new ToolbarAttributes(this);
             Formulas = new FormulaRegistry(this);
         }
