@@ -171,7 +171,7 @@ namespace Dundas.Olap
 				script = this.olapManager.GetCallbackEventReference(this, argument, this.GetType());
 			}
 			writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
-			writer.AddAttribute(HtmlTextWriterAttribute.Onclick, script + "return false;");
+			writer.AddAttribute(HtmlTextWriterAttribute.Onclick, script + ";return false;");
 			writer.AddAttribute(HtmlTextWriterAttribute.Title, command.Description == null ? string.Empty : command.Description);
 			writer.AddAttribute(HtmlTextWriterAttribute.Class, command.Toggled ? "OlapToolbarCommandToggled" : "OlapToolbarCommand");
 			writer.RenderBeginTag(HtmlTextWriterTag.A);
