@@ -259,7 +259,7 @@ namespace ChartCommands
 					{
 						// set on click event script reference
 						tableCell.Style["cursor"] = "pointer";
-						tableCell.Attributes["onclick"] = axisBuilder.OlapManager.GetCallbackEventReference(axisBuilder, "onclick<dim_imgBtn_PropsButton" + buttonIndex.ToString() + "<" + this.ClientID, string.Empty);
+						tableCell.Attributes["onclick"] = axisBuilder.OlapManager.GetCallbackEventReference(axisBuilder, "onclick<dim_imgBtn_PropsButton" + buttonIndex.ToString() + "<" + this.ClientID, string.Empty) + "event.cancelBubble=true;";
 					}
 					else
 					{

@@ -652,7 +652,7 @@ namespace ChartCommands
 		private void WriteEmptyRow(TableRow tableRow)
 		{
 			// Create an Empty Cell 3.1
-			TableCell cellEmptyLeft = tableRow.Cells[tableRow.Cells.Add(new TableCell())];
+			TableCell cellEmptyLeft = new TableCell(); tableRow.Cells.Add(cellEmptyLeft);
 			cellEmptyLeft.Height = new Unit(1, UnitType.Pixel);
 			cellEmptyLeft.BackColor = Color.LightGray;
 			cellEmptyLeft.Wrap = false;
@@ -731,7 +731,7 @@ namespace ChartCommands
 					}
 
 					// Cell: name text + arrow
-					TableCell cellName = tableRow.Cells[tableRow.Cells.Add(this.BuildCell(true, item.Enabled))];
+					TableCell cellName = this.BuildCell(true, item.Enabled); tableRow.Cells.Add(cellName);
 
 					// Fill cell
 					if (isScopedFunctionMenu)

@@ -313,7 +313,10 @@ namespace Dundas.Olap.Manager
                     }
                 }
 
-                foreach (DictionaryEntry entry in ClientScriptHelper.GetSessionList())
+                // Fragments the web controls keep in their own registry (popup menus) travel the same way.
+                ArrayList fragments = new ArrayList(ClientScriptHelper.GetSessionList());
+                fragments.AddRange(ChartCommands.ScriptRegistry.GetScriptList());
+                foreach (DictionaryEntry entry in fragments)
                 {
                     if (controlAdded)
                     {
@@ -323,7 +326,7 @@ namespace Dundas.Olap.Manager
                     controlAdded = true;
                 }
 
-                string controlContent = ClientScriptHelper.FlushScripts();
+                string controlContent = ClientScriptHelper.FlushScripts() + ChartCommands.ScriptRegistry.FlushStartupScripts();
                 if (controlContent.Length > 0)
                 {
                     if (controlAdded)

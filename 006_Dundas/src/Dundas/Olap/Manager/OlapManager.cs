@@ -357,6 +357,21 @@ namespace Dundas.Olap.Manager
 			this.CurrentOlapReport.Name = this.LocalizableStrings.CurrentReportName;
 		}
 
+		/// <summary>
+		/// Renames the current report; the report is put back in its place in the collection, so that
+		/// the report list hears of the change.
+		/// </summary>
+		internal void RenameCurrentReport(string name)
+		{
+			OlapReport report = this.CurrentOlapReport;
+			int index = this.reportCollection.IndexOf(report);
+			report.Name = name;
+			if (index >= 0)
+			{
+				this.reportCollection[index] = report;
+			}
+		}
+
 		#endregion Constructor
 
 		#region Public Properties

@@ -585,6 +585,9 @@ namespace Dundas.Olap.WebUIControls
             {
                 this.reportListBox.Attributes["onkeyup"] =
                     OlapManager.GetCallbackEventReference(this, "\'+event.keyCode+\'", "onOlapReportListKeyUp");
+                // Choosing a report in the list makes it the current one.
+                this.reportListBox.Attributes["onchange"] =
+                    OlapManager.GetCallbackEventReference(this, "'+this.value+'", OlapReportListToolBar.ReportControls);
             }
 
             SetWidth();

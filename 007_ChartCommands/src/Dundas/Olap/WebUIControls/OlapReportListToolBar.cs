@@ -66,6 +66,15 @@ namespace Dundas.Olap.WebUIControls
             this.RenderButton(writer, "Revert", this.allowReverting);
         }
 
+        /// <summary>The manager of the report list, which finds it once the page is built.</summary>
+        private OlapManager Manager
+        {
+            get { return this.reportList != null && this.reportList.OlapManager != null ? this.reportList.OlapManager : this.OlapManager; }
+        }
+
+        /// <summary>The controls that show the current report, refreshed when it changes.</summary>
+        internal const string ReportControls = "OlapReportList,AxisBuilder,OlapGrid,OlapChart,CubeDimensionBrowser,CubeSelector";
+
         private void RenderButton(HtmlTextWriter writer, string command, bool allowed)
         {
             if (!allowed)
@@ -75,10 +84,11 @@ namespace Dundas.Olap.WebUIControls
 
             Control target = this.reportList != null ? (Control)this.reportList : this;
             string argument = this.reportList != null ? "Toolbar_" + command : command;
-            if (this.Enabled && this.Page != null)
+            if (this.Enabled && this.Page != null && this.Manager != null)
             {
+                // Through the manager's callback: the rename and load dialogs open only there.
                 writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
-                writer.AddAttribute(HtmlTextWriterAttribute.Onclick, this.Page.ClientScript.GetPostBackEventReference(target, argument) + ";return false;");
+                writer.AddAttribute(HtmlTextWriterAttribute.Onclick, this.Manager.GetCallbackEventReference(target, argument, ReportControls) + "return false;");
             }
 
             writer.AddAttribute(HtmlTextWriterAttribute.Class, this.cssImage);
@@ -97,7 +107,7 @@ namespace Dundas.Olap.WebUIControls
         /// <summary>Runs a report command on the manager.</summary>
         internal void Execute(string command)
         {
-            OlapManager manager = this.OlapManager;
+            OlapManager manager = this.Manager;
             if (manager == null)
             {
                 return;

@@ -223,6 +223,8 @@ namespace Dundas.Olap.WebUIControls.Dialogs
 		{
 			this.DataAxisType = this.DataAxisType;
 			DoPostbackLoad();
+			if (!NumbersValid())
+				return;
 			// Filter and Sorting Settings
 
 			// Top/Bottom Explicit Selection for Atom Setting
@@ -252,7 +254,7 @@ namespace Dundas.Olap.WebUIControls.Dialogs
 				else
 					SortingAndFiltering.FilterMeasure = string.Empty;
 
-				SortingAndFiltering.FilterCondition = (FilterCondition)(comboBoxFilterCondition.SelectedIndex + 1);
+				SortingAndFiltering.FilterCondition = (FilterCondition)Enum.Parse(typeof(FilterCondition), comboBoxFilterCondition.SelectedItem.Value);
 				
 				try
 				{
@@ -290,6 +292,26 @@ namespace Dundas.Olap.WebUIControls.Dialogs
 			OlapManager.RegisterCallbackScriptExpression( StringDecoder.a("ᓔᓎᓢᒖᒖᒖ"), StringDecoder.a("ᒭᓞᓗᓍᓊᓜᒬᓑᓊᓛᓝᒗᓝᓘᓙᒭᓒᓊᓕᓘᓐᒑᒒᒗᓌᓕᓘᓜᓎᒑᒒᒤ") ); 
 		}
 		#endregion
+
+		/// <summary>
+		/// Refuses the settings when a field of a checked group that must hold a number does not;
+		/// the dialog stays open and tells which field it is.
+		/// </summary>
+		private bool NumbersValid()
+		{
+			TextBox wrong = null;
+			double number;
+			if (checkBoxFiltertopBottom.Checked && !double.TryParse(numericUpDownTopBottomValue.Text, out number))
+				wrong = numericUpDownTopBottomValue;
+			else if (checkBoxFilter.Checked && !double.TryParse(textBoxFilterValue.Text, out number))
+				wrong = textBoxFilterValue;
+			else if (checkBoxFilter.Checked && textBoxFilterValue2.Enabled && !double.TryParse(textBoxFilterValue2.Text, out number))
+				wrong = textBoxFilterValue2;
+			if (wrong == null)
+				return true;
+			OlapManager.RegisterCallbackScriptExpression("numberRefused", "DundasOlap.refuseField('" + wrong.ClientID + "', 'Please enter a number.');");
+			return false;
+		}
 
 		private void EnableControls()
 		{
@@ -364,7 +386,7 @@ namespace Dundas.Olap.WebUIControls.Dialogs
 				else
 					comboBoxFilterMeasure.SelectedIndex = 0;
 
-				comboBoxFilterCondition.SelectedIndex = (int)this.SortingAndFiltering.FilterCondition - 1;
+				SelectListItem(this.comboBoxFilterCondition, this.SortingAndFiltering.FilterCondition.ToString());
 
 				textBoxFilterValue.Text = this.SortingAndFiltering.FilterValue.ToString();
 				textBoxFilterValue2.Text = this.SortingAndFiltering.FilterValue2.ToString();

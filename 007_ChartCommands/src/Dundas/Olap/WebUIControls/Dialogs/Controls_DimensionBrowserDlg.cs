@@ -39,9 +39,11 @@ namespace Dundas.Olap.WebUIControls.Dialogs
             base.OnLoad(e);
             this.CubeDimensionBrowser.OlapManager = OlapManager;
             QueryStringCollection UP = QueryStringCollection.Parse(PopupDialog.Parameters);
-            if (UP[StringDecoder.Decode("ᒭᓎᓜᓌᓛᒲᒭ")] != null)
+            // The manager passes the position as dimensionDescriptorIndex.
+            string position = UP[StringDecoder.Decode("ᒭᓎᓜᓌᓛᒲᒭ")] ?? UP["dimensionDescriptorIndex"];
+            if (position != null)
             {
-                SetSelectedIndex(int.Parse(UP[StringDecoder.Decode("ᒭᓎᓜᓌᓛᒲᒭ")]));
+                SetSelectedIndex(int.Parse(position));
             }
             if (UP[StringDecoder.Decode("ᒪᓡᓒᓜᒽᓢᓙᓎ")] != null)
             {

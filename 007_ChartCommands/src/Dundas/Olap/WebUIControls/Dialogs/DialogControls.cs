@@ -9,6 +9,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using Dundas.Olap.Data;
 using Dundas.Olap.Manager;
+using ChartCommands;
 
 namespace Dundas.Olap.WebUIControls.Dialogs.ASP
 {
@@ -19,22 +20,26 @@ namespace Dundas.Olap.WebUIControls.Dialogs.ASP
         {
             this.DivDialog = new HtmlGenericControl("div");
             this.DivDialog.ID = "DivDialog";
-            this.checkBoxFilter = DialogParts.Add(this.DivDialog, new CheckBox(), "checkBoxFilter");
-            this.comboBoxFilterMeasure = DialogParts.Add(this.DivDialog, new DropDownList(), "comboBoxFilterMeasure");
-            this.comboBoxFilterCondition = DialogParts.Add(this.DivDialog, new DropDownList(), "comboBoxFilterCondition");
-            this.textBoxFilterValue = DialogParts.Add(this.DivDialog, new TextBox(), "textBoxFilterValue");
-            this.textBoxFilterValue2 = DialogParts.Add(this.DivDialog, new TextBox(), "textBoxFilterValue2");
-            this.checkBoxFiltertopBottom = DialogParts.Add(this.DivDialog, new CheckBox(), "checkBoxFiltertopBottom");
-            this.comboBoxTopBottomFilterType = DialogParts.Add(this.DivDialog, new DropDownList(), "comboBoxTopBottomFilterType");
-            this.numericUpDownTopBottomValue = DialogParts.Add(this.DivDialog, new TextBox(), "numericUpDownTopBottomValue");
-            this.comboBoxTopBottomValueType = DialogParts.Add(this.DivDialog, new DropDownList(), "comboBoxTopBottomValueType");
-            this.comboBoxTopBottomFilterMeasure = DialogParts.Add(this.DivDialog, new DropDownList(), "comboBoxTopBottomFilterMeasure");
-            this.checkBoxTopFilterBreakHirarchy = DialogParts.Add(this.DivDialog, new CheckBox(), "checkBoxTopFilterBreakHirarchy");
-            this.checkBoxSorting = DialogParts.Add(this.DivDialog, new CheckBox(), "checkBoxSorting");
-            this.comboBoxSortOrder = DialogParts.Add(this.DivDialog, new DropDownList(), "comboBoxSortOrder");
-            this.comboBoxSortingMeasure = DialogParts.Add(this.DivDialog, new DropDownList(), "comboBoxSortingMeasure");
-            this.checkBoxSortBreakHirarchy = DialogParts.Add(this.DivDialog, new CheckBox(), "checkBoxSortBreakHirarchy");
-            this.btnOK = DialogParts.Add(this.DivDialog, new Button(), "btnOK");
+            // Three groups, each switched on by its check box: condition filter, top/bottom filter, sorting.
+            this.checkBoxFilter = DialogParts.Add(this.DivDialog, new CheckBox { Text = "Filter by condition" }, "checkBoxFilter");
+            Control group = DialogParts.Group(this.DivDialog, "table1");
+            this.comboBoxFilterMeasure = DialogParts.Add(group, new DropDownList(), "comboBoxFilterMeasure");
+            this.comboBoxFilterCondition = DialogParts.Add(group, new DropDownList(), "comboBoxFilterCondition");
+            this.textBoxFilterValue = DialogParts.Add(group, new TextBox { Columns = 8 }, "textBoxFilterValue");
+            this.textBoxFilterValue2 = DialogParts.Add(group, new TextBox { Columns = 8 }, "textBoxFilterValue2");
+            this.checkBoxFiltertopBottom = DialogParts.Add(this.DivDialog, new CheckBox { Text = "Top/bottom filter" }, "checkBoxFiltertopBottom");
+            group = DialogParts.Group(this.DivDialog, "table2");
+            this.comboBoxTopBottomFilterType = DialogParts.Add(group, DialogParts.List(typeof(FilterTopBottomType), 1), "comboBoxTopBottomFilterType");
+            this.numericUpDownTopBottomValue = DialogParts.Add(group, new TextBox { Columns = 4 }, "numericUpDownTopBottomValue");
+            this.comboBoxTopBottomValueType = DialogParts.Add(group, DialogParts.List(typeof(FilterTopBottomValueType), 0), "comboBoxTopBottomValueType");
+            this.comboBoxTopBottomFilterMeasure = DialogParts.Add(group, new DropDownList(), "comboBoxTopBottomFilterMeasure");
+            this.checkBoxTopFilterBreakHirarchy = DialogParts.Add(group, new CheckBox { Text = "Break hierarchy" }, "checkBoxTopFilterBreakHirarchy");
+            this.checkBoxSorting = DialogParts.Add(this.DivDialog, new CheckBox { Text = "Sort" }, "checkBoxSorting");
+            group = DialogParts.Group(this.DivDialog, "table3");
+            this.comboBoxSortOrder = DialogParts.Add(group, DialogParts.List(typeof(MemberSortOrder), 1), "comboBoxSortOrder");
+            this.comboBoxSortingMeasure = DialogParts.Add(group, new DropDownList(), "comboBoxSortingMeasure");
+            this.checkBoxSortBreakHirarchy = DialogParts.Add(group, new CheckBox { Text = "Break hierarchy" }, "checkBoxSortBreakHirarchy");
+            this.btnOK = DialogParts.Add(this.DivDialog, new Button { Text = "OK" }, "btnOK");
             this.Controls.Add(this.DivDialog);
             base.FrameworkInitialize();
         }
@@ -52,7 +57,7 @@ namespace Dundas.Olap.WebUIControls.Dialogs.ASP
             this.DivDialog = new HtmlGenericControl("div");
             this.DivDialog.ID = "DivDialog";
             this.CubeDimensionBrowser = DialogParts.Add(this.DivDialog, new CubeDimensionBrowser(), "CubeDimensionBrowser");
-            this.BtnOK = DialogParts.Add(this.DivDialog, new Button(), "BtnOK");
+            this.BtnOK = DialogParts.Add(this.DivDialog, new Button { Text = "OK" }, "BtnOK");
             this.Controls.Add(this.DivDialog);
             base.FrameworkInitialize();
         }
@@ -69,83 +74,199 @@ namespace Dundas.Olap.WebUIControls.Dialogs
             parent.Controls.Add(control);
             return control;
         }
+
+        /// <summary>A block of the dialog that the client script enables and disables as a whole.</summary>
+        internal static Control Group(Control parent, string id)
+        {
+            return Add(parent, new HtmlGenericControl("div"), id);
+        }
+
+        /// <summary>A list of the names of an enumeration's values from the given value on, one per value.</summary>
+        internal static DropDownList List(Type values, int from)
+        {
+            DropDownList list = new DropDownList();
+            foreach (object value in Enum.GetValues(values))
+            {
+                if ((int)value >= from && list.Items.FindByValue(value.ToString()) == null)
+                {
+                    list.Items.Add(value.ToString());
+                }
+            }
+            return list;
+        }
     }
 
-    /// <summary>The tree of members in the dimension members dialog.</summary>
-    public class DimensionMembersTree : OlapTreeView
-    {
-    }
-
-    /// <summary>The dialog that renames the current report.</summary>
-    public class Controls_RenameReportDlg : Controls_RenameReportDlg_Ctrl
+    /// <summary>
+    /// What the manager's callback dialogs share: the manager, the parameters they were opened with and
+    /// an OK button that calls the manager back with the button as target.
+    /// </summary>
+    public abstract class OlapPopupDialogControl : UserControl, IOlapPopupDialog
     {
         private OlapManager olapManager;
+        private string parameters = string.Empty;
+
+        public OlapManager OlapManager { get { return this.olapManager; } set { this.olapManager = value; } }
+
+        string IOlapPopupDialog.Parameters { get { return this.parameters; } set { this.parameters = value; } }
+
+        bool IOlapPopupDialog.DialogPostBack { get; set; }
+
+        public abstract string Caption { get; set; }
+
+        internal QueryStringCollection Arguments
+        {
+            get { return QueryStringCollection.Parse(this.parameters); }
+        }
 
         public void SetOlapManager(OlapManager manager)
         {
             this.olapManager = manager;
         }
 
+        /// <summary>Makes the button call the manager back (refreshing the given control types), then closes the dialog.</summary>
+        protected void CallBackOnClick(IAttributeAccessor button, Control target, string controlTypes)
+        {
+            if (this.olapManager != null)
+            {
+                button.SetAttribute("onclick", this.olapManager.GetCallbackEventReference(target, string.Empty, controlTypes) + "return false;");
+            }
+        }
+
+        protected void Close()
+        {
+            this.olapManager.RegisterCallbackScriptExpression("closeDialog", this.olapManager.GetCallbackCloseDialogScript());
+        }
+    }
+
+    /// <summary>The dialog that renames the current report.</summary>
+    public class Controls_RenameReportDlg : OlapPopupDialogControl
+    {
+        protected TextBox TextBox1;
+        protected Button btnOK;
+
+        public override string Caption { get; set; } = "Rename Report";
+
         protected override void FrameworkInitialize()
         {
             this.TextBox1 = DialogParts.Add(this, new TextBox(), "TextBox1");
-            this.btnOK = DialogParts.Add(this, new HtmlInputButton(), "btnOK");
+            this.btnOK = DialogParts.Add(this, new Button { Text = "OK" }, "btnOK");
+            this.btnOK.Click += this.OkClick;
             base.FrameworkInitialize();
         }
 
-        protected override void OnPreRender(EventArgs e)
+        protected override void OnLoad(EventArgs e)
         {
-            base.OnPreRender(e);
-            if (this.olapManager != null && this.olapManager.CurrentOlapReport != null && this.TextBox1.Text.Length == 0)
+            base.OnLoad(e);
+            if (this.OlapManager != null && this.OlapManager.CurrentOlapReport != null && this.TextBox1.Text.Length == 0)
             {
-                this.TextBox1.Text = this.olapManager.CurrentOlapReport.Name;
+                this.TextBox1.Text = this.OlapManager.CurrentOlapReport.Name;
+            }
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            this.CallBackOnClick(this.btnOK, this.btnOK, "OlapReportList");
+            base.Render(writer);
+        }
+
+        private void OkClick(object sender, EventArgs e)
+        {
+            string name = this.TextBox1.Text.Trim();
+            OlapReport sameName = this.OlapManager.OlapReports.FindByName(name);
+            if (name.Length > 0 && (sameName == null || sameName == this.OlapManager.CurrentOlapReport))
+            {
+                this.OlapManager.RenameCurrentReport(name);
+                this.Close();
             }
         }
     }
 
     /// <summary>The dialog that lists the manager's reports to load one.</summary>
-    public class Controls_LoadReportsDlg : UserControl
+    public class Controls_LoadReportsDlg : OlapPopupDialogControl
     {
-        private OlapManager olapManager;
         protected ListBox ReportsList;
         protected Button btnOK;
 
-        public void SetOlapManager(OlapManager manager)
-        {
-            this.olapManager = manager;
-        }
+        public override string Caption { get; set; } = "Load Report";
 
         protected override void FrameworkInitialize()
         {
-            this.ReportsList = DialogParts.Add(this, new ListBox(), "ReportsList");
-            this.btnOK = DialogParts.Add(this, new Button(), "btnOK");
+            this.ReportsList = DialogParts.Add(this, new ListBox { Rows = 6 }, "ReportsList");
+            this.btnOK = DialogParts.Add(this, new Button { Text = "OK" }, "btnOK");
+            this.btnOK.Click += this.OkClick;
             base.FrameworkInitialize();
         }
 
-        protected override void OnPreRender(EventArgs e)
+        protected override void OnLoad(EventArgs e)
         {
-            base.OnPreRender(e);
-            this.ReportsList.Items.Clear();
-            if (this.olapManager != null)
+            base.OnLoad(e);
+            if (this.ReportsList.Items.Count == 0 && this.OlapManager != null)
             {
-                foreach (OlapReport report in this.olapManager.OlapReports)
+                foreach (OlapReport report in this.OlapManager.OlapReports)
                 {
                     this.ReportsList.Items.Add(report.Name);
                 }
             }
         }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            this.CallBackOnClick(this.btnOK, this.btnOK, "OlapReportList,AxisBuilder,OlapGrid,OlapChart,CubeDimensionBrowser");
+            base.Render(writer);
+        }
+
+        private void OkClick(object sender, EventArgs e)
+        {
+            OlapReport report = this.OlapManager.OlapReports.FindByName(this.ReportsList.SelectedValue);
+            if (report != null)
+            {
+                this.OlapManager.SetCurrentOlapReport(report);
+                this.Close();
+            }
+        }
+    }
+
+    /// <summary>The tree of members in the dimension members dialog: one node per member, checked when it is shown.</summary>
+    public class DimensionMembersTree : CheckBoxList
+    {
+        internal void Fill(Level level, DimensionDescriptor descriptor)
+        {
+            this.Items.Clear();
+            foreach (Member member in level.Members)
+            {
+                ListItem item = new ListItem(member.Caption, member.UniqueName);
+                item.Selected = descriptor.Members.Count == 0 || descriptor.Members.FindByUniqueName(member.UniqueName) != null;
+                this.Items.Add(item);
+            }
+        }
     }
 
     /// <summary>The dialog that picks the members of a dimension of an axis.</summary>
-    public class Controls_DimensionMembersDlg : Controls_DimensionMembersDlg_Ctrl
+    public class Controls_DimensionMembersDlg : OlapPopupDialogControl
     {
-        private OlapManager olapManager;
+        protected HtmlGenericControl DimMembersDlg;
+        protected DimensionMembersTree Treeview;
+        protected Button OkButton;
+
+        public override string Caption { get; set; } = "Members of #AXISNAME";
+
+        protected override void FrameworkInitialize()
+        {
+            this.DimMembersDlg = new HtmlGenericControl("div");
+            this.DimMembersDlg.ID = "DimMembersDlg";
+            this.Treeview = DialogParts.Add(this.DimMembersDlg, new DimensionMembersTree(), "Treeview");
+            this.OkButton = DialogParts.Add(this.DimMembersDlg, new Button { Text = "OK" }, "OkButton");
+            this.OkButton.Click += this.OkClick;
+            this.Controls.Add(this.DimMembersDlg);
+            base.FrameworkInitialize();
+        }
+
         private DataAxisType axisType;
         private int dimensionIndex;
 
         public void a(OlapManager manager)
         {
-            this.olapManager = manager;
+            this.SetOlapManager(manager);
         }
 
         public void a(DataAxisType type)
@@ -158,40 +279,68 @@ namespace Dundas.Olap.WebUIControls.Dialogs
             this.dimensionIndex = index;
         }
 
-        protected override void FrameworkInitialize()
+        private DimensionDescriptor Descriptor
         {
-            this.DimMembersDlg = new HtmlGenericControl("div");
-            this.DimMembersDlg.ID = "DimMembersDlg";
-            this.btnSelectAll = DialogParts.Add(this.DimMembersDlg, new ImageButton(), "btnSelectAll");
-            this.btnSelectNone = DialogParts.Add(this.DimMembersDlg, new ImageButton(), "btnSelectNone");
-            this.btnUnSort = DialogParts.Add(this.DimMembersDlg, new ImageButton(), "btnUnSort");
-            this.btnSortDesc = DialogParts.Add(this.DimMembersDlg, new ImageButton(), "btnSortDesc");
-            this.btnSortAsc = DialogParts.Add(this.DimMembersDlg, new ImageButton(), "btnSortAsc");
-            this.btnDrillUp = DialogParts.Add(this.DimMembersDlg, new ImageButton(), "btnDrillUp");
-            this.btnDrillDown = DialogParts.Add(this.DimMembersDlg, new ImageButton(), "btnDrillDown");
-            this.Treeview = DialogParts.Add(this.DimMembersDlg, new DimensionMembersTree(), "Treeview");
-            this.OkButton = DialogParts.Add(this.DimMembersDlg, new Button(), "OkButton");
-            this.CancelButton = DialogParts.Add(this.DimMembersDlg, new Button(), "CancelButton");
-            this.Controls.Add(this.DimMembersDlg);
-            base.FrameworkInitialize();
+            get
+            {
+                AxisDescriptor axis = this.OlapManager.GetAxisDescriptor(this.axisType);
+                return this.dimensionIndex >= 0 && this.dimensionIndex < axis.Dimensions.Count ? axis.Dimensions[this.dimensionIndex] : null;
+            }
         }
 
-        protected override void OnPreRender(EventArgs e)
+        private Level Level
         {
-            base.OnPreRender(e);
-            this.Treeview.Nodes.Clear();
-            if (this.olapManager == null || this.olapManager.CurrentOlapReport == null)
+            get
             {
-                return;
+                CubeDataSchema schema = this.OlapManager.GetDataSchema();
+                DimensionDescriptor descriptor = this.Descriptor;
+                return descriptor == null ? null : schema.FindLevelByUniqueName(descriptor.LevelName) ?? schema.FindLevelByName(descriptor.DimensionName, descriptor.LevelName);
             }
+        }
 
-            AxisDescriptor axis = this.olapManager.GetAxisDescriptor(this.axisType);
-            if (axis != null && this.dimensionIndex >= 0 && this.dimensionIndex < axis.Dimensions.Count)
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            if (this.Arguments["AxisType"] != null)
             {
-                foreach (Dundas.Olap.Data.DimensionMemberDescriptor member in axis.Dimensions[this.dimensionIndex].Members)
+                this.a((DataAxisType)Enum.Parse(typeof(DataAxisType), this.Arguments["AxisType"]));
+                this.a(int.Parse(this.Arguments["dimensionDescriptorIndex"]));
+            }
+            Level level = this.OlapManager == null ? null : this.Level;
+            if (level != null && this.Treeview.Items.Count == 0)
+            {
+                this.Treeview.Fill(level, this.Descriptor);
+            }
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            this.CallBackOnClick(this.OkButton, this.OkButton, "AxisBuilder,OlapGrid,OlapChart");
+            base.Render(writer);
+        }
+
+        /// <summary>Shows the checked members only; at least one must stay.</summary>
+        private void OkClick(object sender, EventArgs e)
+        {
+            DimensionDescriptor descriptor = this.Descriptor;
+            DimensionDescriptor chosen = descriptor.Clone();
+            chosen.Members.Clear();
+            foreach (ListItem item in this.Treeview.Items)
+            {
+                if (item.Selected)
                 {
-                    this.Treeview.Nodes.Add(member.MemberUniqueName, member.MemberUniqueName);
+                    chosen.Members.Add(item.Text, item.Value);
                 }
+            }
+            if (chosen.Members.Count > 0)
+            {
+                descriptor.Members.Clear();
+                foreach (DimensionMemberDescriptor member in chosen.Members)
+                {
+                    descriptor.Members.Add(member.MemberName, member.MemberUniqueName);
+                }
+                this.OlapManager.SetAxisDimensionDescriptor(this.axisType, descriptor);
+                this.Close();
             }
         }
     }

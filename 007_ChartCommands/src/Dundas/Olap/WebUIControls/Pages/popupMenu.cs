@@ -191,7 +191,7 @@ namespace Dundas.Olap.WebUIControls.Pages
                                 tblMenu.Rows.Add(tblRow);
                             }
 
-                            tblCell = tblRow.Cells[tblRow.Cells.Add(CreateTableCell(true, true))];
+                            tblCell = CreateTableCell(true, true); tblRow.Cells.Add(tblCell);
 
                             tblCell.Style[StringDecoder.a("ᓌᓞᓛᓜᓘᓛ")] = StringDecoder.a("ᓍᓎᓏᓊᓞᓕᓝ");
                             tblCell.Attributes[StringDecoder.a("ᓘᓗᓌᓕᓒᓌᓔ")] = GetOnClickListNextLevel(StringDecoder.a("ᓌᓖᓍᒘ") + cmd.Name);
@@ -215,7 +215,7 @@ namespace Dundas.Olap.WebUIControls.Pages
 			tblMenu.Rows.Add(tblRow);
 
 
-			TableCell tblCell = tblRow.Cells[tblRow.Cells.Add(CreateTableCell(true, bEnabled))];
+			TableCell tblCell = CreateTableCell(true, bEnabled); tblRow.Cells.Add(tblCell);
             tblCell.Style[StringDecoder.a("ᓌᓞᓛᓜᓘᓛ")] = StringDecoder.a("ᓍᓎᓏᓊᓞᓕᓝ");
 			if (bEnabled)
 			{
