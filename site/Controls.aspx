@@ -1,5 +1,6 @@
 <%@ Page Language="C#" %>
 <%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.Manager" TagPrefix="dos" %>
+<%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.WebUIControls" TagPrefix="dos" %>
 <script runat="server">
     // The ADOMD provider is a component, not a control: the manager finds it as a field of the page.
     protected Dundas.Olap.Data.Adomd.AdomdDataProvider AdomdDataProvider1 = new Dundas.Olap.Data.Adomd.AdomdDataProvider { ConnectionString = "Provider=MSOLAP; Data Source=localhost; Initial Catalog=SalesSample" };
@@ -11,6 +12,12 @@
   <form id="form1" runat="server">
     <dos:OlapManager ID="OlapManager1" runat="server" DataProviderID="AdomdDataProvider1" />
     <h1>OLAP reporting: the separate controls</h1>
+    <dos:OlapReportList ID="ReportList1" runat="server" OlapManagerID="OlapManager1" />
+    <dos:CubeDimensionBrowser ID="Browser1" runat="server" OlapManagerID="OlapManager1" />
+    <dos:AxisBuilder ID="Columns1" runat="server" OlapManagerID="OlapManager1" AxisType="Categorical" />
+    <dos:AxisBuilder ID="Rows1" runat="server" OlapManagerID="OlapManager1" AxisType="Series" />
+    <dos:AxisBuilder ID="Slicer1" runat="server" OlapManagerID="OlapManager1" AxisType="Slicer" />
+    <dos:OlapGrid ID="Grid1" runat="server" OlapManagerID="OlapManager1" />
   </form>
 </body>
 </html>

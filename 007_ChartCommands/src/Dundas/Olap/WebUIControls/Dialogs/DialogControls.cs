@@ -229,6 +229,20 @@ namespace Dundas.Olap.WebUIControls.Dialogs
     /// <summary>The tree of members in the dimension members dialog: one node per member, checked when it is shown.</summary>
     public class DimensionMembersTree : CheckBoxList
     {
+        /// <summary>The members are listed only once the page has loaded; the posted checks are read then.</summary>
+        protected override bool LoadPostData(string postDataKey, System.Collections.Specialized.NameValueCollection postCollection)
+        {
+            return false;
+        }
+
+        internal void ReadChecks(System.Collections.Specialized.NameValueCollection form)
+        {
+            for (int i = 0; i < this.Items.Count; i++)
+            {
+                this.Items[i].Selected = form[this.UniqueID + "$" + i] != null;
+            }
+        }
+
         internal void Fill(Level level, DimensionDescriptor descriptor)
         {
             this.Items.Clear();
@@ -323,6 +337,7 @@ namespace Dundas.Olap.WebUIControls.Dialogs
         private void OkClick(object sender, EventArgs e)
         {
             DimensionDescriptor descriptor = this.Descriptor;
+            this.Treeview.ReadChecks(this.Request.Form);
             DimensionDescriptor chosen = descriptor.Clone();
             chosen.Members.Clear();
             foreach (ListItem item in this.Treeview.Items)
