@@ -5,10 +5,11 @@ var DundasTree = window.DundasTree || {};
 DundasTree.alignCubeBrowser = function (clientId) {
 };
 
-// Scrolls a tree's box to the position its state names.
+// A sized tree is sent hidden: once the page is laid out it is shown and scrolled to the position its state names.
 DundasTree.fixScroll = function (treeId, left, top) {
     var tree = document.getElementById(treeId);
     if (tree) {
+        tree.style.display = '';
         tree.scrollLeft = left;
         tree.scrollTop = top;
     }
