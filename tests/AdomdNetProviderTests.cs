@@ -33,7 +33,7 @@ namespace Dundas.Olap.Tests
         /// <summary>Sum of the sample facts' amounts whose Product, Time and Store keys start with the given prefixes.</summary>
         static double Amount(string product = "", string time = "", string store = "")
         {
-            return XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Sample.xml")).Descendants("Row")
+            return XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Sample.xml")).Root.Element("Cube").Descendants("Row")
                 .Where(r => ((string)r.Attribute("Product")).StartsWith(product) && ((string)r.Attribute("Time")).StartsWith(time)
                     && (store.Length == 0 || store.Split(',').Contains((string)r.Attribute("Store"))))
                 .Sum(r => (double)r.Attribute("Amount"));
@@ -49,7 +49,7 @@ namespace Dundas.Olap.Tests
             Assert.Equal(new[] { "SalesSample" }, provider.GetAvailableCatalogNames());
             Assert.True(provider.IsConnected);
             Assert.Equal("SalesSample", provider.CatalogName);
-            Assert.Equal(new[] { "Sales" }, provider.GetCubesInfo().Cast<CubeInfo>().Select(c => c.Name));
+            Assert.Equal(new[] { "Sales", "Stock" }, provider.GetCubesInfo().Cast<CubeInfo>().Select(c => c.Name));
         }
 
         [Fact]

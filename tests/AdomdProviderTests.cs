@@ -32,7 +32,7 @@ namespace Dundas.Olap.Tests
             Assert.Equal(new[] { "SalesSample" }, provider.GetAvailableCatalogNames());
             Assert.True(provider.IsConnected);
             Assert.Equal("SalesSample", provider.CatalogName);
-            Assert.Equal(new[] { "Sales" }, provider.GetCubesInfo().Cast<CubeInfo>().Select(c => c.Name));
+            Assert.Equal(new[] { "Sales", "Stock" }, provider.GetCubesInfo().Cast<CubeInfo>().Select(c => c.Name));
 
             provider.Close();
             Assert.False(provider.IsConnected);

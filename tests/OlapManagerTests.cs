@@ -54,7 +54,7 @@ namespace Dundas.Olap.Tests
 
         static double Amount(string time, string store)
         {
-            return XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Sample.xml")).Descendants("Row")
+            return XDocument.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Sample.xml")).Root.Element("Cube").Descendants("Row")
                 .Where(r => ((string)r.Attribute("Time")).StartsWith(time) && store.Split(',').Contains((string)r.Attribute("Store")))
                 .Sum(r => (double)r.Attribute("Amount"));
         }
