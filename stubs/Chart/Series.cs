@@ -319,9 +319,11 @@ namespace Dundas.Olap.WebUIControls
         /// <summary>True when the series is drawn (enabled).</summary>
         public new bool c() { return Enabled; }
 
-        public bool cye() { return XValueType == ChartValueTypes.DateTime || XValueType == ChartValueTypes.Date || XValueType == ChartValueTypes.Time; }
-        public new bool b() { return YValueType == ChartValueTypes.DateTime || YValueType == ChartValueTypes.Date || YValueType == ChartValueTypes.Time; }
-        public bool isTimeStampXAxis() { return cye(); }
+        /// <summary>Y values are dates (the Y values converter shows them as dates).</summary>
+        public bool cye() { return YValueType == ChartValueTypes.DateTime || YValueType == ChartValueTypes.Date || YValueType == ChartValueTypes.Time; }
+        /// <summary>X values are dates (the X value converter shows them as dates).</summary>
+        public new bool b() { return XValueType == ChartValueTypes.DateTime || XValueType == ChartValueTypes.Date || XValueType == ChartValueTypes.Time; }
+        public bool isTimeStampXAxis() { return b(); }
 
         /// <summary>Width of a point in percent of the picture: the interval on the axis times the width ratio ("PointWidth" attribute when set).</summary>
         public double GetPointWidth(ChartGraphics graph, Axis axis, double interval, double defaultRatio)
