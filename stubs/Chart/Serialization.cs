@@ -335,14 +335,16 @@ namespace Dundas.Charting.WebControl.Utilities
     /// <summary>The custom attributes the chart types know; others are the user's own.</summary>
     public class ChartAttributeRegistry
     {
+        // the chart types drawn as columns or bars; stacked ones from the third on
+        static readonly SeriesChartType[] Columns = { SeriesChartType.Column, SeriesChartType.Bar, SeriesChartType.StackedColumn, SeriesChartType.StackedBar, SeriesChartType.StackedColumn100, SeriesChartType.StackedBar100 };
         public List<CustomAttributeInfo> Attributes { get; set; } = new List<CustomAttributeInfo>
         {
-            new CustomAttributeInfo { Name = "DrawingStyle", ValueType = typeof(string), AppliesToSeries = true, AppliesToDataPoint = true, AppliesTo2D = true },
-            new CustomAttributeInfo { Name = "PieDrawingStyle", ValueType = typeof(string), AppliesToSeries = true, AppliesTo2D = true },
-            new CustomAttributeInfo { Name = "BarDrawingStyle", ValueType = typeof(string), AppliesToSeries = true, AppliesTo2D = true },
-            new CustomAttributeInfo { Name = "StackedGroupName", ValueType = typeof(string), AppliesToSeries = true, AppliesTo2D = true, AppliesTo3D = true },
-            new CustomAttributeInfo { Name = "PointWidth", ValueType = typeof(float), MinValue = 0, MaxValue = 2, DefaultValue = 0.8f, AppliesToSeries = true, AppliesTo2D = true },
-            new CustomAttributeInfo { Name = "LabelStyle", ValueType = typeof(string), AppliesToSeries = true, AppliesToDataPoint = true, AppliesTo2D = true },
+            new CustomAttributeInfo { Name = "DrawingStyle", ValueType = typeof(string), AppliesToSeries = true, AppliesToDataPoint = true, AppliesTo2D = true, AppliesToChartType = Columns },
+            new CustomAttributeInfo { Name = "PieDrawingStyle", ValueType = typeof(string), AppliesToSeries = true, AppliesTo2D = true, AppliesToChartType = new[] { SeriesChartType.Pie, SeriesChartType.Doughnut } },
+            new CustomAttributeInfo { Name = "BarDrawingStyle", ValueType = typeof(string), AppliesToSeries = true, AppliesTo2D = true, AppliesToChartType = Columns },
+            new CustomAttributeInfo { Name = "StackedGroupName", ValueType = typeof(string), AppliesToSeries = true, AppliesTo2D = true, AppliesTo3D = true, AppliesToChartType = Columns.Skip(2).ToArray() },
+            new CustomAttributeInfo { Name = "PointWidth", ValueType = typeof(float), MinValue = 0f, MaxValue = 2f, DefaultValue = 0.8f, AppliesToSeries = true, AppliesTo2D = true, AppliesToChartType = Columns },
+            new CustomAttributeInfo { Name = "LabelStyle", ValueType = typeof(string), AppliesToSeries = true, AppliesToDataPoint = true, AppliesTo2D = true, AppliesToChartType = (SeriesChartType[])Enum.GetValues(typeof(SeriesChartType)) },
         };
     }
 
@@ -351,9 +353,10 @@ namespace Dundas.Charting.WebControl.Utilities
         public string Name { get; set; } = "";
         public string Description { get; set; } = "";
         public Type ValueType { get; set; } = typeof(string);
-        public object DefaultValue { get; set; }
-        public double MinValue { get; set; } = double.MinValue;
-        public double MaxValue { get; set; } = double.MaxValue;
+        public object DefaultValue { get; set; } = "";
+        // bounds of the value type, none when null
+        public object MinValue { get; set; }
+        public object MaxValue { get; set; }
         public bool AppliesToDataPoint { get; set; }
         public bool AppliesToSeries { get; set; }
         public bool AppliesTo2D { get; set; }
