@@ -1,0 +1,55 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+
+namespace Dundas.Olap.Tests
+{
+    /// <summary>
+    /// Stand-in for the property grid and the page designer around a converter or editor: the
+    /// edited object, its property and the page's components; the editor service runs a script on
+    /// a drop-down or form and returns at once, so nothing modal is opened.
+    /// </summary>
+    sealed class DesignHost : ITypeDescriptorContext, IWindowsFormsEditorService
+    {
+        public object Instance { get; set; }
+        public PropertyDescriptor PropertyDescriptor { get; set; }
+        public IContainer Container { get; set; }
+        public Action<Control> DropDown { get; set; }
+        public Func<Form, DialogResult> Dialog { get; set; }
+        public bool Closed { get; private set; }
+
+        public object GetService(Type serviceType)
+        {
+            return serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+        }
+
+        public void DropDownControl(Control control)
+        {
+            Closed = false;
+            control.CreateControl();
+            DropDown?.Invoke(control);
+        }
+
+        public void CloseDropDown() { Closed = true; }
+
+        public DialogResult ShowDialog(Form dialog)
+        {
+            dialog.Show();
+            DialogResult result = Dialog == null ? DialogResult.Cancel : Dialog(dialog);
+            dialog.DialogResult = result;
+            dialog.Hide();
+            return result;
+        }
+
+        public bool OnComponentChanging() { return true; }
+        public void OnComponentChanged() { }
+
+        /// <summary>A design-time class of the product, made by its type name.</summary>
+        public static T Make<T>(string typeName, params object[] args)
+        {
+            Type type = typeof(WebUIControls.Chart).Assembly.GetType(typeName, true);
+            return (T)Activator.CreateInstance(type, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, args, null);
+        }
+    }
+}
