@@ -49,6 +49,7 @@ DundasOlap.callbackError = function (message) {
     function wrap(platform) {
         var call = function (target, argument, callback, context, errorCallback, useAsync) {
             if (argument === ScriptArguments) argument = DundasOlap.buildControlAction(context);
+            DundasOlap.refreshFormData();
             if (errorCallback == null) errorCallback = DundasOlap.callbackError;
             return platform.call(this, target, argument, callback, context, errorCallback, useAsync);
         };
@@ -143,7 +144,10 @@ DundasOlap.fillList = function (element, items) {
 // Puts a control's new rendering in place of the element with its client id and runs the scripts it carries.
 DundasOlap.updateControl = function (id, html) {
     var element = document.getElementById(id);
-    if (!element) return;
+    if (!element) {
+        if (/^\s*<table/i.test(html)) DundasOlap.showMenu(html);
+        return;
+    }
     if (/^\s*<(tagData|olapreport)\b/i.test(html)) {
         DundasOlap.fillList(element, html);
         return;
@@ -203,3 +207,76 @@ function UpdateClientData(result, context) {
         if (/\S/.test(scripts[i])) DundasOlap.runScript(scripts[i]);
     }
 }
+
+// The platform script collects the form's fields once, when the page loads; the fields of a dialog shown
+// since then, and values changed since then, are posted only if they are collected again before each call.
+DundasOlap.refreshFormData = function () {
+    if (typeof window.WebForm_InitCallback == 'function' && typeof window.__theFormPostData == 'string') {
+        window.__theFormPostData = '';
+        window.__theFormPostCollection = [];
+        window.WebForm_InitCallback();
+    }
+};
+
+// The dialog the manager's close script reaches: DundasChart.topDialog().close().
+var DundasChart = window.DundasChart || {};
+DundasChart.topDialog = function () {
+    return { close: DundasOlap.closeDialog };
+};
+
+// Dialog helpers: a check box switches the fields of its group on and off.
+var Dundas_PP = window.Dundas_PP || {};
+Dundas_PP.disableElm = function (id, disabled) {
+    var group = document.getElementById(id);
+    if (!group) return;
+    var fields = group.querySelectorAll('input, select, textarea');
+    for (var i = 0; i < fields.length; i++) fields[i].disabled = disabled;
+};
+
+// A field whose value the dialog refused: marked, with the reason beside it, and focused.
+DundasOlap.refuseField = function (id, message) {
+    var field = document.getElementById(id);
+    if (!field) return;
+    var note = document.getElementById(id + '_refused');
+    if (!note) {
+        note = document.createElement('span');
+        note.id = id + '_refused';
+        note.style.color = '#b00000';
+        field.parentNode.insertBefore(note, field.nextSibling);
+    }
+    note.textContent = ' ' + message;
+    field.style.borderColor = '#b00000';
+    field.focus();
+};
+
+// Popup menus sent by the controls (a table that is not in the page) open where the mouse was last pressed
+// and close on the next click.
+DundasOlap.lastMouse = { x: 0, y: 0 };
+document.addEventListener('mousedown', function (e) {
+    DundasOlap.lastMouse = { x: e.pageX, y: e.pageY };
+}, true);
+document.addEventListener('click', function (e) {
+    var menu = document.getElementById('DundasOlapMenu');
+    if (menu && menu.style.display != 'none' && menu.getAttribute('data-opened') != 'now') menu.style.display = 'none';
+    if (menu) menu.removeAttribute('data-opened');
+}, false);
+
+DundasOlap.showMenu = function (html) {
+    var menu = document.getElementById('DundasOlapMenu');
+    if (!menu) {
+        menu = document.createElement('div');
+        menu.id = 'DundasOlapMenu';
+        menu.style.cssText = 'position:absolute;z-index:1100';
+        (document.forms[0] || document.body).appendChild(menu);
+    }
+    menu.innerHTML = html;
+    menu.style.left = DundasOlap.lastMouse.x + 'px';
+    menu.style.top = DundasOlap.lastMouse.y + 'px';
+    menu.style.display = '';
+    DundasOlap.runInlineScripts(menu);
+};
+
+// Hover look of the menu items.
+var ChartToolbar = window.ChartToolbar || {};
+ChartToolbar.tbOverMnu = function (cell) { cell.style.backgroundColor = '#d8e0ec'; };
+ChartToolbar.tbOutMnu = function (cell) { cell.style.backgroundColor = ''; };

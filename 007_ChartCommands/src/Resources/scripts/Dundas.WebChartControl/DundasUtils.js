@@ -19,6 +19,8 @@ DundasDrag.AXBStartDrag = function () { return false; };
 DundasDrag.AXBCanAccept = function () { return false; };
 DundasDrag.AXBDrop = function () { };
 DundasDrag.AXMouseOut = function (event, element) { };
+// An axis builder that has been drawn again announces itself as a drop target once more.
+DundasDrag.markForDrop = function (id) { DundasDrag.marked = id; };
 
 // Hover look of the toolbar buttons.
 var ChartToolbar = window.ChartToolbar || {};

@@ -78,7 +78,11 @@ namespace Dundas.Olap.WebUIControls.Dialogs
         /// <summary>A block of the dialog that the client script enables and disables as a whole.</summary>
         internal static Control Group(Control parent, string id)
         {
-            return Add(parent, new HtmlGenericControl("div"), id);
+            HtmlGenericControl group = Add(parent, new HtmlGenericControl("div"), id);
+            group.Style["border"] = "1px solid #c0c0c0";
+            group.Style["margin"] = "16px 0 4px 0";
+            group.Style["padding"] = "10px 4px 4px 4px";
+            return group;
         }
 
         /// <summary>A list of the names of an enumeration's values from the given value on, one per value.</summary>
