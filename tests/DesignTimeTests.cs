@@ -2,10 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Drawing.Design;
+using System.Windows.Forms;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
-using System.Web.UI.WebControls;
+using FontInfo = System.Web.UI.WebControls.FontInfo;
+using FontUnit = System.Web.UI.WebControls.FontUnit;
+using Style = System.Web.UI.WebControls.Style;
 using Dundas.Olap.Data.AdomdNet;
 using Dundas.Olap.Manager;
 using Dundas.Olap.WebUIControls;
@@ -162,6 +166,105 @@ namespace Dundas.Olap.Tests
             Assert.Contains("PointWidth=1.5", converter.ConvertToString(grid, attributes));
             converter.ConvertFrom(grid, CultureInfo.InvariantCulture, "DrawingStyle=Cylinder");
             Assert.Equal("Cylinder", series["DrawingStyle"]);
+        }
+        /// <summary>Each editor tells the grid how it edits: by a drop-down, by a form, or in place.</summary>
+        [Theory]
+        [InlineData("ChartCommands.ValueDropDownEditor", UITypeEditorEditStyle.DropDown)]
+        [InlineData("ChartCommands.FlagsValueEditor", UITypeEditorEditStyle.DropDown)]
+        [InlineData("Dundas.Olap.Manager.FlagsEnumUITypeEditor", UITypeEditorEditStyle.DropDown)]
+        [InlineData("ChartCommands.CommandDropDownEditor", UITypeEditorEditStyle.DropDown)]
+        [InlineData("ChartCommands.YValuesEditor", UITypeEditorEditStyle.DropDown)]
+        [InlineData("ChartCommands.ContextYValuesEditor", UITypeEditorEditStyle.DropDown)]
+        [InlineData("ChartCommands.StringEditor", UITypeEditorEditStyle.Modal)]
+        [InlineData("ChartCommands.KeywordValueEditor", UITypeEditorEditStyle.Modal)]
+        [InlineData("ChartCommands.UrlTypeEditor", UITypeEditorEditStyle.Modal)]
+        [InlineData("ChartCommands.SeriesFactory", UITypeEditorEditStyle.Modal)]
+        [InlineData("ChartCommands.HatchStyleEditor", UITypeEditorEditStyle.None)]
+        [InlineData("ChartCommands.ChartPaletteEditor", UITypeEditorEditStyle.None)]
+        public void EditorReportsItsEditStyle(string editorName, UITypeEditorEditStyle style)
+        {
+            DesignHost grid = new DesignHost { Instance = NewChart().Series[0] };
+            Assert.Equal(style, DesignHost.Make<UITypeEditor>(editorName).GetEditStyle(grid));
+        }
+
+        /// <summary>The hatch and palette editors paint their preview into the grid's cell.</summary>
+        [Theory]
+        [InlineData("ChartCommands.HatchStyleEditor", ChartHatchStyle.Cross)]
+        [InlineData("ChartCommands.ChartPaletteEditor", ChartColorPalette.Pastel)]
+        public void EditorPaintsItsPreview(string editorName, object value)
+        {
+            UITypeEditor editor = DesignHost.Make<UITypeEditor>(editorName);
+            DesignHost grid = new DesignHost { Instance = NewChart().Series[0] };
+            Assert.True(editor.GetPaintValueSupported(grid));
+            using (Bitmap cell = new Bitmap(24, 12))
+            {
+                using (Graphics g = Graphics.FromImage(cell))
+                {
+                    g.Clear(Color.White);
+                    editor.PaintValue(new PaintValueEventArgs(grid, value, g, new Rectangle(0, 0, 24, 12)));
+                }
+                int painted = Enumerable.Range(0, 24).Count(x => cell.GetPixel(x, 6).ToArgb() != Color.White.ToArgb());
+                Assert.True(painted > 12, painted + " of 24 pixels painted");
+            }
+        }
+
+        /// <summary>
+        /// The drop-down editors return what is picked in their list: a number confirmed by OK
+        /// (closing the drop-down, and of the property's own type), the flags that are checked.
+        /// </summary>
+        [Fact]
+        public void DropDownEditorsReturnTheValuePickedInTheirList()
+        {
+            DesignHost grid = new DesignHost { Instance = NewChart() };
+            UITypeEditor number = DesignHost.Make<UITypeEditor>("ChartCommands.ValueDropDownEditor");
+            grid.DropDown = c => { c.Controls.OfType<NumericUpDown>().Single().Value = 7; c.Controls.OfType<Button>().Single().PerformClick(); };
+            Assert.Equal(7, number.EditValue(grid, grid, 3));
+            Assert.True(grid.Closed);
+            Assert.Equal((byte)7, number.EditValue(grid, grid, (byte)3));
+
+            grid.DropDown = c => { CheckedListBox list = (CheckedListBox)c; list.SetItemChecked(list.Items.IndexOf("Legend"), true); };
+            foreach (string flags in new[] { "ChartCommands.FlagsValueEditor", "Dundas.Olap.Manager.FlagsEnumUITypeEditor" })
+                Assert.Equal(ContextElementType.Series | ContextElementType.Legend,
+                    DesignHost.Make<UITypeEditor>(flags).EditValue(grid, grid, ContextElementType.Series));
+        }
+
+        /// <summary>
+        /// The form editors return what their form holds on OK: the format picked in the list;
+        /// the title text with its keywords, quotes and backslashes as typed.
+        /// </summary>
+        [Fact]
+        public void FormEditorsReturnTheValueTheirFormHolds()
+        {
+            Series series = NewChart().Series[0];
+            DesignHost grid = new DesignHost { Instance = series, PropertyDescriptor = TypeDescriptor.GetProperties(series)["Label"] };
+            grid.Dialog = form => { form.Controls.OfType<ListBox>().Single().SelectedItem = "N2"; return DialogResult.OK; };
+            Assert.Equal("N2", DesignHost.Make<UITypeEditor>("ChartCommands.StringEditor").EditValue(grid, grid, "C"));
+
+            Color keywordColor = Color.Empty, textColor = Color.Empty;
+            const string title = "Sales #VALY{N2} of 5\" C:\\temp {x}";
+            grid.Dialog = form =>
+            {
+                // the keywords the series' label may hold are marked in the text
+                RichTextBox text = Descendants(form).OfType<RichTextBox>().Single();
+                text.Select(text.Text.IndexOf("#VALY"), 5);
+                keywordColor = text.SelectionColor;
+                text.Select(0, 5);
+                textColor = text.SelectionColor;
+                Descendants(form).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                return DialogResult.OK;
+            };
+            Assert.Equal(title, DesignHost.Make<UITypeEditor>("ChartCommands.KeywordValueEditor").EditValue(grid, grid, title));
+            Assert.NotEqual(textColor, keywordColor);
+        }
+
+        static IEnumerable<Control> Descendants(Control parent)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                    yield return grandChild;
+            }
         }
     }
 }
