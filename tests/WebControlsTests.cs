@@ -102,23 +102,25 @@ namespace Dundas.Olap.Tests
 
         public ControlsRunner Runner
         {
-            get
+            get { return runner ?? (runner = Start<ControlsRunner>()); }
+        }
+
+        /// <summary>Creates an object of the given type in the application (a domain of its own per call).</summary>
+        public T Start<T>()
+        {
+            if (!Directory.Exists(folder))
             {
-                if (runner == null)
+                string output = AppDomain.CurrentDomain.BaseDirectory;
+                foreach (string file in Directory.GetFiles(output, "*", SearchOption.AllDirectories))
                 {
-                    string output = AppDomain.CurrentDomain.BaseDirectory;
-                    foreach (string file in Directory.GetFiles(output, "*", SearchOption.AllDirectories))
-                    {
-                        string target = Path.Combine(folder, "bin", file.Substring(output.Length).TrimStart('/'));
-                        Directory.CreateDirectory(Path.GetDirectoryName(target));
-                        File.Copy(file, target);
-                    }
-                    File.WriteAllText(Path.Combine(folder, "web.config"), "<configuration><system.web><pages enableEventValidation=\"false\" /><httpHandlers>"
-                        + "<add path=\"OlapChartAxd.axd\" verb=\"*\" type=\"Dundas.Olap.WebUIControls.ChartHttpHandler\" validate=\"false\" /></httpHandlers></system.web></configuration>");
-                    runner = (ControlsRunner)ApplicationHost.CreateApplicationHost(typeof(ControlsRunner), "/", folder);
+                    string target = Path.Combine(folder, "bin", file.Substring(output.Length).TrimStart('/'));
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Copy(file, target);
                 }
-                return runner;
+                File.WriteAllText(Path.Combine(folder, "web.config"), "<configuration><system.web><pages enableEventValidation=\"false\" /><httpHandlers>"
+                    + "<add path=\"OlapChartAxd.axd\" verb=\"*\" type=\"Dundas.Olap.WebUIControls.ChartHttpHandler\" validate=\"false\" /></httpHandlers></system.web></configuration>");
             }
+            return (T)ApplicationHost.CreateApplicationHost(typeof(T), "/", folder);
         }
 
         public void Dispose()

@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Web;
+using System.Web.Hosting;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using Dundas.Olap.Data;
+using Dundas.Olap.Data.AdomdNet;
+using Dundas.Olap.Manager;
+using Dundas.Olap.WebUIControls;
+using Xunit;
+
+namespace Dundas.Olap.Tests
+{
+    /// <summary>
+    /// The OLAP chart's jobs: a chart on a page with the ADOMD.NET provider and an OLAP manager over the
+    /// sample catalog draws the cell set into the image its handler serves.
+    /// </summary>
+    public class ChartTests : IClassFixture<ControlsSite>
+    {
+        readonly ControlsSite site;
+        public ChartTests(ControlsSite site) { this.site = site; }
+
+        [Fact]
+        public void ChartDrawsOneSeriesPerRowTupleWithBarsAsHighAsTheCells()
+        {
+            ChartResult result = site.Start<ChartRunner>().Render();
+
+            Assert.Equal(result.Tuples, result.SeriesNames);
+            Assert.Equal(result.Categories, result.Labels);
+            using (var png = new Bitmap(new MemoryStream(result.Png)))
+            {
+                // the bars of a series are the column runs of its colour; their heights follow the cells by one scale
+                double[] heights = result.Colors.SelectMany(color => BarHeights(png, color)).ToArray();
+                double[] values = result.Values.SelectMany(v => v).ToArray();
+                Assert.Equal(values.Length, heights.Length);
+                double scale = heights.Max() / values.Max();
+                Assert.All(values.Zip(heights, (v, h) => Math.Abs(v * scale - h)), error => Assert.True(error <= 2, "bar off its cell by " + error + "px"));
+                Assert.True(heights.Distinct().Count() > 1);
+            }
+        }
+
+        /// <summary>Heights in pixels of the runs of columns (wider than a legend mark) that hold the colour, measured at the middle column of each run.</summary>
+        static IEnumerable<double> BarHeights(Bitmap png, int color)
+        {
+            Func<int, int> count = x => Enumerable.Range(0, png.Height).Count(y => png.GetPixel(x, y).ToArgb() == color);
+            for (int x = 0; x < png.Width; x++)
+            {
+                if (count(x) < 3) continue;
+                int start = x;
+                while (x < png.Width && count(x) >= 3) x++;
+                if (x - start > 12) yield return count((start + x) / 2);
+            }
+        }
+    }
+
+    [Serializable]
+    public class ChartResult
+    {
+        public byte[] Png;
+        public string[] Tuples, SeriesNames, Labels, Categories;
+        public int[] Colors;
+        public double[][] Values;
+    }
+
+    /// <summary>Renders a page with the chart and fetches its image through the chart handler, in the application.</summary>
+    public class ChartRunner : MarshalByRefObject
+    {
+        public override object InitializeLifetimeService() { return null; }
+
+        public ChartResult Render()
+        {
+            var html = new StringWriter();
+            var context = new HttpContext(new BrowserRequest("", html));
+            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("chart-session", new SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            HttpContext.Current = context;
+            var page = new ChartPage();
+            try
+            {
+                page.ProcessRequest(context);
+                context.Response.Flush();
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+            string src = HttpUtility.HtmlDecode(Regex.Match(html.ToString(), "<img [^>]*src=\"([^\"]*)\"").Groups[1].Value);
+            var image = new ImageRequest(src.Substring(src.IndexOf('?') + 1));
+            var imageContext = new HttpContext(image);
+            ((IHttpHandler)new ChartHttpHandler()).ProcessRequest(imageContext);
+            imageContext.Response.Flush();
+            page.Result.Png = image.Body.ToArray();
+            return page.Result;
+        }
+
+        class ImageRequest : SimpleWorkerRequest
+        {
+            public readonly MemoryStream Body = new MemoryStream();
+            public ImageRequest(string query) : base("OlapChartAxd.axd", query, TextWriter.Null) { }
+            public override void SendResponseFromMemory(byte[] data, int length) { Body.Write(data, 0, length); }
+        }
+    }
+
+    /// <summary>A page with the provider, the manager (products on the series axis) and the chart.</summary>
+    public class ChartPage : Page
+    {
+        public ChartResult Result;
+        OlapManager manager;
+        OlapChart chart;
+
+        public ChartPage() { AppRelativeVirtualPath = "~/Default.aspx"; }
+
+        protected override void OnInit(EventArgs e)
+        {
+            var form = new HtmlForm { ID = "form1" };
+            Controls.Add(form);
+            form.Controls.Add(new AdomdNetDataProvider { ID = "provider", ConnectionString = "Data Source=localhost; Catalog=SalesSample" });
+            manager = new OlapManager { ID = "manager", DataProviderID = "provider" };
+            form.Controls.Add(manager);
+            chart = new OlapChart { ID = "chart", OlapManagerID = "manager", Width = 600, Height = 400 };
+            form.Controls.Add(chart);
+            base.OnInit(e);
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            manager.AddAxisDimensionDescriptor(DataAxisType.Series, new DimensionDescriptor("Product"));
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            base.Render(writer);
+            CellSet data = manager.GetCurrentData();
+            Result = new ChartResult
+            {
+                Tuples = data.Axes[1].TupleSet.Cast<Dundas.Olap.Data.Tuple>().Select(t => string.Join(", ", t.Members.Cast<Member>().Select(m => m.Caption))).ToArray(),
+                Categories = data.Axes[0].TupleSet.Cast<Dundas.Olap.Data.Tuple>().Select(t => string.Join(", ", t.Members.Cast<Member>().Select(m => m.Caption))).ToArray(),
+                SeriesNames = chart.Series.Cast<Series>().Select(s => s.Name).ToArray(),
+                Colors = chart.Series.Cast<Series>().Select(s => s.Color.ToArgb()).ToArray(),
+                Labels = chart.ChartAreas[0].AxisX.CustomLabels.Cast<CustomLabel>().Select(l => l.Text).ToArray(),
+                Values = Enumerable.Range(0, data.Axes[1].TupleSet.Count).Select(row => Enumerable.Range(0, data.Axes[0].TupleSet.Count)
+                    .Select(col => Convert.ToDouble(data.GetCell(col, row).Value)).ToArray()).ToArray(),
+            };
+        }
+    }
+}
