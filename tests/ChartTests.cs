@@ -61,6 +61,27 @@ namespace Dundas.Olap.Tests
         }
     }
 
+    [Collection("site")]
+    public class ChartSiteTests
+    {
+        readonly SiteServer site;
+        public ChartSiteTests(SiteServer site) { this.site = site; }
+
+        [Fact]
+        public void ChartImageUrlOfTheSiteAnswersWithThePng()
+        {
+            Match img = Regex.Match(site.Get("Default.aspx"), "<img [^>]*src=\"/(OlapChartAxd\\.axd\\?i=[^\"]*)\" width=\"(\\d+)\" height=\"(\\d+)\"");
+            Assert.True(img.Success);
+            using (var client = new System.Net.WebClient())
+            {
+                byte[] data = client.DownloadData(site.BaseUrl + HttpUtility.HtmlDecode(img.Groups[1].Value));
+                Assert.Equal("image/png", client.ResponseHeaders["Content-Type"]);
+                using (var png = new Bitmap(new MemoryStream(data)))
+                    Assert.Equal(img.Groups[2].Value + "x" + img.Groups[3].Value, png.Width + "x" + png.Height);
+            }
+        }
+    }
+
     [Serializable]
     public class ChartResult
     {
