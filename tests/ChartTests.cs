@@ -47,6 +47,57 @@ namespace Dundas.Olap.Tests
             }
         }
 
+        [Fact]
+        public void EachRegisteredChartTypeDrawsTheSampleData()
+        {
+            OlapManager manager = OlapManagerTests.NewManager();
+            manager.DrillDownLevel("Time");
+            var registry = new Dundas.Charting.WebControl.ChartTypes.ChartTypeRegistry();
+            // the first commit's chart types are registered beside the plain ones
+            Assert.Subset(new HashSet<string>(registry.bub.Values.Cast<object>().Select(t => t.GetType().Name)), new HashSet<string> { "BarChartType", "ColumnChartType",
+                "RadarChartType", "StackedRadarChartType", "RenkoChartType", "CandleStickChartType", "PercentStackedSeries", "LineSeriesRenderer" });
+            var drawn = new Dictionary<string, int>();
+            foreach (string name in registry.bub.Keys)
+            {
+                var chart = new OlapChart { Width = 400, Height = 300, OlapManager = manager };
+                chart.OlapDataBind(manager.GetCurrentData());
+                chart.Legend.Enabled = false;
+                Series series = chart.Series[0];
+                series.ChartType = name;
+                // the price types read high, low, open and close: each point holds them from its quarter to the next
+                series.YValuesPerPoint = 4;
+                double[] amounts = series.Points.Cast<DataPoint>().Select(p => p.YValues[0]).ToArray();
+                for (int i = 0; i < amounts.Length; i++)
+                {
+                    double open = amounts[i], close = amounts[Math.Min(i + 1, amounts.Length - 1)];
+                    series.Points[i].YValues = new[] { Math.Max(open, close), Math.Min(open, close), open, close };
+                }
+                var stream = new MemoryStream();
+                chart.Save(stream);
+                // pixels in (or near, where lines are smoothed) the colours of the series and its points
+                Color[] colors = series.Points.Cast<DataPoint>().Select(p => p.Color).Concat(new[] { series.Color }).Where(c => !c.IsEmpty).ToArray();
+                using (var png = new Bitmap(stream))
+                    drawn[name] = Enumerable.Range(0, png.Width * png.Height).Select(i => png.GetPixel(i % png.Width, i / png.Width))
+                        .Count(p => colors.Any(c => Math.Abs(c.R - p.R) + Math.Abs(c.G - p.G) + Math.Abs(c.B - p.B) < 60));
+            }
+            Assert.All(drawn, type => Assert.True(type.Value > 50, type.Key + " drew " + type.Value + " pixels of its series"));
+        }
+
+        [Fact]
+        public void ChartImageDrawsTheChartAtTheGivenResolution()
+        {
+            OlapManager manager = OlapManagerTests.NewManager();
+            var chart = new OlapChart { Width = 400, Height = 300, OlapManager = manager };
+            chart.OlapDataBind(manager.GetCurrentData());
+
+            // (SaveIntoMetafile cannot run here: Mono's GDI+ records no metafile and has no metafile comments)
+            using (Bitmap image = chart.atv.GetImage(192f))
+            {
+                Assert.Equal(new[] { 400f, 300f, 192f }, new[] { image.Width, image.Height, image.HorizontalResolution });
+                Assert.NotEmpty(BarHeights(image, chart.Series[0].Color.ToArgb()));
+            }
+        }
+
         /// <summary>Heights in pixels of the runs of columns (wider than a legend mark) that hold the colour, measured at the middle column of each run.</summary>
         static IEnumerable<double> BarHeights(Bitmap png, int color)
         {

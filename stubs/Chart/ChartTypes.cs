@@ -52,7 +52,7 @@ namespace Dundas.Charting.WebControl.ChartTypes
         public ChartTypeRegistry()
         {
             foreach (IChartType t in new IChartType[] {
-                new ag(), new PlainBarChartType(), new SeriesRendererBase(), new PlainAreaChartType(), new ChartTypeBase2(),
+                new PlainColumnChartType(), new PlainBarChartType(), new SeriesRendererBase(), new PlainAreaChartType(), new ChartTypeBase2(),
                 new StockChartType(), new PieChartType(), new PieChartType("Doughnut"), new ChartTypeBase(),
                 new BarChartType(), new ColumnChartType(), new RadarChartType(), new StackedRadarChartType(),
                 new RenkoChartType(), new CandleStickChartType(), new PercentStackedSeries(), new LineSeriesRenderer() })
@@ -177,7 +177,13 @@ namespace Dundas.Charting.WebControl.ChartTypes
         }
     }
 
-    internal class PlainBarChartType : ag
+    internal class PlainColumnChartType : ag
+    {
+        public override string Name { get { return "Column"; } }
+        internal override bool Range { get { return false; } }
+    }
+
+    internal class PlainBarChartType : PlainColumnChartType
     {
         public override string Name { get { return "Bar"; } }
         public override bool SwitchValueAxes { get { return true; } }
@@ -194,11 +200,13 @@ namespace ChartCommands
 {
     using Dundas.Charting.WebControl.ChartTypes;
 
-    /// <summary>Columns side by side (the plain "Column" type); the Renko type draws its bricks through DrawColumn2D.</summary>
+    /// <summary>Range columns side by side, each from its first Y value to its second (the point-and-figure type draws its
+    /// bricks through DrawColumn2D); the plain Column and Bar types draw from the crossing instead.</summary>
     public class ag : PlainChartType
     {
-        public override string Name { get { return "Column"; } }
+        public override string Name { get { return "RangeColumn"; } }
         public override bool SideBySideSeries { get { return true; } }
+        internal virtual bool Range { get { return true; } }
 
         internal override void PaintSeries(ChartGraphics graph, CommonElements common, ChartArea area, List<Series> series)
         {
@@ -216,7 +224,7 @@ namespace ChartCommands
                     double x = XOf(s, i) - 0.4 + width * si;
                     float c1 = (float)hAxis.GetPosition(x), c2 = (float)hAxis.GetPosition(x + width);
                     double crossing = double.IsNaN(vAxis.Crossing) ? Math.Max(vAxis.ViewMin, Math.Min(0, vAxis.ViewMax)) : vAxis.Crossing;
-                    float v1 = (float)vAxis.GetPosition(crossing), v2 = (float)vAxis.GetPosition(GetYValue(common, area, s, p, i, 0));
+                    float v1 = (float)vAxis.GetPosition(Range ? GetYValue(common, area, s, p, i, 0) : crossing), v2 = (float)vAxis.GetPosition(GetYValue(common, area, s, p, i, Range ? 1 : 0));
                     RectangleF rect = bars
                         ? RectangleF.FromLTRB(Math.Min(v1, v2), Math.Min(c1, c2), Math.Max(v1, v2), Math.Max(c1, c2))
                         : RectangleF.FromLTRB(Math.Min(c1, c2), Math.Min(v1, v2), Math.Max(c1, c2), Math.Max(v1, v2));
