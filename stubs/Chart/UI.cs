@@ -147,7 +147,8 @@ namespace Dundas.Olap.WebUIControls
     public class ChartImageImporter : IImageService
     {
         public bool LoadingForDesignTimeUse { get; set; }
-        public bool IsActiveInstance() { return true; }
+        /// <summary>Active only while images are loaded for design-time use; commands run only when it is not.</summary>
+        public bool IsActiveInstance() { return LoadingForDesignTimeUse; }
         public IImageService GetService(Type serviceType) { return serviceType == typeof(IImageService) ? this : null; }
         public System.Drawing.Image LoadImage(string name) { return System.IO.File.Exists(name) ? System.Drawing.Image.FromFile(name) : null; }
     }
