@@ -1,0 +1,86 @@
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using System.Web;
+using Xunit;
+
+namespace Dundas.Olap.Tests
+{
+    /// <summary>The OLAP chart's jobs on Default.aspx, posted as the page posts them, in one session.</summary>
+    [Collection("site")]
+    public class ChartPageTests
+    {
+        readonly SiteServer site;
+        readonly CookieContainer cookies = new CookieContainer();
+        string page;
+
+        public ChartPageTests(SiteServer site) { this.site = site; }
+
+        string Form(string extra)
+        {
+            var fields = Regex.Matches(page, "<input[^>]*type=\"hidden\"[^>]*>").Cast<Match>()
+                .Select(m => new { n = Regex.Match(m.Value, "name=\"([^\"]*)\""), v = Regex.Match(m.Value, "value=\"([^\"]*)\"") })
+                .Where(f => f.n.Success)
+                .Select(f => f.n.Groups[1].Value + "=" + HttpUtility.UrlEncode(HttpUtility.HtmlDecode(f.v.Success ? f.v.Groups[1].Value : "")));
+            return string.Join("&", fields) + "&" + extra;
+        }
+
+        /// <summary>The manager callback WebForm_DoCallback sends for a '-&gt;target||types-&gt;action-&gt;-&gt;' context.</summary>
+        string Callback(string target, string types, string action)
+        {
+            string argument = "<controlAction><controlID>" + target + "</controlID><controlIDs>" + types + "</controlIDs><action>" + action + "</action></controlAction>";
+            return site.Send("Default.aspx", Form("__CALLBACKID=OlapClient1Manager&__CALLBACKPARAM=" + HttpUtility.UrlEncode(argument)), cookies);
+        }
+
+        string Toolbar(string command) { return Callback("OlapClient1ChartToolbar", "OlapToolbar", "OlapClient1Chart/" + command); }
+
+        string Open()
+        {
+            page = site.Get("Default.aspx", cookies);
+            return Callback("OlapClient1Chart", "OlapChart", "NewDim;A[Product]");
+        }
+
+        byte[] Image(string reply)
+        {
+            string src = HttpUtility.HtmlDecode(Regex.Match(reply, "<img id=\"OlapClient1Chart\" src=\"/([^\"]*)\"").Groups[1].Value);
+            var request = (HttpWebRequest)WebRequest.Create(site.BaseUrl + src);
+            request.CookieContainer = cookies;
+            using (var response = request.GetResponse())
+            using (var copy = new MemoryStream())
+            {
+                response.GetResponseStream().CopyTo(copy);
+                return copy.ToArray();
+            }
+        }
+
+        [Fact]
+        public void DroppedDimensionDrillsDownAndUpByItsLabel()
+        {
+            string reply = Open();
+            string expand = Regex.Match(reply, @"ExpandLevel\$([0-9A-F/]+)->").Groups[1].Value;
+            Assert.NotEqual("", expand);
+            Assert.Contains("onClick=\"WebForm_DoCallback(", reply);
+
+            reply = Callback("OlapClient1Chart", "OlapChart", "ExpandLevel$" + expand);
+            Assert.Contains("CollapseLevel$" + expand + "->", reply);
+            Assert.DoesNotContain("ExpandLevel$" + expand + "->", reply);
+
+            reply = Callback("OlapClient1Chart", "OlapChart", "CollapseLevel$" + expand);
+            Assert.Contains("ExpandLevel$" + expand + "->", reply);
+        }
+
+        [Fact]
+        public void ToolbarHidesTheLegendAndChangesTypeAndPalette()
+        {
+            byte[] before = Image(Open());
+            string reply = Toolbar("ToggleLegend");
+            byte[] noLegend = Image(reply);
+            byte[] line = Image(Toolbar("SelectChartGroup/SelectChartLine"));
+            byte[] berry = Image(Toolbar("SelectPaletteGroup/SelectPaletteBerry"));
+            Assert.NotEqual(before, noLegend);
+            Assert.NotEqual(noLegend, line);
+            Assert.NotEqual(line, berry);
+        }
+    }
+}
