@@ -84,6 +84,25 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void AViewPastTheEndOfNewDataStartsOverAtTheFirstCategory()
+        {
+            OlapManager manager = OlapManagerTests.NewManager();
+            manager.AddAxisDimensionDescriptor(DataAxisType.Series, new DimensionDescriptor("Product"));
+            manager.DrillDownLevel("Product");
+            manager.DrillDownLevel("Time");
+            var chart = new OlapChart { OlapManager = manager };
+            chart.OlapDataBind(manager.GetCurrentData());
+            AxisDataView view = chart.ChartAreas[0].AxisX.View;
+            // five subcategories over eight quarters page the view by three of the sixteen points in view
+            Assert.Equal(new[] { 0d, 3d }, new[] { view.Position, view.Size });
+
+            view.Position = 20;
+            chart.OlapDataBind(manager.GetCurrentData());
+
+            Assert.Equal(new[] { 0d, 3d }, new[] { view.Position, view.Size });
+        }
+
+        [Fact]
         public void ChartImageDrawsTheChartAtTheGivenResolution()
         {
             OlapManager manager = OlapManagerTests.NewManager();
