@@ -61,19 +61,40 @@ namespace Dundas.Olap.Tests
             return fields;
         }
 
-        [Fact]
-        public void SortAndFilterDialogAppliesTopCountAndRefusesANonNumber()
+        const string Dlg = "OlapManager1_dialog$";
+
+        /// <summary>The years the grid shows in a reply, in their order.</summary>
+        static string[] Years(string reply)
+        {
+            string grid = Regex.Match(reply, "<OlapControl id=Grid1>(.*?)</OlapControl>", RegexOptions.Singleline).Groups[1].Value;
+            return Regex.Matches(grid, ">\\s*(20\\d\\d)\\s*<").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+        }
+
+        /// <summary>Opens the sort and filter dialog of the columns and presses OK with the given groups and fields.</summary>
+        string SortAndFilter(bool filter, bool topBottom, bool sort, params string[] fields)
         {
             string dialog = Click(page, "Columns1||->ax/sf");
-            Assert.Contains("comboBoxTopBottomValueType", dialog);
-            string refused = Click(dialog, "btnOK", "OlapManager1_dialog$checkBoxFiltertopBottom", "on", "OlapManager1_dialog$numericUpDownTopBottomValue", "one");
+            var changes = new List<string> { Dlg + "checkBoxFilter", filter ? "on" : null, Dlg + "checkBoxFiltertopBottom", topBottom ? "on" : null,
+                Dlg + "checkBoxSorting", sort ? "on" : null };
+            changes.AddRange(fields.Select((f, i) => i % 2 == 0 ? Dlg + f : f));
+            return Click(dialog, "btnOK", changes.ToArray());
+        }
+
+        [Fact]
+        public void SortAndFilterDialogFiltersAndSortsTheAxis()
+        {
+            string refused = SortAndFilter(false, true, false, "numericUpDownTopBottomValue", "one");
             Assert.Contains("refuseField", refused);
             Assert.DoesNotContain("topDialog", refused);
-            string applied = Click(dialog, "btnOK", "OlapManager1_dialog$checkBoxFiltertopBottom", "on", "OlapManager1_dialog$numericUpDownTopBottomValue", "1",
-                "OlapManager1_dialog$comboBoxTopBottomFilterType", "Top", "OlapManager1_dialog$comboBoxTopBottomValueType", "Items");
-            Assert.Contains("topDialog", applied);
-            string reopened = Click(page, "Columns1||->ax/sf");
-            Assert.Matches("checkBoxFiltertopBottom\"[^>]*checked", reopened);
+            Assert.Equal(new[] { "2023" }, Years(SortAndFilter(false, true, false, "numericUpDownTopBottomValue", "1",
+                "comboBoxTopBottomFilterType", "Top", "comboBoxTopBottomValueType", "Items")));
+            Assert.Equal(new[] { "2024" }, Years(SortAndFilter(false, true, false, "numericUpDownTopBottomValue", "40",
+                "comboBoxTopBottomFilterType", "Bottom", "comboBoxTopBottomValueType", "Percent")));
+            Assert.Equal(new[] { "2023" }, Years(SortAndFilter(true, false, false, "comboBoxFilterCondition", "Between",
+                "textBoxFilterValue", "15000", "textBoxFilterValue2", "20000")));
+            Assert.Equal(new[] { "2024", "2023" }, Years(SortAndFilter(false, false, true, "comboBoxSortOrder", "Ascending",
+                "checkBoxSortBreakHirarchy", "on")));
+            Assert.Matches("checkBoxSorting\"[^>]*checked", Click(page, "Columns1||->ax/sf"));
         }
 
         [Fact]
@@ -89,27 +110,75 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
-        public void AxisMenuReachesTheBrowserAndRemovesItsDimension()
+        public void AddDimensionDialogPutsTheChosenDimensionOnTheAxis()
         {
-            string menu = Click(page, "Rows1||->onclick<dim_imgBtn_PropsButton0");
-            Assert.Contains("Rows1Menu", menu);
-            string removeAction = Regex.Matches(HttpUtility.HtmlDecode(menu), "->Rows1\\|\\|[^-]*->([^-]*)->->").Cast<Match>().Last(m => m.Groups[1].Value.EndsWith(";0")).Groups[1].Value;
-            string reply = Click(menu, removeAction);
-            Assert.DoesNotContain("Rows1_0\"", Regex.Match(reply, "<OlapControl id=Rows1>.*?</OlapControl>", RegexOptions.Singleline).Value);
+            string dialog = Click(page, "Rows1||->onclick<dim_imgBtn_PropsButton0");
+            dialog = Click(dialog, "ax/and;0");
+            string reply = Click(dialog, "BtnOK", Dlg + "CubeDimensionBrowser_Tree_SelectedNode", "[Product]");
+            Assert.Contains("topDialog", reply);
+            Assert.Contains("Product", Regex.Match(reply, "<OlapControl id=Rows1>.*?</OlapControl>", RegexOptions.Singleline).Value);
+        }
+
+        /// <summary>The menu item of a reply whose action ends as given.</summary>
+        static string Item(string menu, string actionEnd)
+        {
+            return Regex.Matches(HttpUtility.HtmlDecode(menu), "->([^-']*)->->").Cast<Match>().Select(m => m.Groups[1].Value).First(a => a.EndsWith(actionEnd));
         }
 
         [Fact]
-        public void ReportListAddsRenamesAndSwitchesReports()
+        public void AxisAndGridHeaderMenusDrillFilterAndRemove()
         {
-            string added = Click(page, "Toolbar_Add");
-            Assert.Equal(2, Regex.Matches(added, "<olapreport ").Count);
-            string dialog = Click(page, "Toolbar_Rename");
-            string renamed = Click(dialog, "btnOK", "OlapManager1_dialog$TextBox1", "Second");
-            Assert.Contains("caption=\"Second\" selected=\"true\"", renamed);
-            string first = Regex.Match(renamed, "<olapreport value=\"([^\"]*)\"").Groups[1].Value;
-            string name = HttpUtility.UrlDecode(first);
-            Click(HttpUtility.HtmlDecode(page).Replace("'+this.value+'", name), "->" + name + "->");
-            Assert.Contains("value=\"" + HttpUtility.HtmlEncode(name) + "\"", Click(page, "Toolbar_Rename"));
+            string menu = Click(page, "Columns1||->onclick<dim_imgBtn_PropsButton0");
+            Assert.Contains("Columns1Menu", menu);
+            Assert.Equal(8, Regex.Matches(Grid(Click(menu, Item(menu, "dd;0"))), "Q\\d 20\\d\\d").Count);
+            menu = Click(page, "Columns1||->onclick<dim_imgBtn_PropsButton0");
+            Assert.Empty(Regex.Matches(Grid(Click(menu, Item(menu, "du;0"))), "Q\\d 20\\d\\d"));
+            Assert.Contains("dialogText|", Click(menu, Item(menu, "sf;0")));
+
+            string header = Click(HttpUtility.HtmlDecode(page).Replace("' + axisIndex + ',' + dimensionIndex + '", "1,0"), "Grid1||->totals:");
+            Assert.Contains("Grid1_Menu", header);
+            Assert.Equal(8, Regex.Matches(Grid(Click(header, Item(header, "drilldown;0"))), "Q\\d 20\\d\\d").Count);
+            Assert.Contains("dialogText|", Click(header, Item(header, "filter;")));
+            string removed = Click(header, Item(header, "remove;0"));
+            Assert.DoesNotContain("Time", Regex.Match(removed, "<OlapControl id=Columns1>.*?</OlapControl>", RegexOptions.Singleline).Value);
+        }
+
+        static string Grid(string reply)
+        {
+            string grid = Regex.Match(reply, "<OlapControl id=Grid1>(.*?)</OlapControl>", RegexOptions.Singleline).Groups[1].Value;
+            return Regex.Replace(Regex.Replace(grid, "<[^>]+>", " "), "\\s+", " ");
+        }
+
+        static string[] Reports(string reply)
+        {
+            return Regex.Matches(reply, "caption=\"([^\"]*)\" selected=\"(true|false)\"").Cast<Match>()
+                .Select(m => HttpUtility.UrlDecode(m.Groups[1].Value) + (m.Groups[2].Value == "true" ? "*" : "")).ToArray();
+        }
+
+        [Fact]
+        public void ReportListAddsRenamesSwitchesLoadsAndRemovesReports()
+        {
+            string first = Reports(Click(page, "Toolbar_Add"))[0];
+            string renamed = Click(Click(page, "Toolbar_Rename"), "btnOK", Dlg + "TextBox1", "Second");
+            Assert.Equal(new[] { first, "Second*" }, Reports(renamed));
+            Assert.Equal(new[] { first + "*", "Second" }, Reports(Click(HttpUtility.HtmlDecode(page).Replace("'+this.value+'", first), "->" + first + "->")));
+            string loaded = Click(Click(page, "Toolbar_Load"), "btnOK", Dlg + "ReportsList", "Second");
+            Assert.Equal(new[] { first, "Second*" }, Reports(loaded));
+            Assert.Equal(new[] { first + "*" }, Reports(Click(page, "Toolbar_Remove")));
+            string last = Click(page, "Toolbar_Remove");
+            Assert.Contains("alert(", last);
+            Assert.Empty(Reports(last));
+        }
+
+        [Fact]
+        public void RevertReturnsToTheLastSavedReport()
+        {
+            string menu = Click(page, "Columns1||->onclick<dim_imgBtn_PropsButton0");
+            Click(menu, Item(menu, "dd;0"));
+            Click(page, "Toolbar_Save");
+            menu = Click(page, "Columns1||->onclick<dim_imgBtn_PropsButton0");
+            Assert.Empty(Regex.Matches(Grid(Click(menu, Item(menu, "rd;0"))), "20\\d\\d"));
+            Assert.Equal(8, Regex.Matches(Grid(Click(page, "Toolbar_Revert")), "Q\\d 20\\d\\d").Count);
         }
     }
 }

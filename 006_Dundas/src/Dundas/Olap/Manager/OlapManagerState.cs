@@ -17,7 +17,7 @@ namespace Dundas.Olap.Manager {
 		CellSetPageChanged = 1 << 5,
 		// Names the controls ask by: each is the set of changes that makes that control refresh.
 		CurrentOlapReport = CurrentOlapReportsChanged,
-		OlapReportCollection = OlapReportsChanged,
+		OlapReportCollection = OlapReportsChanged | CurrentOlapReportsChanged,
 		Measures = DataSchemaChanged | CurrentCubeChanged,
 		AllDimensions = DataSchemaChanged | CurrentCubeChanged,
 		NamedSets = DataSchemaChanged | CurrentCubeChanged,

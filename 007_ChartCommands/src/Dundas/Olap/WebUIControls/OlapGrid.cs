@@ -52,13 +52,14 @@ namespace Dundas.Olap.WebUIControls
         private string m_styleFilePath = "QuareVik.olap-style.css";
         private OlapGridLocalizationParams m_parameters;
 
+        // The header menu's items, in the order of their actions: drill down, drill up, parent members, add, remove, sort and filter.
         private List<OlapMenuItem> m_menuItems = new List<OlapMenuItem>() {
-            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_RemoveRow"), ItemTooltip = new LocalizationInfo("DefaultToolbar_RemoveRowTooltip") },
-            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_AddRow"), ItemTooltip = new LocalizationInfo("DefaultToolbar_AddRowTooltip") },
-            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_ToggleSubtotals"), ItemTooltip = new LocalizationInfo("DefaultToolbar_ToggleSubtotalsTooltip") },
-            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_AddColumn"), ItemTooltip = new LocalizationInfo("DefaultToolbar_AddColumnTooltip") },
-            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_Remove"), ItemTooltip = new LocalizationInfo("DefaultToolbar_RemoveTooltip") },
-            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_ShowParentMembers"), ItemTooltip = new LocalizationInfo("DefaultToolbar_ShowParentMembersTooltip") }
+            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_RemoveRow", "Drill down to {0}"), ItemTooltip = new LocalizationInfo("DefaultToolbar_RemoveRowTooltip", "Shows the next level down.") },
+            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_AddRow", "Drill up to {0}"), ItemTooltip = new LocalizationInfo("DefaultToolbar_AddRowTooltip", "Shows the next level up.") },
+            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_ToggleSubtotals", "Show parent members"), ItemTooltip = new LocalizationInfo("DefaultToolbar_ToggleSubtotalsTooltip", "Shows or hides the members of the levels above.") },
+            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_AddColumn", "Add dimension..."), ItemTooltip = new LocalizationInfo("DefaultToolbar_AddColumnTooltip", "Adds a dimension next to this one.") },
+            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_Remove", "Remove dimension"), ItemTooltip = new LocalizationInfo("DefaultToolbar_RemoveTooltip", "Removes this dimension from the axis.") },
+            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_ShowParentMembers", "Sort and filter..."), ItemTooltip = new LocalizationInfo("DefaultToolbar_ShowParentMembersTooltip", "Opens the sort and filter dialog of the axis.") }
             };
 
         /// <summary>

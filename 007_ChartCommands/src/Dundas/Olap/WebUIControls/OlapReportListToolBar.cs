@@ -118,7 +118,9 @@ namespace Dundas.Olap.WebUIControls
                 case "Save":
                     if (this.allowSaving)
                     {
+                        // The report takes the controls' state and becomes what Revert returns to.
                         manager.UpdateCurrentReport();
+                        manager.SetCurrentOlapReport(manager.CurrentOlapReport);
                     }
                     break;
                 case "Load":
@@ -141,6 +143,11 @@ namespace Dundas.Olap.WebUIControls
                     {
                         manager.OlapReports.Remove(manager.CurrentOlapReport);
                         manager.SetCurrentOlapReport(manager.OlapReports[0]);
+                    }
+                    else if (this.allowRemoving && manager.Page != null && manager.Page.IsCallback)
+                    {
+                        // The last report stays; the user is told why.
+                        manager.RegisterCallbackScriptExpression("oneReport", "alert(" + System.Web.HttpUtility.JavaScriptStringEncode(manager.Messages.OneReportErrorMessage, true) + ");");
                     }
                     break;
                 case "Rename":

@@ -221,7 +221,8 @@ namespace Dundas.Olap.WebUIControls.Dialogs
 
         private void OkClick(object sender, EventArgs e)
         {
-            OlapReport report = this.OlapManager.OlapReports.FindByName(this.ReportsList.SelectedValue);
+            // The list is filled once the page has loaded, after the posted choice was offered to it.
+            OlapReport report = this.OlapManager.OlapReports.FindByName(this.Request.Form[this.ReportsList.UniqueID]);
             if (report != null)
             {
                 this.OlapManager.SetCurrentOlapReport(report);
