@@ -226,11 +226,28 @@ namespace Dundas.Olap.Tests
             foreach (string flags in new[] { "ChartCommands.FlagsValueEditor", "Dundas.Olap.Manager.FlagsEnumUITypeEditor" })
                 Assert.Equal(ContextElementType.Series | ContextElementType.Legend,
                     DesignHost.Make<UITypeEditor>(flags).EditValue(grid, grid, ContextElementType.Series));
+
+            // the command picker lists the chart's commands and their sub-commands
+            Chart chart = NewChart();
+            CommandUIItem item = new CommandUIItem();
+            chart.UI.Toolbar.Items.Add(item);
+            Command[] picked = new Command[1];
+            grid = new DesignHost { Instance = item, PropertyDescriptor = TypeDescriptor.GetProperties(item)["Command"] };
+            grid.DropDown = c =>
+            {
+                System.Windows.Forms.ListBox list = c.Controls.OfType<System.Windows.Forms.ListBox>().Single();
+                Assert.Same(list.Items[0], list.SelectedItem);
+                picked[0] = list.Items.Cast<Command>().Last();
+                list.SelectedItem = picked[0];
+            };
+            object command = DesignHost.Make<UITypeEditor>("ChartCommands.CommandDropDownEditor").EditValue(grid, grid, chart.UI.Commands[0]);
+            Assert.Same(picked[0], command);
         }
 
         /// <summary>
         /// The form editors return what their form holds on OK: the format picked in the list;
-        /// the title text with its keywords, quotes and backslashes as typed.
+        /// the title text with its keywords, quotes and backslashes as typed; the series the
+        /// collection form adds.
         /// </summary>
         [Fact]
         public void FormEditorsReturnTheValueTheirFormHolds()
@@ -255,6 +272,19 @@ namespace Dundas.Olap.Tests
             };
             Assert.Equal(title, DesignHost.Make<UITypeEditor>("ChartCommands.KeywordValueEditor").EditValue(grid, grid, title));
             Assert.NotEqual(textColor, keywordColor);
+
+            // the series collection form adds a series under a free name, in an area of the chart
+            Chart chart = series.Chart;
+            chart.Series.Add(new Series("Series2"));
+            grid = new DesignHost { Instance = chart, PropertyDescriptor = TypeDescriptor.GetProperties(chart)["Series"] };
+            grid.Dialog = form =>
+            {
+                Descendants(form).OfType<Button>().Single(b => b.Text == "Add").PerformClick();
+                Descendants(form).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                return DialogResult.OK;
+            };
+            DesignHost.Make<UITypeEditor>("ChartCommands.SeriesFactory").EditValue(grid, grid, chart.Series);
+            Assert.Equal(new[] { "Sales@Main", "Series2@Default", "Series3@Main" }, chart.Series.Cast<Series>().Select(s => s.Name + "@" + s.ChartArea));
         }
 
         static IEnumerable<Control> Descendants(Control parent)
