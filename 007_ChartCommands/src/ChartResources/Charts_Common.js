@@ -145,8 +145,16 @@ DundasOlap.fillList = function (element, items) {
 DundasOlap.updateControl = function (id, html) {
     var element = document.getElementById(id);
     if (!element) {
-        if (/^\s*<table/i.test(html)) DundasOlap.showMenu(html);
-        return;
+        // a control that renders only its child (the dimension browser its tree) is found by that child's id
+        var probe = document.createElement('div');
+        probe.innerHTML = html;
+        var root = probe.firstElementChild;
+        if (!root || !root.id || !document.getElementById(root.id)) {
+            if (/^\s*<table/i.test(html)) DundasOlap.showMenu(html);
+            return;
+        }
+        id = root.id;
+        element = document.getElementById(id);
     }
     if (/^\s*<(tagData|olapreport)\b/i.test(html)) {
         DundasOlap.fillList(element, html);

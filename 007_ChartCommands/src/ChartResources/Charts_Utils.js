@@ -30,9 +30,11 @@ function DimensionBrowserAddDropTarget(treeUniqueId, treeClientId, managerUnique
     Dundas.Olap.dropTargets.push({ uniqueId: treeUniqueId, clientId: treeClientId, managerId: managerUniqueId });
 }
 
-// Called after a callback has replaced a dimension browser's tree: the registrations of trees that are
-// no longer in the page are dropped.
+// Called after a callback has replaced a dimension browser's tree: the new tree, sent hidden, is shown and
+// the registrations of trees that are no longer in the page are dropped.
 Dundas.Olap.DimensionBrowserClientTreeConstructCallback = function (browserClientId) {
+    var tree = document.getElementById(browserClientId + '_Tree');
+    if (tree) tree.style.display = '';
     function present(list) {
         var kept = [];
         for (var i = 0; i < list.length; i++) if (document.getElementById(list[i].clientId)) kept.push(list[i]);
