@@ -165,6 +165,7 @@ DundasOlap.updateControl = function (id, html) {
     var fresh = DundasOlap.findElementById(holder, id);
     if (fresh) {
         element.parentNode.replaceChild(fresh, element);
+        DundasOlap.runInlineScripts(fresh);
         DundasOlap.runInlineScripts(holder);
     } else {
         element.innerHTML = html;

@@ -8,4 +8,7 @@ Function.prototype.InitControl = function (rowPadding, columnPadding, visible, w
     this.visible = visible == 'true';
     this.wordWrap = wordWrap == 'true';
     this.callback = this;
+    // the grid is sent hidden; it is shown once its client is set up (the function is named after the grid's id)
+    var grid = document.getElementById(this.name);
+    if (grid && this.visible) grid.style.visibility = 'visible';
 };

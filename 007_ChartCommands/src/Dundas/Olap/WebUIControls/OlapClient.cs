@@ -987,7 +987,7 @@ namespace Dundas.Olap.WebUIControls
             ApplyFont(this.olapReportList);
 
             OlapClientFrame panelTable0Row0Col0Frame0 = new OlapClientFrame();
-            AddControl(panelTable0Row0Col0Frame, StringDecoder.a("ᒬᒼᒵ"));
+            AddControl(panelTable0Row0Col0Frame0, StringDecoder.a("ᒬᒼᒵ"));
             panelTable0Row0Col0Frame0.Label = StringDecoder.a("ᒼᓎᓕᓎᓌᓝᓎᓍᒉᒬᓞᓋᓎ");
             panelTable0Row0Col0Frame0.Width = new Unit("100%");
             panelTable0Row0Col0Frame0.ID = this.cubeSelector.ID + StringDecoder.a("ᒯᓛᓊᓖᓎ");
@@ -1001,7 +1001,7 @@ namespace Dundas.Olap.WebUIControls
             ApplyFont(this.cubeSelector);
 
             OlapClientFrame panelTable0Row1Col0Frame0 = new OlapClientFrame();
-            AddControl(panelTable0Row0Col0Frame, StringDecoder.a("ᒭᒫᒵ"));
+            AddControl(panelTable0Row1Col0Frame0, StringDecoder.a("ᒭᒫᒵ"));
             panelTable0Row1Col0Frame0.BackColor = this.DimensionBrowserStyle.BackColor;
             panelTable0Row1Col0Frame0.Label = StringDecoder.a("ᒶᓎᓊᓜᓞᓛᓎᓜᒉᓊᓗᓍᒉᒭᓒᓖᓎᓗᓜᓒᓘᓗᓜ");
             panelTable0Row1Col0Frame0.Width = new Unit("100%");
@@ -1251,7 +1251,7 @@ namespace Dundas.Olap.WebUIControls
             container.Attributes[StringDecoder.a("ᓘᓗᓖᓘᓞᓜᓎᓘᓟᓎᓛ")] = StringDecoder.a("ᒭᓞᓗᓍᓊᓜᓈᒹᒹᒗᓋᓝᓗᒸᓟᓎᓛᒑᓝᓑᓒᓜᒕᓝᓛᓞᓎᒒᒤ");
             container.Attributes[StringDecoder.a("ᓘᓗᓖᓘᓞᓜᓎᓘᓞᓝ")] = StringDecoder.a("ᒭᓞᓗᓍᓊᓜᓈᒹᒹᒗᓋᓝᓗᒸᓟᓎᓛᒑᓝᓑᓒᓜᒕᓏᓊᓕᓜᓎᒒᒤ");
             container.Attributes[StringDecoder.a("ᓘᓗᓌᓕᓒᓌᓔ")] = 
-                OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓜᓠᒘ") + description, string.Empty);
+                OlapManager.GetCallbackEventReference(this, StringDecoder.a("ᓜᓠᒘ") + id, string.Empty);
             container.Style[StringDecoder.a("ᓠᓒᓍᓝᓑ")] = StringDecoder.a("ᒠᒙᓙᓡ");
             container.Style[StringDecoder.a("ᓕᓎᓏᓝ")] = (2 + 70 * placement).ToString() + StringDecoder.a("ᓙᓡ");
 
