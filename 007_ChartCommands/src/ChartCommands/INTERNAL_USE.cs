@@ -62,7 +62,7 @@ namespace ChartCommands
         /// <param name="data">Image data.</param>
         void Dundas.Olap.WebUIControls.ChartHttpHandler.IImageHandler.Store(Dundas.Olap.WebUIControls.ChartHttpHandler.StorageSettings settings, string key, byte[] data)
         {
-            if (settings.StorageType == Dundas.Olap.WebUIControls.ChartHttpHandler.StorageType.Session)
+            if (settings.StorageType == Dundas.Olap.WebUIControls.ChartHttpHandler.StorageType.Memory)
             {
                 // Waits at most 10000 ms and throws ApplicationException on timeout; the acquire
                 // sits before try, so a failed wait never reaches the release in finally.
@@ -104,7 +104,7 @@ namespace ChartCommands
             // value on that path as well.
             data = new byte[0];
 
-            if (settings.StorageType == Dundas.Olap.WebUIControls.ChartHttpHandler.StorageType.Session)
+            if (settings.StorageType == Dundas.Olap.WebUIControls.ChartHttpHandler.StorageType.Memory)
             {
                 rwLock.AcquireReaderLock(10000);
                 try
@@ -152,7 +152,7 @@ namespace ChartCommands
         /// <param name="key">Unique key of data.</param>
         void Dundas.Olap.WebUIControls.ChartHttpHandler.IImageHandler.Remove(Dundas.Olap.WebUIControls.ChartHttpHandler.StorageSettings settings, string key)
         {
-            if (settings.StorageType == Dundas.Olap.WebUIControls.ChartHttpHandler.StorageType.Session)
+            if (settings.StorageType == Dundas.Olap.WebUIControls.ChartHttpHandler.StorageType.Memory)
             {
                 rwLock.AcquireWriterLock(10000);
                 try
@@ -182,7 +182,7 @@ namespace ChartCommands
         /// </summary>
         bool Dundas.Olap.WebUIControls.ChartHttpHandler.IImageHandler.Exists(Dundas.Olap.WebUIControls.ChartHttpHandler.StorageSettings settings, string key)
         {
-            if (settings.StorageType == Dundas.Olap.WebUIControls.ChartHttpHandler.StorageType.Session)
+            if (settings.StorageType == Dundas.Olap.WebUIControls.ChartHttpHandler.StorageType.Memory)
             {
                 rwLock.AcquireReaderLock(10000);
                 try
@@ -276,9 +276,10 @@ namespace ChartCommands
 
             _currentNode = _items.First;
 
-            // Back-dating by the lifetime plus one second makes this slot count as expired, so the
-            // first NextKey reuses index 0 instead of appending a second slot.
-            _currentNode.Value.LastAccess = DateTime.Now - _itemLifeTime - TimeSpan.FromSeconds(1);
+            // Dating the slot at the earliest time makes it count as expired for any finite lifetime,
+            // so the first NextKey reuses index 0 instead of appending a second slot; with no
+            // timeout (-1, the largest lifetime) no slot ever expires.
+            _currentNode.Value.LastAccess = DateTime.MinValue;
         }
         
         /// <summary>

@@ -385,13 +385,13 @@ namespace Dundas.Olap.Manager
             StringBuilder sb = new StringBuilder();
             sb.Append("var clientWindowName=null;");
             sb.Append(Environment.NewLine);
-            sb.Append(String.Format("window.deny_reload_parent_wnd={0};", message));
+            sb.Append(String.Format("window.deny_reload_parent_wnd='{0}';", message));
             sb.Append(Environment.NewLine);
             sb.Append("window.deny_reload_source_wnd='';");
             sb.Append(Environment.NewLine);
             sb.Append("window.deny_reload_warning_message='This page has waited too long to receive a response from the server. The server might be busy, or have stopped responding. Please wait for content to appear before interacting with this page.';");
             sb.Append(Environment.NewLine);
-            sb.Append("}");
+            sb.Append("if (window.deny_reload_bodyLoadedError)");
             sb.Append(Environment.NewLine);
             sb.Append("window.deny_reload_bodyLoadedError();");
             sb.Append(Environment.NewLine);

@@ -1985,8 +1985,6 @@ namespace Dundas.Olap.WebUIControls
 		{
 			Memory = 0,
 			File = 1,
-			// The in-process table of the default handler, which memory storage uses.
-			Session = Memory,
 		}
 
 		#endregion
