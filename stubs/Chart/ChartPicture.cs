@@ -379,7 +379,9 @@ namespace Dundas.Olap.WebUIControls
             using (Brush back = new SolidBrush(legend.BackColor.IsEmpty ? Color.White : legend.BackColor)) gr.FillRectangle(back, ar);
             if (!legend.BorderColor.IsEmpty) using (Pen p = new Pen(legend.BorderColor)) gr.DrawRectangle(p, ar.X, ar.Y, ar.Width, ar.Height);
             float x = ar.X + 4, y = ar.Y + 3;
+            // a name longer than the legend is cut at its edge rather than wrapped out of its line
             using (Brush text = new SolidBrush(legend.FontColor))
+            using (StringFormat cut = new StringFormat { Trimming = StringTrimming.EllipsisCharacter, FormatFlags = StringFormatFlags.NoWrap })
             {
                 foreach (LegendItem item in items)
                 {
@@ -387,7 +389,7 @@ namespace Dundas.Olap.WebUIControls
                     using (Brush mb = new SolidBrush(item.Color)) gr.FillRectangle(mb, marker);
                     gr.DrawRectangle(Pens.Gray, marker.X, marker.Y, marker.Width, marker.Height);
                     float textW = horizontal ? gr.MeasureString(item.Name, font).Width + 2 : ar.Right - marker.Right - 6;
-                    gr.DrawString(item.Name, font, text, new RectangleF(marker.Right + 4, y, textW, lineH));
+                    gr.DrawString(item.Name, font, text, new RectangleF(marker.Right + 4, y, textW, lineH), cut);
                     if (horizontal) x = marker.Right + 4 + textW + 6; else y += lineH;
                 }
             }
