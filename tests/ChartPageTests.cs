@@ -21,7 +21,7 @@ namespace Dundas.Olap.Tests
         {
             var fields = Regex.Matches(page, "<input[^>]*type=\"hidden\"[^>]*>").Cast<Match>()
                 .Select(m => new { n = Regex.Match(m.Value, "name=\"([^\"]*)\""), v = Regex.Match(m.Value, "value=\"([^\"]*)\"") })
-                .Where(f => f.n.Success)
+                .Where(f => f.n.Success && !("&" + extra).Contains("&" + f.n.Groups[1].Value + "="))
                 .Select(f => f.n.Groups[1].Value + "=" + HttpUtility.UrlEncode(HttpUtility.HtmlDecode(f.v.Success ? f.v.Groups[1].Value : "")));
             return string.Join("&", fields) + "&" + extra;
         }
@@ -81,6 +81,29 @@ namespace Dundas.Olap.Tests
             Assert.NotEqual(before, noLegend);
             Assert.NotEqual(noLegend, line);
             Assert.NotEqual(line, berry);
+        }
+
+        [Fact]
+        public void SaveImageSendsAPngAttachmentAndPreviewDoesNotPrint()
+        {
+            Open();
+            var request = (HttpWebRequest)WebRequest.Create(site.BaseUrl + "Default.aspx");
+            request.CookieContainer = cookies;
+            request.Method = "POST";
+            request.ContentType = "application/x-www-form-urlencoded";
+            using (var writer = new StreamWriter(request.GetRequestStream()))
+                writer.Write(Form("__EVENTTARGET=OlapClient1ChartToolbar&__EVENTARGUMENT=OlapClient1Chart%2FSaveImage"));
+            using (var response = (HttpWebResponse)request.GetResponse())
+            {
+                Assert.Equal("image/png", response.ContentType);
+                Assert.Contains("attachment", response.Headers["Content-Disposition"]);
+                Assert.Equal(0x89, response.GetResponseStream().ReadByte());
+            }
+            string print = site.Send("Default.aspx", Form("__EVENTTARGET=OlapClient1ChartToolbar&__EVENTARGUMENT=OlapClient1Chart%2FPrint"), cookies);
+            string preview = site.Send("Default.aspx", Form("__EVENTTARGET=OlapClient1ChartToolbar&__EVENTARGUMENT=OlapClient1Chart%2FPrintPreview"), cookies);
+            Assert.Contains("<img", preview);
+            Assert.DoesNotContain("<script", preview);
+            Assert.Contains("<script", print);
         }
     }
 }
