@@ -100,23 +100,28 @@ namespace Dundas.Olap.Tests
         [Fact]
         public void MembersDialogKeepsTheCheckedMembersOnly()
         {
-            string dialog = Click(page, "Columns1||->onclick>0");
+            string dialog = Click(page, "Columns1||->onclick<dim_imgBtn_PropsButton0");
             Match[] boxes = Regex.Matches(dialog, "name=\"(OlapManager1_dialog\\$Treeview\\$\\d+)\" checked=\"checked\" value=\"([^\"]*)\"").Cast<Match>().ToArray();
             Assert.True(boxes.Length > 1);
             string reply = Click(dialog, "OkButton", boxes[1].Groups[1].Value, null);
             Assert.Contains("topDialog", reply);
-            string again = Click(page, "Columns1||->onclick>0");
+            string again = Click(page, "Columns1||->onclick<dim_imgBtn_PropsButton0");
             Assert.Single(Regex.Matches(again, "checked=\"checked\""));
         }
 
         [Fact]
         public void AddDimensionDialogPutsTheChosenDimensionOnTheAxis()
         {
-            string dialog = Click(page, "Rows1||->onclick<dim_imgBtn_PropsButton0");
-            dialog = Click(dialog, "ax/and;0");
+            string dialog = Click(Menu("Rows1"), "ax/and;0");
             string reply = Click(dialog, "BtnOK", Dlg + "CubeDimensionBrowser_Tree_SelectedNode", "[Product]");
             Assert.Contains("topDialog", reply);
             Assert.Contains("Product", Regex.Match(reply, "<OlapControl id=Rows1>.*?</OlapControl>", RegexOptions.Singleline).Value);
+        }
+
+        /// <summary>The menu of the first dimension button of an axis builder, asked for as the page script does on a click.</summary>
+        string Menu(string axis)
+        {
+            return Click(HttpUtility.HtmlDecode(page).Replace("onclick<dim_imgBtn_PropsButton0<" + axis + "_0", "popup/0"), axis + "||->popup/0");
         }
 
         /// <summary>The menu item of a reply whose action ends as given.</summary>
@@ -128,10 +133,10 @@ namespace Dundas.Olap.Tests
         [Fact]
         public void AxisAndGridHeaderMenusDrillFilterAndRemove()
         {
-            string menu = Click(page, "Columns1||->onclick<dim_imgBtn_PropsButton0");
+            string menu = Menu("Columns1");
             Assert.Contains("Columns1Menu", menu);
             Assert.Equal(8, Regex.Matches(Grid(Click(menu, Item(menu, "dd;0"))), "Q\\d 20\\d\\d").Count);
-            menu = Click(page, "Columns1||->onclick<dim_imgBtn_PropsButton0");
+            menu = Menu("Columns1");
             Assert.Empty(Regex.Matches(Grid(Click(menu, Item(menu, "du;0"))), "Q\\d 20\\d\\d"));
             Assert.Contains("dialogText|", Click(menu, Item(menu, "sf;0")));
 
@@ -173,10 +178,10 @@ namespace Dundas.Olap.Tests
         [Fact]
         public void RevertReturnsToTheLastSavedReport()
         {
-            string menu = Click(page, "Columns1||->onclick<dim_imgBtn_PropsButton0");
+            string menu = Menu("Columns1");
             Click(menu, Item(menu, "dd;0"));
             Click(page, "Toolbar_Save");
-            menu = Click(page, "Columns1||->onclick<dim_imgBtn_PropsButton0");
+            menu = Menu("Columns1");
             Assert.Empty(Regex.Matches(Grid(Click(menu, Item(menu, "rd;0"))), "20\\d\\d"));
             Assert.Equal(8, Regex.Matches(Grid(Click(page, "Toolbar_Revert")), "Q\\d 20\\d\\d").Count);
         }

@@ -1252,14 +1252,10 @@ namespace Dundas.Olap.WebUIControls
                     }
                     OlapManager.OnDataAxisDimensionsChanged(AxisType, false);
                 }
-                // The dimension buttons: the properties button opens the dimension's menu, the button the dialog of its members.
+                // The properties button of a dimension button opens the dialog of the dimension's members.
                 else if (eventArgument.StartsWith("onclick<dim_imgBtn_PropsButton"))
                 {
-                    AxisBuilder_ShowPopupMenu(int.Parse(eventArgument.Substring(30).Split('<')[0]));
-                }
-                else if (eventArgument.StartsWith("onclick>"))
-                {
-                    OlapManager.ExecuteEditDimensionDialog(int.Parse(eventArgument.Substring(8)), AxisType);
+                    OlapManager.ExecuteEditDimensionDialog(int.Parse(eventArgument.Substring(30).Split('<')[0]), AxisType);
                 }
                 else if (eventArgument.StartsWith(StringDecoder.a("ᓙᓘᓙᓞᓙᒘ")))
                 {

@@ -89,7 +89,7 @@ namespace Dundas.Olap.WebUIControls.Pages
 
                 if (fromList == null || fromList == OlapManager.CurrentOlapReport)
                 {
-                    OlapManager.CurrentOlapReport.Name = TextBox1.Text;
+                    OlapManager.RenameCurrentReport(TextBox1.Text);
 
                     string formName = Regex.Replace(
                         Request[ClientScripts.StringDecoder.Decode("ᓖᓗᓐ")] ?? string.Empty,

@@ -179,7 +179,7 @@ namespace Dundas.Olap.WebUIControls.Pages
                     m_memberSortingAndFiltering.FilterMeasure = string.Empty;
 
                 this.m_memberSortingAndFiltering.FilterCondition =
-                    (FilterCondition)(this.comboBoxFilterCondition.SelectedIndex + 1);
+                    (FilterCondition)Enum.Parse(typeof(FilterCondition), this.comboBoxFilterCondition.SelectedItem.Value);
                 try
                 {
                     this.m_memberSortingAndFiltering.FilterValue =
@@ -261,9 +261,9 @@ namespace Dundas.Olap.WebUIControls.Pages
             {
                 foreach (Measure measure in OlapManager.GetDataSchema().Measures)
                 {
-                    comboBoxTopBottomFilterMeasure.Items.Add(measure.Name);
-                    comboBoxFilterMeasure.Items.Add(measure.Name);
-                    comboBoxSortingMeasure.Items.Add(measure.Name);
+                    comboBoxTopBottomFilterMeasure.Items.Add(new ListItem(measure.Name, measure.UniqueName));
+                    comboBoxFilterMeasure.Items.Add(new ListItem(measure.Name, measure.UniqueName));
+                    comboBoxSortingMeasure.Items.Add(new ListItem(measure.Name, measure.UniqueName));
                 }
             }
 
@@ -311,8 +311,8 @@ namespace Dundas.Olap.WebUIControls.Pages
                 else
                     this.comboBoxFilterMeasure.SelectedIndex = 0;
 
-                this.comboBoxFilterCondition.SelectedIndex =
-                    (int)this.m_memberSortingAndFiltering.FilterCondition - 1;
+                this.SelectListItem(this.comboBoxFilterCondition,
+                    this.m_memberSortingAndFiltering.FilterCondition.ToString());
 
                 this.textBoxFilterValue.Text =
                     this.m_memberSortingAndFiltering.FilterValue.ToString();
