@@ -316,7 +316,7 @@ namespace ChartCommands{
                             list.Add(s);
                         }
 
-                        list.Add("(none)");
+                        if (!list.Contains("(none)")) list.Add("(none)");
                     }
                 }
             }
