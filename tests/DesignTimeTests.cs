@@ -87,6 +87,23 @@ namespace Dundas.Olap.Tests
                 Assert.Equal(expected, texts[0]);
             Assert.Equal(texts[0], texts[1]);
         }
+        /// <summary>Each control names the page designer that keeps its links and shows it.</summary>
+        [Theory]
+        [InlineData(typeof(Chart), "Dundas.Charting.WebControl.Design.DundasChartDesigner")]
+        [InlineData(typeof(OlapChart), "ChartCommands.OlapManagerLinkDesigner")]
+        [InlineData(typeof(ChartToolbar), "ChartCommands.OlapChartDesigner")]
+        [InlineData(typeof(OlapGrid), "ChartCommands.OlapManagerSiteDesigner")]
+        [InlineData(typeof(OlapChartToolbar), "ChartCommands.OlapChartSiteDesigner")]
+        [InlineData(typeof(OlapManager), "ManagerSupport.OlapManagerDesigner")]
+        [InlineData(typeof(OlapClient), "ChartCommands.OlapClientDesigner")]
+        public void ControlNamesItsPageDesigner(Type control, string designerName)
+        {
+            DesignerAttribute attribute = (DesignerAttribute)TypeDescriptor.GetAttributes(control)[typeof(DesignerAttribute)];
+            Type designer = Type.GetType(attribute.DesignerTypeName, true);
+            Assert.Equal(designerName, designer.FullName);
+            Assert.True(typeof(System.Web.UI.Design.ControlDesigner).IsAssignableFrom(designer));
+        }
+
         static string[] StandardValues(string converterName, DesignHost grid)
         {
             return DesignHost.Make<TypeConverter>(converterName).GetStandardValues(grid).Cast<object>().Select(Convert.ToString).ToArray();
