@@ -103,6 +103,24 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void PieChartsGetAnAreaPerSeriesAndALegendOfTheCategoriesInTheirSliceColours()
+        {
+            OlapManager manager = OlapManagerTests.NewManager();
+            manager.AddAxisDimensionDescriptor(DataAxisType.Series, new DimensionDescriptor("Product"));
+            var chart = new OlapChart { OlapManager = manager };
+            chart.OlapDataBind(manager.GetCurrentData());
+            foreach (Series series in chart.Series) series.ChartType = "Pie";
+
+            chart.OlapDataBind(manager.GetCurrentData());
+            chart.Save(new MemoryStream());
+
+            Assert.Equal(new[] { 2, 2 }, new[] { chart.ChartAreas.Count, chart.Series.Cast<Series>().Select(s => s.ChartArea).Distinct().Count() });
+            Color[] slices = chart.Series[0].Points.Cast<DataPoint>().Select(p => p.Color).ToArray();
+            Assert.Equal(slices, chart.Legend.CustomItems.Cast<LegendItem>().Select(i => i.Color));
+            Assert.Equal(slices.Length, slices.Distinct().Count());
+        }
+
+        [Fact]
         public void ChartImageDrawsTheChartAtTheGivenResolution()
         {
             OlapManager manager = OlapManagerTests.NewManager();

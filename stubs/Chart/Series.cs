@@ -340,9 +340,11 @@ namespace Dundas.Olap.WebUIControls
             points.bzc.Sort(new DataPointComparer(this, order, sortBy));
         }
 
-        /// <summary>Keeps a copy of the points, so the legend can list them after the points change.</summary>
+        /// <summary>Gives the points the palette colours the accumulative types draw them in and keeps a copy, so the
+        /// legend can list them in those colours after the points change.</summary>
         public void BackupPointsforCustomLegends()
         {
+            a(null, true);
             legendPoints = new List<DataPoint>();
             foreach (DataPoint p in points) legendPoints.Add(p.Clone());
         }
