@@ -494,7 +494,7 @@ namespace Dundas.Olap.WebUIControls
                 {
                     foreach (Dimension dimension in cds.Dimensions)
                     {
-                        if (dimension.Visible == true)
+                        if (dimension.DimensionType != DimensionType.Measure && dimension.Visible == true)
                         {
                             OlapTreeNode dimNode = _olapTree.Nodes.Add(dimension.ToString(), dimension.UniqueName);
                             dimNode.ImageUrl = this.GetResourceUrl(@"dimension.gif");
@@ -546,7 +546,7 @@ namespace Dundas.Olap.WebUIControls
                 {
                     foreach (Dimension dimension in cds.Dimensions)
                     {
-                        if (dimension.Visible == true)
+                        if (dimension.DimensionType != DimensionType.Measure && dimension.Visible == true)
                         {
                             // node for a dimension
                             OlapTreeNode dimNode = _olapTree.Nodes.Add(dimension.ToString(), dimension.UniqueName);

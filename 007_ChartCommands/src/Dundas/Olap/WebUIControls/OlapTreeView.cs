@@ -985,7 +985,7 @@ namespace Dundas.Olap.WebUIControls
                     }
                     else
                     {
-                        collection = Nodes;
+                        collection = node.Nodes;
                         if (sangdrequest[0].Equals("s"))
                         {
                             int pageIndex = Int32.Parse(sangdrequest[3]);
