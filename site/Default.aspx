@@ -1,6 +1,10 @@
 <%@ Page Language="C#" %>
 <%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.Data.AdomdNet" TagPrefix="dos" %>
 <%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.WebUIControls" TagPrefix="dos" %>
+<script runat="server">
+    // A small page size, so that the pagers of the axes page through the sample cube's members.
+    protected void Page_Init(object sender, EventArgs e) { OlapClient1.OlapManager.CellSetPaging.PageSize = 4; }
+</script>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>OLAP reporting</title></head>

@@ -1453,7 +1453,7 @@ Dundas.olap[""{0}""].init();
 
                 currentPageNumber = page;
             }
-            this.invalidatedPageSizeFromPaging = false;
+            this.invalidatedPageSizeFromPaging = true;
             if ( OlapManager != null )
             {
                 OlapManager.CurrentOlapReport.ControlStateBag[ this.ID ] = CreateStateString();

@@ -146,6 +146,8 @@ $OlapPager.prototype.init = function () {
     window['pagePrev' + id] = function () { self.go(self.currentPageNumber - 1); };
     window['pageNext' + id] = function () { self.go(self.currentPageNumber + 1); };
     if (!element) return;
+    element.style.width = '';
+    element.parentNode.style.width = '';
     var prev = document.getElementById(id + '_imgPrev'), next = document.getElementById(id + '_imgNext');
     var hasPrev = this.currentPageNumber > 0, hasNext = this.currentPageNumber < this.currentNumberOfPages - 1;
     if (prev) { prev.src = hasPrev ? this.pagerPreviousImageUrl : this.pagerDisabledPreviousImageUrl; prev.onclick = hasPrev ? window['pagePrev' + id] : null; prev.style.cursor = hasPrev ? 'pointer' : ''; prev.title = 'Previous page'; }
