@@ -322,7 +322,8 @@ namespace OlapServer
         public IList<KeyValuePair<string, object>> GetProperties()
         {
             return Props.Of("SET_NAME", Name, "SET_CAPTION", Caption, "DESCRIPTION", Description, "EXPRESSION", Expression,
-                "DIMENSIONS", Dimensions, "SET_DISPLAY_FOLDER", DisplayFolder ?? string.Empty, "SCOPE", 1);
+                "DIMENSIONS", Dimensions, "SET_DISPLAY_FOLDER", DisplayFolder ?? string.Empty, "SCOPE", 1,
+                "MDSCHEMA_CAPTION", Caption, "MDSCHEMA_HIERARCHIES", Dimensions);
         }
     }
 

@@ -30,7 +30,7 @@ DundasTree.prepare = function (clientID, uniqueID) {
         var s = spans[i];
         if (s.style.textDecoration == 'underline' && /\u00a0\(\w\)$/.test(s.textContent)) {
             var row = DundasTree.rowOf(s);
-            if (row) row.olapValue = s.textContent.replace(/\u00a0\(\w\)$/, '');
+            if (row) row.olapValue = s.textContent.replace(/\u00a0\(\w\)$/, '').replace(/\u00a0/g, ' ');
             s.style.display = 'none';
         }
     }
