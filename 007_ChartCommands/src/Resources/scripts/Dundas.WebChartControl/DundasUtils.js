@@ -120,9 +120,10 @@ document.addEventListener('mouseup', function (event) {
     if (hit && hit.target.canAccept(drag)) hit.target.drop(drag, hit.target, hit.position);
 }, false);
 
-// A click (no drag) on a dimension button asks its axis builder for the button's menu.
+// A click (no drag) on a dimension button, other than on its properties part, asks its axis builder for the button's menu.
 document.addEventListener('click', function (event) {
     var element = DundasDrag.dropped ? null : event.target;
+    for (var e = element; e; e = e.parentNode) if (/PropsButton/.test(e.getAttribute && e.getAttribute('onclick') || '')) return;
     while (element && !(element.id && /_\d+$/.test(element.id) && DundasDrag.sources[element.id.substring(0, element.id.lastIndexOf('_'))])) element = element.parentNode;
     if (!element) return;
     var axisID = element.id.substring(0, element.id.lastIndexOf('_')), source = DundasDrag.sources[axisID];
