@@ -18,7 +18,9 @@ namespace Dundas.Olap.WebUIControls
     public class Annotation
     {
         internal AnnotationCollection owner;
-        public Chart Chart { get; set; }
+        private Chart chart;
+        /// <summary>The chart whose annotations collection holds the annotation, unless set.</summary>
+        public Chart Chart { get { return chart ?? (owner != null ? owner.chart : null); } set { chart = value; } }
         public string Name { get; set; } = "";
         public string ToolTip { get; set; } = "";
         public DataPoint AnchorDataPoint { get; set; }
@@ -52,6 +54,7 @@ namespace Dundas.Olap.WebUIControls
     public class AnnotationCollection : CollectionBase, IEnumerable<Annotation>
     {
         public Annotation this[int index] { get { return (Annotation)List[index]; } set { List[index] = value; } }
+        internal Chart chart;
         public int Add(Annotation annotation) { annotation.owner = this; return List.Add(annotation); }
         public void Insert(int index, Annotation annotation) { annotation.owner = this; List.Insert(index, annotation); }
         public void Remove(Annotation annotation) { List.Remove(annotation); }

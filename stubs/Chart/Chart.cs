@@ -41,7 +41,7 @@ namespace Dundas.Olap.WebUIControls
             Titles = new TitleCollection();
             Legends = new LegendCollection();
             Legends.Add(new Legend("Default"));
-            Annotations = new AnnotationCollection();
+            Annotations = new AnnotationCollection { chart = this };
             Images = new NamedImagesCollection(this);
             MapAreas = new MapAreasCollection();
             Serializer = new ChartSerializer(this);
