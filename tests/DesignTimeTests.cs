@@ -263,8 +263,8 @@ namespace Dundas.Olap.Tests
 
         /// <summary>
         /// The form editors return what their form holds on OK: the format picked in the list;
-        /// the title text with its keywords, quotes and backslashes as typed; the series the
-        /// collection form adds.
+        /// the title text with its keywords, quotes and backslashes as typed; the series, point and
+        /// annotation the collection forms add.
         /// </summary>
         [Fact]
         public void FormEditorsReturnTheValueTheirFormHolds()
@@ -290,18 +290,26 @@ namespace Dundas.Olap.Tests
             Assert.Equal(title, DesignHost.Make<UITypeEditor>("ChartCommands.KeywordValueEditor").EditValue(grid, grid, title));
             Assert.NotEqual(textColor, keywordColor);
 
-            // the series collection form adds a series under a free name, in an area of the chart
+            // the collection forms add an item of the chart: a series under a free name in an
+            // area of the chart, a point of the series, an annotation
             Chart chart = series.Chart;
             chart.Series.Add(new Series("Series2"));
-            grid = new DesignHost { Instance = chart, PropertyDescriptor = TypeDescriptor.GetProperties(chart)["Series"] };
-            grid.Dialog = form =>
+            Func<Form, DialogResult> add = form =>
             {
                 Descendants(form).OfType<Button>().Single(b => b.Text == "Add").PerformClick();
                 Descendants(form).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
                 return DialogResult.OK;
             };
-            DesignHost.Make<UITypeEditor>("ChartCommands.SeriesFactory").EditValue(grid, grid, chart.Series);
+            foreach (object[] edit in new[] { new object[] { "ChartCommands.SeriesFactory", chart, "Series", chart.Series },
+                new object[] { "ChartCommands.DataPointCollectionEditor", series, "Points", series.Points },
+                new object[] { "ChartCommands.AnnotationCollectionEditor", chart, "Annotations", chart.Annotations } })
+            {
+                grid = new DesignHost { Instance = edit[1], PropertyDescriptor = TypeDescriptor.GetProperties(edit[1])[(string)edit[2]], Dialog = add };
+                DesignHost.Make<UITypeEditor>((string)edit[0]).EditValue(grid, grid, edit[3]);
+            }
             Assert.Equal(new[] { "Sales@Main", "Series2@Default", "Series3@Main" }, chart.Series.Cast<Series>().Select(s => s.Name + "@" + s.ChartArea));
+            Assert.Same(series, series.Points[1].Series);
+            Assert.Same(chart, chart.Annotations[0].Chart);
         }
 
         static IEnumerable<Control> Descendants(Control parent)
