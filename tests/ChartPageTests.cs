@@ -71,7 +71,7 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
-        public void ToolbarHidesTheLegendAndChangesTypeAndPalette()
+        public void ToolbarHidesTheLegendChangesTypeAndPaletteAndBuildsThePropertyPages()
         {
             byte[] before = Image(Open());
             string reply = Toolbar("ToggleLegend");
@@ -81,6 +81,7 @@ namespace Dundas.Olap.Tests
             Assert.NotEqual(before, noLegend);
             Assert.NotEqual(noLegend, line);
             Assert.NotEqual(line, berry);
+            Assert.StartsWith("0|", Toolbar("Properties"));
         }
 
         [Fact]

@@ -67,6 +67,9 @@ namespace Dundas.Charting.WebControl.ChartTypes
         public IChartType GetChartType(string name)
         {
             IChartType t = (IChartType)types[name ?? ""];
+            if (t == null)
+                foreach (SeriesChartType known in Enum.GetValues(typeof(SeriesChartType)))
+                    if (string.Equals(Series.GetChartType(known), name, StringComparison.OrdinalIgnoreCase)) { t = new UndrawnChartType(name); break; }
             if (t == null) throw new ArgumentException("Chart type '" + name + "' is not registered.");
             return t;
         }
@@ -187,6 +190,19 @@ namespace Dundas.Charting.WebControl.ChartTypes
     {
         public override string Name { get { return "Bar"; } }
         public override bool SwitchValueAxes { get { return true; } }
+    }
+
+    /// <summary>A chart type known by name that the stand-in does not draw: drawing it fails, so a chart switched to it is rolled back.</summary>
+    internal class UndrawnChartType : PlainChartType
+    {
+        private readonly string name;
+        public UndrawnChartType(string name) { this.name = name; }
+        public override string Name { get { return name; } }
+        public override bool SwitchValueAxes { get { return name.IndexOf("Bar", StringComparison.Ordinal) >= 0; } }
+        public override void Paint(ChartGraphics graph, CommonElements common, ChartArea area, Series seriesToDraw)
+        {
+            throw new NotSupportedException("The " + name + " chart type is not drawn.");
+        }
     }
 
     internal class PlainAreaChartType : ChartTypeBase2

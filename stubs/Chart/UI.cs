@@ -51,7 +51,9 @@ namespace Dundas.Olap.WebUIControls
         public bool AjaxEnabled { get; set; } = true;
         // set while a command runs, so commands do not re-enter
         public bool _commandingControl { get; set; }
-        public static Dundas.Olap.Manager.LocalizationManager localizationmanager { get; set; }
+        private static Dundas.Olap.Manager.LocalizationManager localization;
+        /// <summary>Translations of the dialogs' texts; one without a localization file (texts by their keys) until one is set.</summary>
+        public static Dundas.Olap.Manager.LocalizationManager localizationmanager { get { return localization ?? (localization = new Dundas.Olap.Manager.LocalizationManager()); } set { localization = value; } }
 
         ChartCommands.ChartElement ChartCommands.ChartElement.Parent { get; set; }
         ChartPicture ChartCommands.ChartElement.Chart { get { return Chart == null ? null : Chart.atv; } set { } }

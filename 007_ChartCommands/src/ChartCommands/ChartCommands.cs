@@ -180,7 +180,7 @@ namespace ChartCommands
 
             foreach(string chartAreaName in chartAreas)
             {
-                ArrayList seriesNames = ((ChartAreaAxes)chart.ChartAreas[chartAreaName]).Axes;
+                ArrayList seriesNames = chart.ChartAreas[chartAreaName].GetSeriesNames();
                 foreach(string seriesName in seriesNames)
                 {
                     Series s = chart.Series[seriesName];

@@ -61,7 +61,7 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.DockLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "DockLabel");
                 this.ColorPicker = PageParts.Add(this.OptionsPanel, new ChartCommands.ColorEditor(), "ColorPicker");
                 this.ChartTypeLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ChartTypeLabel");
-                this.FontEditor = PageParts.Add(this.OptionsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor(), "FontEditor");
+                this.FontEditor = PageParts.Add(this.OptionsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "FontEditor");
                 this.AppearanceStateField = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.HiddenField(), "AppearanceStateField");
             }
             base.FrameworkInitialize();
@@ -157,7 +157,7 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.FontColorLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FontColorLabel");
                 this.FontColorEditor = PageParts.Add(this.SettingsPanel, new ColorEditor(), "FontColorEditor");
                 this.FontLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FontLabel");
-                this.FontEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor(), "FontEditor");
+                this.FontEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "FontEditor");
                 this.LabelFormatTable = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTable(), "LabelFormatTable");
                 this.LabelFormatLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "LabelFormatLabel");
                 this.LabelFormatList = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.DropDownList(), "LabelFormatList");
@@ -214,6 +214,9 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.GridTable = PageParts.Add(this.TitlePanel, new System.Web.UI.HtmlControls.HtmlTable(), "GridTable");
                 this.LabelFormatLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "LabelFormatLabel");
                 this.LabelFormatList = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.DropDownList(), "LabelFormatList");
+                // number formats of a value axis; the page puts "Standard" first and re-fills the list for date axes
+                foreach (string format in new[] { "Number|N", "Currency|C", "Percent|P", "Scientific|E", "Fixed|F", "General|G" })
+                    this.LabelFormatList.Items.Add(new ListItem(format.Split('|')[0], format.Split('|')[1]));
                 this.LabelDigitsEditor = PageParts.Add(this.TitlePanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "LabelDigitsEditor");
                 this.LabelTable = PageParts.Add(this.TitlePanel, new System.Web.UI.HtmlControls.HtmlTable(), "LabelTable");
                 this.TitleTextLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleTextLabel");
@@ -223,7 +226,7 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.LabelStyleLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "LabelStyleLabel");
                 this.TitleColorPicker = PageParts.Add(this.TitlePanel, new ColorEditor(), "TitleColorPicker");
                 this.TitleFontCaption = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleFontCaption");
-                this.TitleFontEditor = PageParts.Add(this.TitlePanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor(), "TitleFontEditor");
+                this.TitleFontEditor = PageParts.Add(this.TitlePanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "TitleFontEditor");
             }
             base.FrameworkInitialize();
         }
@@ -318,7 +321,7 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.borderWidthEditor = PageParts.Add(this.FormatPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "borderWidthEditor");
                 this.labelGroup = PageParts.Add(this.FormatPanel, new System.Web.UI.HtmlControls.HtmlGenericControl("div"), "labelGroup");
                 this.labelBackColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), "labelBackColorPopup");
-                this.dlgFont = PageParts.Add(this.FormatPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor(), "dlgFont");
+                this.dlgFont = PageParts.Add(this.FormatPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "dlgFont");
                 this.chkShowEndLabels = PageParts.Add(this.FormatPanel, new System.Web.UI.WebControls.CheckBox(), "chkShowEndLabels");
             }
             base.FrameworkInitialize();
