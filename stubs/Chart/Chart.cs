@@ -92,8 +92,14 @@ namespace Dundas.Olap.WebUIControls
         public int BorderLineWidth { get; set; } = 1;
         public ChartDashStyle BorderLineStyle { get; set; } = ChartDashStyle.NotSet;
         public AntiAliasing AntiAliasing { get { return atv.AntiAliasing; } set { atv.AntiAliasing = value; } }
-        public override Unit Width { get { return width; } set { width = value; atv.Width = (int)value.Value; } }
-        public override Unit Height { get { return height; } set { height = value; atv.Height = (int)value.Value; } }
+        // the picture needs a size of at least one pixel each way (a bitmap of no size cannot be made)
+        public override Unit Width { get { return width; } set { width = Positive(value); atv.Width = (int)value.Value; } }
+        public override Unit Height { get { return height; } set { height = Positive(value); atv.Height = (int)value.Value; } }
+        private static Unit Positive(Unit size)
+        {
+            if (size.Value < 1) throw new ArgumentOutOfRangeException("value", "The chart size must be at least one pixel.");
+            return size;
+        }
         public string ImageUrl { get; set; } = "~/ChartPic_#SEQ(300,3)";
         public ChartImageType ImageType { get { return atv.ImageType; } set { atv.ImageType = value; } }
         public string ChartAppearance { get; set; } = "";
