@@ -289,3 +289,66 @@ DundasOlap.showMenu = function (html) {
 var ChartToolbar = window.ChartToolbar || {};
 ChartToolbar.tbOverMnu = function (cell) { cell.style.backgroundColor = '#d8e0ec'; };
 ChartToolbar.tbOutMnu = function (cell) { cell.style.backgroundColor = ''; };
+
+// The framed pages (the axis menu, the sort and filter page, the rename prompt) run in a frame of the page
+// they serve and reach it through these functions; their address carries the manager (mng), the target
+// control (tg) and the session key (key).
+DundasOlap.query = function (name) {
+    var match = new RegExp('[?&]' + name + '=([^&]*)').exec(window.location.search);
+    return match ? decodeURIComponent(match[1].replace(/\+/g, ' ')) : '';
+};
+
+DundasOlap.host = function () {
+    return window.parent !== window && window.parent.DundasOlap ? window.parent : null;
+};
+
+// In the served page: hides the frame of the given window; a frame closed with OK has changed the report,
+// so the manager's controls are drawn again.
+DundasOlap.closeFrame = function (frameWindow, ok, manager) {
+    var frames = document.getElementsByTagName('iframe');
+    for (var i = 0; i < frames.length; i++) {
+        if (frames[i].contentWindow === frameWindow) frames[i].style.display = 'none';
+    }
+    if (ok && manager) DundasOlap.managerCallback(manager, manager, '', 'olap/schema');
+};
+
+// A manager callback with the given target control, control types to draw again and action, as the controls' own scripts make them.
+DundasOlap.managerCallback = function (manager, target, types, action) {
+    WebForm_DoCallback(manager, ScriptArguments, UpdateClientData, '->' + target + '||' + types + '->' + action + '->->', null, true);
+};
+
+function close_frame(ok) {
+    var host = DundasOlap.host();
+    if (host) host.DundasOlap.closeFrame(window, ok, DundasOlap.query('mng'));
+}
+
+// The filter page closes with OK this way.
+function close_frameOK() {
+    close_frame(true);
+}
+
+function closeDlg(ok) {
+    close_frame(ok);
+}
+
+// A menu command for the served page: "[<control>:<types>[!<action>!]]" is a callback of the manager named
+// by target; another command is posted back to target; an empty one only closes the menu.
+function parentPostBack(target, argument) {
+    var host = DundasOlap.host() || window, call = /^\[(.*?):(.*?)\[!(.*)!\]\]$/.exec(argument || '');
+    if (call) host.DundasOlap.managerCallback(target, call[1], call[2], call[3]);
+    else if (argument) host.__doPostBack(target, argument);
+    close_frame(false);
+}
+
+// The menu's sort and filter command opens the filter page in the menu's frame.
+function showFilterDlg(axis) {
+    window.location.href = window.location.pathname.replace(/[^\/]*$/, 'FilterDlg.aspx') + '?axtype=' + encodeURIComponent(axis) +
+        '&key=' + encodeURIComponent(DundasOlap.query('key')) + '&mng=' + encodeURIComponent(DundasOlap.query('mng'));
+}
+
+// The menu's add dimension command asks the target axis builder for its add dimension dialog.
+function showDimBrDlg(axis, index) {
+    var host = DundasOlap.host();
+    if (host) host.DundasOlap.managerCallback(DundasOlap.query('mng'), DundasOlap.query('tg'), '', 'ax/and;' + index);
+    close_frame(false);
+}

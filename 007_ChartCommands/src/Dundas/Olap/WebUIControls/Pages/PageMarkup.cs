@@ -10,6 +10,7 @@ using System.Web.UI.WebControls;
 using Dundas.Olap.Data;
 using Dundas.Olap.Manager;
 using Dundas.Olap.WebUIControls.Dialogs;
+using ChartCommands;
 
 namespace Dundas.Olap.WebUIControls.Pages.ASP
 {
@@ -24,6 +25,8 @@ namespace Dundas.Olap.WebUIControls.Pages.ASP
             HtmlForm form = new HtmlForm { ID = "form1" };
             page.Controls.Add(form);
             page.Controls.Add(new LiteralControl("</body></html>"));
+            // The client functions the pages call to close their frame and to reach the page they serve.
+            page.PreRender += delegate { OlapHelpers.RegisterPageScripts(page); };
             return form;
         }
 
