@@ -322,9 +322,6 @@ namespace ChartCommands
             AddTDAttributes(writer, combination);
 
             string cellToolTip = this.GetHeaderTitle(item);
-            string strColSpan = string.Format("{0}", (item.GetTuple() != null ? item.GetTuple().Members.Count - 1 : 0));
-
-            writer.AddAttribute("colspan", strColSpan);
             writer.AddAttribute(HtmlTextWriterAttribute.Title, cellToolTip);
 
             if (header.GetHeaderType() == 0)
@@ -336,7 +333,6 @@ namespace ChartCommands
                 writer.RenderBeginTag(HtmlTextWriterTag.Td);
             }
 
-            writer.AddAttribute("colspan", strColSpan);
             writer.AddAttribute(HtmlTextWriterAttribute.Title, cellToolTip);
 
             this.AddDivAttributes(writer, combination);
@@ -351,13 +347,13 @@ namespace ChartCommands
                     if (item.GetState() == HeaderState.Expanded)
                     {
                         //CollapseImage
-                        expandCollapseReference = DundasGetResPage.ResolveImageUrl("GetWebResource.ashx?r=" + GridStyleDefaults.SecondaryStyleName());
+                        expandCollapseReference = DundasGetResPage.ResolveImageUrl("GetWebResource.ashx?r=" + GridStyleDefaults.PrimaryStyleName());
                         resourceName = "Collapse_Mem";
                     }
                     else
                     {
                         //ExpandImage
-                        expandCollapseReference = DundasGetResPage.ResolveImageUrl("GetWebResource.ashx?r=" + GridStyleDefaults.PrimaryStyleName());
+                        expandCollapseReference = DundasGetResPage.ResolveImageUrl("GetWebResource.ashx?r=" + GridStyleDefaults.SecondaryStyleName());
                         resourceName = "Expand_Mem";
                     }
                     if (!suppressed)

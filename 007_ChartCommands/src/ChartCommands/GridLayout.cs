@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Text;
 using Dundas.Olap.Data;
 using Dundas.Olap.WebUIControls;
 using Tuple = Dundas.Olap.Data.Tuple;
@@ -204,12 +205,21 @@ namespace ChartCommands
         }
 
         /// <summary>
-        /// The member's unique name as a script string: the expand/collapse request sends it back,
-        /// and the grid drills by that name.
+        /// The cell's tuple as a script string, each member as "<level hash>/<member hash>" in hex,
+        /// joined by commas: the expand/collapse request sends it back, and the grid finds the
+        /// members of the tuple it drills by these hashes.
         /// </summary>
         public object GetId()
         {
-            return System.Web.HttpUtility.JavaScriptStringEncode(this.key, true);
+            StringBuilder id = new StringBuilder();
+            if (this.tuple != null)
+            {
+                foreach (Member member in this.tuple.Members)
+                {
+                    id.Append(id.Length > 0 ? "," : string.Empty).Append(member.LevelUniqueName.GetHashCode().ToString("X")).Append('/').Append(member.UniqueName.GetHashCode().ToString("X"));
+                }
+            }
+            return System.Web.HttpUtility.JavaScriptStringEncode(id.ToString(), true);
         }
 
         public object GetCaption()

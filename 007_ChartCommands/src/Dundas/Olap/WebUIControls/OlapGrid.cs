@@ -48,8 +48,8 @@ namespace Dundas.Olap.WebUIControls
         private string m_olapManagerID = string.Empty;
         private bool m_isWordWrappingEnabled = true;
         private OlapToolbarGridSettings m_toolbarCellSettings;
-        private string m_scriptFilePath = "QuareVik.olap-scripts.js";
-        private string m_styleFilePath = "QuareVik.olap-style.css";
+        private string m_scriptFilePath = "No columns";
+        private string m_styleFilePath = "No rows";
         private OlapGridLocalizationParams m_parameters;
 
         // The header menu's items, in the order of their actions: drill down, drill up, parent members, add, remove, sort and filter.
@@ -1508,7 +1508,7 @@ namespace Dundas.Olap.WebUIControls
         {
             m_olapGridProperties.RebuildGrid();
             string resultToDisplay = ExportToExcelInternal();
-            resultToDisplay = EncodeTextForExcel(resultToDisplay);
+            resultToDisplay = HttpUtility.JavaScriptStringEncode(resultToDisplay);
 
             string exportResult = String.Format(@"exportOlapGridCallbackCompleted(""{0}"");", resultToDisplay);
 
@@ -1526,7 +1526,7 @@ namespace Dundas.Olap.WebUIControls
             Height = Unit.Empty;
             Width = Unit.Empty;
             Style.Add(HtmlTextWriterStyle.Overflow, "visible");
-            string newReport = ChartCommands.PrintCommand.GetResource(ScriptRegistry.RenderControlToString(this));
+            string newReport = ChartCommands.PrintCommand.GetResource(ScriptRegistry.RenderControlToString(this), print);
             Style.Add(HtmlTextWriterStyle.Visibility, "hidden");
             Style.Remove(HtmlTextWriterStyle.Overflow);
             Style.Add(HtmlTextWriterStyle.Overflow, "hidden");
@@ -1776,6 +1776,7 @@ namespace Dundas.Olap.WebUIControls
         {
             output.Write("<div>");
             RenderControl(output);
+            output.Write("</div>");
         }
         #endregion
         /// <summary>
@@ -1817,13 +1818,12 @@ namespace Dundas.Olap.WebUIControls
 
                 if (!Page.IsCallback)
                 {
-                    string dataEventReference = m_olapGridProperties.GetOlapManager().GetCallbackEventReference(this, "GetData", "GridRender(context,result);").Replace(@"result.GridRender(context,result);", @"result.gridClientCallback(result);");
+                    string dataEventReference = m_olapGridProperties.GetOlapManager().GetCallbackEventReference(this, "GetData", GetType().Name).Replace("GetData", "' + (action || 'GetData') + '");
                     string menuEventReference = OlapManager.GetCallbackEventReference(this, Utils.S_ToggleTotalsKey, string.Empty)
-                        .Replace(@"result.GridRender(context,result);", @"result.documentForward();")
                         .Replace(Utils.S_ToggleTotalsKey, Utils.S_ToggleTotalsKey + "' + axisIndex + ',' + dimensionIndex + '");
 
                     gridEvents =
-                        string.Format(CultureInfo.InvariantCulture, @"{0} = (function(){{ {1}; }});{2}",
+                        string.Format(CultureInfo.InvariantCulture, @"{0} = (function(action){{ {1}; }});{0}.gridId = '{0}';{2}",
                             ClientID,
                             dataEventReference,
                             Environment.NewLine)
@@ -1845,7 +1845,7 @@ namespace Dundas.Olap.WebUIControls
 
                 string callbackScript = String.Format(CultureInfo.InvariantCulture,
                                             @" {0}.InitControl(""{1}"", ""{2}"", ""{3}"", ""{4}"");",
-                                            new object[] { this.ClientID, m_olapGridProperties.GetRowCellPadding(), m_olapGridProperties.GetColumnCellPadding(), Visible.ToString().ToLower() });
+                                            new object[] { this.ClientID, m_olapGridProperties.GetRowCellPadding(), m_olapGridProperties.GetColumnCellPadding(), Visible.ToString().ToLower(), EnableWordWrapping.ToString().ToLower() });
 
                 ScriptRegistry.RegisterAnonymousStartupScript(callbackScript);
             }
@@ -1879,7 +1879,7 @@ namespace Dundas.Olap.WebUIControls
 
             base.Render(writer);
 
-            writer.Write(String.Format(CultureInfo.InvariantCulture, @".OlapGridHeader {{ padding-bottom:{0}; }}.OlapGridHeader {{ padding-top:{1}; }}", Padding.Top, Padding.Bottom));
+            writer.Write(String.Format(CultureInfo.InvariantCulture, @"<style type=""text/css"">.OlapGridHeader {{ padding-top:{0}px; }}.OlapGridHeader {{ padding-bottom:{1}px; }}</style>", Padding.Top, Padding.Bottom));
             if (Page != null && Page.IsCallback || m_added)
             {
                 if (String.IsNullOrEmpty(CssClass))

@@ -353,11 +353,12 @@ namespace Dundas.Olap.WebUIControls.OlapGrids
 		}
 
 		/// <summary>
-		/// The print button calls ExportCommand, while print preview below calls PrintCommand.
+		/// The print button calls PrintCommand, while print preview below calls ExportCommand,
+		/// which writes the same page without printing it.
 		/// </summary>
 		private void ExecutePrintCommand(string uIParameters)
 		{
-			owner.ExportCommand(uIParameters);
+			owner.PrintCommand(uIParameters);
 		}
 
 		private static string GetPrintImage()
@@ -367,7 +368,7 @@ namespace Dundas.Olap.WebUIControls.OlapGrids
 
 		private void ExecutePrintPreviewCommand(string uIParameters)
 		{
-			owner.PrintCommand(uIParameters);
+			owner.ExportCommand(uIParameters);
 		}
 
 		private static string GetPrintPreviewImage()
@@ -481,9 +482,9 @@ namespace Dundas.Olap.WebUIControls.OlapGrids
 
 				string headContentType = StringDecoder.Decode("ᑶᑳᒥᓋᓘᓍᓢᒉᓘᓗᓕᓘᓊᓍᒦᒋᓈᓈᓕᓘᓊᓍᓋᓘᓍᓢᓈᓈᒑᒒᒋᒧᑶᑳ");
 				// With a head present, the first literal goes at index 0. The second goes at the
-				// form's index minus one: for [literal, head, form] the form is at 2, so it is
-				// inserted at 1, ahead of the head. If the form is at index 0 or is not found, the
-				// second literal is skipped.
+				// form's index: for [literal, head, form] the form is at 2, so it is inserted at 2,
+				// after the head and ahead of the form. If the form is at index 0 or is not found,
+				// the second literal is skipped.
 				if (headExists)
 				{
 					page.Controls.AddAt(0, new LiteralControl(contentType));
@@ -491,7 +492,7 @@ namespace Dundas.Olap.WebUIControls.OlapGrids
 					int formIndex = page.Controls.IndexOf(page.Form);
 					if (formIndex > 0)
 					{
-						page.Controls.AddAt(formIndex - 1, new LiteralControl(headContentType));
+						page.Controls.AddAt(formIndex, new LiteralControl(headContentType));
 					}
 				}
 				else
