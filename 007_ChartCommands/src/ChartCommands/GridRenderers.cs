@@ -116,7 +116,25 @@ namespace ChartCommands
             // The builder's first index walks the side header (the rows), the second the top one.
             this.tooltipText = withTooltip ? this.grid.GetGridState().GetCellTooltip(row, col, false) : string.Empty;
             object value = table.Rows[row][col];
-            this.RenderCellContent(writer, value == null ? string.Empty : value.ToString(), styles);
+            OlapGrid.DataCellRenderEventArgs cellRender = new OlapGrid.DataCellRenderEventArgs();
+            cellRender.rowIndexValue = row;
+            cellRender.columnIndexValue = col;
+            cellRender.seriesTupleValue = this.grid.GetGridState().GetRowTuple(row);
+            cellRender.categoricalTupleValue = this.grid.GetGridState().GetColumnTuple(col);
+            cellRender.cellText = value == null ? string.Empty : value.ToString();
+            cellRender.totalsFlag = (styles & StyleCombination.Total) == StyleCombination.Total;
+            this.grid.OnDataCellRender(cellRender);
+            this.CopyControlAttributes(writer, cellRender.Cell);
+            if (cellRender.Handled)
+            {
+                // the handler filled the cell itself
+                writer.RenderBeginTag(HtmlTextWriterTag.Td);
+                this.RenderChildControls(writer, cellRender.Cell);
+                writer.RenderEndTag();
+                return;
+            }
+
+            this.RenderCellContent(writer, cellRender.cellText, styles);
         }
 
         /// <summary>Writes the title and the whole grid table.</summary>
