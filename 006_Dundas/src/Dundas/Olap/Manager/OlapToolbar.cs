@@ -170,6 +170,12 @@ namespace Dundas.Olap
 			{
 				script = this.olapManager.GetCallbackEventReference(this, argument, this.GetType());
 			}
+			// A command with sub-commands opens and closes the list of its sub-commands that follows it.
+			List<ICommand> subCommands = new List<ICommand>(((ICommand)command).Commands);
+			if (subCommands.Count > 0)
+			{
+				script = "var m = this.nextSibling; m.style.display = m.style.display == 'none' ? '' : 'none'";
+			}
 			writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
 			writer.AddAttribute(HtmlTextWriterAttribute.Onclick, script + ";return false;");
 			writer.AddAttribute(HtmlTextWriterAttribute.Title, command.Description == null ? string.Empty : command.Description);
@@ -187,6 +193,24 @@ namespace Dundas.Olap
 				writer.WriteEncodedText(command.DisplayText == null ? string.Empty : command.DisplayText);
 			}
 			writer.RenderEndTag();
+			if (subCommands.Count > 0)
+			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Class, "OlapToolbarMenu");
+				writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
+				writer.RenderBeginTag(HtmlTextWriterTag.Span);
+				foreach (ICommand subCommand in subCommands)
+				{
+					OlapToolbarCommand item = subCommand as OlapToolbarCommand;
+					if (item != null)
+					{
+						// the sub-command's caption, as the images of a list may all look alike
+						OlapToolbarCommand captioned = new OlapToolbarCommand(item.CommandID, string.Empty, item.DisplayText, item.Description);
+						captioned.RequiresPostback = item.RequiresPostback;
+						this.RenderCommand(writer, argument + "/" + item.CommandID, captioned);
+					}
+				}
+				writer.RenderEndTag();
+			}
 		}
 	}
 }
