@@ -491,9 +491,11 @@ namespace ChartCommands
             };
             for (int idx = 0; idx < styles.Length; ++idx)
             {
-                if (styleFormats.ContainsKey(styles[idx].Name))
+                // the rules are kept by the css name of the style's id; the grid renames its styles' classes
+                string rule = GridStyleDefaults.LookupCssName(styles[idx].ID);
+                if (styleFormats.ContainsKey(rule))
                 {
-                    sb.AppendFormat(styleFormats[styles[idx].Name], styles[idx].Name, styles[idx].ToCSSString(), grid.ClientID);
+                    sb.AppendFormat(styleFormats[rule], styles[idx].Name, styles[idx].ToCSSString(), grid.ClientID);
                 }
             }
 
