@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Resources;
+using System.Text.RegularExpressions;
+using System.Web;
+using Dundas.Olap.WebUIControls;
+using Xunit;
+
+namespace Dundas.Olap.Tests
+{
+    /// <summary>
+    /// The grid's jobs on the example site's OLAP client, posted as the browser posts them: the
+    /// page's form fields with the manager callback (__CALLBACKID/__CALLBACKPARAM) or a postback,
+    /// in one cookie session per test.
+    /// </summary>
+    [Collection("site")]
+    public class GridTests
+    {
+        const string Grid = "OlapClient1Grid", Toolbar = "OlapClient1ChartToolbar";
+        readonly SiteServer site;
+        public GridTests(SiteServer site) { this.site = site; }
+
+        [Fact]
+        public void MembersExpandAndCollapseInTheRowAndColumnHeaders()
+        {
+            var browser = new Browser(site);
+            foreach (string orientation in new[] { "GridOrientationHorz", "GridOrientationVert" })
+            {
+                string grid = browser.Command(orientation == "GridOrientationHorz" ? "GridOrientation/GridOrientationHorz" : "GridOrientation/GridOrientationVert");
+                // the members of the rows are written in th cells, those of the columns in td cells
+                string cell = orientation == "GridOrientationHorz" ? "td" : "th";
+                Match expand = Regex.Match(grid, "<" + cell + "[^>]*>\\s*<div[^>]*>\\s*<img onclick=\"InitCollapseExpandRequest\\('" + Grid + "','Expand_Mem',\"([^\"]+)\"\\);\"");
+                Assert.True(expand.Success, orientation);
+                string id = expand.Groups[1].Value;
+
+                string expanded = browser.GridCallback("DrillDown&" + id);
+                Assert.Contains("'Collapse_Mem',\"" + id + "\"", expanded);
+                Assert.True(Cells(expanded) > Cells(grid));
+                string collapsed = browser.GridCallback("DrillUp&" + id);
+                Assert.Contains("'Expand_Mem',\"" + id + "\"", collapsed);
+                Assert.Equal(Cells(grid), Cells(collapsed));
+            }
+        }
+
+        [Fact]
+        public void ToolbarHidesAndShowsTheTotals()
+        {
+            var browser = new Browser(site);
+            Assert.Contains("total=\"1\"", Table(browser.Grid));
+            Assert.DoesNotContain("total=\"1\"", Table(browser.Command("GridShowTotals")));
+            Assert.Contains("total=\"1\"", Table(browser.Command("GridShowTotals")));
+        }
+
+        [Fact]
+        public void EachAppearancePaletteStylesTheHeaders()
+        {
+            var browser = new Browser(site);
+            var palettes = new ResourceManager("Dundas.Olap.WebUIControls.OlapGrids.GridAppearance", typeof(OlapGrid).Assembly);
+            string[] names = Enum.GetNames(typeof(ChartCommandType)).Where(n => n.StartsWith("SelectPalette") && n != "SelectPaletteGroup").ToArray();
+            Assert.Equal(23, names.Length);
+            foreach (string name in names)
+            {
+                string appearance = palettes.GetString(name.Substring("SelectPalette".Length) + "_def");
+                string headerColor = Regex.Match(appearance, "<ColumnHeader [^>]*backColor=\"(#[0-9A-F]{6})\"").Groups[1].Value;
+                string grid = browser.Command("SelectPaletteGroup/" + name);
+                Assert.Matches("(?i)ColumnsHeaderStyle[^}]*background-color:\\s*" + headerColor, grid);
+            }
+        }
+
+        [Fact]
+        public void CopySendsTheGridTableAsAScriptString()
+        {
+            var browser = new Browser(site);
+            string reply = browser.Callback(Toolbar, "OlapToolbar", Grid + "/Copy", true);
+            Match copy = Regex.Match(reply, "exportOlapGridCallbackCompleted\\(\"((?:[^\"\\\\]|\\\\.)*)\"\\);");
+            Assert.True(copy.Success);
+            string table = Regex.Unescape(copy.Groups[1].Value);
+            Assert.Contains("<table>", table);
+            Assert.Contains("31,975.00", table);
+        }
+
+        [Fact]
+        public void PrintAndPrintPreviewAnswerPagesWithTheGrid()
+        {
+            var browser = new Browser(site);
+            string print = browser.PostBack(Toolbar, Grid + "/Print");
+            string preview = browser.PostBack(Toolbar, Grid + "/PrintPreview");
+            foreach (string page in new[] { print, preview })
+            {
+                Assert.Contains("<html", page);
+                Assert.Contains(Grid + "_Table", page);
+                Assert.DoesNotContain("OlapClient1ReportList", page);
+            }
+            // only the print page carries the script that prints it
+            Assert.Contains("<script", print);
+            Assert.DoesNotContain("<script", preview);
+        }
+
+        /// <summary>The grid's table in a reply.</summary>
+        static string Table(string html)
+        {
+            return Regex.Match(html, "<table id=\"" + Grid + "_Table\".*?</table>", RegexOptions.Singleline).Value;
+        }
+
+        static int Cells(string html)
+        {
+            return Regex.Matches(Table(html), "<t[dh][ >]").Count;
+        }
+
+        /// <summary>Default.aspx in a browser, switched to its grid.</summary>
+        class Browser
+        {
+            readonly SiteServer site;
+            readonly CookieContainer cookies = new CookieContainer();
+            readonly string fields, manager;
+            public readonly string Grid;
+
+            public Browser(SiteServer site)
+            {
+                this.site = site;
+                string page = HttpUtility.HtmlDecode(site.Get("Default.aspx", cookies));
+                fields = string.Join("&", Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\"").Cast<Match>()
+                    .Where(m => !m.Groups[1].Value.StartsWith("__EVENT")).Select(m => m.Groups[1].Value + "=" + Uri.EscapeDataString(m.Groups[2].Value)));
+                manager = Regex.Match(page, "WebForm_DoCallback\\('([^']+)',ScriptArguments").Groups[1].Value;
+                Match grid = Regex.Match(page, "'->([^|']+)\\|\\|([^-']*)->(sw/Grid)->->'");
+                Grid = Callback(grid.Groups[1].Value, grid.Groups[2].Value, grid.Groups[3].Value);
+            }
+
+            public string Callback(string target, string types, string action, bool raw = false)
+            {
+                string request = "<controlAction><controlID>" + target + "</controlID><controlIDs>" + types + "</controlIDs><action>" + action + "</action></controlAction>";
+                return (raw ? (Func<string, string>)(t => t) : HttpUtility.HtmlDecode)(site.Send("Default.aspx", "__EVENTTARGET=&__EVENTARGUMENT=&" + fields + "&__CALLBACKID=" + manager + "&__CALLBACKPARAM=" + Uri.EscapeDataString(request), cookies));
+            }
+
+            public string GridCallback(string action)
+            {
+                return Callback(GridTests.Grid, "OlapGrid", action);
+            }
+
+            /// <summary>A grid command of the toolbar, by its path under the grid.</summary>
+            public string Command(string path)
+            {
+                return Callback(Toolbar, "OlapToolbar", GridTests.Grid + "/" + path);
+            }
+
+            public string PostBack(string target, string argument)
+            {
+                return site.Send("Default.aspx", "__EVENTTARGET=" + target + "&__EVENTARGUMENT=" + Uri.EscapeDataString(argument) + "&" + fields, cookies);
+            }
+        }
+    }
+}
