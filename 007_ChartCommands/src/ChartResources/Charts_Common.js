@@ -165,6 +165,12 @@ DundasOlap.updateControl = function (id, html) {
     var fresh = DundasOlap.findElementById(holder, id);
     if (fresh) {
         element.parentNode.replaceChild(fresh, element);
+        // elements rendered beside it (the chart's image map) replace their old copies too
+        var siblings = holder.querySelectorAll('[id]');
+        for (var k = 0; k < siblings.length; k++) {
+            var old = document.getElementById(siblings[k].id);
+            if (old && old !== siblings[k] && !siblings[k].contains(old)) old.parentNode.replaceChild(siblings[k], old);
+        }
         DundasOlap.runInlineScripts(fresh);
         DundasOlap.runInlineScripts(holder);
     } else {
