@@ -127,60 +127,81 @@ namespace Dundas.Olap.WebUIControls.Dialogs
             this.olapManager = manager;
         }
 
-        /// <summary>Makes the button call the manager back (refreshing the given control types), then closes the dialog.</summary>
         protected void CallBackOnClick(IAttributeAccessor button, Control target, string controlTypes)
         {
-            if (this.olapManager != null)
-            {
-                button.SetAttribute("onclick", this.olapManager.GetCallbackEventReference(target, string.Empty, controlTypes) + "return false;");
-            }
+            CallBackOnClick(this.olapManager, button, target, controlTypes);
         }
 
         protected void Close()
         {
-            this.olapManager.RegisterCallbackScriptExpression("closeDialog", this.olapManager.GetCallbackCloseDialogScript());
+            Close(this.olapManager);
+        }
+
+        /// <summary>Makes the button call the manager back (refreshing the given control types).</summary>
+        internal static void CallBackOnClick(OlapManager manager, IAttributeAccessor button, Control target, string controlTypes)
+        {
+            if (manager != null)
+            {
+                button.SetAttribute("onclick", manager.GetCallbackEventReference(target, string.Empty, controlTypes) + "return false;");
+            }
+        }
+
+        /// <summary>Closes the dialog when the callback's reply reaches the page.</summary>
+        internal static void Close(OlapManager manager)
+        {
+            manager.RegisterCallbackScriptExpression("closeDialog", manager.GetCallbackCloseDialogScript());
         }
     }
 
     /// <summary>The dialog that renames the current report.</summary>
-    public class Controls_RenameReportDlg : OlapPopupDialogControl
+    public class Controls_RenameReportDlg : Controls_RenameReportDlg_Ctrl, IOlapPopupDialog
     {
-        protected TextBox TextBox1;
-        protected Button btnOK;
+        private OlapManager olapManager;
 
-        public override string Caption { get; set; } = "Rename Report";
+        public OlapManager OlapManager { get { return this.olapManager; } set { this.olapManager = value; } }
+
+        string IOlapPopupDialog.Parameters { get; set; }
+
+        bool IOlapPopupDialog.DialogPostBack { get; set; }
+
+        public string Caption { get; set; } = "Rename Report";
+
+        public void SetOlapManager(OlapManager manager)
+        {
+            this.olapManager = manager;
+        }
 
         protected override void FrameworkInitialize()
         {
             this.TextBox1 = DialogParts.Add(this, new TextBox(), "TextBox1");
-            this.btnOK = DialogParts.Add(this, new Button { Text = "OK" }, "btnOK");
-            this.btnOK.Click += this.OkClick;
+            this.btnOK = DialogParts.Add(this, new HtmlInputButton { Value = "OK" }, "btnOK");
+            this.btnOK.ServerClick += this.OkClick;
             base.FrameworkInitialize();
         }
 
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            if (this.OlapManager != null && this.OlapManager.CurrentOlapReport != null && this.TextBox1.Text.Length == 0)
+            if (this.olapManager != null && this.olapManager.CurrentOlapReport != null && this.TextBox1.Text.Length == 0)
             {
-                this.TextBox1.Text = this.OlapManager.CurrentOlapReport.Name;
+                this.TextBox1.Text = this.olapManager.CurrentOlapReport.Name;
             }
         }
 
         protected override void Render(HtmlTextWriter writer)
         {
-            this.CallBackOnClick(this.btnOK, this.btnOK, "OlapReportList");
+            OlapPopupDialogControl.CallBackOnClick(this.olapManager, this.btnOK, this.btnOK, "OlapReportList");
             base.Render(writer);
         }
 
         private void OkClick(object sender, EventArgs e)
         {
             string name = this.TextBox1.Text.Trim();
-            OlapReport sameName = this.OlapManager.OlapReports.FindByName(name);
-            if (name.Length > 0 && (sameName == null || sameName == this.OlapManager.CurrentOlapReport))
+            OlapReport sameName = this.olapManager.OlapReports.FindByName(name);
+            if (name.Length > 0 && (sameName == null || sameName == this.olapManager.CurrentOlapReport))
             {
-                this.OlapManager.RenameCurrentReport(name);
-                this.Close();
+                this.olapManager.RenameCurrentReport(name);
+                OlapPopupDialogControl.Close(this.olapManager);
             }
         }
     }
@@ -261,13 +282,23 @@ namespace Dundas.Olap.WebUIControls.Dialogs
     }
 
     /// <summary>The dialog that picks the members of a dimension of an axis.</summary>
-    public class Controls_DimensionMembersDlg : OlapPopupDialogControl
+    public class Controls_DimensionMembersDlg : Controls_DimensionMembersDlg_Ctrl, IOlapPopupDialog
     {
-        protected HtmlGenericControl DimMembersDlg;
-        protected DimensionMembersTree Treeview;
-        protected Button OkButton;
+        private OlapManager olapManager;
+        private string parameters = string.Empty;
 
-        public override string Caption { get; set; } = "Members of #AXISNAME";
+        public OlapManager OlapManager { get { return this.olapManager; } set { this.olapManager = value; } }
+
+        string IOlapPopupDialog.Parameters { get { return this.parameters; } set { this.parameters = value; } }
+
+        bool IOlapPopupDialog.DialogPostBack { get; set; }
+
+        public string Caption { get; set; } = "Members of #AXISNAME";
+
+        private QueryStringCollection Arguments
+        {
+            get { return QueryStringCollection.Parse(this.parameters); }
+        }
 
         protected override void FrameworkInitialize()
         {
@@ -276,6 +307,7 @@ namespace Dundas.Olap.WebUIControls.Dialogs
             this.Treeview = DialogParts.Add(this.DimMembersDlg, new DimensionMembersTree(), "Treeview");
             this.OkButton = DialogParts.Add(this.DimMembersDlg, new Button { Text = "OK" }, "OkButton");
             this.OkButton.Click += this.OkClick;
+            this.CancelButton = DialogParts.Add(this.DimMembersDlg, new Button { Text = "Cancel", OnClientClick = "DundasOlap.closeDialog();return false;" }, "CancelButton");
             this.Controls.Add(this.DimMembersDlg);
             base.FrameworkInitialize();
         }
@@ -285,7 +317,7 @@ namespace Dundas.Olap.WebUIControls.Dialogs
 
         public void a(OlapManager manager)
         {
-            this.SetOlapManager(manager);
+            this.olapManager = manager;
         }
 
         public void a(DataAxisType type)
@@ -334,7 +366,7 @@ namespace Dundas.Olap.WebUIControls.Dialogs
 
         protected override void Render(HtmlTextWriter writer)
         {
-            this.CallBackOnClick(this.OkButton, this.OkButton, "AxisBuilder,OlapGrid,OlapChart");
+            OlapPopupDialogControl.CallBackOnClick(this.olapManager, this.OkButton, this.OkButton, "AxisBuilder,OlapGrid,OlapChart");
             base.Render(writer);
         }
 
@@ -360,7 +392,7 @@ namespace Dundas.Olap.WebUIControls.Dialogs
                     descriptor.Members.Add(member.MemberName, member.MemberUniqueName);
                 }
                 this.OlapManager.SetAxisDimensionDescriptor(this.axisType, descriptor);
-                this.Close();
+                OlapPopupDialogControl.Close(this.olapManager);
             }
         }
     }
