@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
-using System.Web;
 using System.ComponentModel;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -161,40 +159,6 @@ namespace Dundas.Olap
 			writer.RenderEndTag();
 		}
 
-		/// <summary>
-		/// A command with sub-commands (chart types, palettes) gets a list of them (by identifier) beside its button; choosing one
-		/// runs it through the manager's callback, its identifier appended to the command's path.
-		/// </summary>
-		private void RenderSubCommands(HtmlTextWriter writer, string argument, OlapToolbarCommand command)
-		{
-			IEnumerable<ICommand> subCommands = ((ICommand)command).Commands;
-			if (subCommands == null || command.RequiresPostback || this.olapManager == null || this.Page == null)
-			{
-				return;
-			}
-			StringBuilder options = new StringBuilder();
-			foreach (ICommand sub in subCommands)
-			{
-				OlapToolbarCommand subCommand = sub as OlapToolbarCommand;
-				if (subCommand != null && !sub.IsSeparator)
-				{
-					options.Append("<option value=\"").Append(HttpUtility.HtmlAttributeEncode(sub.CommandID)).Append("\">")
-						.Append(HttpUtility.HtmlEncode(sub.CommandID)).Append("</option>");
-				}
-			}
-			if (options.Length == 0)
-			{
-				return;
-			}
-			string script = this.olapManager.GetCallbackEventReference(this, argument + "/'+this.value+'", this.GetType());
-			writer.AddAttribute(HtmlTextWriterAttribute.Onchange, "if(this.value){" + script + "}this.selectedIndex=0;");
-			writer.AddAttribute(HtmlTextWriterAttribute.Title, command.Description == null ? string.Empty : command.Description);
-			writer.AddAttribute(HtmlTextWriterAttribute.Class, "OlapToolbarMenu");
-			writer.RenderBeginTag(HtmlTextWriterTag.Select);
-			writer.Write("<option value=\"\">" + HttpUtility.HtmlEncode(command.DisplayText ?? string.Empty) + "</option>" + options);
-			writer.RenderEndTag();
-		}
-
 		private void RenderCommand(HtmlTextWriter writer, string argument, OlapToolbarCommand command)
 		{
 			string script;
@@ -229,7 +193,6 @@ namespace Dundas.Olap
 				writer.WriteEncodedText(command.DisplayText == null ? string.Empty : command.DisplayText);
 			}
 			writer.RenderEndTag();
-			this.RenderSubCommands(writer, argument, command);
 			if (subCommands.Count > 0)
 			{
 				writer.AddAttribute(HtmlTextWriterAttribute.Class, "OlapToolbarMenu");
