@@ -153,3 +153,71 @@ namespace Dundas.Olap.Tests
         }
     }
 }
+
+namespace Dundas.Olap.Tests
+{
+    /// <summary>
+    /// A grid as a page developer uses it: counts the render events it raises, then exports itself to a
+    /// stream and a file and keeps a changed appearance in the current report.
+    /// </summary>
+    public class GridSurface
+    {
+        public readonly OlapGrid Grid;
+        int headerCells, titles, dataCells, populated;
+
+        public GridSurface(bool subtotals)
+        {
+            var grid = Grid = new OlapGrid { ID = "grid", OlapManagerID = "manager", SubTotalsVisible = subtotals };
+            grid.HeaderCellRender += (s, e) => headerCells++;
+            grid.TitleRender += (s, e) => titles++;
+            grid.DataCellRender += (s, e) => { dataCells++; e.Cell.Attributes["data-cell"] = e.RowIndex + "," + e.ColumnIndex; };
+            grid.OlapDataPopulated += (s, e) => populated++;
+        }
+
+        /// <summary>The counts, the stream and file exports, and the header colour read back from the report.</summary>
+        public string[] Report(Dundas.Olap.Manager.OlapManager manager)
+        {
+            string[] counts = { headerCells.ToString(), titles.ToString(), dataCells.ToString(), populated.ToString() };
+            var stream = new MemoryStream();
+            Grid.Export(stream);
+            string file = Path.GetTempFileName();
+            Grid.Export(file);
+            string exported = File.ReadAllText(file);
+            File.Delete(file);
+
+            Grid.ColumnsHeaderStyle.BackColor = System.Drawing.Color.Teal;
+            Grid.SaveAppearance(manager.CurrentOlapReport, "saved");
+            Grid.ColumnsHeaderStyle.BackColor = System.Drawing.Color.Empty;
+            Grid.LoadAppearance(manager.CurrentOlapReport, "saved");
+            return counts.Concat(new[] { System.Text.Encoding.UTF8.GetString(stream.ToArray()), exported, (Grid.ColumnsHeaderStyle.BackColor.ToArgb() == System.Drawing.Color.Teal.ToArgb()).ToString() }).ToArray();
+        }
+    }
+
+    public class GridSurfaceTests : IClassFixture<ControlsSite>
+    {
+        readonly ControlsSite site;
+        public GridSurfaceTests(ControlsSite site) { this.site = site; }
+
+        [Fact]
+        public void GridRaisesItsEventsExportsAndKeepsItsAppearanceInTheReport()
+        {
+            string[] result = site.Runner.Render("gridsurface&subtotals=true");
+            string table = Regex.Match(result[0], "<table id=\"grid_Table\".*?</table>", RegexOptions.Singleline).Value;
+            Assert.Equal(Regex.Matches(table, "class=\"(Rows|Columns)HeaderStyle\"").Count, int.Parse(result[1]));
+            Assert.Equal("1", result[2]);
+            Assert.NotEqual("0", result[3]);
+            Assert.Equal(Regex.Matches(table, " data-cell=").Count, int.Parse(result[3]));
+            Assert.Equal("1", result[4]);
+            foreach (string export in new[] { result[5], result[6] })
+            {
+                Assert.StartsWith("<table>", export.Substring(export.IndexOf('<')));
+                Assert.All(Regex.Matches(table, "DataAreaStyle[^>]*><div[^>]*>\\s*([^<\\s]+)").Cast<Match>(), m => Assert.Contains(m.Groups[1].Value, export));
+            }
+            Assert.Equal("True", result[7]);
+
+            // without subtotals the drilled member has no total row of its own
+            string withoutSubtotals = site.Runner.Render("gridsurface&subtotals=false")[0];
+            Assert.True(Regex.Matches(withoutSubtotals, "total=\"1\"").Count < Regex.Matches(table, "total=\"1\"").Count);
+        }
+    }
+}

@@ -202,14 +202,31 @@ namespace Dundas.Olap.Tests
                     control = new OlapPager { ID = "pager", OlapManagerID = "manager" };
                     break;
                 case "client": control = new OlapClient { ID = "client" }; break;
+                case "gridsurface": control = (GridSurface = new GridSurface(bool.Parse(Request.QueryString["subtotals"]))).Grid; break;
             }
             form.Controls.Add(control);
             base.OnInit(e);
         }
 
+        /// <summary>The grid of the developer-surface case: its events counted, a member of the columns drilled down.</summary>
+        public GridSurface GridSurface;
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            if (GridSurface != null)
+            {
+                manager.DrillDownMember(manager.GetCurrentData().Axes[0].TupleSet[0]);
+            }
+            base.OnPreRender(e);
+        }
+
         protected override void Render(HtmlTextWriter writer)
         {
             base.Render(writer);
+            if (GridSurface != null)
+            {
+                Expected = GridSurface.Report(manager);
+            }
             if (control is OlapPager)
             {
                 // the pager pages the categorical axis: one page per member at a page size of 1
