@@ -114,7 +114,11 @@ DundasOlap.runScript = function (code, src) {
 DundasOlap.runInlineScripts = function (node) {
     var scripts = node.getElementsByTagName('script'), copy = [];
     for (var i = 0; i < scripts.length; i++) copy.push(scripts[i]);
-    for (i = 0; i < copy.length; i++) DundasOlap.runScript(copy[i].text, copy[i].getAttribute('src'));
+    for (i = 0; i < copy.length; i++) {
+        // a script block of another type (the grid's type="hidden" one) is not run, as the browser does not run it
+        var type = copy[i].getAttribute('type');
+        if (!type || /javascript/i.test(type)) DundasOlap.runScript(copy[i].text, copy[i].getAttribute('src'));
+    }
 };
 
 DundasOlap.findElementById = function (root, id) {
@@ -171,6 +175,9 @@ DundasOlap.updateControl = function (id, html) {
             var old = document.getElementById(siblings[k].id);
             if (old && old !== siblings[k] && !siblings[k].contains(old)) old.parentNode.replaceChild(siblings[k], old);
         }
+        // style blocks rendered beside it (the grid's cell styles) go with it
+        var styles = holder.getElementsByTagName('style');
+        while (styles.length) fresh.appendChild(styles[0]);
         DundasOlap.runInlineScripts(fresh);
         DundasOlap.runInlineScripts(holder);
     } else {
