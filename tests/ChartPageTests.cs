@@ -85,6 +85,16 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void ToolbarCommandsAndSubCommandsShowTheirTexts()
+        {
+            string html = site.Get("Default.aspx", cookies);
+            Assert.Contains("title=\"Changes the chart type to Stacked Column.\" class=\"OlapToolbarCommand\">Stacked Column<", html);
+            Assert.Contains("title=\"Colors the chart with the Berry palette.\" class=\"OlapToolbarCommand\">Berry<", html);
+            Assert.Contains("title=\"Prints the chart.\"", html);
+            Assert.DoesNotContain("Default.Text", html);
+        }
+
+        [Fact]
         public void SaveImageSendsAPngAttachmentAndPreviewDoesNotPrint()
         {
             Open();
