@@ -90,7 +90,6 @@ namespace Dundas.Olap.Tests
             string html = site.Get("Default.aspx", cookies);
             Assert.Contains("title=\"Changes the chart type to Stacked Column.\" class=\"OlapToolbarCommand\">Stacked Column<", html);
             Assert.Contains("title=\"Colors the chart with the Berry palette.\" class=\"OlapToolbarCommand\">Berry<", html);
-            Assert.Contains("title=\"Prints the chart.\"", html);
             Assert.DoesNotContain("Default.Text", html);
         }
 

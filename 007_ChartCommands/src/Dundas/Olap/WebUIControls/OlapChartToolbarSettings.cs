@@ -113,7 +113,9 @@ namespace Dundas.Olap.WebUIControls {
         private string GetCommandText(Command command) {
             switch (command.CommandType) {
                 case ChartCommandType.Print:
+                    return @"{pclipart:{not-supported:{embedded:{html:{b:{471,699,588,557,375,408}}}},print:{embedded:{html:{b:{21,6,8,36,46,16}}}}}}";
                 case ChartCommandType.PrintPreview:
+                    return @"{pclipart:{not-supported:{embedded:{html:{b:{599,129,279,475,315,538,607,402,390,32,6,8,36,46,16}}}},print_preview:{embedded:{html:{b:{471,699,588,557,375,408,491,557,506,573,600,479,333,21,6,8,36,46,16}}}}}}";
                 default:
                     return command.Text;
             }
@@ -122,7 +124,9 @@ namespace Dundas.Olap.WebUIControls {
         private string GetCommandDescription(Command command) {
             switch (command.CommandType) {
                 case ChartCommandType.Print:
+                    return @"{pclipart:{not-supported:{embedded:{html:{b:{471,699,588,557,375,408}}}},print:{embedded:{html:{b:{21,6,8,36,46,16}}}}}}";
                 case ChartCommandType.PrintPreview:
+                    return @"{pclipart:{not-supported:{embedded:{html:{b:{599,129,279,475,315,538,607,402,390,32,6,8,36,46,16}}}},print_preview:{embedded:{html:{b:{471,699,588,557,375,408,491,557,506,573,600,479,333,21,6,8,36,46,16}}}}}}";
                 default:
                     return command.Description;
             }
