@@ -121,6 +121,24 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void SaveAppearanceSendsTheSeriesAndAreaAppearanceAsAnXmlAttachment()
+        {
+            string[] reply = site.Start<ChartRunner>().Command("SaveAppearance");
+            Assert.Contains("attachment;filename=chart.xml", reply[0]);
+            var chart = System.Xml.Linq.XElement.Parse(reply[1]);
+            var series = chart.Element("Series").Elements("Series").ToArray();
+            // the appearance of each series and area, no names (a template) and no data
+            Assert.Equal(int.Parse(reply[2]), series.Length);
+            Assert.Equal(reply[3], string.Join(";", series.Select(e => (string)e.Attribute("Color"))));
+            Assert.Null(series[0].Attribute("Name"));
+            Assert.Empty(chart.Descendants("DataPoint"));
+            // the axes' own settings, not the range the painter computed
+            var axisY = chart.Element("ChartAreas").Element("ChartArea").Element("AxisY");
+            Assert.NotNull(axisY);
+            Assert.Null(axisY.Attribute("Maximum"));
+        }
+
+        [Fact]
         public void ChartImageDrawsTheChartAtTheGivenResolution()
         {
             OlapManager manager = OlapManagerTests.NewManager();
@@ -210,6 +228,36 @@ namespace Dundas.Olap.Tests
             return page.Result;
         }
 
+        /// <summary>Runs the chart command after the page is drawn: the response's headers, body, the series count and their colours.</summary>
+        public string[] Command(string command)
+        {
+            var html = new StringWriter();
+            var request = new CommandRequest(html);
+            var context = new HttpContext(request);
+            SessionStateUtility.AddHttpSessionStateToContext(context, new HttpSessionStateContainer("chart-session", new SessionStateItemCollection(),
+                new HttpStaticObjectsCollection(), 20, true, HttpCookieMode.UseCookies, SessionStateMode.InProc, false));
+            HttpContext.Current = context;
+            var page = new ChartPage { Command = command };
+            try
+            {
+                page.ProcessRequest(context);
+                context.Response.Flush();
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+            return new[] { request.Headers.ToString(), html.ToString(), page.Result.SeriesNames.Length.ToString(),
+                string.Join(";", page.Result.Colors.Select(c => ColorTranslator.ToHtml(Color.FromArgb(c)))) };
+        }
+
+        class CommandRequest : BrowserRequest
+        {
+            public readonly StringBuilder Headers = new StringBuilder();
+            public CommandRequest(TextWriter output) : base("", output) { }
+            public override void SendUnknownResponseHeader(string name, string value) { Headers.Append(name).Append(": ").Append(value).Append('\n'); }
+        }
+
         class ImageRequest : SimpleWorkerRequest
         {
             public readonly MemoryStream Body = new MemoryStream();
@@ -222,6 +270,7 @@ namespace Dundas.Olap.Tests
     public class ChartPage : Page
     {
         public ChartResult Result;
+        public string Command;
         OlapManager manager;
         OlapChart chart;
 
@@ -259,6 +308,7 @@ namespace Dundas.Olap.Tests
                 Values = Enumerable.Range(0, data.Axes[1].TupleSet.Count).Select(row => Enumerable.Range(0, data.Axes[0].TupleSet.Count)
                     .Select(col => Convert.ToDouble(data.GetCell(col, row).Value)).ToArray()).ToArray(),
             };
+            if (Command != null) chart.UI.Commands.FindCommand(Command).Execute(null, "");
         }
     }
 }

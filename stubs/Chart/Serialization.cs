@@ -23,7 +23,9 @@ namespace Dundas.Olap.WebUIControls
     /// <summary>
     /// Saves and loads the chart's properties as XML: the chart's own simple properties as attributes,
     /// and its series, areas (with their axes), legends and titles as child elements matched by name.
-    /// SerializableContent/NonSerializableContent ("Class.Property, ..." with * as a wildcard) choose the properties.
+    /// SerializableContent/NonSerializableContent ("Class.Property, ..." with * as a wildcard) choose the properties;
+    /// a whole class ("ChartArea") takes its axes too. Content chooses the parts: the properties (Default, Appearance)
+    /// and the series' points (Data).
     /// </summary>
     public class ChartSerializer
     {
@@ -43,6 +45,7 @@ namespace Dundas.Olap.WebUIControls
         {
             XmlDocument doc = new XmlDocument();
             PropertyXml filter = new PropertyXml(SerializableContent, NonSerializableContent, ForceSerializationOfDefaults);
+            filter.properties = (Content & (SerializationContent.Default | SerializationContent.Appearance)) != 0;
             XmlElement root = doc.CreateElement("Chart");
             doc.AppendChild(root);
             filter.Write(root, chart, "Chart");
@@ -55,12 +58,29 @@ namespace Dundas.Olap.WebUIControls
                 foreach (Axis axis in area.Axes)
                 {
                     XmlElement xe = doc.CreateElement(axis.axisType == AxisName.X ? "AxisX" : axis.axisType == AxisName.Y ? "AxisY" : axis.axisType == AxisName.X2 ? "AxisX2" : "AxisY2");
-                    filter.Write(xe, axis, "Axis");
+                    // the range the painter computed is no setting of the axis
+                    double min = axis.min, max = axis.max;
+                    axis.ResetComputed();
+                    filter.Write(xe, axis, "Axis", "ChartArea");
+                    axis.SetComputed(min, max);
                     if (xe.Attributes.Count > 0) ae.AppendChild(xe);
                 }
             }
             WriteList(filter, root, "Legend", chart.Legends);
             WriteList(filter, root, "Title", chart.Titles);
+            if ((Content & SerializationContent.Data) != 0)
+                for (int s = 0; s < chart.Series.Count; s++)
+                {
+                    XmlElement points = doc.CreateElement("Points");
+                    foreach (DataPoint p in chart.Series[s].Points)
+                    {
+                        XmlElement pe = doc.CreateElement("DataPoint");
+                        pe.SetAttribute("XValue", PropertyXml.ToText(p.XValue));
+                        pe.SetAttribute("YValues", string.Join(",", Array.ConvertAll(p.YValues, v => PropertyXml.ToText(v))));
+                        points.AppendChild(pe);
+                    }
+                    root.SelectSingleNode("Series").ChildNodes[s].AppendChild(points);
+                }
 
             if (destination is string) doc.Save((string)destination);
             else if (destination is Stream) doc.Save((Stream)destination);
@@ -103,12 +123,20 @@ namespace Dundas.Olap.WebUIControls
                     object target = Find(e, index++);
                     if (target == null) continue;
                     filter.Read(e, target, e.Name, IgnoreUnknownXmlAttributes);
+                    XmlElement points = e["Points"];
+                    if (target is Series && points != null)
+                    {
+                        Series series = (Series)target;
+                        series.Points.Clear();
+                        foreach (XmlElement pe in points.ChildNodes.OfType<XmlElement>())
+                            series.Points.Add(new DataPoint(CommonElements.a(pe.GetAttribute("XValue")), pe.GetAttribute("YValues")));
+                    }
                     if (target is ChartArea)
                         foreach (XmlElement axis in e.ChildNodes.OfType<XmlElement>())
                         {
                             ChartArea area = (ChartArea)target;
                             Axis a = axis.Name == "AxisX" ? area.AxisX : axis.Name == "AxisY" ? area.AxisY : axis.Name == "AxisX2" ? area.AxisX2 : area.AxisY2;
-                            filter.Read(axis, a, "Axis", IgnoreUnknownXmlAttributes);
+                            filter.Read(axis, a, "Axis", IgnoreUnknownXmlAttributes, "ChartArea");
                         }
                 }
             }
@@ -162,6 +190,8 @@ namespace Dundas.Olap.WebUIControls
     {
         private readonly List<string[]> include, exclude;
         private readonly bool defaults;
+        // false when only the points are written
+        internal bool properties = true;
 
         internal PropertyXml(string serializable, string nonSerializable, bool defaults)
         {
@@ -187,9 +217,10 @@ namespace Dundas.Olap.WebUIControls
                 if ((p[0] == "*" || string.Equals(p[0], cls, StringComparison.OrdinalIgnoreCase)) && (p[1] == "*" || string.Equals(p[1], prop, StringComparison.OrdinalIgnoreCase))) return true;
             return false;
         }
-        internal bool Allowed(string cls, string prop)
+        /// <summary>Whether the property is written; a part of an owner (an area's axis) is also taken with its whole owner class.</summary>
+        internal bool Allowed(string cls, string prop, string owner = null)
         {
-            if (include.Count > 0 && !Match(include, cls, prop)) return false;
+            if (include.Count > 0 && !Match(include, cls, prop) && !(owner != null && Match(include, owner, cls))) return false;
             return !Match(exclude, cls, prop);
         }
 
@@ -197,7 +228,8 @@ namespace Dundas.Olap.WebUIControls
         {
             foreach (PropertyInfo p in target.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
-                if (!p.CanRead || !p.CanWrite || p.GetIndexParameters().Length > 0 || p.DeclaringType.Assembly != typeof(Chart).Assembly && p.Name != "BackColor" && p.Name != "Width" && p.Name != "Height") continue;
+                // engine internals reached by their short lower-case names are no saved properties
+                if (!p.CanRead || !p.CanWrite || p.GetIndexParameters().Length > 0 || char.IsLower(p.Name[0]) || p.DeclaringType.Assembly != typeof(Chart).Assembly && p.Name != "BackColor" && p.Name != "Width" && p.Name != "Height") continue;
                 Type t = p.PropertyType;
                 if (t == typeof(string) || t.IsPrimitive || t.IsEnum || t == typeof(Color) || t == typeof(Font) || t == typeof(Unit)) yield return p;
             }
@@ -220,12 +252,13 @@ namespace Dundas.Olap.WebUIControls
             return Convert.ChangeType(text, t, CultureInfo.InvariantCulture);
         }
 
-        internal void Write(XmlElement e, object target, string cls)
+        internal void Write(XmlElement e, object target, string cls, string owner = null)
         {
             object fresh = null;
+            if (properties)
             foreach (PropertyInfo p in Simple(target))
             {
-                if (p.Name == "Name" || !Allowed(cls, p.Name)) continue;
+                if (p.Name == "Name" || !Allowed(cls, p.Name, owner)) continue;
                 object value;
                 try { value = p.GetValue(target, null); } catch (TargetInvocationException) { continue; }
                 if (value == null) continue;
@@ -241,11 +274,12 @@ namespace Dundas.Olap.WebUIControls
         private static object Fresh(object target)
         {
             if (target is Chart) return null;
+            if (target is Axis) return new Axis(null, ((Axis)target).axisType);
             ConstructorInfo c = target.GetType().GetConstructor(Type.EmptyTypes);
             return c == null ? null : c.Invoke(null);
         }
 
-        internal void Read(XmlElement e, object target, string cls, bool ignoreUnknown)
+        internal void Read(XmlElement e, object target, string cls, bool ignoreUnknown, string owner = null)
         {
             foreach (XmlAttribute a in e.Attributes)
             {
@@ -256,7 +290,7 @@ namespace Dundas.Olap.WebUIControls
                     if (ignoreUnknown) continue;
                     throw new InvalidOperationException("Unknown property " + cls + "." + a.Name + ".");
                 }
-                if (!Allowed(cls, p.Name)) continue;
+                if (!Allowed(cls, p.Name, owner)) continue;
                 p.SetValue(target, FromText(p.PropertyType, a.Value), null);
             }
         }
