@@ -163,8 +163,16 @@ namespace Dundas.Olap.WebUIControls
         public bool XValueIndexed { get; set; }
         public AxisType XAxisType { get; set; }
         public AxisType YAxisType { get; set; }
-        public string XSubAxisName { get; set; } = "";
-        public string YSubAxisName { get; set; } = "";
+        // the sub-axes the series is drawn on, picked in the grid from the axis' sub-axes
+        [TypeConverter(typeof(SubAxisNameConverter))]
+        public string XAxisSubAxisName { get; set; } = "";
+        [TypeConverter(typeof(SubAxisNameConverter))]
+        public string YAxisSubAxisName { get; set; } = "";
+        // the names the chart types read them by
+        [Browsable(false)]
+        public string XSubAxisName { get { return XAxisSubAxisName; } }
+        [Browsable(false)]
+        public string YSubAxisName { get { return YAxisSubAxisName; } }
         public ChartValueTypes XValueType { get; set; }
         public ChartValueTypes YValueType { get; set; }
         public bool autoXValueType { get; set; }
