@@ -57,6 +57,7 @@ namespace Dundas.Charting.WebControl.ChartTypes
                 new BarChartType(), new ColumnChartType(), new RadarChartType(), new StackedRadarChartType(),
                 new RenkoChartType(), new CandleStickChartType(), new PercentStackedSeries(), new LineSeriesRenderer() })
                 Register(t);
+            ResourceManager = new ChartTypeImages(this);
         }
 
         public ResourceManager ResourceManager { get; set; }
@@ -74,6 +75,59 @@ namespace Dundas.Charting.WebControl.ChartTypes
             return t;
         }
         public IChartType GetChartType(SeriesChartType type) { return GetChartType(Series.GetChartType(type)); }
+    }
+
+    /// <summary>
+    /// The registry's images: a resource asked for by a chart type's name (and a suffix) is a
+    /// small picture of that type, drawn by a chart from a few sample points; null when the type
+    /// cannot draw them.
+    /// </summary>
+    public class ChartTypeImages : ResourceManager
+    {
+        private static readonly double[] samples = { 3, 5, 2, 6, 4 };
+        private readonly ChartTypeRegistry registry;
+        private readonly Hashtable images = new Hashtable(StringComparer.OrdinalIgnoreCase);
+
+        public ChartTypeImages(ChartTypeRegistry registry) { this.registry = registry; }
+
+        public override object GetObject(string name) { return GetObject(name, null); }
+        public override object GetObject(string name, System.Globalization.CultureInfo culture)
+        {
+            string type = null;
+            foreach (object key in registry.bub.Keys)
+                if (key is string && name.StartsWith((string)key, StringComparison.OrdinalIgnoreCase) && (type == null || ((string)key).Length > type.Length))
+                    type = (string)key;
+            if (type == null) return null;
+            lock (images)
+            {
+                if (!images.ContainsKey(type)) images[type] = Draw(type, registry.GetChartType(type).YValuesPerPoint);
+                return images[type];
+            }
+        }
+
+        private static Image Draw(string type, int yValues)
+        {
+            Chart chart = new Chart { Width = System.Web.UI.WebControls.Unit.Pixel(32), Height = System.Web.UI.WebControls.Unit.Pixel(32) };
+            // the plot fills the picture, so the axis labels fall outside it
+            ChartArea area = new ChartArea("Icon") { InnerPlotPosition = new Dundas.Olap.WebUIControls.ElementPosition(3, 3, 94, 94) };
+            chart.ChartAreas.Add(area);
+            chart.Legends[0].Enabled = false;
+            Series series = new Series("Icon", Math.Max(1, yValues)) { ChartType = type, ChartArea = "Icon" };
+            chart.Series.Add(series);
+            for (int i = 0; i < samples.Length; i++)
+            {
+                // stock-like types: high, low, open, close around the sample
+                double[] y = new double[series.YValuesPerPoint];
+                for (int j = 0; j < y.Length; j++) y[j] = samples[i] + (j == 0 ? 2 : j == 1 ? -2 : j == 2 ? -1 : 1) * (y.Length > 1 ? 1 : 0);
+                series.Points.Add(new DataPoint(i + 1, y[0]) { YValues = y });
+            }
+            try
+            {
+                chart.atv.Width = chart.atv.Height = 32;
+                return chart.atv.GetImage(96f);
+            }
+            catch (Exception) { return null; }
+        }
     }
 
     /// <summary>Defaults shared by the plain chart types: an axes-based, non-stacked type with one Y value.</summary>
