@@ -130,8 +130,9 @@ namespace Dundas.Olap.Tests
             Assert.Contains("Column", types);
             Assert.Equal(types.OrderBy(t => t, StringComparer.CurrentCulture), types);
             // a multiple selection of series lists the sub-axes of the first one's axis
-            DesignHost subAxis = new DesignHost { Instance = new[] { series }, PropertyDescriptor = TypeDescriptor.CreateProperty(typeof(Series), "YAxisSubAxisName", typeof(string)) };
-            Assert.Equal(new[] { "Right" }, StandardValues("ChartCommands.SubAxisNameConverter", subAxis));
+            PropertyDescriptor subAxisName = TypeDescriptor.GetProperties(series)["YAxisSubAxisName"];
+            DesignHost subAxis = new DesignHost { Instance = new[] { series }, PropertyDescriptor = subAxisName };
+            Assert.Equal(new[] { "Right" }, subAxisName.Converter.GetStandardValues(subAxis).Cast<string>());
             // no page designer: no data source fields, only the unset entry
             Assert.Equal(new[] { "(none)" }, StandardValues("ChartCommands.DataSourceFieldConverter", grid));
             Assert.Equal(new[] { "View1", "(none)" }, StandardValues("ChartCommands.ComponentNameConverter", grid));
@@ -204,10 +205,11 @@ namespace Dundas.Olap.Tests
             Assert.Equal(style, DesignHost.Make<UITypeEditor>(editorName).GetEditStyle(grid));
         }
 
-        /// <summary>The hatch and palette editors paint their preview into the grid's cell.</summary>
+        /// <summary>The hatch, palette and chart type editors paint their preview into the grid's cell.</summary>
         [Theory]
         [InlineData("ChartCommands.HatchStyleEditor", ChartHatchStyle.Cross)]
         [InlineData("ChartCommands.ChartPaletteEditor", ChartColorPalette.Pastel)]
+        [InlineData("ChartCommands.ChartTypeImageEditor", "Column")]
         public void EditorPaintsItsPreview(string editorName, object value)
         {
             UITypeEditor editor = DesignHost.Make<UITypeEditor>(editorName);
@@ -294,22 +296,117 @@ namespace Dundas.Olap.Tests
             // area of the chart, a point of the series, an annotation
             Chart chart = series.Chart;
             chart.Series.Add(new Series("Series2"));
-            Func<Form, DialogResult> add = form =>
-            {
-                Descendants(form).OfType<Button>().Single(b => b.Text == "Add").PerformClick();
-                Descendants(form).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
-                return DialogResult.OK;
-            };
             foreach (object[] edit in new[] { new object[] { "ChartCommands.SeriesFactory", chart, "Series", chart.Series },
                 new object[] { "ChartCommands.DataPointCollectionEditor", series, "Points", series.Points },
                 new object[] { "ChartCommands.AnnotationCollectionEditor", chart, "Annotations", chart.Annotations } })
             {
-                grid = new DesignHost { Instance = edit[1], PropertyDescriptor = TypeDescriptor.GetProperties(edit[1])[(string)edit[2]], Dialog = add };
+                grid = new DesignHost { Instance = edit[1], PropertyDescriptor = TypeDescriptor.GetProperties(edit[1])[(string)edit[2]], Dialog = Add };
                 DesignHost.Make<UITypeEditor>((string)edit[0]).EditValue(grid, grid, edit[3]);
             }
             Assert.Equal(new[] { "Sales@Main", "Series2@Default", "Series3@Main" }, chart.Series.Cast<Series>().Select(s => s.Name + "@" + s.ChartArea));
             Assert.Same(series, series.Points[1].Series);
             Assert.Same(chart, chart.Annotations[0].Chart);
+        }
+
+        /// <summary>
+        /// The object editor shows the object, or the selected item of a list, in its property
+        /// grid under the item's type and name; a list without a selected item is refused.
+        /// </summary>
+        [Fact]
+        public void ObjectEditorShowsTheSelectedItemInItsGrid()
+        {
+            Chart chart = NewChart();
+            UITypeEditor editor = DesignHost.Make<UITypeEditor>("ChartCommands.ObjectEditor");
+            object shown = null;
+            string caption = null;
+            DesignHost grid = new DesignHost { Instance = chart, Dialog = form =>
+            {
+                shown = form.Controls.OfType<PropertyGrid>().Single().SelectedObject;
+                caption = form.Controls.OfType<Label>().Single().Text;
+                return DialogResult.OK;
+            } };
+            Assert.Equal(UITypeEditorEditStyle.Modal, editor.GetEditStyle(grid));
+            Assert.Throws<ArgumentException>(() => editor.EditValue(grid, grid, chart.Legends));
+            editor.GetType().GetMethod("SetSelectedIndex", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(editor, new object[] { 1 });
+            Assert.Same(chart.Legends, editor.EditValue(grid, grid, chart.Legends));
+            Assert.Same(chart.Legends["Side"], shown);
+            Assert.Equal("Legend (Side)", caption);
+        }
+
+        /// <summary>The axis array form edits the area's axes in a grid that shows its help.</summary>
+        [Fact]
+        public void AxisArrayEditorEditsTheAxes()
+        {
+            ChartArea area = NewChart().ChartAreas["Main"];
+            Axis[] axes = { area.AxisX, area.AxisY, area.AxisX2, area.AxisY2 };
+            bool help = false;
+            DesignHost grid = new DesignHost { Instance = area, Dialog = form =>
+            {
+                help = Descendants(form).OfType<PropertyGrid>().Single().HelpVisible;
+                Descendants(form).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                return DialogResult.OK;
+            } };
+            Assert.Equal(axes, (Axis[])DesignHost.Make<UITypeEditor>("ChartCommands.AxisArrayEditor").EditValue(grid, grid, axes.Clone()));
+            Assert.True(help);
+        }
+
+        /// <summary>
+        /// The legend forms add a legend to the chart, a custom item and cell columns to a legend,
+        /// a cell to an item; legends, columns and cells under the next free number of their kind.
+        /// </summary>
+        [Fact]
+        public void LegendCollectionFormsAddItemsUnderFreeNames()
+        {
+            Chart chart = NewChart();
+            Legend legend = chart.Legends["Side"];
+            LegendItem item = new LegendItem();
+            legend.CustomItems.Add(item);
+            foreach (object[] edit in new[] { new object[] { "ChartCommands.LegendCollectionEditor", chart, chart.Legends },
+                new object[] { "ChartCommands.LegendItemsCollectionEditor", legend, legend.CustomItems },
+                new object[] { "ChartCommands.LegendCellColumnCollectionEditor", legend, legend.CellColumns },
+                new object[] { "ChartCommands.LegendCellColumnCollectionEditor", legend, legend.CellColumns },
+                new object[] { "ChartCommands.LegendCellCollectionEditor", item, item.Cells } })
+            {
+                DesignHost grid = new DesignHost { Instance = edit[1], Dialog = Add };
+                DesignHost.Make<UITypeEditor>((string)edit[0]).EditValue(grid, grid, edit[2]);
+            }
+            Assert.EndsWith("3", chart.Legends[2].Name);
+            Assert.Equal(2, legend.CustomItems.Count);
+            string[] columns = legend.CellColumns.Select(c => c.Name).ToArray();
+            Assert.Equal(columns[0].TrimEnd('1') + "2", columns[1]);
+            Assert.EndsWith("1", item.Cells[0].Name);
+        }
+
+        /// <summary>
+        /// The command items form, the editor of a command's sub-commands, adds a user command;
+        /// while it is edited its grid hides what such a command does not use.
+        /// </summary>
+        [Fact]
+        public void CommandItemsEditorAddsASubCommand()
+        {
+            Command command = new Command();
+            PropertyDescriptor subCommands = TypeDescriptor.GetProperties(command)["SubCommands"];
+            int shown = 0, all = 0;
+            DesignHost grid = new DesignHost { Instance = command, PropertyDescriptor = subCommands, Dialog = form =>
+            {
+                Descendants(form).OfType<Button>().Single(b => b.Text == "Add").PerformClick();
+                object added = Descendants(form).OfType<PropertyGrid>().Single().SelectedObject;
+                shown = TypeDescriptor.GetConverter(added).GetProperties(added).Count;
+                all = TypeDescriptor.GetProperties(added).Count;
+                Descendants(form).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                return DialogResult.OK;
+            } };
+            ((UITypeEditor)subCommands.GetEditor(typeof(UITypeEditor))).EditValue(grid, grid, command.SubCommands);
+            Assert.Equal(ChartCommandType.UserDefined, command.SubCommands.Cast<Command>().Last().CommandType);
+            Assert.InRange(shown, 1, all - 1);
+        }
+
+        /// <summary>A collection form's Add button, then its OK button.</summary>
+        static DialogResult Add(Form form)
+        {
+            Descendants(form).OfType<Button>().Single(b => b.Text == "Add").PerformClick();
+            Descendants(form).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+            return DialogResult.OK;
         }
 
         static IEnumerable<Control> Descendants(Control parent)
