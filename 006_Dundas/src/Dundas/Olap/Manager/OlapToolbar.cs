@@ -16,6 +16,7 @@ namespace Dundas.Olap
 	public partial class OlapToolbar : WebControl, IOlapCallbackHandler, IPostBackEventHandler
 	{
 		private OlapManager olapManager;
+		private string olapManagerID = string.Empty;
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="OlapToolbar"/> class.
@@ -35,11 +36,25 @@ namespace Dundas.Olap
 		}
 
 		/// <summary>
+		/// Gets or sets the ID of the OLAP manager the toolbar takes when none is set in code.
+		/// </summary>
+		[Category("Olap"), DefaultValue(""), TypeConverter(typeof(ChartCommands.OlapManagerNameConverter))]
+		public string OlapManagerID
+		{
+			get { return this.olapManagerID; }
+			set { this.olapManagerID = value == null || value == DundasResSR.NotSet ? string.Empty : value; }
+		}
+
+		/// <summary>
 		/// Registers the toolbar with the manager's callbacks.
 		/// </summary>
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
+			if (this.olapManager == null)
+			{
+				this.olapManager = ManagerSupport.ControlHelper.FindControlValue(this.NamingContainer, this.olapManagerID) as OlapManager;
+			}
 			if (this.olapManager != null)
 			{
 				this.olapManager.RegisterCallBackControl(this);
