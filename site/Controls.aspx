@@ -4,12 +4,6 @@
 <script runat="server">
     // The ADOMD provider is a component, not a control: the manager finds it as a field of the page.
     protected Dundas.Olap.Data.Adomd.AdomdDataProvider AdomdDataProvider1 = new Dundas.Olap.Data.Adomd.AdomdDataProvider { ConnectionString = "Provider=MSOLAP; Data Source=localhost; Initial Catalog=SalesSample" };
-
-    // The toolbar shows the commands of the manager's toolbar clients (the chart and the grid).
-    protected void Page_Init(object sender, EventArgs e)
-    {
-        ChartToolbar1.OlapManager = OlapManager1;
-    }
 </script>
 <!DOCTYPE html>
 <html>
@@ -24,7 +18,7 @@
     <dos:AxisBuilder ID="Columns1" runat="server" OlapManagerID="OlapManager1" AxisType="Categorical" />
     <dos:AxisBuilder ID="Rows1" runat="server" OlapManagerID="OlapManager1" AxisType="Series" />
     <dos:AxisBuilder ID="Slicer1" runat="server" OlapManagerID="OlapManager1" AxisType="Slicer" />
-    <dos:OlapChartToolbar ID="ChartToolbar1" runat="server" />
+    <dos:OlapChartToolbar ID="ChartToolbar1" runat="server" OlapChartID="Chart1" />
     <dos:OlapChart ID="Chart1" runat="server" OlapManagerID="OlapManager1" Width="500px" Height="350px" />
     <dos:OlapGrid ID="Grid1" runat="server" OlapManagerID="OlapManager1" />
     <dos:OlapPager ID="Pager1" runat="server" OlapManagerID="OlapManager1" />

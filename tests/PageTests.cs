@@ -129,7 +129,8 @@ namespace Dundas.Olap.Tests
             Assert.Contains("<option selected=\"selected\" value=\"Sales\">", controls);
             Assert.Contains(">Product<", controls);
             Assert.Contains("<img id=\"Chart1\"", controls);
-            Assert.Contains("id=\"ChartToolbar1\"", controls);
+            // the chart's toolbar shows the commands of its chart's manager
+            Assert.Matches("id=\"ChartToolbar1\">\\s*<a ", controls);
             Assert.Contains("id=\"Pager1", controls);
             string grid = Regex.Match(controls, "id=\"Grid1\".*", RegexOptions.Singleline).Value;
             Assert.All(YearAmounts(), amount => Assert.Contains(amount, grid));
