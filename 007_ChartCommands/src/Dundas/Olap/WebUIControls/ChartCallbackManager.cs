@@ -291,6 +291,32 @@ namespace Dundas.Olap.WebUIControls
         }
 
         /// <summary>
+        /// Hands what was collected to the reply of the OLAP manager's callback: script outputs and
+        /// scripts run on the client, other outputs replace the element they name; then starts again.
+        /// </summary>
+        internal void FlushInto(Dundas.Olap.Manager.OlapManager manager)
+        {
+            foreach (KeyValuePair<string, string> output in this.outputs)
+            {
+                if (output.Key == StringDecoder.a("ᓓᓊᓟᓊᓜᓌᓛᓒᓙᓝ"))
+                {
+                    manager.ExecuteClientScript(output.Value);
+                }
+                else
+                {
+                    manager.UpdateClientControl(output.Key, output.Value);
+                }
+            }
+
+            if (this.scripts.Length > 0)
+            {
+                manager.ExecuteClientScript(this.scripts.ToString());
+            }
+
+            this.InitOutputBuffer(true);
+        }
+
+        /// <summary>
         /// The reply of a callback: one element per output (its target and content), then the
         /// scripts; the chart state is first saved into the session when asked for.
         /// </summary>

@@ -847,6 +847,10 @@ namespace Dundas.Olap.WebUIControls {
             else {
                 // Raises the postback event to each client controller.
                 OnCommand(new CommandEventArgs(eventArgument, this));
+                // The chart's own commands ("Name@parameters") run on the bound chart, which is then drawn again.
+                BindData(false);
+                RaisePostBackEvent(eventArgument);
+                Invalidate();
             }
         }
         #region RaiseDrillUpDownEvent
@@ -891,6 +895,7 @@ namespace Dundas.Olap.WebUIControls {
             // Now queue JavaScript to tell the client that the content for the
             // control has been updated.
             CallbackManager.ExecuteClientScript("OlapChartCds.Handle( " + this.ClientID + " );");
+            CallbackManager.FlushInto(OlapManager);
         }
         #endregion  // IOlapCallbackHandler members
 
