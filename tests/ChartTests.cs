@@ -139,6 +139,14 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void MovingAverageAddsTheFormulasSeriesOfTheFirstSeriesWithItsLegendText()
+        {
+            string[] series = site.Start<ChartRunner>().Command("MovingAverage")[4].Split(';');
+            Assert.Equal(3, series.Length);
+            Assert.Equal("Amount, Bikes_MovingAverage=Moving Average (Amount, Bikes)", series[2]);
+        }
+
+        [Fact]
         public void ChartImageDrawsTheChartAtTheGivenResolution()
         {
             OlapManager manager = OlapManagerTests.NewManager();
@@ -192,7 +200,7 @@ namespace Dundas.Olap.Tests
     public class ChartResult
     {
         public byte[] Png;
-        public string[] Tuples, SeriesNames, Labels, Categories;
+        public string[] Tuples, SeriesNames, Legends, Labels, Categories;
         public int[] Colors;
         public double[][] Values;
     }
@@ -248,7 +256,8 @@ namespace Dundas.Olap.Tests
                 HttpContext.Current = null;
             }
             return new[] { request.Headers.ToString(), html.ToString(), page.Result.SeriesNames.Length.ToString(),
-                string.Join(";", page.Result.Colors.Select(c => ColorTranslator.ToHtml(Color.FromArgb(c)))) };
+                string.Join(";", page.Result.Colors.Select(c => ColorTranslator.ToHtml(Color.FromArgb(c)))),
+                string.Join(";", page.Result.SeriesNames.Zip(page.Result.Legends, (n, l) => n + "=" + l)) };
         }
 
         class CommandRequest : BrowserRequest
@@ -298,17 +307,18 @@ namespace Dundas.Olap.Tests
         {
             base.Render(writer);
             CellSet data = manager.GetCurrentData();
+            if (Command != null) chart.UI.Commands.FindCommand(Command).Execute(null, "");
             Result = new ChartResult
             {
                 Tuples = data.Axes[1].TupleSet.Cast<Dundas.Olap.Data.Tuple>().Select(t => string.Join(", ", t.Members.Cast<Member>().Select(m => m.Caption))).ToArray(),
                 Categories = data.Axes[0].TupleSet.Cast<Dundas.Olap.Data.Tuple>().Select(t => string.Join(", ", t.Members.Cast<Member>().Select(m => m.Caption))).ToArray(),
                 SeriesNames = chart.Series.Cast<Series>().Select(s => s.Name).ToArray(),
+                Legends = chart.Series.Cast<Series>().Select(s => s.LegendText).ToArray(),
                 Colors = chart.Series.Cast<Series>().Select(s => s.Color.ToArgb()).ToArray(),
                 Labels = chart.ChartAreas[0].AxisX.CustomLabels.Cast<CustomLabel>().Select(l => l.Text).ToArray(),
                 Values = Enumerable.Range(0, data.Axes[1].TupleSet.Count).Select(row => Enumerable.Range(0, data.Axes[0].TupleSet.Count)
                     .Select(col => Convert.ToDouble(data.GetCell(col, row).Value)).ToArray()).ToArray(),
             };
-            if (Command != null) chart.UI.Commands.FindCommand(Command).Execute(null, "");
         }
     }
 }

@@ -275,11 +275,15 @@ namespace Dundas.Olap.WebUIControls
             }
         }
 
-        /// <summary>"Series1:Y2, Series2" into the series and the Y value index; output series are created when missing.</summary>
+        /// <summary>
+        /// "Series1:Y2, Series2" into the series and the Y value index; output series are created when missing.
+        /// A name may hold commas (the OLAP chart's "Amount, Bikes") when it ends with its ":Y" or names a series.
+        /// </summary>
         private List<KeyValuePair<Series, int>> Parse(string names, bool create)
         {
             List<KeyValuePair<Series, int>> list = new List<KeyValuePair<Series, int>>();
-            foreach (string raw in names.Replace("\\,", "\u0001").Split(','))
+            foreach (string chunk in System.Text.RegularExpressions.Regex.Split(names.Replace("\\,", "\u0001"), @"(?<=:[Yy]\d*)\s*,"))
+            foreach (string raw in chunk.Contains(":") || chart.Series.GetIndex(chunk.Trim()) >= 0 ? new[] { chunk } : chunk.Split(','))
             {
                 string item = raw.Replace("\u0001", ",").Trim();
                 if (item.Length == 0) continue;

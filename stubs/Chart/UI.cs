@@ -69,9 +69,9 @@ namespace Dundas.Olap.WebUIControls
         public static string GetResourceString(string name, object[] args) { return string.Format(CultureInfo.CurrentCulture, GetResourceString(name), args); }
         public static string GetSRString(string name) { return GetResourceString(name); }
         public static string GetSRString(string name, object[] args) { return GetResourceString(name, args); }
-        /// <summary>Formats a (decoded) message.</summary>
-        public static string a(string text) { return text; }
-        public static string a(string format, object arg) { return string.Format(CultureInfo.CurrentCulture, format, arg); }
+        /// <summary>String resource by name (a message or a text), formatted with the arguments.</summary>
+        public static string a(string text) { return GetResourceString(text); }
+        public static string a(string format, object arg) { return GetResourceString(format, arg as object[] ?? new[] { arg }); }
 
         public Dundas.Olap.Manager.LocalizationManager GetLocalizationManager() { return localizationmanager; }
         public ChartUISettings GetSettings() { return settings; }

@@ -162,7 +162,7 @@ namespace ChartCommands
         
         private string[] GetSeriesNames(string id)
         {
-            string[] array = id.Split(',');
+            string[] array = System.Text.RegularExpressions.Regex.Split(id, @"(?<=:Y\d*),");
             for (int i = 0; i < array.Length; i++)
             {
                 array[i] = array[i].Split(':')[0];
