@@ -46,6 +46,17 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void DrillToMemberButtonPutsTheLevelBelowOnTheAxis()
+        {
+            var browser = new Browser(site);
+            Match button = Regex.Match(browser.Grid, "<img onclick=\"DrillToMember\\('" + Grid + "','(rc|cc)','([^']+)'\\);\"");
+            Assert.Equal("[Time].[Quarter]", HttpUtility.UrlDecode(button.Groups[2].Value));
+            string drilled = Table(browser.GridCallback("MemberClick&" + button.Groups[1].Value + "|??" + button.Groups[2].Value));
+            Assert.Contains("Q1 2023", drilled);
+            Assert.DoesNotContain("DrillToMember", drilled);
+        }
+
+        [Fact]
         public void ToolbarHidesAndShowsTheTotals()
         {
             var browser = new Browser(site);
@@ -80,6 +91,7 @@ namespace Dundas.Olap.Tests
             string table = Regex.Unescape(copy.Groups[1].Value);
             Assert.Contains("<table>", table);
             Assert.Contains("31,975.00", table);
+            Assert.DoesNotContain("<img", table);
         }
 
         [Fact]

@@ -342,7 +342,8 @@ namespace ChartCommands
             string resourceName;
             if (!cellrender.handledFlag)
             {
-                if (HeaderState.None != item.GetState())
+                // the plain renderer of copy and export (no tooltips) writes the captions alone
+                if (HeaderState.None != item.GetState() && tooltipsEnabled)
                 {
                     if (item.GetState() == HeaderState.Expanded)
                     {
@@ -368,10 +369,40 @@ namespace ChartCommands
                     writer.RenderEndTag();
                 }
 
+                // the member's drill-to button puts the level below it on the member's axis (cc across the top, rc down the side)
+                Level below = bIsTotal || suppressed || !tooltipsEnabled || !grid.GetGridState().GetDrillDownEnabled() ? null : this.GetLevelBelow(item);
+                if (below != null)
+                {
+                    writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "DrillToMember('" + grid.ClientID + "','" + (header.GetHeaderType() == 0 ? Utils.S_RC_OPTIONBTN : Utils.S_CC_OPTIONBTN) + "','" + System.Web.HttpUtility.UrlEncode(below.UniqueName) + "');", true);
+                    writer.AddAttribute(HtmlTextWriterAttribute.Src, DundasGetResPage.ResolveImageUrl("GetWebResource.ashx?r=olap-drilldown.gif"), true);
+                    writer.AddStyleAttribute(HtmlTextWriterStyle.Cursor, "pointer");
+                    writer.RenderBeginTag(HtmlTextWriterTag.Img);
+                    writer.RenderEndTag();
+                }
+
                 writer.WriteEncodedText(item.GetCaption().ToString());
             }
             writer.RenderEndTag(); // div
             writer.RenderEndTag(); // th/td
+        }
+
+        private Level GetLevelBelow(HeaderItem item)
+        {
+            if (item.GetTuple() == null || item.GetTuple().Members.Count == 0 || grid.OlapManager == null)
+            {
+                return null;
+            }
+            Member member = item.GetTuple().Members[item.GetTuple().Members.Count - 1];
+            Level level = grid.OlapManager.GetDataSchema().FindLevelByUniqueName(member.LevelUniqueName);
+            LevelCollection levels = level == null || level.ParentHierarchy == null ? null : level.ParentHierarchy.Levels;
+            for (int i = 0; levels != null && i + 1 < levels.Count; i++)
+            {
+                if (levels[i] == level)
+                {
+                    return levels[i + 1];
+                }
+            }
+            return null;
         }
 
         protected string GetHeaderTitle(HeaderItem item)
