@@ -43,7 +43,11 @@ namespace Dundas.Olap.Tests
 
         byte[] Image(string reply)
         {
-            string src = HttpUtility.HtmlDecode(Regex.Match(reply, "<img id=\"OlapClient1Chart\" src=\"/([^\"]*)\"").Groups[1].Value);
+            return Download(HttpUtility.HtmlDecode(Regex.Match(reply, "<img id=\"OlapClient1Chart\" src=\"/([^\"]*)\"").Groups[1].Value));
+        }
+
+        byte[] Download(string src)
+        {
             var request = (HttpWebRequest)WebRequest.Create(site.BaseUrl + src);
             request.CookieContainer = cookies;
             using (var response = request.GetResponse())
@@ -82,6 +86,15 @@ namespace Dundas.Olap.Tests
             Assert.NotEqual(noLegend, line);
             Assert.NotEqual(line, berry);
             Assert.StartsWith("0|", Toolbar("Properties"));
+        }
+
+        [Fact]
+        public void CopyHandsTheChartsStoredImageToTheClipboardScript()
+        {
+            Open();
+            Match copy = Regex.Match(Toolbar("Copy"), "ChartToolbar\\.copyClpBoard\\('<img src=\"/([^\"]*)\" />'\\);");
+            Assert.True(copy.Success);
+            Assert.Equal(0x89, Download(copy.Groups[1].Value)[0]);
         }
 
         [Fact]

@@ -186,5 +186,19 @@ $OlapPager.prototype.go = function (page) {
 var ChartToolbar = window.ChartToolbar || {};
 ChartToolbar.tbOver = function (button) { button.style.backgroundColor = '#d8e0ec'; };
 ChartToolbar.tbOut = function (button) { button.style.backgroundColor = ''; };
+// The copy command's answer: the chart as the html of its stored image, put on the clipboard.
+ChartToolbar.copyClpBoard = function (html) {
+    var holder = document.createElement('div');
+    holder.style.cssText = 'position:absolute;left:-10000px;top:0';
+    holder.innerHTML = html;
+    document.body.appendChild(holder);
+    var range = document.createRange(), selection = window.getSelection();
+    range.selectNodeContents(holder);
+    selection.removeAllRanges();
+    selection.addRange(range);
+    try { document.execCommand('copy'); } catch (e) { }
+    selection.removeAllRanges();
+    document.body.removeChild(holder);
+};
 var Dundas_PP = window.Dundas_PP || {};
 Dundas_PP.btnOver = function (button, over) { button.style.backgroundColor = over ? '#d8e0ec' : ''; };
