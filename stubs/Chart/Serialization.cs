@@ -228,8 +228,8 @@ namespace Dundas.Olap.WebUIControls
         {
             foreach (PropertyInfo p in target.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
             {
-                // engine internals reached by their short lower-case names are no saved properties
-                if (!p.CanRead || !p.CanWrite || p.GetIndexParameters().Length > 0 || char.IsLower(p.Name[0]) || p.DeclaringType.Assembly != typeof(Chart).Assembly && p.Name != "BackColor" && p.Name != "Width" && p.Name != "Height") continue;
+                // engine internals reached by their short lower-case (or _) names are no saved properties
+                if (!p.CanRead || !p.CanWrite || p.GetIndexParameters().Length > 0 || !char.IsUpper(p.Name[0]) || p.DeclaringType.Assembly != typeof(Chart).Assembly && p.Name != "BackColor" && p.Name != "Width" && p.Name != "Height") continue;
                 Type t = p.PropertyType;
                 if (t == typeof(string) || t.IsPrimitive || t.IsEnum || t == typeof(Color) || t == typeof(Font) || t == typeof(Unit)) yield return p;
             }
