@@ -2,15 +2,17 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
+using System.Web.UI.Design;
 
 namespace Dundas.Olap.Tests
 {
     /// <summary>
     /// Stand-in for the property grid and the page designer around a converter or editor: the
     /// edited object, its property and the page's components; the editor service runs a script on
-    /// a drop-down or form and returns at once, so nothing modal is opened.
+    /// a drop-down or form and returns at once, so nothing modal is opened; the page designer's
+    /// URL picker answers with PickUrl.
     /// </summary>
-    sealed class DesignHost : ITypeDescriptorContext, IWindowsFormsEditorService
+    sealed class DesignHost : ITypeDescriptorContext, IWindowsFormsEditorService, IWebFormsBuilderUIService
     {
         public object Instance { get; set; }
         public PropertyDescriptor PropertyDescriptor { get; set; }
@@ -18,10 +20,17 @@ namespace Dundas.Olap.Tests
         public Action<Control> DropDown { get; set; }
         public Func<Form, DialogResult> Dialog { get; set; }
         public bool Closed { get; private set; }
+        public Func<string, string> PickUrl { get; set; }
 
         public object GetService(Type serviceType)
         {
-            return serviceType == typeof(IWindowsFormsEditorService) ? this : null;
+            return serviceType == typeof(IWindowsFormsEditorService) || serviceType == typeof(IWebFormsBuilderUIService) && PickUrl != null ? this : null;
+        }
+
+        string IWebFormsBuilderUIService.BuildColor(Control owner, string initialColor) { return initialColor; }
+        string IWebFormsBuilderUIService.BuildUrl(Control owner, string initialUrl, string baseUrl, string caption, string filter, UrlBuilderOptions options)
+        {
+            return PickUrl(initialUrl);
         }
 
         public void DropDownControl(Control control)

@@ -401,6 +401,21 @@ namespace Dundas.Olap.Tests
             Assert.InRange(shown, 1, all - 1);
         }
 
+        /// <summary>
+        /// The URL editors return the URL picked in the page designer's picker, the value itself
+        /// when it is cancelled; a collection item's editor also finds the picker through its grid.
+        /// </summary>
+        [Fact]
+        public void UrlEditorsReturnTheUrlPicked()
+        {
+            DesignHost grid = new DesignHost { PickUrl = url => url == "a.png" ? "~/b.png" : null };
+            UITypeEditor editor = DesignHost.Make<UITypeEditor>("ChartCommands.UrlTypeEditor");
+            Assert.Equal("~/b.png", editor.EditValue(grid, grid, "a.png"));
+            Assert.Equal("c.png", editor.EditValue(grid, grid, "c.png"));
+            Assert.Equal("a.png", editor.EditValue(grid, new DesignHost(), "a.png"));
+            Assert.Equal("~/b.png", DesignHost.Make<UITypeEditor>("Dundas.Olap.WebUIControls.Design.CollectionItemUrlEditor").EditValue(grid, new DesignHost(), "a.png"));
+        }
+
         /// <summary>A collection form's Add button, then its OK button.</summary>
         static DialogResult Add(Form form)
         {
