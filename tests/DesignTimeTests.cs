@@ -63,6 +63,11 @@ namespace Dundas.Olap.Tests
             yield return new object[] { "ChartCommands.ColorArrayConverter", chart, new[] { Color.Red, Color.Blue }, "Red; Blue" };
             yield return new object[] { "Dundas.Charting.WebControl.Design.AxisIntervalValueConverter", chart, 2.5, null };
             yield return new object[] { "Dundas.Charting.WebControl.Design.AxisElementIntervalValueConverter", chart, double.NaN, null };
+            Axis dateAxis = chart.ChartAreas["Main"].AxisX;
+            dateAxis.ValueType = ChartValueTypes.DateTime;
+            yield return new object[] { "ChartCommands.AxisValueConverter", dateAxis, new DateTime(2024, 3, 5, 14, 30, 0).ToOADate(), null };
+            yield return new object[] { "ChartCommands.DoubleSpecialValueConverter", chart.ChartAreas["Main"].AxisY, double.MaxValue, null };
+            yield return new object[] { "ChartCommands.NaNValueConverter", chart.ChartAreas["Main"].AxisY, double.NaN, null };
         }
 
         /// <summary>
