@@ -206,7 +206,7 @@ namespace ChartCommands
         /// <param name="args">Event arguments.</param>
         private void OnComponentChanged(object sender, ComponentChangedEventArgs args)
         {
-            if (!this._propertyChanged && sender != this.GetDescriptorContext().Instance)
+            if (!this._propertyChanged && args.Component != this.GetDescriptorContext().Instance)
             {
                 this._propertyChanged = true;
                 this.GetDescriptorContext().OnComponentChanged();
@@ -219,7 +219,7 @@ namespace ChartCommands
         /// <param name="args">Event arguments.</param>
         private void OnComponentChanging(object sender, ComponentChangingEventArgs args)
         {
-            if (!this._uiChanged && sender != this.GetDescriptorContext().Instance)
+            if (!this._uiChanged && args.Component != this.GetDescriptorContext().Instance)
             {
                 this._uiChanged = true;
                 this.GetDescriptorContext().OnComponentChanging();
