@@ -21,10 +21,16 @@ namespace Dundas.Olap.Tests
         public Func<Form, DialogResult> Dialog { get; set; }
         public bool Closed { get; private set; }
         public Func<string, string> PickUrl { get; set; }
+        /// <summary>The page designer's services (designer host, change service), if any.</summary>
+        public IServiceProvider Page { get; set; }
+        /// <summary>Changes the grid was told of.</summary>
+        public int Changes { get; private set; }
 
         public object GetService(Type serviceType)
         {
-            return serviceType == typeof(IWindowsFormsEditorService) || serviceType == typeof(IWebFormsBuilderUIService) && PickUrl != null ? this : null;
+            if (serviceType == typeof(IWindowsFormsEditorService) || serviceType == typeof(IWebFormsBuilderUIService) && PickUrl != null)
+                return this;
+            return Page == null ? null : Page.GetService(serviceType);
         }
 
         string IWebFormsBuilderUIService.BuildColor(Control owner, string initialColor) { return initialColor; }
@@ -52,7 +58,7 @@ namespace Dundas.Olap.Tests
         }
 
         public bool OnComponentChanging() { return true; }
-        public void OnComponentChanged() { }
+        public void OnComponentChanged() { Changes++; }
 
         /// <summary>A design-time class of the product, made by its type name.</summary>
         public static T Make<T>(string typeName, params object[] args)

@@ -338,6 +338,31 @@ namespace Dundas.Olap.Tests
             Assert.Equal("Legend (Side)", caption);
         }
 
+        /// <summary>
+        /// While the object editor's form is open, a change of another component of the page is
+        /// passed on to the grid once; a change of the edited component itself is not.
+        /// </summary>
+        [Fact]
+        public void ObjectEditorPassesOnChangesOfOtherComponents()
+        {
+            System.ComponentModel.Design.DesignSurface page = new System.ComponentModel.Design.DesignSurface();
+            System.ComponentModel.Design.IComponentChangeService changes = (System.ComponentModel.Design.IComponentChangeService)page.GetService(typeof(System.ComponentModel.Design.IComponentChangeService));
+            Chart chart = NewChart();
+            int[] told = new int[2];
+            DesignHost grid = new DesignHost { Instance = chart, Page = page };
+            grid.Dialog = form =>
+            {
+                changes.OnComponentChanged(chart, null, null, null);
+                told[0] = grid.Changes;
+                changes.OnComponentChanged(new OlapManager(), null, null, null);
+                changes.OnComponentChanged(new OlapManager(), null, null, null);
+                told[1] = grid.Changes;
+                return DialogResult.OK;
+            };
+            DesignHost.Make<UITypeEditor>("ChartCommands.ObjectEditor").EditValue(grid, grid, chart.Legends["Side"]);
+            Assert.Equal(new[] { 0, 1 }, told);
+        }
+
         /// <summary>The axis array form edits the area's axes in a grid that shows its help.</summary>
         [Fact]
         public void AxisArrayEditorEditsTheAxes()
