@@ -327,10 +327,10 @@ namespace OlapServer
         }
     }
 
-    /// <summary>One fact row: a leaf member per dimension and numeric measure columns.</summary>
+    /// <summary>One fact row: a leaf member per hierarchy (null where a hierarchy lacks the row's key) and numeric measure columns.</summary>
     public class Fact
     {
-        public IDictionary<Dimension, Member> Members { get; } = new Dictionary<Dimension, Member>();
+        public IDictionary<Hierarchy, Member> Members { get; } = new Dictionary<Hierarchy, Member>();
         public IDictionary<string, double> Values { get; } = new Dictionary<string, double>(StringComparer.OrdinalIgnoreCase);
     }
 

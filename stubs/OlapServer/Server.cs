@@ -83,7 +83,8 @@ namespace OlapServer
 
     /// <summary>
     /// Reads a catalog file: &lt;Catalog&gt; holding &lt;Cube&gt; elements with &lt;MeasureGroup&gt;/&lt;Measure&gt;,
-    /// &lt;Dimension&gt; (its &lt;Level&gt; list and nested &lt;Member&gt; tree), &lt;Kpi&gt;, &lt;NamedSet&gt; and &lt;Facts&gt;/&lt;Row&gt;.
+    /// &lt;Dimension&gt; (its &lt;Level&gt; list and nested &lt;Member&gt; tree, and further &lt;Hierarchy&gt; elements holding
+    /// the same over the same leaf keys), &lt;Kpi&gt;, &lt;NamedSet&gt; and &lt;Facts&gt;/&lt;Row&gt;.
     /// </summary>
     internal static class CatalogLoader
     {
@@ -175,10 +176,10 @@ namespace OlapServer
                     Dimension dim = cube.FindDimension(a.Name.LocalName);
                     if (dim != null && !dim.IsMeasures)
                     {
-                        Level leaf = dim.DefaultHierarchy.Levels[dim.DefaultHierarchy.Levels.Count - 1];
-                        Member m = leaf.Members.FirstOrDefault(x => x.Key == a.Value);
-                        if (m == null) throw new OlapException("Fact row refers to an unknown " + dim.Name + " key '" + a.Value + "'.");
-                        f.Members[dim] = m;
+                        // the leaf member of each hierarchy with the key (the default hierarchy must have it)
+                        foreach (Hierarchy h in dim.Hierarchies)
+                            f.Members[h] = h.Levels[h.Levels.Count - 1].Members.FirstOrDefault(x => x.Key == a.Value);
+                        if (f.Members[dim.DefaultHierarchy] == null) throw new OlapException("Fact row refers to an unknown " + dim.Name + " key '" + a.Value + "'.");
                     }
                     else
                         f.Values[a.Name.LocalName] = double.Parse(a.Value, CultureInfo.InvariantCulture);
@@ -194,7 +195,15 @@ namespace OlapServer
             int type = Array.FindIndex(s_dimensionTypes, t => string.Equals(t, typeName, StringComparison.OrdinalIgnoreCase));
             Dimension dim = NewDimension(cube, Attr(d, "Name"), Attr(d, "Caption"), type < 0 ? OlapTypes.DimensionOther : type);
             dim.Description = Attr(d, "Description") ?? string.Empty;
-            Hierarchy h = NewHierarchy(dim, dim.Name, Attr(d, "DefaultMember"));
+            LoadHierarchy(dim, d, dim.Name);
+            foreach (XElement x in d.Elements("Hierarchy"))
+                LoadHierarchy(dim, x, Attr(x, "Name"));
+        }
+
+        /// <summary>A hierarchy: the dimension element itself (the default hierarchy) or a &lt;Hierarchy&gt; in it.</summary>
+        private static void LoadHierarchy(Dimension dim, XElement d, string name)
+        {
+            Hierarchy h = NewHierarchy(dim, name, Attr(d, "DefaultMember"));
             h.DisplayFolder = Attr(d, "DisplayFolder") ?? string.Empty;
             int depth = 0;
             string allCaption = Attr(d, "AllMember");

@@ -199,13 +199,12 @@ namespace OlapServer.Mdx
                 Member measureMember = c.Get(c.Cube.MeasuresDimension.DefaultHierarchy);
                 Measure measure = c.Cube.Measures.FirstOrDefault(m => m.UniqueName == measureMember.UniqueName);
                 if (measure == null) return null;
-                List<Dimension> dims = c.Cube.Dimensions.Where(d => !d.IsMeasures).ToList();
+                List<Hierarchy> hierarchies = c.Cube.Dimensions.Where(d => !d.IsMeasures).SelectMany(d => d.Hierarchies).ToList();
                 object total = null;
                 foreach (MdxTuple slice in c.Slicer ?? new List<MdxTuple> { new MdxTuple() })
                 {
-                    Member[] filter = dims.Select(d =>
+                    Member[] filter = hierarchies.Select(h =>
                     {
-                        Hierarchy h = d.DefaultHierarchy;
                         Member m;
                         if (c.Coordinate.TryGetValue(h, out m)) return m;
                         return slice.Members.FirstOrDefault(x => x.Hierarchy == h) ?? h.DefaultMember;
@@ -213,8 +212,8 @@ namespace OlapServer.Mdx
                     foreach (Fact f in c.Cube.Facts)
                     {
                         bool match = true;
-                        for (int i = 0; i < dims.Count && match; i++)
-                            match = filter[i] == null || filter[i].Type == OlapTypes.MemberAll || filter[i].IsAncestorOrSelfOf(f.Members[dims[i]]);
+                        for (int i = 0; i < hierarchies.Count && match; i++)
+                            match = filter[i] == null || filter[i].Type == OlapTypes.MemberAll || filter[i].IsAncestorOrSelfOf(f.Members[hierarchies[i]]);
                         if (!match) continue;
                         if (string.Equals(measure.Aggregator, "Count", StringComparison.OrdinalIgnoreCase))
                             total = (total == null ? 0 : (int)total) + 1;
