@@ -2,8 +2,8 @@
 <%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.Data.AdomdNet" TagPrefix="dos" %>
 <%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.WebUIControls" TagPrefix="dos" %>
 <script runat="server">
-    // A small page size, so that the pagers of the axes page through the sample cube's members.
-    protected void Page_Init(object sender, EventArgs e) { OlapClient1.OlapManager.CellSetPaging.PageSize = 4; }
+    // Small page sizes, so that the pagers of the axes and the dimension browser's member lists page through the sample cube's members.
+    protected void Page_Init(object sender, EventArgs e) { OlapClient1.OlapManager.CellSetPaging.PageSize = 4; OlapClient1.OlapManager.DimensionTreePageSize = 4; }
 </script>
 <!DOCTYPE html>
 <html>

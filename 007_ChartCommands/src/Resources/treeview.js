@@ -3,6 +3,8 @@
 //    The value label (node value and check state) is read here and hidden.
 //  * An expander of a node filled on demand calls <treeUniqueID>_HandleClick('e<path>$<text>$<state>', ...);
 //    the tree's own callback is asked for 'p;<path>;<value>$<state>' and answers 'out[list]:$<scripts>#$<html>'.
+//  * A pager node of a long member list calls it with 'e<parent path>$<parent text>$<state>$<page>$<direction>';
+//    the callback is asked for 's;<parent path>;<parent value>;<page>$<state>' and the page replaces the parent's children.
 var Dundas = window.Dundas || {};
 Dundas.olap = Dundas.olap || {};
 Dundas.Olap = Dundas.Olap || {};
@@ -86,6 +88,12 @@ DundasTree.handleClick = function (clientID, arg) {
     else request = 'p;' + path + ';' + value + '$' + parts[2];
     var img = window.event && window.event.target;
     var row = img ? DundasTree.rowOf(img) : null;
+    // a pager node asks for another page of its parent's children, which replaces the page shown
+    if (row && request.charAt(0) == 's') {
+        img = null;
+        row = row.parentNode.previousSibling;
+        while (row && row.tagName != 'TABLE') row = row.previousSibling;
+    }
     WebForm_DoCallback(tree.uniqueID, request, function (result) { DundasTree.populated(clientID, row, img, result); },
         null, function (message) { DundasOlap.callbackError(message); }, true);
 };

@@ -1138,6 +1138,10 @@ namespace Dundas.Olap.WebUIControls
                         {
                             AddHierarchyLevelNodes(e.Node, hierarchy);
                         }
+                        else
+                        {
+                            this.AddLevelMemberNodes(e.Node, dimension, hierarchyUniqueName);
+                        }
                     }
                 }
             }
@@ -1435,6 +1439,45 @@ namespace Dundas.Olap.WebUIControls
                     // node for a level
                     OlapTreeNode levelNode = treeNode.Nodes.Add(level.ToString(), level.UniqueName);
                     levelNode.ImageUrl = this.GetResourceUrl(@"level" + imageIndex.ToString() + @".gif");
+                    levelNode.OnDemand = true;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Adds the members of a level under its node: with a dimension tree page size set on the OLAP manager, one page
+        /// of them (the page the node's sort key asks for, else the first) between nodes that page back and forward.
+        /// </summary>
+        /// <param name="treeNode">The level node.</param>
+        /// <param name="dimension">The dimension of the level.</param>
+        /// <param name="levelUniqueName">The unique name of the level.</param>
+        private void AddLevelMemberNodes(OlapTreeNode treeNode, Dimension dimension, string levelUniqueName)
+        {
+            foreach (Hierarchy hierarchy in dimension.Hierarchies)
+            {
+                Level level = hierarchy.Levels.FindByUniqueName(levelUniqueName);
+                if (level != null)
+                {
+                    int pageSize = Math.Max(this.OlapManager.DimensionTreePageSize, 0);
+                    int page = treeNode.GetEnabled() ? (int)treeNode.GetUniqueID() : 0;
+                    if (page > 0)
+                    {
+                        OlapTreeNode previousNode = treeNode.Nodes.Add(@"...", @"PREVIOUS");
+                        previousNode.Attributes[@"PAGERDIRECTION"] = @"PREVIOUS";
+                        previousNode.SetSortKey(page - 1);
+                    }
+
+                    foreach (Member member in level.GetFilteredAndSortedMemberList(MemberSortOrder.None, (long)page * pageSize, pageSize))
+                    {
+                        treeNode.Nodes.Add(member.ToString(), member.UniqueName);
+                    }
+
+                    if (pageSize > 0 && (page + 1L) * pageSize < level.MemberCount)
+                    {
+                        OlapTreeNode nextNode = treeNode.Nodes.Add(@"...", @"NEXT");
+                        nextNode.Attributes[@"PAGERDIRECTION"] = @"NEXT";
+                        nextNode.SetSortKey(page + 1);
+                    }
                 }
             }
         }
@@ -1457,6 +1500,7 @@ namespace Dundas.Olap.WebUIControls
                     {
                         OlapTreeNode levelNode = treeNode.Nodes.Add(hierarchy.ToString(), level.UniqueName);
                         levelNode.ImageUrl = this.GetResourceUrl(@"SingleLevelHierarchy.gif");
+                        levelNode.OnDemand = true;
                     }
                 }
             }

@@ -991,7 +991,6 @@ namespace Dundas.Olap.WebUIControls
                             int pageIndex = Int32.Parse(sangdrequest[3]);
                             node.SetSortKey(pageIndex);
                             node.SetLoadedFlag(true);
-                            node.Value = sangdrequest[1];
                         }
 
                     }
