@@ -80,6 +80,41 @@ namespace Dundas.Olap.Tests
             Assert.Contains("[NamedSet].Bike&nbsp;Subcategories&nbsp;", reply);
         }
 
+        /// <summary>The captions of the tree nodes in a reply of the tree's callback.</summary>
+        static string[] Nodes(string reply)
+        {
+            return Regex.Matches(reply, "<span title=\"([^\"]*)\"[^>]*class=\"off").Cast<Match>().Select(m => HttpUtility.HtmlDecode(m.Groups[1].Value)).ToArray();
+        }
+
+        [Fact]
+        public void LevelExpandsToItsMembers()
+        {
+            Assert.Contains("_HandleClick(&#39;e[Product]/[Product].[Category]$Category$", Post("OlapClient1CubeBrowser_Tree", "p;[Product];[Product]$"));
+            string reply = Post("OlapClient1CubeBrowser_Tree", "p;[Product]/[Product].[Category];[Product].[Category]$");
+            Assert.Equal(new[] { "Bikes", "Accessories" }, Nodes(reply));
+            Assert.Contains("[Product].[Category].&amp;[1]&nbsp;", reply);
+        }
+
+        [Fact]
+        public void LongMemberListPagesForwardAndBack()
+        {
+            string reply = Post("OlapClient1CubeBrowser_Tree", "p;[Time]/[Time]/[Time].[Quarter];[Time].[Quarter]$");
+            Assert.Equal(new[] { "Q1 2023", "Q2 2023", "Q3 2023", "Q4 2023", "..." }, Nodes(reply));
+            Assert.Contains("_HandleClick(&#39;e[Time]/[Time]/[Time].[Quarter]$$$1$\\x3E", reply);
+            reply = Post("OlapClient1CubeBrowser_Tree", "s;[Time]/[Time]/[Time].[Quarter];[Time].[Quarter];1$");
+            Assert.Equal(new[] { "...", "Q1 2024", "Q2 2024", "Q3 2024", "Q4 2024" }, Nodes(reply));
+            Assert.Contains("_HandleClick(&#39;e[Time]/[Time]/[Time].[Quarter]$$$0$\\x3C", reply);
+        }
+
+        [Fact]
+        public void SecondHierarchyExpandsToItsLevelsAndShowsItsData()
+        {
+            Assert.Equal(new[] { "Time", "Fiscal" }, Nodes(Post("OlapClient1CubeBrowser_Tree", "p;[Time];[Time]$")));
+            Assert.Equal(new[] { "Fiscal Year", "Fiscal Quarter" }, Nodes(Post("OlapClient1CubeBrowser_Tree", "p;[Time]/[Time].[Fiscal];[Time].[Fiscal]$")));
+            string[] chart = Chart(Act("OlapClient1Categorical", "drop@B:[Time].[Fiscal].[Fiscal Year]!>>0"));
+            Assert.Contains("Value: 12,025.00|Time: FY 2024|Measures: Amount", chart);
+        }
+
         [Fact]
         public void DropsMoveAndRemoveDimensions()
         {
