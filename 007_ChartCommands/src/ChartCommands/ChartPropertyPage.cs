@@ -256,8 +256,10 @@ internal class ChartPropertyPage : ChartPropertyControls {
         }
     }
 
+    // The state is signed with the application's key alone: Mono's LosFormatter makes a key modifier the
+    // application's validation key, so the page's own view state would no longer validate.
     private static string SerializeAppearanceState(global::System.Web.UI.Triplet state) {
-        global::System.Web.UI.LosFormatter formatter = new global::System.Web.UI.LosFormatter(true, typeof(ChartPropertyPage).FullName);
+        global::System.Web.UI.LosFormatter formatter = new global::System.Web.UI.LosFormatter(true, (string)null);
         using (global::System.IO.StringWriter writer = new global::System.IO.StringWriter(global::System.Globalization.CultureInfo.InvariantCulture)) {
             formatter.Serialize(writer, state);
             return writer.ToString();
@@ -265,7 +267,7 @@ internal class ChartPropertyPage : ChartPropertyControls {
     }
 
     private static global::System.Web.UI.Triplet DeserializeAppearanceState(string value) {
-        global::System.Web.UI.LosFormatter formatter = new global::System.Web.UI.LosFormatter(true, typeof(ChartPropertyPage).FullName);
+        global::System.Web.UI.LosFormatter formatter = new global::System.Web.UI.LosFormatter(true, (string)null);
         return ((global::System.Web.UI.Triplet)(formatter.Deserialize(value)));
     }
 

@@ -48,7 +48,7 @@ DundasOlap.callbackError = function (message) {
 (function () {
     function wrap(platform) {
         var call = function (target, argument, callback, context, errorCallback, useAsync) {
-            if (argument === ScriptArguments) argument = DundasOlap.buildControlAction(context);
+            if (argument === ScriptArguments) { argument = DundasOlap.buildControlAction(context); DundasOlap.lastManager = target; }
             DundasOlap.refreshFormData();
             if (errorCallback == null) errorCallback = DundasOlap.callbackError;
             return platform.call(this, target, argument, callback, context, errorCallback, useAsync);
@@ -216,6 +216,8 @@ function UpdateClientData(result, context) {
         var b = blocks[i];
         if (b.variable) {
             scripts.push(b.content);
+        } else if (b.id.indexOf('ds_popup') == 0) {
+            Dundas_PP.show(b.id, b.content);
         } else if (b.id.indexOf('dialogText|') == 0) {
             DundasOlap.showDialog(b.id.substring(11), b.content);
         } else if (b.type == 'statusMessage') {
@@ -246,13 +248,17 @@ DundasChart.topDialog = function () {
     return { close: DundasOlap.closeDialog };
 };
 
-// Dialog helpers: a check box switches the fields of its group on and off.
+// Dialog helpers: a check box switches the fields of its groups (ids separated by commas) on and off, but the
+// fields whose ids it lists.
 var Dundas_PP = window.Dundas_PP || {};
-Dundas_PP.disableElm = function (id, disabled) {
-    var group = document.getElementById(id);
-    if (!group) return;
-    var fields = group.querySelectorAll('input, select, textarea');
-    for (var i = 0; i < fields.length; i++) fields[i].disabled = disabled;
+Dundas_PP.disableElm = function (ids, disabled, except) {
+    var groups = String(ids).split(','), keep = ',' + (except || '') + ',';
+    for (var g = 0; g < groups.length; g++) {
+        var group = document.getElementById(groups[g]);
+        if (!group) continue;
+        var fields = group.querySelectorAll('input, select, textarea');
+        for (var i = 0; i < fields.length; i++) if (keep.indexOf(',' + fields[i].id + ',') < 0) fields[i].disabled = disabled;
+    }
 };
 
 // A field whose value the dialog refused: marked, with the reason beside it, and focused.

@@ -179,6 +179,8 @@ namespace Dundas.Olap.WebUIControls {
 
         private void OnCommandExecute(object sender, OlapToolbarCommand.CommandExecuteEventArgs e) {
             Command command = this.GetChart().UI.Commands.FindCommand(e.CommandName);
+            // the command works on the chart's series and areas (the properties dialog lists its pages from them)
+            this.GetChart().BindData(false);
             bool isToggled = command.IsToggled();
             command.Execute(null, e.Command.Parameters);
             if (isToggled != command.IsToggled()) {

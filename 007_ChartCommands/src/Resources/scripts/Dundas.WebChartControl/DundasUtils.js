@@ -202,3 +202,197 @@ ChartToolbar.copyClpBoard = function (html) {
 };
 var Dundas_PP = window.Dundas_PP || {};
 Dundas_PP.btnOver = function (button, over) { button.style.backgroundColor = over ? '#d8e0ec' : ''; };
+
+// The chart's property dialog. The chart's Properties command answers with the dialog's markup under
+// 'ds_popup@<caption>@@<rtl>' (and 'ds_popup_update@<container>@<caption>@@<rtl>' after an apply): its page
+// buttons (cells naming their page's panel in controlid), the pages and the OK, Cancel and Apply buttons.
+// OK and Apply post the dialog's fields back to the chart's command as 'Properties@__apply__@<parameters>'
+// through the manager that opened it; the reply draws the chart again and, for Apply, the dialog.
+Dundas_PP.dialog = null;
+
+// Hover look of the dialog's page buttons.
+window.$Chart = window.$Chart || {};
+if (!$Chart.onMouseOver) $Chart.onMouseOver = function (cell, over) { cell.style.backgroundColor = over ? '#d8e0ec' : ''; };
+
+Dundas_PP.show = function (id, html) {
+    var update = id.indexOf('ds_popup_update@') == 0, parts = id.split('@');
+    var state = Dundas_PP.dialog, page = null;
+    if (update) {
+        if (!state || state.closed) return;
+        page = state.page;
+    } else {
+        state = Dundas_PP.dialog = { manager: DundasOlap.lastManager, closed: false };
+    }
+    DundasOlap.showDialog(parts[update ? 2 : 1], html);
+    var box = document.getElementById('DundasOlapDialog');
+    box.style.direction = parts[parts.length - 1] == '1' ? 'rtl' : '';
+    var ok = box.querySelector('input[id$="_Button_Ok"]');
+    var match = ok ? /ChartCB\.Control\('([^']*)'[\s\S]*?parameters\\u0027\\u003e([\s\S]*?)\\u003c\/div/.exec(ok.getAttribute('onclick') || '') : null;
+    if (match) {
+        state.chart = match[1];
+        state.parameters = JSON.parse('"' + match[2] + '"');
+    }
+    var buttons = { Ok: [true, 'OK'], Apply: [false, 'Apply'], Cancel: [null, 'Cancel'] };
+    for (var name in buttons) {
+        var button = box.querySelector('input[id$="_Button_' + name + '"]');
+        if (!button) continue;
+        if (!button.value) button.value = buttons[name][1];
+        button.onclick = (function (close) {
+            return function () { if (close === null) Dundas_PP.close(); else Dundas_PP.apply(close); return false; };
+        })(buttons[name][0]);
+    }
+    var tabs = box.querySelectorAll('td[controlid]');
+    for (var i = 0; i < tabs.length; i++) {
+        tabs[i].style.cursor = 'pointer';
+        tabs[i].onclick = function () { Dundas_PP.selectPage(this.getAttribute('controlid')); };
+    }
+    // a font editor's button asks for the font; its value goes into its hidden field
+    var fonts = box.querySelectorAll('input[type="button"][id$="Button"]');
+    for (i = 0; i < fonts.length; i++) {
+        var base = fonts[i].id.substring(0, fonts[i].id.length - 6);
+        if (document.getElementById(base + 'Hidden')) {
+            fonts[i].removeAttribute('onclick');
+            fonts[i].onclick = (function (base) { return function () { Dundas_PP.fontDlg(base); return false; }; })(base);
+        }
+    }
+    Dundas_PP.selectPage(page || (tabs.length ? tabs[0].getAttribute('controlid') : null));
+};
+
+Dundas_PP.selectPage = function (panelId) {
+    var state = Dundas_PP.dialog, tabs = document.querySelectorAll('#DundasOlapDialog td[controlid]');
+    for (var i = 0; i < tabs.length; i++) {
+        var id = tabs[i].getAttribute('controlid'), panel = document.getElementById(id), on = id == panelId;
+        if (panel) panel.style.display = on ? '' : 'none';
+        tabs[i].className = on ? 'chart_propertydialog_button_selected' : 'chart_propertydialog_button_unselected';
+        tabs[i].style.fontWeight = on ? 'bold' : '';
+    }
+    if (state) state.page = panelId;
+};
+
+// Fields posted under the names the pages read: copies of an editor's own field, or a flag set when it was changed.
+Dundas_PP.fillMirrors = function () {
+    var fields = document.querySelectorAll('#DundasOlapDialog input[data-from]');
+    for (var i = 0; i < fields.length; i++) {
+        var source = document.getElementById(fields[i].getAttribute('data-from')), flag = fields[i].getAttribute('data-flag');
+        if (!source) continue;
+        fields[i].value = flag == null ? source.value : (source.value != source.defaultValue ? flag : '');
+    }
+};
+
+Dundas_PP.apply = function (close) {
+    var state = Dundas_PP.dialog;
+    if (!state || !state.chart) return;
+    Dundas_PP.fillMirrors();
+    DundasOlap.managerCallback(state.manager, state.chart, 'OlapChart', 'Properties@__apply__@' + (state.parameters || ''));
+    if (close) Dundas_PP.close();
+};
+
+Dundas_PP.close = function () {
+    if (Dundas_PP.dialog) Dundas_PP.dialog.closed = true;
+    DundasOlap.closeDialog();
+};
+
+// Page helpers the pages' check boxes call: switch the fields of a group (but the listed ones) or one field.
+Dundas_PP.disableContrById = function (id, disabled) {
+    var field = document.getElementById(id);
+    if (field) field.disabled = disabled;
+};
+
+// Colour editors (<id>Value holds "A,R,G,B", <id>Display shows it): the browser's colour chooser.
+Dundas_PP.callClrDlg = function (e, chart, keyword, id) {
+    var field = document.getElementById(id + 'Value');
+    if (!field) return;
+    var argb = (field.value || '255,0,0,0').split(','), hex = '#';
+    for (var i = 1; i < 4; i++) hex += ('0' + (parseInt(argb[i], 10) || 0).toString(16)).slice(-2);
+    var chooser = document.createElement('input');
+    chooser.type = 'color';
+    chooser.value = hex;
+    chooser.style.cssText = 'position:absolute;visibility:hidden';
+    chooser.onchange = chooser.oninput = function () {
+        Dundas_PP.setColor(id, chooser.value);
+    };
+    (field.form || document.body).appendChild(chooser);
+    Dundas_PP.colorChooser = chooser;
+    chooser.click();
+};
+
+Dundas_PP.setColor = function (id, hex) {
+    var field = document.getElementById(id + 'Value'), preview = document.getElementById(id + 'Display');
+    var value = '255,' + parseInt(hex.substr(1, 2), 16) + ',' + parseInt(hex.substr(3, 2), 16) + ',' + parseInt(hex.substr(5, 2), 16);
+    field.value = value;
+    if (preview) { preview.style.backgroundColor = hex; preview.style.opacity = 1; preview.style.filter = ''; }
+    if (field.onchange) field.onchange();
+};
+
+// Font editors (<id>Hidden holds the font as "Family, Size[, style=...]", <id>Static shows it).
+Dundas_PP.fontDlg = function (id) {
+    var field = document.getElementById(id + 'Hidden'), text = document.getElementById(id + 'Static');
+    var font = window.prompt('Font', field.value);
+    if (font == null || !/\S/.test(font)) return;
+    field.value = font;
+    if (text) text.textContent = font;
+    if (field.onchange) field.onchange();
+};
+
+// Gradient and hatch lists of the appearance page: the second colour counts only with a gradient.
+Dundas_PP.updateGC = function (e, chart, keyword, colors, lists) {
+    var second = colors.split(',')[1], gradient = document.getElementById(lists.split('!')[0] + 'Value');
+    var button = second ? document.getElementById(second + 'PopupBtn') : null;
+    if (button && gradient) button.disabled = gradient.value == 'None';
+};
+
+// Numeric editors: window.<id>_Validator = { elementName, delimiter, max, min, decimals, increment }.
+Dundas_PP.nEditValue = function (v, value) {
+    if (isNaN(value)) value = 0;
+    if (!isNaN(v.max) && value > v.max) value = v.max;
+    if (!isNaN(v.min) && value < v.min) value = v.min;
+    return parseFloat(value.toFixed(v.decimals));
+};
+
+// A changed value marks the editor's <id>ValueTag field as changed.
+Dundas_PP.nEditSet = function (v, field, value) {
+    var tag = document.getElementById(v.elementName + 'Tag');
+    value = String(Dundas_PP.nEditValue(v, value));
+    if (tag && value != field.defaultValue) tag.value = 'Y';
+    field.value = value;
+};
+
+Dundas_PP.nEditInc = function (v, up) {
+    var field = document.getElementById(v.elementName);
+    if (field && !field.disabled) Dundas_PP.nEditSet(v, field, parseFloat(field.value) + (up ? v.increment : -v.increment));
+    return false;
+};
+
+Dundas_PP.nEditCheck = function (v) {
+    var field = document.getElementById(v.elementName);
+    if (field) Dundas_PP.nEditSet(v, field, parseFloat(String(field.value).replace(v.delimiter, '.')));
+    return true;
+};
+
+Dundas_PP.nEditKey = function (e, v) {
+    var key = e.key || '';
+    return key.length != 1 || /[0-9\-]/.test(key) || key == v.delimiter;
+};
+
+// Image list boxes: a table showing the chosen item, opening the list of items below it; each item holds its value
+// in a hidden span. The choice goes into <id>Value and marks <id>Tag as changed.
+var DundasListBox = window.DundasListBox || {};
+DundasListBox.pullDown = function (e, table) {
+    var list = table.nextElementSibling;
+    if (!list) return;
+    list.style.display = list.style.display == 'none' ? '' : 'none';
+    if (e) e.stopPropagation();
+};
+DundasListBox.over = function (item) { item.style.backgroundColor = '#d8e0ec'; };
+DundasListBox.out = function (item) { item.style.backgroundColor = ''; };
+DundasListBox.click = function (item) {
+    var list = item.parentNode, root = list.parentNode, spans = item.getElementsByTagName('span');
+    var value = document.getElementById(root.id + 'Value'), tag = document.getElementById(root.id + 'Tag');
+    if (value) value.value = spans.length ? spans[0].textContent : '';
+    if (tag) tag.value = 'Y';
+    var shown = root.querySelector('table .ds_list_text'), image = root.querySelector('table img'), chosen = item.querySelector('img');
+    if (shown && spans.length > 1) shown.textContent = spans[1].textContent;
+    if (image && chosen) image.src = chosen.src;
+    list.style.display = 'none';
+    if (value && value.onchange) value.onchange();
+};

@@ -24,6 +24,41 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
             parent.Controls.Add(control);
             return control;
         }
+
+        /// <summary>
+        /// A hidden field posted under the name the code-behind reads for an editor that posts its value under
+        /// another name (the font editor's hidden field, a colour or number editor's value field); the dialog's
+        /// script copies the editor's field into it before the dialog is sent, or with a flag, posts the flag
+        /// when the editor's field was changed.
+        /// </summary>
+        /// <summary>The one cell of a new row of the table, which holds fields that the page switches with the table.</summary>
+        internal static HtmlTableCell Cell(HtmlTable table)
+        {
+            HtmlTableRow row = new HtmlTableRow();
+            table.Rows.Add(row);
+            HtmlTableCell cell = new HtmlTableCell();
+            row.Cells.Add(cell);
+            return cell;
+        }
+
+        internal static void Mirror(Control parent, string name, Control source, string suffix, string flag = null)
+        {
+            MirrorField field = Add(parent, new MirrorField { Source = source, Suffix = suffix }, name);
+            if (flag != null)
+                field.Attributes["data-flag"] = flag;
+        }
+    }
+
+    internal class MirrorField : HtmlInputHidden
+    {
+        internal Control Source;
+        internal string Suffix;
+
+        protected override void RenderAttributes(HtmlTextWriter writer)
+        {
+            this.Attributes["data-from"] = this.Source.ClientID + this.Suffix;
+            base.RenderAttributes(writer);
+        }
     }
 
     internal class PropertyPagesChart : ChartCommands.ChartPropertyPage
@@ -38,12 +73,12 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.OptionsPanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "OptionsPanel");
                 this.TitleLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "TitleLabel");
                 this.AppearanceLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "AppearanceLabel");
-                this.ChartAppearanceList = PageParts.Add(this.OptionsPanel, new ChartCommands.DundasImageListBox(), "ChartAppearanceList");
+                this.ChartAppearanceList = PageParts.Add(this.OptionsPanel, new ChartCommands.DundasImageListBox(), StringDecoder.Decode("ᒹᓊᓕᓎᓝᓝᓎ"));
                 this.StyleLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "StyleLabel");
-                this.CustomAppearanceList = PageParts.Add(this.OptionsPanel, new ChartCommands.DundasImageListBox(), "CustomAppearanceList");
+                this.CustomAppearanceList = PageParts.Add(this.OptionsPanel, new ChartCommands.DundasImageListBox(), StringDecoder.Decode("ᒬᓑᓊᓛᓝᒽᓢᓙᓎ"));
                 this.PaletteLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "PaletteLabel");
                 this.FontLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "FontLabel");
-                this.TitleTextBox = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.TextBox(), "TitleTextBox");
+                this.TitleTextBox = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.TextBox(), StringDecoder.Decode("ᒬᓑᓊᓛᓝᒽᓒᓝᓕᓎ"));
                 this.ColorLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ColorLabel");
                 this.DockTopRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockTopRadio");
                 this.DockBottomRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockBottomRadio");
@@ -59,10 +94,11 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.AlignBottomRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignBottomRadio");
                 this.PositionLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "PositionLabel");
                 this.DockLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "DockLabel");
-                this.ColorPicker = PageParts.Add(this.OptionsPanel, new ChartCommands.ColorEditor(), "ColorPicker");
+                this.ColorPicker = PageParts.Add(this.OptionsPanel, new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒯᓘᓗᓝᒬᓘᓕᓘᓛ"));
                 this.ChartTypeLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ChartTypeLabel");
                 this.FontEditor = PageParts.Add(this.OptionsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "FontEditor");
-                this.AppearanceStateField = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.HiddenField(), "AppearanceStateField");
+                PageParts.Mirror(this.OptionsPanel, StringDecoder.Decode("ᒯᓘᓗᓝᒽᓢᓙᓎᒿᓊᓕᓞᓎ"), this.FontEditor, "Hidden");
+                this.AppearanceStateField = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.HiddenField(), StringDecoder.Decode("ᒪᓙᓙᓎᓊᓛᓊᓗᓌᓎ"));
             }
             base.FrameworkInitialize();
         }
@@ -78,11 +114,11 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.LegendLabel = PageParts.Add(this.LegendPanel, new Label(), "LegendLabel");
                 this.LegendRow = PageParts.Add(this.LegendPanel, new HtmlTableRow(), "LegendRow");
                 this.LegendEnabledLabel = PageParts.Add(this.LegendPanel, new Label(), "LegendEnabledLabel");
-                this.LegendEnabledCheckBox = PageParts.Add(this.LegendPanel, new HtmlInputCheckBox(), "LegendEnabledCheckBox");
+                this.LegendEnabledCheckBox = PageParts.Add(this.LegendPanel, new HtmlInputCheckBox(), StringDecoder.Decode("ᒵᓎᓐᓎᓗᓍᒮᓗᓊᓕᓋᓎᓕᓍ"));
                 this.DockInsideLabel = PageParts.Add(this.LegendPanel, new Label(), "DockInsideLabel");
-                this.DockInsideCheckBox = PageParts.Add(this.LegendPanel, new HtmlInputCheckBox(), "DockInsideCheckBox");
+                this.DockInsideCheckBox = PageParts.Add(this.LegendPanel, new HtmlInputCheckBox(), StringDecoder.Decode("ᒵᓎᓐᓎᓗᓍᒲᓜᓒᓍᓎ"));
                 this.StyleLabel = PageParts.Add(this.LegendPanel, new Label(), "StyleLabel");
-                this.StyleDropDown = PageParts.Add(this.LegendPanel, new DropDownList(), "StyleDropDown");
+                this.StyleDropDown = PageParts.Add(this.LegendPanel, new DropDownList(), StringDecoder.Decode("ᒵᓎᓐᓎᓗᓍᒼᓝᓢᓕᓎ"));
                 this.StyleCell = PageParts.Add(this.LegendPanel, new HtmlTableCell(), "StyleCell");
                 this.DockingLabel = PageParts.Add(this.LegendPanel, new Label(), "DockingLabel");
                 this.AlignmentLabel = PageParts.Add(this.LegendPanel, new Label(), "AlignmentLabel");
@@ -116,25 +152,28 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.Enable3DCell = PageParts.Add(this.SettingsPanel, new HtmlTableCell(), "Enable3DCell");
                 this.Enable3DCaptionLabel = PageParts.Add(this.SettingsPanel, new Label(), "Enable3DCaptionLabel");
                 this.Enable3DLabel = PageParts.Add(this.SettingsPanel, new Label(), "Enable3DLabel");
-                this.Enable3DCheckBox = PageParts.Add(this.SettingsPanel, new HtmlInputCheckBox(), "Enable3DCheckBox");
-                this.RightAngleAxesLabel = PageParts.Add(this.SettingsPanel, new Label(), "RightAngleAxesLabel");
-                this.RightAngleAxesCheckBox = PageParts.Add(this.SettingsPanel, new HtmlInputCheckBox(), "RightAngleAxesCheckBox");
-                this.PerspectiveLabel = PageParts.Add(this.SettingsPanel, new Label(), "PerspectiveLabel");
-                this.PerspectiveEditor = PageParts.Add(this.SettingsPanel, new DundasNumericEditor(), "PerspectiveEditor");
-                this.ClusteredHeadingLabel = PageParts.Add(this.SettingsPanel, new Label(), "ClusteredHeadingLabel");
-                this.ClusteredLabel = PageParts.Add(this.SettingsPanel, new Label(), "ClusteredLabel");
-                this.ClusteredCheckBox = PageParts.Add(this.SettingsPanel, new HtmlInputCheckBox(), "ClusteredCheckBox");
-                this.PointDepthLabel = PageParts.Add(this.SettingsPanel, new Label(), "PointDepthLabel");
-                this.PointDepthEditor = PageParts.Add(this.SettingsPanel, new DundasNumericEditor(), "PointDepthEditor");
-                this.PointGapDepthLabel = PageParts.Add(this.SettingsPanel, new Label(), "PointGapDepthLabel");
-                this.PointGapDepthEditor = PageParts.Add(this.SettingsPanel, new DundasNumericEditor(), "PointGapDepthEditor");
+                this.Enable3DCheckBox = PageParts.Add(this.SettingsPanel, new HtmlInputCheckBox(), StringDecoder.Decode("ᒮᓗᓊᓋᓕᓎᒜᒭ"));
+                // the 3D check box switches the fields of both tables on and off
                 this.OuterTable = PageParts.Add(this.SettingsPanel, new HtmlTable(), "OuterTable");
+                Control outer = PageParts.Cell(this.OuterTable);
+                this.RightAngleAxesLabel = PageParts.Add(outer, new Label(), "RightAngleAxesLabel");
+                this.RightAngleAxesCheckBox = PageParts.Add(outer, new HtmlInputCheckBox(), StringDecoder.Decode("ᒻᓒᓐᓑᓝᒪᓗᓐᓕᓎ"));
+                this.PerspectiveLabel = PageParts.Add(outer, new Label(), "PerspectiveLabel");
+                this.PerspectiveEditor = PageParts.Add(outer, new DundasNumericEditor(), StringDecoder.Decode("ᒹᓎᓜᓙᓎᓌᓝᓒᓟᓎ"));
+                this.ClusteredHeadingLabel = PageParts.Add(outer, new Label(), "ClusteredHeadingLabel");
+                this.ClusteredLabel = PageParts.Add(outer, new Label(), "ClusteredLabel");
+                this.ClusteredCheckBox = PageParts.Add(outer, new HtmlInputCheckBox(), StringDecoder.Decode("ᒬᓕᓞᓜᓝᓎᓛᓎᓍ"));
+                this.PointDepthLabel = PageParts.Add(outer, new Label(), "PointDepthLabel");
+                this.PointDepthEditor = PageParts.Add(outer, new DundasNumericEditor(), StringDecoder.Decode("ᒭᓎᓙᓝᓑ"));
+                this.PointGapDepthLabel = PageParts.Add(outer, new Label(), "PointGapDepthLabel");
+                this.PointGapDepthEditor = PageParts.Add(outer, new DundasNumericEditor(), StringDecoder.Decode("ᒰᓊᓙᒭᓎᓙᓝᓑ"));
                 this.InnerTable = PageParts.Add(this.SettingsPanel, new HtmlTable(), "InnerTable");
-                this.Angle3DLabel = PageParts.Add(this.SettingsPanel, new Label(), "Angle3DLabel");
-                this.YAngleLabel = PageParts.Add(this.SettingsPanel, new Label(), "YAngleLabel");
-                this.YAngleEditor = PageParts.Add(this.SettingsPanel, new DundasNumericEditor(), "YAngleEditor");
-                this.XAngleLabel = PageParts.Add(this.SettingsPanel, new Label(), "XAngleLabel");
-                this.XAngleEditor = PageParts.Add(this.SettingsPanel, new DundasNumericEditor(), "XAngleEditor");
+                Control inner = PageParts.Cell(this.InnerTable);
+                this.Angle3DLabel = PageParts.Add(inner, new Label(), "Angle3DLabel");
+                this.YAngleLabel = PageParts.Add(inner, new Label(), "YAngleLabel");
+                this.YAngleEditor = PageParts.Add(inner, new DundasNumericEditor(), StringDecoder.Decode("ᒱᓘᓛᓒᓣᓘᓗᓝᓊᓕ"));
+                this.XAngleLabel = PageParts.Add(inner, new Label(), "XAngleLabel");
+                this.XAngleEditor = PageParts.Add(inner, new DundasNumericEditor(), StringDecoder.Decode("ᒿᓎᓛᓝᓒᓌᓊᓕ"));
             }
             base.FrameworkInitialize();
         }
@@ -149,19 +188,20 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.SettingsPanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "SettingsPanel");
                 this.TitleLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "TitleLabel");
                 this.ShowValueLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "ShowValueLabel");
-                this.ShowValueCheckBox = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.CheckBox(), "ShowValueCheckBox");
+                this.ShowValueCheckBox = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.CheckBox(), StringDecoder.Decode("ᒼᓑᓘᓠᒵᓊᓋᓎᓕᓜ"));
                 this.SmartLabelsLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "SmartLabelsLabel");
-                this.SmartLabelsCheckBox = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.CheckBox(), "SmartLabelsCheckBox");
+                this.SmartLabelsCheckBox = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.CheckBox(), StringDecoder.Decode("ᒼᓖᓊᓛᓝᒵᓊᓋᓎᓕᓜ"));
                 this.FontAngleLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FontAngleLabel");
-                this.FontAngleEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "FontAngleEditor");
+                this.FontAngleEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), StringDecoder.Decode("ᒪᓗᓐᓕᓎ"));
                 this.FontColorLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FontColorLabel");
-                this.FontColorEditor = PageParts.Add(this.SettingsPanel, new ColorEditor(), "FontColorEditor");
+                this.FontColorEditor = PageParts.Add(this.SettingsPanel, new ColorEditor(), StringDecoder.Decode("ᒬᓘᓕᓘᓛ"));
                 this.FontLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FontLabel");
                 this.FontEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "FontEditor");
+                PageParts.Mirror(this.SettingsPanel, StringDecoder.Decode("ᒯᓘᓗᓝᒿᓊᓕᓞᓎ"), this.FontEditor, "Hidden");
                 this.LabelFormatTable = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTable(), "LabelFormatTable");
                 this.LabelFormatLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "LabelFormatLabel");
-                this.LabelFormatList = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.DropDownList(), "LabelFormatList");
-                this.LabelFormatDigitsEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "LabelFormatDigitsEditor");
+                this.LabelFormatList = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.DropDownList(), StringDecoder.Decode("ᒯᓘᓛᓖᓊᓝ"));
+                this.LabelFormatDigitsEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), StringDecoder.Decode("ᒹᓛᓎᓌᓒᓜᓒᓘᓗ"));
                 this.FormatTypeTable = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTable(), "FormatTypeTable");
                 this.FormatDigitsLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FormatDigitsLabel");
                 this.RadioLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "RadioLabel");
@@ -176,7 +216,7 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.FormatRadioShortDate = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioShortDate");
                 this.FormatRadioOther = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioOther");
                 this.NumericFormatRow = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTableRow(), "NumericFormatRow");
-                this.TextFormatList = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.DropDownList(), "TextFormatList");
+                this.TextFormatList = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.DropDownList(), StringDecoder.Decode("ᒵᓊᓋᓎᓕᒼᓝᓢᓕᓎᒸᓝᓑᓎᓛᒵᓒᓜᓝ"));
                 this.TextFormatRow = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTableRow(), "TextFormatRow");
                 this.OptionsTable = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTable(), "OptionsTable");
             }
@@ -199,34 +239,38 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
             {
                 this.TitlePanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "TitlePanel");
                 this.EnabledLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "EnabledLabel");
-                this.EnabledCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "EnabledCheckBox");
+                this.EnabledCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "b");
                 this.MajorGridLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "MajorGridLabel");
-                this.MajorGridCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "MajorGridCheckBox");
+                this.MajorGridCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "f");
                 this.MinorGridLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "MinorGridLabel");
-                this.MinorGridCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "MinorGridCheckBox");
+                this.MinorGridCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "g");
                 this.InterlacedLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "InterlacedLabel");
-                this.InterlacedCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "InterlacedCheckBox");
+                this.InterlacedCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "e");
                 this.ReverseLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "ReverseLabel");
-                this.ReverseCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "ReverseCheckBox");
+                this.ReverseCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "d");
                 this.MarginLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "MarginLabel");
-                this.MarginCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "MarginCheckBox");
+                this.MarginCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "c");
                 this.GridTableLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "GridTableLabel");
                 this.GridTable = PageParts.Add(this.TitlePanel, new System.Web.UI.HtmlControls.HtmlTable(), "GridTable");
                 this.LabelFormatLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "LabelFormatLabel");
-                this.LabelFormatList = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.DropDownList(), "LabelFormatList");
+                this.LabelFormatList = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.DropDownList(), "h");
                 // number formats of a value axis; the page puts "Standard" first and re-fills the list for date axes
                 foreach (string format in new[] { "Number|N", "Currency|C", "Percent|P", "Scientific|E", "Fixed|F", "General|G" })
                     this.LabelFormatList.Items.Add(new ListItem(format.Split('|')[0], format.Split('|')[1]));
                 this.LabelDigitsEditor = PageParts.Add(this.TitlePanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "LabelDigitsEditor");
+                PageParts.Mirror(this.TitlePanel, "i", this.LabelDigitsEditor, StringDecoder.Decode("ᒿᓊᓕᓞᓎ"));
+                PageParts.Mirror(this.TitlePanel, "j", this.LabelDigitsEditor, StringDecoder.Decode("ᒿᓊᓕᓞᓎ"), "Y");
                 this.LabelTable = PageParts.Add(this.TitlePanel, new System.Web.UI.HtmlControls.HtmlTable(), "LabelTable");
                 this.TitleTextLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleTextLabel");
                 this.TitleFontLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleFontLabel");
-                this.TitleTextBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.TextBox(), "TitleTextBox");
+                this.TitleTextBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.TextBox(), "k");
                 this.TitleColorLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleColorLabel");
                 this.LabelStyleLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "LabelStyleLabel");
                 this.TitleColorPicker = PageParts.Add(this.TitlePanel, new ColorEditor(), "TitleColorPicker");
                 this.TitleFontCaption = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleFontCaption");
                 this.TitleFontEditor = PageParts.Add(this.TitlePanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "TitleFontEditor");
+                PageParts.Mirror(this.TitlePanel, "l", this.TitleFontEditor, "Hidden");
+                PageParts.Mirror(this.TitlePanel, "m", this.TitleColorPicker, StringDecoder.Decode("ᒿᓊᓕᓞᓎ"));
             }
             base.FrameworkInitialize();
         }
@@ -311,18 +355,19 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
             {
                 this.FormatPanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "FormatPanel");
                 this.backGroup = PageParts.Add(this.FormatPanel, new System.Web.UI.HtmlControls.HtmlGenericControl("div"), "backGroup");
-                this.backColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), "backColorPopup");
-                this.backEndColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), "backEndColorPopup");
-                this.backGradientPopup = PageParts.Add(this.FormatPanel, new ChartCommands.HatchGradientListBox(), "backGradientPopup");
-                this.backHatchPopup = PageParts.Add(this.FormatPanel, new ChartCommands.HatchGradientListBox(), "backHatchPopup");
+                this.backColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒫᓊᓌᓔᒬᓘᓕᓘᓛ"));
+                this.backEndColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒫᓊᓌᓔᒬᓘᓕᓘᓛᒛ"));
+                this.backGradientPopup = PageParts.Add(this.FormatPanel, new ChartCommands.HatchGradientListBox(), StringDecoder.Decode("ᒫᓊᓌᓔᒰᓛᓊᓍᓒᓎᓗᓝ"));
+                this.backHatchPopup = PageParts.Add(this.FormatPanel, new ChartCommands.HatchGradientListBox(), StringDecoder.Decode("ᒫᓊᓌᓔᒱᓊᓝᓌᓑ"));
                 this.borderGroup = PageParts.Add(this.FormatPanel, new System.Web.UI.HtmlControls.HtmlGenericControl("div"), "borderGroup");
-                this.borderColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), "borderColorPopup");
-                this.cmbLineStyle = PageParts.Add(this.FormatPanel, new System.Web.UI.WebControls.DropDownList(), "cmbLineStyle");
-                this.borderWidthEditor = PageParts.Add(this.FormatPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "borderWidthEditor");
+                this.borderColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒫᓘᓛᓍᓎᓛᒬᓘᓕᓘᓛ"));
+                this.cmbLineStyle = PageParts.Add(this.FormatPanel, new System.Web.UI.WebControls.DropDownList(), StringDecoder.Decode("ᒫᓘᓛᓍᓎᓛᒼᓝᓢᓕᓎ"));
+                this.borderWidthEditor = PageParts.Add(this.FormatPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), StringDecoder.Decode("ᒫᓘᓛᓍᓎᓛᓀᓒᓍᓝᓑ"));
                 this.labelGroup = PageParts.Add(this.FormatPanel, new System.Web.UI.HtmlControls.HtmlGenericControl("div"), "labelGroup");
-                this.labelBackColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), "labelBackColorPopup");
+                this.labelBackColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒯᓘᓗᓝᒬᓘᓕᓘᓛ"));
                 this.dlgFont = PageParts.Add(this.FormatPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "dlgFont");
-                this.chkShowEndLabels = PageParts.Add(this.FormatPanel, new System.Web.UI.WebControls.CheckBox(), "chkShowEndLabels");
+                PageParts.Mirror(this.FormatPanel, StringDecoder.Decode("ᒯᓘᓗᓝᒽᓢᓙᓎᒿᓊᓕᓞᓎ"), this.dlgFont, "Hidden");
+                this.chkShowEndLabels = PageParts.Add(this.FormatPanel, new System.Web.UI.WebControls.CheckBox(), StringDecoder.Decode("ᒯᓘᓗᓝᒪᓞᓝᓘᒼᓒᓣᓎ"));
             }
             base.FrameworkInitialize();
         }
