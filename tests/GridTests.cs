@@ -57,6 +57,23 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void ValuesStandBesideTheirHeadersAfterExpandingARowAndAColumnMember()
+        {
+            var browser = new Browser(site);
+            foreach (string orientation in new[] { "GridOrientationVert", "GridOrientationHorz" })
+            {
+                string grid = browser.Command("GridOrientation/" + orientation);
+                string year2024 = Regex.Matches(grid, "'Expand_Mem',\"([^\"]+)\"").Cast<Match>().Last().Groups[1].Value;
+                string table = Table(browser.GridCallback("DrillDown&" + year2024));
+                // each data cell's tooltip names the header members it stands beside
+                var values = Regex.Matches(table, "<td title=\"[^\"]*Time: ([^,\"]+)[^>]*DataAreaStyle\"><div[^>]*>\\s*([^<\\s]+)").Cast<Match>()
+                    .ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
+                Assert.Equal(new Dictionary<string, string> { { "2023", "17,615.00" }, { "Q1 2024", "4,000.00" }, { "Q2 2024", "1,760.00" } }, values);
+                browser.GridCallback("DrillUp&" + year2024);
+            }
+        }
+
+        [Fact]
         public void ToolbarHidesAndShowsTheTotals()
         {
             var browser = new Browser(site);

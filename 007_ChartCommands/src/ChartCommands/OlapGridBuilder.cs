@@ -1097,7 +1097,8 @@ namespace ChartCommands
                 generateTotals = false;
             }
 
-            if (!generateTotals && this.myOlapManager.IsMemberDrilledDown(tuple))
+            // a drilled member stands as the parent of its children; its subtotal follows them
+            if (!tuple.IsTotals && this.myOlapManager.IsMemberDrilledDown(tuple))
             {
                 return;
             }
