@@ -181,6 +181,11 @@ namespace Dundas.Olap.WebUIControls
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            LoadState();
+        }
+        /// <summary>Puts back the state the page keeps for the chart (OnLoadState), if it keeps one.</summary>
+        internal void LoadState()
+        {
             LoadStateEventArgs args = new LoadStateEventArgs(this);
             OnLoadState(args);
             string state = args.ChartState as string;
@@ -200,10 +205,19 @@ namespace Dundas.Olap.WebUIControls
         public void a(MapAreasCollection mapAreaItems) { OnCustomizeMapAreas(mapAreaItems); }
         public void b(object sender, ChartPaintEventArgs e) { OnPicturePaint(e, true); }
         public void b() { ResetAutoValues(); }
-        /// <summary>A command posted back by the chart's toolbar ("Name@parameters") runs; other arguments re-render the chart.</summary>
+        /// <summary>
+        /// A command posted back by the chart's toolbar or context menu ("Name@parameters") runs; a zoom
+        /// command (named with the callback manager's prefix) goes to the zoom controller; other arguments re-render the chart.
+        /// </summary>
         public void RaisePostBackEvent(string eventArgument)
         {
             if (string.IsNullOrEmpty(eventArgument) || UI == null || UI.Commands == null) return;
+            if (eventArgument.StartsWith(ChartCallbackManager.afw, StringComparison.OrdinalIgnoreCase))
+            {
+                CallbackManager.SetCallbackCommand(eventArgument);
+                CallbackManager.GetZoomController().HandleCallbackCommand();
+                return;
+            }
             int at = eventArgument.IndexOf('@');
             string name = at < 0 ? eventArgument : eventArgument.Substring(0, at);
             Command command = UI.Commands.FindCommand(name);
@@ -262,6 +276,7 @@ namespace Dundas.Olap.WebUIControls
             writer.AddAttribute(HtmlTextWriterAttribute.Height, ((int)Height.Value).ToString());
             writer.AddAttribute(HtmlTextWriterAttribute.Border, "0");
             if (MapAreas.Count > 0) writer.AddAttribute("usemap", "#" + mapName);
+            writer.AddAttribute("oncontextmenu", "return $Chart.contextMenu(event, '" + ClientID + "');");
             writer.AddAttribute(HtmlTextWriterAttribute.Alt, Title ?? "");
             writer.RenderBeginTag(HtmlTextWriterTag.Img);
             writer.RenderEndTag();
@@ -273,7 +288,53 @@ namespace Dundas.Olap.WebUIControls
                 foreach (MapArea area in MapAreas) writer.Write(area.GetHtml(atv.og));
                 writer.RenderEndTag();
             }
+            RenderContextMenu(writer);
             OnSaveState(new SaveStateEventArgs(this, false, true));
+        }
+
+        /// <summary>
+        /// The context menu the page shows on a right click of the image (hidden until then): a row per item of
+        /// UI.ContextMenu (its text, else its command's) that runs its command through ChartCB with the targets the command acts on, the first
+        /// area's axis and the series; the page fills in {axis} (x below the plot, else y) and {series} (the clicked point's).
+        /// </summary>
+        private void RenderContextMenu(HtmlTextWriter writer)
+        {
+            if (ChartAreas.Count == 0) return;
+            string area = ChartAreas[0].Name;
+            writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_ContextMenu");
+            writer.AddAttribute("series", Series.Count > 0 ? Series[Series.Count - 1].Name : "");
+            writer.AddAttribute("plotbottom", ((int)(atv.og.GetAbsoluteRectangle(ChartAreas[0].PlotArea).Bottom)).ToString());
+            writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
+            writer.RenderBeginTag(HtmlTextWriterTag.Div);
+            writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundColor, "#ffffff");
+            writer.AddStyleAttribute("border", "1px solid #808080");
+            writer.RenderBeginTag(HtmlTextWriterTag.Table);
+            foreach (CommandUIItem item in UI.ContextMenu.Items)
+            {
+                Command command = UI.Commands.FindCommand(item.CommandName);
+                if (command == null) continue;
+                writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+                if (command.CommandType != ChartCommandType.Separator)
+                {
+                    ContextElementType kinds = command.GetEffectiveElements();
+                    List<string> targets = new List<string>();
+                    if ((kinds & ContextElementType.Any) != ContextElementType.Any)
+                    {
+                        if ((kinds & ContextElementType.Axis) != 0) targets.Add("axes=" + area + ":{axis}");
+                        if ((kinds & ContextElementType.Series) != 0) targets.Add("series={series}");
+                    }
+                    writer.AddAttribute("onmouseover", "ChartToolbar.tbOverMnu(this)");
+                    writer.AddAttribute("onmouseout", "ChartToolbar.tbOutMnu(this)");
+                    writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "ChartCB.Command('" + ClientID + "', '" + command.Name + "', '" + System.Web.HttpUtility.JavaScriptStringEncode(string.Join(",", targets)) + "');");
+                }
+                writer.RenderBeginTag(HtmlTextWriterTag.Td);
+                if (command.CommandType == ChartCommandType.Separator) writer.Write("<hr/>");
+                else writer.WriteEncodedText(item.Parameters.Length > 0 ? item.Parameters : command.Text);
+                writer.RenderEndTag();
+                writer.RenderEndTag();
+            }
+            writer.RenderEndTag();
+            writer.RenderEndTag();
         }
 
         /// <summary>Design surface: a grey box of the chart size.</summary>

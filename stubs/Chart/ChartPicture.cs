@@ -635,6 +635,19 @@ namespace Dundas.Olap.WebUIControls
             Graphics gr = g.Graphics;
             Axis cat = area.AxisX, val = area.AxisY;
             bool bars = ((ChartAreaAxes)area).g;
+            // interlaced strips (every other interval) and minor grid lines (halfway between the value ticks)
+            using (Brush strip = new SolidBrush(Color.FromArgb(48, Color.Gray)))
+            using (Pen minor = new Pen(val.MinorGrid.LineColor, val.MinorGrid.LineWidth) { DashStyle = DashStyle.Dot })
+                for (int i = 0; i + 1 < ticks.Count; i++)
+                {
+                    PointF a = g.GetAbsolutePoint(bars ? new PointF((float)val.GetLinearPosition(ticks[i]), 0) : new PointF(0, (float)val.GetLinearPosition(ticks[i])));
+                    PointF b = g.GetAbsolutePoint(bars ? new PointF((float)val.GetLinearPosition(ticks[i + 1]), 0) : new PointF(0, (float)val.GetLinearPosition(ticks[i + 1])));
+                    RectangleF band = bars ? RectangleF.FromLTRB(Math.Min(a.X, b.X), absPlot.Y, Math.Max(a.X, b.X), absPlot.Bottom) : RectangleF.FromLTRB(absPlot.X, Math.Min(a.Y, b.Y), absPlot.Right, Math.Max(a.Y, b.Y));
+                    if (val.Interlaced && i % 2 == 0) gr.FillRectangle(strip, band);
+                    if (!val.MinorGrid.Enabled) continue;
+                    if (bars) gr.DrawLine(minor, (a.X + b.X) / 2, absPlot.Y, (a.X + b.X) / 2, absPlot.Bottom);
+                    else gr.DrawLine(minor, absPlot.X, (a.Y + b.Y) / 2, absPlot.Right, (a.Y + b.Y) / 2);
+                }
             // value grid lines and labels
             using (Pen grid = new Pen(val.MajorGrid.LineColor, val.MajorGrid.LineWidth) { DashStyle = g.GetPenStyle(val.MajorGrid.LineStyle) })
             using (Brush text = new SolidBrush(val.LabelStyle.FontColor))

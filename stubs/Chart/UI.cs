@@ -45,6 +45,20 @@ namespace Dundas.Olap.WebUIControls
         internal FormulaRegistry Formulas { get; set; }
         internal FormulaRegistry ChartServer { get { return Formulas; } set { Formulas = value; } }
         internal FormulaRegistry crl { get { return Formulas; } set { Formulas = value; } }
+        private ContextMenuAttributes contextMenu;
+        /// <summary>Items of the chart's context menu: the default ones until the page changes them.</summary>
+        public ContextMenuAttributes ContextMenu
+        {
+            get
+            {
+                if (contextMenu == null)
+                {
+                    contextMenu = new ContextMenuAttributes(this);
+                    ((ChartCommands.ChartElement)contextMenu).Chart = Chart.atv;
+                }
+                return contextMenu;
+            }
+        }
         public CommandLayoutManager LayoutManager { get; set; } = new CommandLayoutManager();
         public ContextMenuClientEvents ContextMenuClientEvents { get; set; } = new ContextMenuClientEvents();
         public string PropertyDialogTitle { get; set; } = "";

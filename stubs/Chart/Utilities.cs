@@ -115,7 +115,7 @@ namespace Dundas.Olap.WebUIControls
         }
     }
 
-    /// <summary>Regions of the drawn points; each point with a tooltip or link becomes a map area of the chart.</summary>
+    /// <summary>Regions of the drawn points; each point with a tooltip or link becomes a map area of the chart, naming its series (the context menu acts on it).</summary>
     public class HotRegionsList
     {
         internal readonly List<HotRegion> regions = new List<HotRegion>();
@@ -127,7 +127,7 @@ namespace Dundas.Olap.WebUIControls
             HotRegion region = new HotRegion { Bounds = relRect, Payload = point, Index = index, ElementType = ChartElementType.DataPoint };
             regions.Add(region);
             if (point != null && chart != null && (point.ToolTip.Length > 0 || point.Href.Length > 0))
-                chart.MapAreas.Add(point.ReplaceKeywords(point.ToolTip), point.Href, "", relRect);
+                chart.MapAreas.Add(point.ReplaceKeywords(point.ToolTip), point.Href, point.wm == null ? "" : "series=\"" + System.Web.HttpUtility.HtmlAttributeEncode(point.wm.Name) + "\"", relRect);
         }
         private static Chart ChartOf(ChartGraphics graph) { return graph == null || graph.common == null ? null : graph.common.Chart; }
 

@@ -20,3 +20,44 @@ OlapChartCds.Handle = function (chart) {
         store.Element = chart;
     }
 };
+
+// The chart's own commands go through the manager named in the chart's client store and come back as its
+// callback reply: ChartCB.Command(chart, command, parameters) runs "command@parameters" on the chart (a context
+// menu item, a zoom step), ChartCB.Control is the form the dialogs' buttons use, ChartCB.Result applies the reply.
+var ChartCB = window.ChartCB || {};
+ChartCB.Command = function (chartId, command, parameters) {
+    var store = window[chartId + '_eventsStore'];
+    if (!store) return;
+    WebForm_DoCallback(store.id, ScriptArguments, ChartCB.Result,
+        '->' + chartId + '||OlapChart->' + command + (parameters ? '@' + parameters : '') + '->->', null, true);
+};
+ChartCB.Control = function (chartId, command, value, clientFunction) {
+    ChartCB.Command(chartId, command, value);
+};
+ChartCB.Result = function (result, context) {
+    UpdateClientData(result, context);
+};
+
+// The chart's context menu: the hidden menu rendered beside the image, shown where the image (or one of its map
+// areas) was right-clicked; its items act on the clicked point's series (else the last one) and on the x axis
+// when the click was below the plot, else on the y axis.
+var $Chart = window.$Chart || {};
+$Chart.onMouseOver = function (cell, over) {
+    cell.style.backgroundColor = over ? '#d8e0ec' : '';
+};
+$Chart.contextMenu = function (e, chartId) {
+    var source = document.getElementById(chartId + '_ContextMenu'), image = document.getElementById(chartId);
+    if (!source || !image) return true;
+    var series = (e.target && e.target.getAttribute('series')) || source.getAttribute('series') || '';
+    var axis = e.clientY - image.getBoundingClientRect().top > parseInt(source.getAttribute('plotbottom'), 10) ? 'x' : 'y';
+    // a comma in the name escaped as the command parameters read it, then the name put in the item's script string
+    series = series.replace(/,/g, '\\,').replace(/\\/g, '\\\\').replace(/'/g, "\\'")
+        .replace(/&/g, '&amp;').replace(/"/g, '&quot;').replace(/</g, '&lt;');
+    DundasOlap.showMenu(source.innerHTML.replace(/\{axis\}/g, axis).replace(/\{series\}/g, function () { return series; }));
+    if (e.preventDefault) e.preventDefault();
+    return false;
+};
+document.addEventListener('contextmenu', function (e) {
+    var map = e.target && e.target.tagName == 'AREA' ? e.target.parentNode : null;
+    if (map && /ImageMap$/.test(map.id)) $Chart.contextMenu(e, map.id.substring(0, map.id.length - 8));
+}, false);

@@ -173,9 +173,14 @@ namespace Dundas.Olap.WebUIControls
             this.renderImage = value;
         }
 
+        /// <summary>Restores (true) the chart state kept with the result (the report) at once.</summary>
         public void SetRestoreStateFromResult(bool value)
         {
             this.restoreStateFromResult = value;
+            if (value)
+            {
+                this.chart.LoadState();
+            }
         }
 
         public void SetSaveStateToResult(bool value)
