@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -27,10 +28,10 @@ namespace Dundas.Olap.Tests
         }
 
         /// <summary>The manager callback WebForm_DoCallback sends for a '-&gt;target||types-&gt;action-&gt;-&gt;' context.</summary>
-        string Callback(string target, string types, string action)
+        string Callback(string target, string types, string action, string fields = "")
         {
             string argument = "<controlAction><controlID>" + target + "</controlID><controlIDs>" + types + "</controlIDs><action>" + action + "</action></controlAction>";
-            return site.Send("Default.aspx", Form("__CALLBACKID=OlapClient1Manager&__CALLBACKPARAM=" + HttpUtility.UrlEncode(argument)), cookies);
+            return site.Send("Default.aspx", Form(fields + "__CALLBACKID=OlapClient1Manager&__CALLBACKPARAM=" + HttpUtility.UrlEncode(argument)), cookies);
         }
 
         string Toolbar(string command) { return Callback("OlapClient1ChartToolbar", "OlapToolbar", "OlapClient1Chart/" + command); }
@@ -56,6 +57,44 @@ namespace Dundas.Olap.Tests
                 response.GetResponseStream().CopyTo(copy);
                 return copy.ToArray();
             }
+        }
+
+        static string Attribute(string tag, string name)
+        {
+            Match m = Regex.Match(tag, " " + name + "=\"([^\"]*)\"");
+            return m.Success ? HttpUtility.HtmlDecode(m.Groups[1].Value) : "";
+        }
+
+        /// <summary>The name of the index-th input of a type on a page (control0, control1, ...) of the property dialog.</summary>
+        static string Field(string dialog, string page, string type, int index)
+        {
+            return Regex.Matches(dialog, "<input [^>]*>").Cast<Match>().Select(m => m.Value)
+                .Where(t => Attribute(t, "type") == type && Attribute(t, "name").Contains("$" + page + "$"))
+                .Select(t => Attribute(t, "name")).ElementAt(index);
+        }
+
+        /// <summary>The property dialog's fields as the browser posts them, once its script has copied each editor's field into the one the page reads.</summary>
+        static Dictionary<string, string> DialogFields(string dialog)
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (string tag in Regex.Matches(dialog, "<input [^>]*>").Cast<Match>().Select(m => m.Value).Where(t => Attribute(t, "name").Contains("PPForm$")))
+            {
+                string type = Attribute(tag, "type");
+                if (type == "text" || type == "hidden") fields[Attribute(tag, "name")] = Attribute(tag, "value");
+                if (type == "checkbox" && tag.Contains("checked=\"checked\"")) fields[Attribute(tag, "name")] = "on";
+            }
+            foreach (Match select in Regex.Matches(dialog, "<select name=\"([^\"]*PPForm\\$[^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+                fields[select.Groups[1].Value] = Attribute(Regex.Match(select.Groups[2].Value, "<option selected=\"selected\"[^>]*>|<option[^>]*>").Value, "value");
+            foreach (Match copy in Regex.Matches(dialog, "<input [^>]*data-from=\"([^\"]*)\"[^>]*>"))
+                fields[Attribute(copy.Value, "name")] = copy.Value.Contains("data-flag") ? "" : fields[copy.Groups[1].Value.Replace('_', '$')];
+            return fields;
+        }
+
+        /// <summary>OK or Apply of the property dialog: its fields go back to the chart's Properties command with the toolbar's parameters.</summary>
+        string Apply(Dictionary<string, string> fields)
+        {
+            string form = string.Concat(fields.Select(f => HttpUtility.UrlEncode(f.Key) + "=" + HttpUtility.UrlEncode(f.Value) + "&"));
+            return Callback("OlapClient1Chart", "OlapChart", "Properties@__apply__@DisabledTabIndexes=7, DisabledTabIndexes=8", form);
         }
 
         [Fact]
@@ -104,6 +143,31 @@ namespace Dundas.Olap.Tests
             Assert.Contains("title=\"Changes the chart type to Stacked Column.\" class=\"OlapToolbarCommand\">Stacked Column<", html);
             Assert.Contains("title=\"Colors the chart with the Berry palette.\" class=\"OlapToolbarCommand\">Berry<", html);
             Assert.DoesNotContain("Default.Text", html);
+        }
+
+        [Fact]
+        public void PropertiesDialogAppliesTheChartTitleAndReadsItBack()
+        {
+            byte[] before = Image(Open());
+            string dialog = Toolbar("Properties");
+            var fields = DialogFields(dialog);
+            fields[Field(dialog, "control0", "text", 0)] = "Sales by year";
+            string reply = Apply(fields);
+            Assert.NotEqual(before, Image(reply));
+            Assert.Contains("value=\"Sales by year\"", reply);
+        }
+
+        [Fact]
+        public void PropertiesDialogApplies3DAndReadsBackThePerspective()
+        {
+            Open();
+            string dialog = Toolbar("Properties");
+            var fields = DialogFields(dialog);
+            fields[Field(dialog, "control2", "checkbox", 0)] = "on";
+            fields.Remove(Field(dialog, "control2", "checkbox", 1));
+            string perspective = Field(dialog, "control2", "text", 0);
+            fields[perspective] = "40";
+            Assert.Matches("name=\"" + Regex.Escape(perspective) + "\"[^>]*value=\"40\"", Apply(fields));
         }
 
         [Fact]
