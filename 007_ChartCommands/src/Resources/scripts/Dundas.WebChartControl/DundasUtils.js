@@ -232,14 +232,13 @@ Dundas_PP.show = function (id, html) {
         state.chart = match[1];
         state.parameters = JSON.parse('"' + match[2] + '"');
     }
-    var buttons = { Ok: [true, 'OK'], Apply: [false, 'Apply'], Cancel: [null, 'Cancel'] };
+    var buttons = { Ok: true, Apply: false, Cancel: null };
     for (var name in buttons) {
         var button = box.querySelector('input[id$="_Button_' + name + '"]');
         if (!button) continue;
-        if (!button.value) button.value = buttons[name][1];
         button.onclick = (function (close) {
             return function () { if (close === null) Dundas_PP.close(); else Dundas_PP.apply(close); return false; };
-        })(buttons[name][0]);
+        })(buttons[name]);
     }
     var tabs = box.querySelectorAll('td[controlid]');
     for (var i = 0; i < tabs.length; i++) {

@@ -31,6 +31,16 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
         /// script copies the editor's field into it before the dialog is sent, or with a flag, posts the flag
         /// when the editor's field was changed.
         /// </summary>
+        /// <summary>A line of the page holding captions and their fields (a field's parent's parent is its line).</summary>
+        internal static Control Row(Control parent)
+        {
+            System.Web.UI.WebControls.Panel row = new System.Web.UI.WebControls.Panel(), holder = new System.Web.UI.WebControls.Panel();
+            row.Style["margin"] = "3px 0";
+            parent.Controls.Add(row);
+            row.Controls.Add(holder);
+            return holder;
+        }
+
         /// <summary>The one cell of a new row of the table, which holds fields that the page switches with the table.</summary>
         internal static HtmlTableCell Cell(HtmlTable table)
         {
@@ -71,33 +81,40 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
             if (this.OptionsPanel == null)
             {
                 this.OptionsPanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "OptionsPanel");
-                this.TitleLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "TitleLabel");
-                this.AppearanceLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "AppearanceLabel");
-                this.ChartAppearanceList = PageParts.Add(this.OptionsPanel, new ChartCommands.DundasImageListBox(), StringDecoder.Decode("ᒹᓊᓕᓎᓝᓝᓎ"));
-                this.StyleLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "StyleLabel");
-                this.CustomAppearanceList = PageParts.Add(this.OptionsPanel, new ChartCommands.DundasImageListBox(), StringDecoder.Decode("ᒬᓑᓊᓛᓝᒽᓢᓙᓎ"));
-                this.PaletteLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "PaletteLabel");
-                this.FontLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "FontLabel");
-                this.TitleTextBox = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.TextBox(), StringDecoder.Decode("ᒬᓑᓊᓛᓝᒽᓒᓝᓕᓎ"));
-                this.ColorLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ColorLabel");
-                this.DockTopRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockTopRadio");
-                this.DockBottomRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockBottomRadio");
-                this.DockLeftRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockLeftRadio");
-                this.DockRightRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockRightRadio");
-                this.DockCenterRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockCenterRadio");
-                this.DockNoneRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockNoneRadio");
-                this.AlignNearRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignNearRadio");
-                this.AlignCenterRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignCenterRadio");
-                this.AlignFarRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignFarRadio");
-                this.AlignTopRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignTopRadio");
-                this.AlignMiddleRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignMiddleRadio");
-                this.AlignBottomRadio = PageParts.Add(this.OptionsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignBottomRadio");
-                this.PositionLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "PositionLabel");
-                this.DockLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "DockLabel");
-                this.ColorPicker = PageParts.Add(this.OptionsPanel, new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒯᓘᓗᓝᒬᓘᓕᓘᓛ"));
-                this.ChartTypeLabel = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Label(), "ChartTypeLabel");
-                this.FontEditor = PageParts.Add(this.OptionsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "FontEditor");
-                PageParts.Mirror(this.OptionsPanel, StringDecoder.Decode("ᒯᓘᓗᓝᒽᓢᓙᓎᒿᓊᓕᓞᓎ"), this.FontEditor, "Hidden");
+                Control row = PageParts.Row(this.OptionsPanel);
+                this.AppearanceLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Palette: " }, "AppearanceLabel");
+                this.ChartAppearanceList = PageParts.Add(row, new ChartCommands.DundasImageListBox(), StringDecoder.Decode("ᒹᓊᓕᓎᓝᓝᓎ"));
+                row = PageParts.Row(this.OptionsPanel);
+                this.ChartTypeLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Chart type: " }, "ChartTypeLabel");
+                this.CustomAppearanceList = PageParts.Add(row, new ChartCommands.DundasImageListBox(), StringDecoder.Decode("ᒬᓑᓊᓛᓝᒽᓢᓙᓎ"));
+                row = PageParts.Row(this.OptionsPanel);
+                this.TitleLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Title: " }, "TitleLabel");
+                this.TitleTextBox = PageParts.Add(row, new System.Web.UI.WebControls.TextBox(), StringDecoder.Decode("ᒬᓑᓊᓛᓝᒽᓒᓝᓕᓎ"));
+                row = PageParts.Row(this.OptionsPanel);
+                this.FontLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Title font: " }, "FontLabel");
+                this.FontEditor = PageParts.Add(row, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "FontEditor");
+                PageParts.Mirror(row, StringDecoder.Decode("ᒯᓘᓗᓝᒽᓢᓙᓎᒿᓊᓕᓞᓎ"), this.FontEditor, "Hidden");
+                row = PageParts.Row(this.OptionsPanel);
+                this.ColorLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Title colour: " }, "ColorLabel");
+                this.ColorPicker = PageParts.Add(row, new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒯᓘᓗᓝᒬᓘᓕᓘᓛ"));
+                // the title placement buttons: their page reads one placement field they do not post, so they are not shown
+                Control placement = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Panel { Visible = false }, "PlacementPanel");
+                this.StyleLabel = PageParts.Add(placement, new System.Web.UI.WebControls.Label(), "StyleLabel");
+                this.PaletteLabel = PageParts.Add(placement, new System.Web.UI.WebControls.Label(), "PaletteLabel");
+                this.PositionLabel = PageParts.Add(placement, new System.Web.UI.WebControls.Label(), "PositionLabel");
+                this.DockLabel = PageParts.Add(placement, new System.Web.UI.WebControls.Label(), "DockLabel");
+                this.DockTopRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockTopRadio");
+                this.DockBottomRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockBottomRadio");
+                this.DockLeftRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockLeftRadio");
+                this.DockRightRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockRightRadio");
+                this.DockCenterRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockCenterRadio");
+                this.DockNoneRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockNoneRadio");
+                this.AlignNearRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignNearRadio");
+                this.AlignCenterRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignCenterRadio");
+                this.AlignFarRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignFarRadio");
+                this.AlignTopRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignTopRadio");
+                this.AlignMiddleRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignMiddleRadio");
+                this.AlignBottomRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignBottomRadio");
                 this.AppearanceStateField = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.HiddenField(), StringDecoder.Decode("ᒪᓙᓙᓎᓊᓛᓊᓗᓌᓎ"));
             }
             base.FrameworkInitialize();
@@ -151,28 +168,30 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.SettingsPanel = PageParts.Add(this, new Panel(), "SettingsPanel");
                 this.Enable3DCell = PageParts.Add(this.SettingsPanel, new HtmlTableCell(), "Enable3DCell");
                 this.Enable3DCaptionLabel = PageParts.Add(this.SettingsPanel, new Label(), "Enable3DCaptionLabel");
-                this.Enable3DLabel = PageParts.Add(this.SettingsPanel, new Label(), "Enable3DLabel");
+                this.Enable3DLabel = PageParts.Add(this.SettingsPanel, new Label { Text = "3D " }, "Enable3DLabel");
                 this.Enable3DCheckBox = PageParts.Add(this.SettingsPanel, new HtmlInputCheckBox(), StringDecoder.Decode("ᒮᓗᓊᓋᓕᓎᒜᒭ"));
                 // the 3D check box switches the fields of both tables on and off
                 this.OuterTable = PageParts.Add(this.SettingsPanel, new HtmlTable(), "OuterTable");
                 Control outer = PageParts.Cell(this.OuterTable);
-                this.RightAngleAxesLabel = PageParts.Add(outer, new Label(), "RightAngleAxesLabel");
-                this.RightAngleAxesCheckBox = PageParts.Add(outer, new HtmlInputCheckBox(), StringDecoder.Decode("ᒻᓒᓐᓑᓝᒪᓗᓐᓕᓎ"));
-                this.PerspectiveLabel = PageParts.Add(outer, new Label(), "PerspectiveLabel");
+                Control row = PageParts.Row(outer);
+                this.RightAngleAxesLabel = PageParts.Add(row, new Label { Text = "Right-angle axes " }, "RightAngleAxesLabel");
+                this.RightAngleAxesCheckBox = PageParts.Add(row, new HtmlInputCheckBox(), StringDecoder.Decode("ᒻᓒᓐᓑᓝᒪᓗᓐᓕᓎ"));
+                this.PerspectiveLabel = PageParts.Add(outer, new Label { Text = "Perspective:" }, "PerspectiveLabel");
                 this.PerspectiveEditor = PageParts.Add(outer, new DundasNumericEditor(), StringDecoder.Decode("ᒹᓎᓜᓙᓎᓌᓝᓒᓟᓎ"));
                 this.ClusteredHeadingLabel = PageParts.Add(outer, new Label(), "ClusteredHeadingLabel");
-                this.ClusteredLabel = PageParts.Add(outer, new Label(), "ClusteredLabel");
-                this.ClusteredCheckBox = PageParts.Add(outer, new HtmlInputCheckBox(), StringDecoder.Decode("ᒬᓕᓞᓜᓝᓎᓛᓎᓍ"));
-                this.PointDepthLabel = PageParts.Add(outer, new Label(), "PointDepthLabel");
+                row = PageParts.Row(outer);
+                this.ClusteredLabel = PageParts.Add(row, new Label { Text = "Clustered " }, "ClusteredLabel");
+                this.ClusteredCheckBox = PageParts.Add(row, new HtmlInputCheckBox(), StringDecoder.Decode("ᒬᓕᓞᓜᓝᓎᓛᓎᓍ"));
+                this.PointDepthLabel = PageParts.Add(outer, new Label { Text = "Point depth:" }, "PointDepthLabel");
                 this.PointDepthEditor = PageParts.Add(outer, new DundasNumericEditor(), StringDecoder.Decode("ᒭᓎᓙᓝᓑ"));
-                this.PointGapDepthLabel = PageParts.Add(outer, new Label(), "PointGapDepthLabel");
+                this.PointGapDepthLabel = PageParts.Add(outer, new Label { Text = "Gap depth:" }, "PointGapDepthLabel");
                 this.PointGapDepthEditor = PageParts.Add(outer, new DundasNumericEditor(), StringDecoder.Decode("ᒰᓊᓙᒭᓎᓙᓝᓑ"));
                 this.InnerTable = PageParts.Add(this.SettingsPanel, new HtmlTable(), "InnerTable");
                 Control inner = PageParts.Cell(this.InnerTable);
                 this.Angle3DLabel = PageParts.Add(inner, new Label(), "Angle3DLabel");
-                this.YAngleLabel = PageParts.Add(inner, new Label(), "YAngleLabel");
+                this.YAngleLabel = PageParts.Add(inner, new Label { Text = "Horizontal angle:" }, "YAngleLabel");
                 this.YAngleEditor = PageParts.Add(inner, new DundasNumericEditor(), StringDecoder.Decode("ᒱᓘᓛᓒᓣᓘᓗᓝᓊᓕ"));
-                this.XAngleLabel = PageParts.Add(inner, new Label(), "XAngleLabel");
+                this.XAngleLabel = PageParts.Add(inner, new Label { Text = "Vertical angle:" }, "XAngleLabel");
                 this.XAngleEditor = PageParts.Add(inner, new DundasNumericEditor(), StringDecoder.Decode("ᒿᓎᓛᓝᓒᓌᓊᓕ"));
             }
             base.FrameworkInitialize();
@@ -238,39 +257,45 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
             if (this.TitlePanel == null)
             {
                 this.TitlePanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "TitlePanel");
-                this.EnabledLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "EnabledLabel");
-                this.EnabledCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "b");
-                this.MajorGridLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "MajorGridLabel");
-                this.MajorGridCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "f");
-                this.MinorGridLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "MinorGridLabel");
-                this.MinorGridCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "g");
-                this.InterlacedLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "InterlacedLabel");
-                this.InterlacedCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "e");
-                this.ReverseLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "ReverseLabel");
-                this.ReverseCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "d");
-                this.MarginLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "MarginLabel");
-                this.MarginCheckBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.CheckBox(), "c");
+                Control row = PageParts.Row(this.TitlePanel);
+                this.EnabledLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Enabled " }, "EnabledLabel");
+                this.EnabledCheckBox = PageParts.Add(row, new System.Web.UI.WebControls.CheckBox(), "b");
+                this.MarginLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = " Margin " }, "MarginLabel");
+                this.MarginCheckBox = PageParts.Add(row, new System.Web.UI.WebControls.CheckBox(), "c");
+                this.ReverseLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = " Reverse " }, "ReverseLabel");
+                this.ReverseCheckBox = PageParts.Add(row, new System.Web.UI.WebControls.CheckBox(), "d");
                 this.GridTableLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "GridTableLabel");
                 this.GridTable = PageParts.Add(this.TitlePanel, new System.Web.UI.HtmlControls.HtmlTable(), "GridTable");
-                this.LabelFormatLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "LabelFormatLabel");
-                this.LabelFormatList = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.DropDownList(), "h");
+                row = PageParts.Cell(this.GridTable);
+                this.InterlacedLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Interlaced " }, "InterlacedLabel");
+                this.InterlacedCheckBox = PageParts.Add(row, new System.Web.UI.WebControls.CheckBox(), "e");
+                this.MajorGridLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = " Major grid " }, "MajorGridLabel");
+                this.MajorGridCheckBox = PageParts.Add(row, new System.Web.UI.WebControls.CheckBox(), "f");
+                this.MinorGridLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = " Minor grid " }, "MinorGridLabel");
+                this.MinorGridCheckBox = PageParts.Add(row, new System.Web.UI.WebControls.CheckBox(), "g");
+                this.LabelTable = PageParts.Add(this.TitlePanel, new System.Web.UI.HtmlControls.HtmlTable(), "LabelTable");
+                row = PageParts.Cell(this.LabelTable);
+                this.LabelFormatLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Label format: " }, "LabelFormatLabel");
+                this.LabelFormatList = PageParts.Add(row, new System.Web.UI.WebControls.DropDownList(), "h");
                 // number formats of a value axis; the page puts "Standard" first and re-fills the list for date axes
                 foreach (string format in new[] { "Number|N", "Currency|C", "Percent|P", "Scientific|E", "Fixed|F", "General|G" })
                     this.LabelFormatList.Items.Add(new ListItem(format.Split('|')[0], format.Split('|')[1]));
-                this.LabelDigitsEditor = PageParts.Add(this.TitlePanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "LabelDigitsEditor");
-                PageParts.Mirror(this.TitlePanel, "i", this.LabelDigitsEditor, StringDecoder.Decode("ᒿᓊᓕᓞᓎ"));
-                PageParts.Mirror(this.TitlePanel, "j", this.LabelDigitsEditor, StringDecoder.Decode("ᒿᓊᓕᓞᓎ"), "Y");
-                this.LabelTable = PageParts.Add(this.TitlePanel, new System.Web.UI.HtmlControls.HtmlTable(), "LabelTable");
-                this.TitleTextLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleTextLabel");
-                this.TitleFontLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleFontLabel");
-                this.TitleTextBox = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.TextBox(), "k");
-                this.TitleColorLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleColorLabel");
-                this.LabelStyleLabel = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "LabelStyleLabel");
-                this.TitleColorPicker = PageParts.Add(this.TitlePanel, new ColorEditor(), "TitleColorPicker");
-                this.TitleFontCaption = PageParts.Add(this.TitlePanel, new System.Web.UI.WebControls.Label(), "TitleFontCaption");
-                this.TitleFontEditor = PageParts.Add(this.TitlePanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "TitleFontEditor");
-                PageParts.Mirror(this.TitlePanel, "l", this.TitleFontEditor, "Hidden");
-                PageParts.Mirror(this.TitlePanel, "m", this.TitleColorPicker, StringDecoder.Decode("ᒿᓊᓕᓞᓎ"));
+                this.LabelStyleLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Decimals:" }, "LabelStyleLabel");
+                this.LabelDigitsEditor = PageParts.Add(row, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), "LabelDigitsEditor");
+                PageParts.Mirror(row, "i", this.LabelDigitsEditor, StringDecoder.Decode("ᒿᓊᓕᓞᓎ"));
+                PageParts.Mirror(row, "j", this.LabelDigitsEditor, StringDecoder.Decode("ᒿᓊᓕᓞᓎ"), "Y");
+                row = PageParts.Row(this.TitlePanel);
+                this.TitleTextLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Title: " }, "TitleTextLabel");
+                this.TitleTextBox = PageParts.Add(row, new System.Web.UI.WebControls.TextBox(), "k");
+                row = PageParts.Row(this.TitlePanel);
+                this.TitleFontLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Title font: " }, "TitleFontLabel");
+                this.TitleFontCaption = PageParts.Add(row, new System.Web.UI.WebControls.Label(), "TitleFontCaption");
+                this.TitleFontEditor = PageParts.Add(row, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "TitleFontEditor");
+                PageParts.Mirror(row, "l", this.TitleFontEditor, "Hidden");
+                row = PageParts.Row(this.TitlePanel);
+                this.TitleColorLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Title colour: " }, "TitleColorLabel");
+                this.TitleColorPicker = PageParts.Add(row, new ColorEditor(), "TitleColorPicker");
+                PageParts.Mirror(row, "m", this.TitleColorPicker, StringDecoder.Decode("ᒿᓊᓕᓞᓎ"));
             }
             base.FrameworkInitialize();
         }
@@ -385,9 +410,9 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.Buttons = PageParts.Add(this.Panel1, new Table(), "Buttons");
                 this.Buttons.Rows.Add(new TableRow());
                 this.Container = PageParts.Add(this.Panel1, new Panel(), "Container");
-                this.Button_Ok = PageParts.Add(this.Panel1, new Button(), "Button_Ok");
-                this.Button_Cancel = PageParts.Add(this.Panel1, new Button(), "Button_Cancel");
-                this.Button_Apply = PageParts.Add(this.Panel1, new Button(), "Button_Apply");
+                this.Button_Ok = PageParts.Add(this.Panel1, new Button { Text = "OK" }, "Button_Ok");
+                this.Button_Cancel = PageParts.Add(this.Panel1, new Button { Text = "Cancel" }, "Button_Cancel");
+                this.Button_Apply = PageParts.Add(this.Panel1, new Button { Text = "Apply" }, "Button_Apply");
             }
 
             base.FrameworkInitialize();
