@@ -172,10 +172,11 @@ namespace Dundas.Olap.WebUIControls
         internal virtual void ResetColorTable() { }
         internal virtual string GetNonSerializableContent() { return Serializer.NonSerializableContent; }
 
-        // property pages of the chart (the pages register with the UI)
-        public IEnumerator<object> GetEnumerator() { yield break; }
-        public object GetPropertyPage(Type pageType) { return null; }
-        public bool ContainPage(Type pageType) { return false; }
+        // the property dialog open on the chart (it names itself when given the chart): its pages and the objects it edits
+        internal Dundas.Olap.WebUIControls.Ajax.PropertyPagesClassControl PropertyPages { get; set; }
+        public IEnumerator<object> GetEnumerator() { return PropertyPages == null ? new List<object>().GetEnumerator() : PropertyPages.GetEnumerator(); }
+        public object GetPropertyPage(Type pageType) { return PropertyPages == null ? null : PropertyPages.GetPropertyPage(pageType); }
+        public bool ContainPage(Type pageType) { return PropertyPages != null && PropertyPages.ContainPage(pageType); }
 
         // state: loaded when the page loads, saved after the chart is written
         protected override void OnLoad(EventArgs e)

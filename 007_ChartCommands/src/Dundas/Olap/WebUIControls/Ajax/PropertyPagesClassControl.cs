@@ -256,6 +256,7 @@ namespace Dundas.Olap.WebUIControls.Ajax
         public void SetContext(Chart chart, object context)
         {
             this.chart = chart;
+            chart.PropertyPages = this;
             this.contextArray = null;
 
             if(context is object[])
