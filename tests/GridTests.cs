@@ -83,6 +83,25 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void HeaderMenuHidesAndShowsTheTotalsAndSubtotalsOfItsAxis()
+        {
+            var browser = new Browser(site);
+            browser.GridCallback("DrillDown&" + Regex.Match(browser.Grid, "'Expand_Mem',\"([^\"]+)\"").Groups[1].Value);
+            Match toggle = Regex.Match(browser.GridCallback("totals:1,0"), "'->" + Grid + "\\|\\|([^']*?)->(olapaction:[^']*?,totals;0)->->'");
+            var totals = new List<int>();
+            for (int i = 0; i < 3; i++)
+            {
+                if (i > 0)
+                {
+                    browser.Callback(Grid, toggle.Groups[1].Value, toggle.Groups[2].Value);
+                }
+                // the second page holds the last quarter of 2023, the subtotal of 2023, 2024 and the grand total
+                totals.Add(Regex.Matches(Table(browser.Callback("OlapClient1Categorical_pagerColumns", "OlapGrid", "1;0")), "<th[^>]*total=\"1\"").Count);
+            }
+            Assert.Equal(new[] { 2, 0, 2 }, totals);
+        }
+
+        [Fact]
         public void EachAppearancePaletteStylesTheHeaders()
         {
             var browser = new Browser(site);
