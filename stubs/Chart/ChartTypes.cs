@@ -55,7 +55,7 @@ namespace Dundas.Charting.WebControl.ChartTypes
                 new PlainColumnChartType(), new PlainBarChartType(), new SeriesRendererBase(), new PlainAreaChartType(), new ChartTypeBase2(),
                 new StockChartType(), new PieChartType(), new PieChartType("Doughnut"), new ChartTypeBase(),
                 new BarChartType(), new ColumnChartType(), new RadarChartType(), new StackedRadarChartType(),
-                new RenkoChartType(), new CandleStickChartType(), new PercentStackedSeries(), new LineSeriesRenderer() })
+                new RenkoChartType(), new CandleStickChartType(), new PercentStackedSeries(), new LineSeriesRenderer(), new ErrorBarChartType() })
                 Register(t);
             ResourceManager = new ChartTypeImages(this);
         }
@@ -259,6 +259,47 @@ namespace Dundas.Charting.WebControl.ChartTypes
         }
     }
 
+    /// <summary>
+    /// Error bars of another series (custom attribute ErrorBarSeries "name[:Y]"): at each of its points a line from
+    /// the value less to the value plus the error (ErrorBarType: FixedValue, Percentage, StandardDeviation or
+    /// StandardError, each with an optional "(n)"), the upper or lower half only as ErrorBarStyle says.
+    /// </summary>
+    internal class ErrorBarChartType : PlainChartType
+    {
+        public override string Name { get { return "ErrorBar"; } }
+        internal override void PaintSeries(ChartGraphics graph, CommonElements common, ChartArea area, List<Series> series)
+        {
+            foreach (Series bars in series)
+            {
+                string linked = (bars["ErrorBarSeries"] ?? "").Split(':')[0];
+                if (common.Chart.Series.GetIndex(linked) < 0) continue;
+                Series s = common.Chart.Series[linked];
+                string[] type = (bars["ErrorBarType"] ?? "").Split('(', ')');
+                ErrorBarType kind = type[0].Length == 0 ? ErrorBarType.StandardError : (ErrorBarType)Enum.Parse(typeof(ErrorBarType), type[0], true);
+                double n = type.Length > 1 && type[1].Length > 0 ? double.Parse(type[1], System.Globalization.CultureInfo.InvariantCulture) : kind == ErrorBarType.FixedValue ? 1 : kind == ErrorBarType.Percentage ? 10 : 1;
+                ErrorBarStyle style = string.IsNullOrEmpty(bars["ErrorBarStyle"]) ? ErrorBarStyle.Both : (ErrorBarStyle)Enum.Parse(typeof(ErrorBarStyle), bars["ErrorBarStyle"], true);
+                double sum = 0, squares = 0;
+                foreach (DataPoint p in s.Points) { sum += p.YValues[0]; squares += p.YValues[0] * p.YValues[0]; }
+                int count = Math.Max(1, s.Points.Count);
+                double deviation = Math.Sqrt(Math.Max(0, squares / count - (sum / count) * (sum / count)));
+                Axis hAxis = area.GetAxis(AxisName.X, s.XAxisType, s.XSubAxisName), vAxis = area.GetAxis(AxisName.Y, s.YAxisType, s.YSubAxisName);
+                using (Pen pen = new Pen(bars.Color.IsEmpty ? Color.Black : bars.Color, Math.Max(1, bars.BorderWidth)))
+                    for (int i = 0; i < s.Points.Count; i++)
+                    {
+                        double y = s.Points[i].YValues[0];
+                        double error = kind == ErrorBarType.FixedValue ? n : kind == ErrorBarType.Percentage ? Math.Abs(y) * n / 100
+                            : kind == ErrorBarType.StandardDeviation ? n * deviation : n * deviation / Math.Sqrt(count);
+                        PointF x = graph.GetAbsolutePoint(new PointF((float)hAxis.GetPosition(XOf(s, i)), 0));
+                        float top = graph.GetAbsolutePoint(new PointF(0, (float)vAxis.GetPosition(style == ErrorBarStyle.LowerError ? y : y + error))).Y;
+                        float bottom = graph.GetAbsolutePoint(new PointF(0, (float)vAxis.GetPosition(style == ErrorBarStyle.UpperError ? y : y - error))).Y;
+                        graph.Graphics.DrawLine(pen, x.X, top, x.X, bottom);
+                        graph.Graphics.DrawLine(pen, x.X - 4, top, x.X + 4, top);
+                        graph.Graphics.DrawLine(pen, x.X - 4, bottom, x.X + 4, bottom);
+                    }
+            }
+        }
+    }
+
     internal class PlainAreaChartType : ChartTypeBase2
     {
         public override string Name { get { return "Area"; } }
@@ -299,11 +340,27 @@ namespace ChartCommands
                         ? RectangleF.FromLTRB(Math.Min(v1, v2), Math.Min(c1, c2), Math.Max(v1, v2), Math.Max(c1, c2))
                         : RectangleF.FromLTRB(Math.Min(c1, c2), Math.Min(v1, v2), Math.Max(c1, c2), Math.Max(v1, v2));
                     graph.StartHotRegion(p);
+                    if (area.Area3DStyle.Enable3D) DrawDepth(graph, area.Area3DStyle, rect, p.Color);
                     DrawColumn2D(graph, vAxis, rect, p, s);
                     graph.EndHotRegion();
                     HotRegion(graph, common, s, p, i, rect);
                     Label(graph, common, s, p, i, bars ? new PointF(rect.Right, rect.Y + rect.Height / 2) : new PointF(rect.X + rect.Width / 2, rect.Y));
                 }
+            }
+        }
+
+        /// <summary>3D look of a column: its top and side faces, set back by the point depth along the area's rotation angles.</summary>
+        internal static void DrawDepth(ChartGraphics graph, ChartArea3DStyle style, RectangleF relRect, Color color)
+        {
+            RectangleF r = graph.GetAbsoluteRectangle(relRect);
+            float depth = style.PointDepth / 8f;
+            float dx = depth * (float)Math.Sin(style.YAngle * Math.PI / 180), dy = -depth * (float)Math.Sin(style.XAngle * Math.PI / 180);
+            float edge = dx >= 0 ? r.Right : r.Left, face = dy <= 0 ? r.Top : r.Bottom;
+            using (Brush top = new SolidBrush(Color.FromArgb(color.A, color.R * 3 / 4, color.G * 3 / 4, color.B * 3 / 4)))
+            using (Brush side = new SolidBrush(Color.FromArgb(color.A, color.R / 2, color.G / 2, color.B / 2)))
+            {
+                graph.Graphics.FillPolygon(top, new[] { new PointF(r.Left, face), new PointF(r.Right, face), new PointF(r.Right + dx, face + dy), new PointF(r.Left + dx, face + dy) });
+                graph.Graphics.FillPolygon(side, new[] { new PointF(edge, r.Top), new PointF(edge + dx, r.Top + dy), new PointF(edge + dx, r.Bottom + dy), new PointF(edge, r.Bottom) });
             }
         }
 

@@ -65,6 +65,17 @@ namespace Dundas.Olap.WebUIControls
                     axis.SetComputed(min, max);
                     if (xe.Attributes.Count > 0) ae.AppendChild(xe);
                 }
+                // the area's 3D settings and its axes' grids are parts of the area too
+                XmlElement style = doc.CreateElement("Area3DStyle");
+                filter.Write(style, area.Area3DStyle, "Area3DStyle", "ChartArea");
+                if (style.Attributes.Count > 0) ae.AppendChild(style);
+                foreach (Axis axis in area.Axes)
+                    foreach (Grid grid in new[] { axis.MajorGrid, axis.MinorGrid })
+                    {
+                        XmlElement ge = doc.CreateElement((grid == axis.MajorGrid ? "Major" : "Minor") + axis.axisType);
+                        filter.Write(ge, grid, "Grid", "ChartArea");
+                        if (ge.Attributes.Count > 0) ae.AppendChild(ge);
+                    }
             }
             WriteList(filter, root, "Legend", chart.Legends);
             WriteList(filter, root, "Title", chart.Titles);
@@ -135,6 +146,11 @@ namespace Dundas.Olap.WebUIControls
                         foreach (XmlElement axis in e.ChildNodes.OfType<XmlElement>())
                         {
                             ChartArea area = (ChartArea)target;
+                            if (axis.Name == "Area3DStyle") { filter.Read(axis, area.Area3DStyle, "Area3DStyle", IgnoreUnknownXmlAttributes, "ChartArea"); continue; }
+                            foreach (Axis owner in area.Axes)
+                                if (axis.Name == "Major" + owner.axisType || axis.Name == "Minor" + owner.axisType)
+                                    filter.Read(axis, axis.Name.StartsWith("Major") ? owner.MajorGrid : owner.MinorGrid, "Grid", IgnoreUnknownXmlAttributes, "ChartArea");
+                            if (axis.Name.StartsWith("Major") || axis.Name.StartsWith("Minor")) continue;
                             Axis a = axis.Name == "AxisX" ? area.AxisX : axis.Name == "AxisY" ? area.AxisY : axis.Name == "AxisX2" ? area.AxisX2 : area.AxisY2;
                             filter.Read(axis, a, "Axis", IgnoreUnknownXmlAttributes, "ChartArea");
                         }
