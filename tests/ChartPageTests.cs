@@ -192,5 +192,57 @@ namespace Dundas.Olap.Tests
             Assert.DoesNotContain("<script", preview);
             Assert.Contains("<script", print);
         }
+
+        string Command(string command) { return Callback("OlapClient1Chart", "OlapChart", command); }
+
+        [Fact]
+        public void ContextMenuTogglesTheGridAndStripsAndTheyStay()
+        {
+            string reply = Open();
+            Assert.Contains("OlapClient1Chart_ContextMenu", reply);
+            Assert.Contains("ToggleMajorGridLines", reply);
+            Assert.Contains("axes=Default:{axis}", reply);
+            byte[] grid = Image(reply);
+            byte[] none = Image(Command("ToggleMajorGridLines@axes=Default:y"));
+            byte[] strips = Image(Command("ToggleInterlacedAxes@axes=Default:y"));
+            Assert.NotEqual(grid, none);
+            Assert.NotEqual(none, strips);
+            Assert.Equal(none, Image(Command("ToggleInterlacedAxes@axes=Default:y")));
+        }
+
+        [Fact]
+        public void Toggle3DAndRotationRedrawTheChart()
+        {
+            byte[] flat = Image(Open());
+            byte[] deep = Image(Command("Toggle3D"));
+            Assert.NotEqual(flat, deep);
+            Assert.NotEqual(deep, Image(Command("RotateLeft")));
+        }
+
+        [Fact]
+        public void ASeriesComesToTheFrontAndIsDeleted()
+        {
+            Open();
+            string reply = Callback("OlapClient1Series", "OlapChart", "drop@B:[Measures].[Cost]!>>1");
+            Assert.Contains("series=\"Cost\"", reply);
+            Assert.NotEqual(Image(reply), Image(Command("BringToFront@series=Cost")));
+            reply = Command("Delete@series=Cost");
+            Assert.Contains("series=\"Amount\"", reply);
+            Assert.DoesNotContain("series=\"Cost\"", reply);
+        }
+
+        [Fact]
+        public void MovingAverageIsDrawnWithTheSeries()
+        {
+            byte[] before = Image(Open());
+            Assert.NotEqual(before, Image(Command("MovingAverage")));
+        }
+
+        [Fact]
+        public void ErrorBarsAreDrawnOnTheSeries()
+        {
+            byte[] before = Image(Open());
+            Assert.NotEqual(before, Image(Command("ErrorBar")));
+        }
     }
 }

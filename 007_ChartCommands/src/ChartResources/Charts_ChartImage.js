@@ -41,10 +41,7 @@ ChartCB.Result = function (result, context) {
 // The chart's context menu: the hidden menu rendered beside the image, shown where the image (or one of its map
 // areas) was right-clicked; its items act on the clicked point's series (else the last one) and on the x axis
 // when the click was below the plot, else on the y axis.
-var $Chart = window.$Chart || {};
-$Chart.onMouseOver = function (cell, over) {
-    cell.style.backgroundColor = over ? '#d8e0ec' : '';
-};
+window.$Chart = window.$Chart || {};
 $Chart.contextMenu = function (e, chartId) {
     var source = document.getElementById(chartId + '_ContextMenu'), image = document.getElementById(chartId);
     if (!source || !image) return true;
