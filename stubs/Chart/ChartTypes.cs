@@ -260,7 +260,7 @@ namespace Dundas.Charting.WebControl.ChartTypes
     }
 
     /// <summary>
-    /// Error bars of another series (custom attribute ErrorBarSeries "name[:Y]"): at each of its points a line from
+    /// Error bars of another series (custom attribute ErrorBarSeries "name[:Y]", else of its own points): at each of its points a line from
     /// the value less to the value plus the error (ErrorBarType: FixedValue, Percentage, StandardDeviation or
     /// StandardError, each with an optional "(n)"), the upper or lower half only as ErrorBarStyle says.
     /// </summary>
@@ -272,8 +272,7 @@ namespace Dundas.Charting.WebControl.ChartTypes
             foreach (Series bars in series)
             {
                 string linked = (bars["ErrorBarSeries"] ?? "").Split(':')[0];
-                if (common.Chart.Series.GetIndex(linked) < 0) continue;
-                Series s = common.Chart.Series[linked];
+                Series s = common.Chart.Series.GetIndex(linked) >= 0 ? common.Chart.Series[linked] : bars;
                 string[] type = (bars["ErrorBarType"] ?? "").Split('(', ')');
                 ErrorBarType kind = type[0].Length == 0 ? ErrorBarType.StandardError : (ErrorBarType)Enum.Parse(typeof(ErrorBarType), type[0], true);
                 double n = type.Length > 1 && type[1].Length > 0 ? double.Parse(type[1], System.Globalization.CultureInfo.InvariantCulture) : kind == ErrorBarType.FixedValue ? 1 : kind == ErrorBarType.Percentage ? 10 : 1;
