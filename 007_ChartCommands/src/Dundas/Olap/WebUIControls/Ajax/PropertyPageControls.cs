@@ -31,6 +31,22 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
         /// script copies the editor's field into it before the dialog is sent, or with a flag, posts the flag
         /// when the editor's field was changed.
         /// </summary>
+        /// <summary>A framed group of fields under a caption.</summary>
+        internal static HtmlGenericControl Group(Control parent, string caption, string id)
+        {
+            HtmlGenericControl group = Add(parent, new HtmlGenericControl("fieldset"), id);
+            group.Controls.Add(new HtmlGenericControl("legend") { InnerText = caption });
+            return group;
+        }
+
+        /// <summary>A line of the page beginning with a caption.</summary>
+        internal static Control Row(Control parent, string caption)
+        {
+            Control row = Row(parent);
+            row.Controls.Add(new Label { Text = caption });
+            return row;
+        }
+
         /// <summary>A line of the page holding captions and their fields (a field's parent's parent is its line).</summary>
         internal static Control Row(Control parent)
         {
@@ -130,30 +146,35 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 this.LegendPanel = PageParts.Add(this, new Panel(), "LegendPanel");
                 this.LegendLabel = PageParts.Add(this.LegendPanel, new Label(), "LegendLabel");
                 this.LegendRow = PageParts.Add(this.LegendPanel, new HtmlTableRow(), "LegendRow");
-                this.LegendEnabledLabel = PageParts.Add(this.LegendPanel, new Label(), "LegendEnabledLabel");
-                this.LegendEnabledCheckBox = PageParts.Add(this.LegendPanel, new HtmlInputCheckBox(), StringDecoder.Decode("ᒵᓎᓐᓎᓗᓍᒮᓗᓊᓕᓋᓎᓕᓍ"));
-                this.DockInsideLabel = PageParts.Add(this.LegendPanel, new Label(), "DockInsideLabel");
-                this.DockInsideCheckBox = PageParts.Add(this.LegendPanel, new HtmlInputCheckBox(), StringDecoder.Decode("ᒵᓎᓐᓎᓗᓍᒲᓜᓒᓍᓎ"));
-                this.StyleLabel = PageParts.Add(this.LegendPanel, new Label(), "StyleLabel");
-                this.StyleDropDown = PageParts.Add(this.LegendPanel, new DropDownList(), StringDecoder.Decode("ᒵᓎᓐᓎᓗᓍᒼᓝᓢᓕᓎ"));
-                this.StyleCell = PageParts.Add(this.LegendPanel, new HtmlTableCell(), "StyleCell");
-                this.DockingLabel = PageParts.Add(this.LegendPanel, new Label(), "DockingLabel");
-                this.AlignmentLabel = PageParts.Add(this.LegendPanel, new Label(), "AlignmentLabel");
-                this.TopLeftRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "TopLeftRadio");
-                this.TopCenterRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "TopCenterRadio");
-                this.TopRightRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "TopRightRadio");
-                this.BottomLeftRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "BottomLeftRadio");
-                this.BottomCenterRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "BottomCenterRadio");
-                this.AlignmentRow = PageParts.Add(this.LegendPanel, new HtmlTableRow(), "AlignmentRow");
-                this.MiddleLeftRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "MiddleLeftRadio");
-                this.MiddleCenterRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "MiddleCenterRadio");
-                this.MiddleRightRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "MiddleRightRadio");
-                this.BottomRightRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "BottomRightRadio");
-                this.CenterLeftRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "CenterLeftRadio");
-                this.CenterRightRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "CenterRightRadio");
-                this.DockNoneRadio = PageParts.Add(this.LegendPanel, new HtmlInputRadioButton(), "DockNoneRadio");
-                this.DockingTable = PageParts.Add(this.LegendPanel, new HtmlTable(), "DockingTable");
-                this.DockingCell = PageParts.Add(this.LegendPanel, new HtmlTableCell(), "DockingCell");
+                Control row = PageParts.Row(this.LegendPanel);
+                this.LegendEnabledLabel = PageParts.Add(row, new Label { Text = "Show the legend " }, "LegendEnabledLabel");
+                this.LegendEnabledCheckBox = PageParts.Add(row, new HtmlInputCheckBox(), StringDecoder.Decode("ᒵᓎᓐᓎᓗᓍᒮᓗᓊᓕᓋᓎᓕᓍ"));
+                row = PageParts.Row(this.LegendPanel);
+                this.DockInsideLabel = PageParts.Add(row, new Label { Text = "Inside the plot area " }, "DockInsideLabel");
+                this.DockInsideCheckBox = PageParts.Add(row, new HtmlInputCheckBox(), StringDecoder.Decode("ᒵᓎᓐᓎᓗᓍᒲᓜᓒᓍᓎ"));
+                row = PageParts.Row(this.LegendPanel);
+                this.StyleLabel = PageParts.Add(row, new Label { Text = "Style: " }, "StyleLabel");
+                this.StyleDropDown = PageParts.Add(row, new DropDownList(), StringDecoder.Decode("ᒵᓎᓐᓎᓗᓍᒼᓝᓢᓕᓎ"));
+                // the placement buttons: their page reads one placement field they do not post, so they are not shown
+                Control placement = PageParts.Add(this.LegendPanel, new Panel { Visible = false }, "PlacementPanel");
+                this.StyleCell = PageParts.Add(placement, new HtmlTableCell(), "StyleCell");
+                this.DockingLabel = PageParts.Add(placement, new Label(), "DockingLabel");
+                this.AlignmentLabel = PageParts.Add(placement, new Label(), "AlignmentLabel");
+                this.TopLeftRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "TopLeftRadio");
+                this.TopCenterRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "TopCenterRadio");
+                this.TopRightRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "TopRightRadio");
+                this.BottomLeftRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "BottomLeftRadio");
+                this.BottomCenterRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "BottomCenterRadio");
+                this.AlignmentRow = PageParts.Add(placement, new HtmlTableRow(), "AlignmentRow");
+                this.MiddleLeftRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "MiddleLeftRadio");
+                this.MiddleCenterRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "MiddleCenterRadio");
+                this.MiddleRightRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "MiddleRightRadio");
+                this.BottomRightRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "BottomRightRadio");
+                this.CenterLeftRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "CenterLeftRadio");
+                this.CenterRightRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "CenterRightRadio");
+                this.DockNoneRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "DockNoneRadio");
+                this.DockingTable = PageParts.Add(placement, new HtmlTable(), "DockingTable");
+                this.DockingCell = PageParts.Add(placement, new HtmlTableCell(), "DockingCell");
             }
             base.FrameworkInitialize();
         }
@@ -206,38 +227,45 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
             {
                 this.SettingsPanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "SettingsPanel");
                 this.TitleLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "TitleLabel");
-                this.ShowValueLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "ShowValueLabel");
-                this.ShowValueCheckBox = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.CheckBox(), StringDecoder.Decode("ᒼᓑᓘᓠᒵᓊᓋᓎᓕᓜ"));
-                this.SmartLabelsLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "SmartLabelsLabel");
-                this.SmartLabelsCheckBox = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.CheckBox(), StringDecoder.Decode("ᒼᓖᓊᓛᓝᒵᓊᓋᓎᓕᓜ"));
-                this.FontAngleLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FontAngleLabel");
-                this.FontAngleEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), StringDecoder.Decode("ᒪᓗᓐᓕᓎ"));
-                this.FontColorLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FontColorLabel");
-                this.FontColorEditor = PageParts.Add(this.SettingsPanel, new ColorEditor(), StringDecoder.Decode("ᒬᓘᓕᓘᓛ"));
-                this.FontLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FontLabel");
-                this.FontEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "FontEditor");
-                PageParts.Mirror(this.SettingsPanel, StringDecoder.Decode("ᒯᓘᓗᓝᒿᓊᓕᓞᓎ"), this.FontEditor, "Hidden");
+                Control row = PageParts.Row(this.SettingsPanel);
+                this.ShowValueLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Show values " }, "ShowValueLabel");
+                this.ShowValueCheckBox = PageParts.Add(row, new System.Web.UI.WebControls.CheckBox(), StringDecoder.Decode("ᒼᓑᓘᓠᒵᓊᓋᓎᓕᓜ"));
+                this.SmartLabelsLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = " Smart labels " }, "SmartLabelsLabel");
+                this.SmartLabelsCheckBox = PageParts.Add(row, new System.Web.UI.WebControls.CheckBox(), StringDecoder.Decode("ᒼᓖᓊᓛᓝᒵᓊᓋᓎᓕᓜ"));
+                row = PageParts.Row(this.SettingsPanel);
+                this.FontAngleLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Angle:" }, "FontAngleLabel");
+                this.FontAngleEditor = PageParts.Add(row, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), StringDecoder.Decode("ᒪᓗᓐᓕᓎ"));
+                row = PageParts.Row(this.SettingsPanel);
+                this.FontColorLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Colour: " }, "FontColorLabel");
+                this.FontColorEditor = PageParts.Add(row, new ColorEditor(), StringDecoder.Decode("ᒬᓘᓕᓘᓛ"));
+                row = PageParts.Row(this.SettingsPanel);
+                this.FontLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Font: " }, "FontLabel");
+                this.FontEditor = PageParts.Add(row, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "FontEditor");
+                PageParts.Mirror(row, StringDecoder.Decode("ᒯᓘᓗᓝᒿᓊᓕᓞᓎ"), this.FontEditor, "Hidden");
                 this.LabelFormatTable = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTable(), "LabelFormatTable");
-                this.LabelFormatLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "LabelFormatLabel");
-                this.LabelFormatList = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.DropDownList(), StringDecoder.Decode("ᒯᓘᓛᓖᓊᓝ"));
-                this.LabelFormatDigitsEditor = PageParts.Add(this.SettingsPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), StringDecoder.Decode("ᒹᓛᓎᓌᓒᓜᓒᓘᓗ"));
-                this.FormatTypeTable = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTable(), "FormatTypeTable");
-                this.FormatDigitsLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "FormatDigitsLabel");
-                this.RadioLabel = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Label(), "RadioLabel");
-                this.FormatRadioGeneral = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioGeneral");
-                this.FormatRadioFixed = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioFixed");
-                this.FormatRadioCurrency = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioCurrency");
-                this.FormatRadioScientific = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioScientific");
-                this.FormatRadioNumber = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioNumber");
-                this.FormatRadioPercent = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioPercent");
-                this.FormatRadioExponent = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioExponent");
-                this.FormatRadioLongDate = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioLongDate");
-                this.FormatRadioShortDate = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioShortDate");
-                this.FormatRadioOther = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioOther");
-                this.NumericFormatRow = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTableRow(), "NumericFormatRow");
-                this.TextFormatList = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.DropDownList(), StringDecoder.Decode("ᒵᓊᓋᓎᓕᒼᓝᓢᓕᓎᒸᓝᓑᓎᓛᒵᓒᓜᓝ"));
-                this.TextFormatRow = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTableRow(), "TextFormatRow");
-                this.OptionsTable = PageParts.Add(this.SettingsPanel, new System.Web.UI.HtmlControls.HtmlTable(), "OptionsTable");
+                row = PageParts.Cell(this.LabelFormatTable);
+                this.LabelFormatLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Format: " }, "LabelFormatLabel");
+                this.LabelFormatList = PageParts.Add(row, new System.Web.UI.WebControls.DropDownList(), StringDecoder.Decode("ᒯᓘᓛᓖᓊᓝ"));
+                this.FormatDigitsLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Decimals:" }, "FormatDigitsLabel");
+                this.LabelFormatDigitsEditor = PageParts.Add(row, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), StringDecoder.Decode("ᒹᓛᓎᓌᓒᓜᓒᓘᓗ"));
+                this.TextFormatList = PageParts.Add(PageParts.Row(this.SettingsPanel, "Position: "), new System.Web.UI.WebControls.DropDownList(), StringDecoder.Decode("ᒵᓊᓋᓎᓕᒼᓝᓢᓕᓎᒸᓝᓑᓎᓛᒵᓒᓜᓝ"));
+                // the format kind buttons show the current format only and post under no name the page reads, so they are not shown
+                Control kinds = PageParts.Add(this.SettingsPanel, new System.Web.UI.WebControls.Panel { Visible = false }, "FormatKindPanel");
+                this.FormatTypeTable = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlTable(), "FormatTypeTable");
+                this.RadioLabel = PageParts.Add(kinds, new System.Web.UI.WebControls.Label(), "RadioLabel");
+                this.FormatRadioGeneral = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioGeneral");
+                this.FormatRadioFixed = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioFixed");
+                this.FormatRadioCurrency = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioCurrency");
+                this.FormatRadioScientific = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioScientific");
+                this.FormatRadioNumber = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioNumber");
+                this.FormatRadioPercent = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioPercent");
+                this.FormatRadioExponent = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioExponent");
+                this.FormatRadioLongDate = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioLongDate");
+                this.FormatRadioShortDate = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioShortDate");
+                this.FormatRadioOther = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "FormatRadioOther");
+                this.NumericFormatRow = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlTableRow(), "NumericFormatRow");
+                this.TextFormatRow = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlTableRow(), "TextFormatRow");
+                this.OptionsTable = PageParts.Add(kinds, new System.Web.UI.HtmlControls.HtmlTable(), "OptionsTable");
             }
             base.FrameworkInitialize();
         }
@@ -379,20 +407,22 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
             if (this.FormatPanel == null)
             {
                 this.FormatPanel = PageParts.Add(this, new System.Web.UI.WebControls.Panel(), "FormatPanel");
-                this.backGroup = PageParts.Add(this.FormatPanel, new System.Web.UI.HtmlControls.HtmlGenericControl("div"), "backGroup");
-                this.backColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒫᓊᓌᓔᒬᓘᓕᓘᓛ"));
-                this.backEndColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒫᓊᓌᓔᒬᓘᓕᓘᓛᒛ"));
-                this.backGradientPopup = PageParts.Add(this.FormatPanel, new ChartCommands.HatchGradientListBox(), StringDecoder.Decode("ᒫᓊᓌᓔᒰᓛᓊᓍᓒᓎᓗᓝ"));
-                this.backHatchPopup = PageParts.Add(this.FormatPanel, new ChartCommands.HatchGradientListBox(), StringDecoder.Decode("ᒫᓊᓌᓔᒱᓊᓝᓌᓑ"));
-                this.borderGroup = PageParts.Add(this.FormatPanel, new System.Web.UI.HtmlControls.HtmlGenericControl("div"), "borderGroup");
-                this.borderColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒫᓘᓛᓍᓎᓛᒬᓘᓕᓘᓛ"));
-                this.cmbLineStyle = PageParts.Add(this.FormatPanel, new System.Web.UI.WebControls.DropDownList(), StringDecoder.Decode("ᒫᓘᓛᓍᓎᓛᒼᓝᓢᓕᓎ"));
-                this.borderWidthEditor = PageParts.Add(this.FormatPanel, new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), StringDecoder.Decode("ᒫᓘᓛᓍᓎᓛᓀᓒᓍᓝᓑ"));
-                this.labelGroup = PageParts.Add(this.FormatPanel, new System.Web.UI.HtmlControls.HtmlGenericControl("div"), "labelGroup");
-                this.labelBackColorPopup = PageParts.Add(this.FormatPanel, new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒯᓘᓗᓝᒬᓘᓕᓘᓛ"));
-                this.dlgFont = PageParts.Add(this.FormatPanel, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "dlgFont");
-                PageParts.Mirror(this.FormatPanel, StringDecoder.Decode("ᒯᓘᓗᓝᒽᓢᓙᓎᒿᓊᓕᓞᓎ"), this.dlgFont, "Hidden");
-                this.chkShowEndLabels = PageParts.Add(this.FormatPanel, new System.Web.UI.WebControls.CheckBox(), StringDecoder.Decode("ᒯᓘᓗᓝᒪᓞᓝᓘᒼᓒᓣᓎ"));
+                // each group is a fieldset, so the page's switching a group off switches its fields off
+                this.backGroup = PageParts.Group(this.FormatPanel, "Background", "backGroup");
+                this.backColorPopup = PageParts.Add(PageParts.Row(this.backGroup, "Colour: "), new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒫᓊᓌᓔᒬᓘᓕᓘᓛ"));
+                this.backEndColorPopup = PageParts.Add(PageParts.Row(this.backGroup, "Gradient end colour: "), new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒫᓊᓌᓔᒬᓘᓕᓘᓛᒛ"));
+                this.backGradientPopup = PageParts.Add(PageParts.Row(this.backGroup, "Gradient: "), new ChartCommands.HatchGradientListBox(), StringDecoder.Decode("ᒫᓊᓌᓔᒰᓛᓊᓍᓒᓎᓗᓝ"));
+                this.backHatchPopup = PageParts.Add(PageParts.Row(this.backGroup, "Hatching: "), new ChartCommands.HatchGradientListBox(), StringDecoder.Decode("ᒫᓊᓌᓔᒱᓊᓝᓌᓑ"));
+                this.borderGroup = PageParts.Group(this.FormatPanel, "Border", "borderGroup");
+                this.borderColorPopup = PageParts.Add(PageParts.Row(this.borderGroup, "Colour: "), new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒫᓘᓛᓍᓎᓛᒬᓘᓕᓘᓛ"));
+                this.cmbLineStyle = PageParts.Add(PageParts.Row(this.borderGroup, "Style: "), new System.Web.UI.WebControls.DropDownList(), StringDecoder.Decode("ᒫᓘᓛᓍᓎᓛᒼᓝᓢᓕᓎ"));
+                this.borderWidthEditor = PageParts.Add(PageParts.Row(this.borderGroup, "Width:"), new Dundas.Olap.WebUIControls.Ajax.DundasNumericEditor(), StringDecoder.Decode("ᒫᓘᓛᓍᓎᓛᓀᓒᓍᓝᓑ"));
+                this.labelGroup = PageParts.Group(this.FormatPanel, "Text", "labelGroup");
+                this.labelBackColorPopup = PageParts.Add(PageParts.Row(this.labelGroup, "Colour: "), new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒯᓘᓗᓝᒬᓘᓕᓘᓛ"));
+                Control row = PageParts.Row(this.labelGroup, "Font: ");
+                this.dlgFont = PageParts.Add(row, new Dundas.Olap.WebUIControls.Ajax.DundasFontEditor { Width = Unit.Pixel(160) }, "dlgFont");
+                PageParts.Mirror(row, StringDecoder.Decode("ᒯᓘᓗᓝᒽᓢᓙᓎᒿᓊᓕᓞᓎ"), this.dlgFont, "Hidden");
+                this.chkShowEndLabels = PageParts.Add(PageParts.Row(this.labelGroup, "Auto-fit "), new System.Web.UI.WebControls.CheckBox(), StringDecoder.Decode("ᒯᓘᓗᓝᒪᓞᓝᓘᒼᓒᓣᓎ"));
             }
             base.FrameworkInitialize();
         }
