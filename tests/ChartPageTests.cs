@@ -160,14 +160,16 @@ namespace Dundas.Olap.Tests
         [Fact]
         public void PropertiesDialogApplies3DAndReadsBackThePerspective()
         {
-            Open();
+            byte[] flat = Image(Open());
             string dialog = Toolbar("Properties");
             var fields = DialogFields(dialog);
             fields[Field(dialog, "control2", "checkbox", 0)] = "on";
             fields.Remove(Field(dialog, "control2", "checkbox", 1));
             string perspective = Field(dialog, "control2", "text", 0);
             fields[perspective] = "40";
-            Assert.Matches("name=\"" + Regex.Escape(perspective) + "\"[^>]*value=\"40\"", Apply(fields));
+            string reply = Apply(fields);
+            Assert.Matches("name=\"" + Regex.Escape(perspective) + "\"[^>]*value=\"40\"", reply);
+            Assert.NotEqual(flat, Image(reply));
         }
 
         [Fact]

@@ -348,11 +348,12 @@ namespace ChartCommands
             }
         }
 
-        /// <summary>3D look of a column: its top and side faces, set back by the point depth along the area's rotation angles.</summary>
+        /// <summary>3D look of a column: its top and side faces, set back by the point depth along the area's rotation angles
+        /// (deeper by the perspective when the axes are not kept at right angles).</summary>
         internal static void DrawDepth(ChartGraphics graph, ChartArea3DStyle style, RectangleF relRect, Color color)
         {
             RectangleF r = graph.GetAbsoluteRectangle(relRect);
-            float depth = style.PointDepth / 8f;
+            float depth = style.PointDepth / 8f * (style.RightAngleAxes ? 1 : 1 + style.Perspective / 100f);
             float dx = depth * (float)Math.Sin(style.YAngle * Math.PI / 180), dy = -depth * (float)Math.Sin(style.XAngle * Math.PI / 180);
             float edge = dx >= 0 ? r.Right : r.Left, face = dy <= 0 ? r.Top : r.Bottom;
             using (Brush top = new SolidBrush(Color.FromArgb(color.A, color.R * 3 / 4, color.G * 3 / 4, color.B * 3 / 4)))
