@@ -87,7 +87,9 @@ namespace Dundas.Olap.Tests
         {
             var browser = new Browser(site);
             browser.GridCallback("DrillDown&" + Regex.Match(browser.Grid, "'Expand_Mem',\"([^\"]+)\"").Groups[1].Value);
-            Match toggle = Regex.Match(browser.GridCallback("totals:1,0"), "'->" + Grid + "\\|\\|([^']*?)->(olapaction:[^']*?,totals;0)->->'");
+            // a right click on a header member asks for the menu of its axis and dimension
+            Match header = Regex.Match(browser.Grid, "title=\"Time:Year\" oncontextmenu=\"" + Grid + "ShowMenu\\(event,(\\d),(\\d)\\)");
+            Match toggle = Regex.Match(browser.GridCallback("totals:" + header.Groups[1].Value + "," + header.Groups[2].Value), "'->" + Grid + "\\|\\|([^']*?)->(olapaction:[^']*?,totals;0)->->'");
             var totals = new List<int>();
             for (int i = 0; i < 3; i++)
             {

@@ -323,6 +323,11 @@ namespace ChartCommands
 
             string cellToolTip = this.GetHeaderTitle(item);
             writer.AddAttribute(HtmlTextWriterAttribute.Title, cellToolTip);
+            // a right click on a member opens the header menu of its dimension (the axis as drawn: 1 down the side, 0 across the top)
+            if (tooltipsEnabled && !bIsTotal && grid.AddContextMenu && item.GetTuple() != null && item.GetTuple().Members.Count > 0)
+            {
+                writer.AddAttribute("oncontextmenu", grid.ClientID + "ShowMenu(event," + (1 - header.GetHeaderType()) + "," + (item.GetTuple().Members.Count - 1) + ");return false;");
+            }
 
             if (header.GetHeaderType() == 0)
             {
