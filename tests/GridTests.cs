@@ -83,24 +83,17 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
-        public void HeaderMenuHidesAndShowsTheTotalsAndSubtotalsOfItsAxis()
+        public void HeaderMenuDrillsItsDimensionDownAndShowsItsParentLevel()
         {
             var browser = new Browser(site);
-            browser.GridCallback("DrillDown&" + Regex.Match(browser.Grid, "'Expand_Mem',\"([^\"]+)\"").Groups[1].Value);
             // a right click on a header member asks for the menu of its axis and dimension
             Match header = Regex.Match(browser.Grid, "title=\"Time:Year\" oncontextmenu=\"" + Grid + "ShowMenu\\(event,(\\d),(\\d)\\)");
-            Match toggle = Regex.Match(browser.GridCallback("totals:" + header.Groups[1].Value + "," + header.Groups[2].Value), "'->" + Grid + "\\|\\|([^']*?)->(olapaction:[^']*?,totals;0)->->'");
-            var totals = new List<int>();
-            for (int i = 0; i < 3; i++)
-            {
-                if (i > 0)
-                {
-                    browser.Callback(Grid, toggle.Groups[1].Value, toggle.Groups[2].Value);
-                }
-                // the second page holds the last quarter of 2023, the subtotal of 2023, 2024 and the grand total
-                totals.Add(Regex.Matches(Table(browser.Callback("OlapClient1Categorical_pagerColumns", "OlapGrid", "1;0")), "<th[^>]*total=\"1\"").Count);
-            }
-            Assert.Equal(new[] { 2, 0, 2 }, totals);
+            string menu = "totals:" + header.Groups[1].Value + "," + header.Groups[2].Value;
+            Match drill = Regex.Match(browser.GridCallback(menu), "'->" + Grid + "\\|\\|([^']*?)->(olapaction:[^']*?,drilldown;\\d)->->'");
+            Assert.True(drill.Success);
+            Assert.DoesNotContain("title=\"Time:Year\"", Table(browser.Callback(Grid, drill.Groups[1].Value, drill.Groups[2].Value)));
+            Match parents = Regex.Match(browser.GridCallback(menu), "'->" + Grid + "\\|\\|([^']*?)->(olapaction:[^']*?,showParentMembers;\\d)->->'");
+            Assert.Contains("title=\"Time:Year\"", Table(browser.Callback(Grid, parents.Groups[1].Value, parents.Groups[2].Value)));
         }
 
         [Fact]

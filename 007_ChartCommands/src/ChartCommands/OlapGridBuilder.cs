@@ -555,7 +555,7 @@ namespace ChartCommands
 
                 this.countProvider = countProviders[i];
 
-                if ((this.sorting.IsSortedOrFiltered() && this.sorting.IsHierarchyBroken()) || (containsKpiAxis && !this.includeTotals) || !this.myOlapManager.CurrentOlapReport.AxisDescriptors[i].UseTotals)
+                if ((this.sorting.IsSortedOrFiltered() && this.sorting.IsHierarchyBroken()) || (containsKpiAxis && !this.includeTotals))
                 {
                     generateTotals = false;
                 }

@@ -52,11 +52,11 @@ namespace Dundas.Olap.WebUIControls
         private string m_styleFilePath = "No rows";
         private OlapGridLocalizationParams m_parameters;
 
-        // The header menu's items, in the order of their actions: drill down, drill up, totals, add, remove, sort and filter.
+        // The header menu's items, in the order of their actions: drill down, drill up, parent members, add, remove, sort and filter.
         private List<OlapMenuItem> m_menuItems = new List<OlapMenuItem>() {
             new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_RemoveRow", "Drill down to {0}"), ItemTooltip = new LocalizationInfo("DefaultToolbar_RemoveRowTooltip", "Shows the next level down.") },
             new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_AddRow", "Drill up to {0}"), ItemTooltip = new LocalizationInfo("DefaultToolbar_AddRowTooltip", "Shows the next level up.") },
-            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_ToggleSubtotals", "Show totals"), ItemTooltip = new LocalizationInfo("DefaultToolbar_ToggleSubtotalsTooltip", "Shows or hides the totals and subtotals of the axis.") },
+            new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_ToggleSubtotals", "Show parent members"), ItemTooltip = new LocalizationInfo("DefaultToolbar_ToggleSubtotalsTooltip", "Shows or hides the members of the levels above.") },
             new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_AddColumn", "Add dimension..."), ItemTooltip = new LocalizationInfo("DefaultToolbar_AddColumnTooltip", "Adds a dimension next to this one.") },
             new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_Remove", "Remove dimension"), ItemTooltip = new LocalizationInfo("DefaultToolbar_RemoveTooltip", "Removes this dimension from the axis.") },
             new OlapMenuItem{ ItemText = new LocalizationInfo("DefaultToolbar_ShowParentMembers", "Sort and filter..."), ItemTooltip = new LocalizationInfo("DefaultToolbar_ShowParentMembersTooltip", "Opens the sort and filter dialog of the axis.") }
@@ -1250,8 +1250,8 @@ namespace Dundas.Olap.WebUIControls
                 item = GetMenuItemByText("DefaultToolbar_ToggleSubtotals");
                 menu.MenuItems.Add(new MenuItem(item.ItemText.Text, 
                                             item.ItemTooltip.Text, 
-                                            DundasGetResPage.ResolveImageUrl(string.Concat("TOOLBAR_", axisDesc.UseTotals ? "SUBTOTALS_ON" : "SUBTOTALS")),
-                                            this.OlapManager.GetCallbackEventReference(this, Utils.S_OlapActionPrefix + axisPosition.ToString() + "," + dimensionIndex.ToString() + ",totals;" + axisPosition.ToString(), callbackEventReference),
+                                            DundasGetResPage.ResolveImageUrl(string.Concat("TOOLBAR_", dimDesc.ShowAllParentLevels ? "SUBTOTALS_ON" : "SUBTOTALS")),
+                                            this.OlapManager.GetCallbackEventReference(this, Utils.S_OlapActionPrefix + axisPosition.ToString() + "," + dimensionIndex.ToString() + ",showParentMembers;" + axisPosition.ToString(), callbackEventReference),
                                             canClick,
                                             false
                                            ));
@@ -1344,10 +1344,6 @@ namespace Dundas.Olap.WebUIControls
                                 break;
                             case "filter":
                                 OlapManager.ExecuteSortAndFilterDialog(axisType);
-                                break;
-                            case "totals":
-                                OlapManager.CurrentOlapReport.AxisDescriptors[axisPosition].UseTotals = !OlapManager.CurrentOlapReport.AxisDescriptors[axisPosition].UseTotals;
-                                OlapManager.OnDataAxisDimensionsChanged(axisType);
                                 break;
                             case "showParentMembers":
                                 dim.ShowAllParentLevels = !dim.ShowAllParentLevels;
