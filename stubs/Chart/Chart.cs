@@ -10,6 +10,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
+using System.Web.Configuration;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ChartCommands;
@@ -215,14 +216,56 @@ namespace Dundas.Olap.WebUIControls
             if (string.IsNullOrEmpty(eventArgument) || UI == null || UI.Commands == null) return;
             if (eventArgument.StartsWith(ChartCallbackManager.afw, StringComparison.OrdinalIgnoreCase))
             {
+                ChartZoomController zoom = LoadZoom();
+                Save(Stream.Null);
+                Dictionary<Axis, double[]> ranges = new Dictionary<Axis, double[]>();
+                foreach (ChartArea area in ChartAreas) foreach (Axis axis in area.Axes) ranges[axis] = new[] { axis.userMin, axis.userMax };
                 CallbackManager.SetCallbackCommand(eventArgument);
-                CallbackManager.GetZoomController().HandleCallbackCommand();
+                KeepingMachineKey(() => zoom.HandleCallbackCommand());
+                KeepZoomViews(zoom, true);
+                // the controller puts back the axis settings it read, computed ranges included: they stay computed
+                foreach (KeyValuePair<Axis, double[]> range in ranges) { range.Key.userMin = range.Value[0]; range.Key.userMax = range.Value[1]; }
                 return;
             }
             int at = eventArgument.IndexOf('@');
             string name = at < 0 ? eventArgument : eventArgument.Substring(0, at);
             Command command = UI.Commands.FindCommand(name);
             if (command != null) command.Execute(null, at < 0 ? "" : eventArgument.Substring(at + 1));
+        }
+
+        // zoom: the views the page posted (or a zoom command set) outlive the data binding that resets them;
+        // a zoom command runs on the chart laid out once, so the pixel maths has the plot and the scales
+        private Dictionary<Axis, double[]> zoomViews;
+        /// <summary>The zoom controller, with the zoom state and views the page posted loaded once per request.</summary>
+        private ChartZoomController LoadZoom()
+        {
+            ChartZoomController zoom = CallbackManager.GetZoomController();
+            if (!zoom.IsLoaded && ChartAreas.Count > 0)
+            {
+                zoom.IsLoaded = true;
+                KeepingMachineKey(zoom.LoadViewStateFromRequest);
+                KeepZoomViews(zoom, false);
+            }
+            return zoom;
+        }
+        /// <summary>
+        /// Runs a step of the zoom controller, whose state formatter sets, under Mono, the application's validation key
+        /// (the page's view state would no longer validate): the application's key is put back after.
+        /// </summary>
+        private static void KeepingMachineKey(Action step)
+        {
+            MachineKeySection keys = (MachineKeySection)WebConfigurationManager.GetWebApplicationSection("system.web/machineKey");
+            string key = keys.ValidationKey;
+            try { step(); }
+            finally { if (keys.ValidationKey != key) keys.ValidationKey = key; }
+        }
+        /// <summary>Keeps the axes' views (all, or those the posted state saved) to put back before the chart is drawn.</summary>
+        private void KeepZoomViews(ChartZoomController zoom, bool all)
+        {
+            zoomViews = new Dictionary<Axis, double[]>();
+            foreach (ChartArea area in ChartAreas)
+                foreach (Axis axis in area.Axes)
+                    if (all || zoom.GetAxisField(axis, Ajax.ZoomFields.AxisSaved) is bool) zoomViews[axis] = new[] { axis.View.Position, axis.View.Size };
         }
 
         // image output
@@ -264,9 +307,13 @@ namespace Dundas.Olap.WebUIControls
         {
             if (DesignMode) { RenderDesignTime(writer); return; }
             string url;
+            ChartZoomController zoom = LoadZoom();
+            if (zoomViews != null)
+                foreach (KeyValuePair<Axis, double[]> view in zoomViews) { view.Key.View.Position = view.Value[0]; view.Key.View.Size = view.Value[1]; }
             using (MemoryStream ms = new MemoryStream())
             {
                 Save(ms);
+                if (ChartAreas.Count > 0) KeepingMachineKey(zoom.RefreshAllAreas);
                 url = ChartHttpHandler.SaveChartImage(this, ms, ImageType, null);
             }
             OnCustomizeMapAreas(MapAreas);
@@ -290,7 +337,36 @@ namespace Dundas.Olap.WebUIControls
                 writer.RenderEndTag();
             }
             RenderContextMenu(writer);
+            if (ChartAreas.Count > 0) RenderZoom(writer, zoom, ChartAreas[0]);
             OnSaveState(new SaveStateEventArgs(this, false, true));
+        }
+
+        /// <summary>
+        /// The zoom bar of the first area's category axis and its posted fields: dragging across the image zooms into the
+        /// categories dragged over, the arrows scroll the zoomed view by a category, Reset shows them all (Charts_ChartImage.js).
+        /// </summary>
+        private void RenderZoom(HtmlTextWriter writer, ChartZoomController zoom, ChartArea area)
+        {
+            Axis axis = area.AxisX;
+            RectangleF plot = atv.og.GetAbsoluteRectangle(area.PlotArea);
+            double perUnit = plot.Width / Math.Max(1e-9, axis.ViewMax - axis.ViewMin);
+            writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_Zoom");
+            writer.AddAttribute("area", zoom.GetAreaKey(area));
+            writer.AddAttribute("plotleft", ((int)plot.Left).ToString());
+            writer.AddAttribute("plotright", ((int)plot.Right).ToString());
+            writer.AddAttribute("scroll", ((int)Math.Round((axis.ViewMin - axis.Minimum) * perUnit)).ToString());
+            writer.AddAttribute("step", ((int)Math.Round(perUnit)).ToString());
+            writer.RenderBeginTag(HtmlTextWriterTag.Div);
+            foreach (string[] button in new[] { new[] { "&lt;", "-1" }, new[] { "&gt;", "1" }, new[] { "Reset", "0" } })
+            {
+                writer.AddAttribute(HtmlTextWriterAttribute.Type, "button");
+                writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "ChartZoom.scroll('" + ClientID + "'," + button[1] + ");", false);
+                writer.RenderBeginTag(HtmlTextWriterTag.Button);
+                writer.Write(button[0]);
+                writer.RenderEndTag();
+            }
+            RenderChildren(writer);
+            writer.RenderEndTag();
         }
 
         /// <summary>

@@ -41,8 +41,8 @@ namespace ChartCommands
         public Chart GetChart() { return area.Common == null ? null : area.Common.Chart; }
         /// <summary>Name of the area.</summary>
         public string a() { return area.Name; }
-        /// <summary>True when zooming is on for the area (a cursor allows user zoom or selection).</summary>
-        public bool b() { return area.CursorX.UserEnabled || area.CursorX.UserSelection || area.CursorY.UserEnabled || area.CursorY.UserSelection; }
+        /// <summary>True when zooming is on for the area (a cursor allows user zoom or selection, or the category axis has its scroll bar).</summary>
+        public bool b() { return area.CursorX.UserEnabled || area.CursorX.UserSelection || area.CursorY.UserEnabled || area.CursorY.UserSelection || area.AxisX.ScrollBar.Enabled; }
 
         private RectangleF ToPixels(RectangleF rel)
         {
@@ -67,12 +67,10 @@ namespace ChartCommands
             foreach (AxisZoomState state in bfi) if (state.GetAxisPosition() == position) return state;
             return null;
         }
-        /// <summary>Values of each axis zoom state, by axis name.</summary>
+        /// <summary>The area's zoom values (scroll position, selection in pixels) as the page posted them, shared with the controller.</summary>
         public Hashtable GetStateValues()
         {
-            Hashtable values = new Hashtable();
-            foreach (AxisZoomState state in bfi) values[state.GetAxis().Name] = new double[] { state.GetMinimumValue(), state.GetMaximumValue() };
-            return values;
+            return controller == null ? new Hashtable() : controller.GetAreaValueTable(controller.GetAreaKey(area));
         }
 
         /// <summary>Saved settings of the area's axes.</summary>
@@ -91,9 +89,10 @@ namespace ChartCommands
         public void e() { foreach (AxisZoomState s in bfi) s.SaveZoomState(); }
         public void h() { foreach (AxisZoomState s in bfi) s.LoadZoomState(); }
         public void c() { foreach (AxisZoomState s in bfi) s.SaveAxisIntervals(); }
-        public void n() { foreach (AxisZoomState s in bfi) s.BeginLabelAutoFitOverride(); }
-        public void k() { foreach (AxisZoomState s in bfi) s.ApplyAxisState(); }
-        public void i() { foreach (AxisZoomState s in bfi) s.EndLabelAutoFitOverride(); }
+        // after a paint: capture the painted axes, keep their zoom state and values, then put their lines back
+        public void n() { foreach (AxisZoomState s in bfi) { s.SaveLineColor(); s.CaptureAxisState(); } }
+        public void k() { e(); c(); }
+        public void i() { foreach (AxisZoomState s in bfi) s.RestoreLineColor(); }
         public void m() { if (captured != null) a(captured); }
         /// <summary>Turns the zoomed ranges on or off for all axes.</summary>
         public void a(bool enable) { foreach (AxisZoomState s in bfi) s.SetZoomedRange(enable); }
@@ -151,7 +150,9 @@ namespace Dundas.Olap.WebUIControls
         public ArrayList dataState { get; set; } = new ArrayList();
         public ArrayList cqk { get { return dataState; } set { dataState = value; } }
         public double GetViewSizeValue() { return IsZoomed ? Size : (axis == null ? 0 : axis.Max - axis.Min); }
-        public double GetScrollSize() { return GetViewSizeValue(); }
+        /// <summary>Smallest size the view can be zoomed to (NaN: no limit).</summary>
+        public double MinSize { get; set; } = double.NaN;
+        public double GetScrollSize() { return MinSize; }
         public void SaveDataState() { saved.Push(new[] { Position, Size }); dataState.Add(new[] { Position, Size }); }
         /// <summary>Shows Size units from Position, keeping the previous view when asked.</summary>
         public void Zoom(double position, double size, DateTimeIntervalType sizeType, bool saveState, bool fireEvents)

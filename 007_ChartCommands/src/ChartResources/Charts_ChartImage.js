@@ -58,3 +58,49 @@ document.addEventListener('contextmenu', function (e) {
     var map = e.target && e.target.tagName == 'AREA' ? e.target.parentNode : null;
     if (map && /ImageMap$/.test(map.id)) $Chart.contextMenu(e, map.id.substring(0, map.id.length - 8));
 }, false);
+
+// Zoom and scroll of the category axis. The zoom bar under the image (<chart>_Zoom) holds the area key, the plot's left
+// and right pixels, the view's scroll offset and a category's width in pixels, and the posted zoom fields (the area's
+// key=value pairs, in the input named with the area key, and the zoom state). A drag across the image zooms into the
+// categories dragged over; the arrows scroll the zoomed view by a category; Reset posts no zoom state. Each sends the zoom command.
+var ChartZoom = {
+    bar: function (chartId) { return document.getElementById(chartId + '_Zoom'); },
+    send: function (chartId, values) {
+        var bar = ChartZoom.bar(chartId), area = bar.getAttribute('area'), inputs = bar.getElementsByTagName('input');
+        for (var i = 0; i < inputs.length; i++) {
+            var input = inputs[i], pairs = {}, text = '';
+            if (!values) { input.value = ''; continue; }
+            if (input.name.indexOf(area) < 0) continue;
+            input.value.replace(/([^=&]+)=([^&]*)/g, function (m, k, v) { pairs[k] = v; });
+            for (var k in values) pairs[k] = values[k];
+            for (var k in pairs) text += k + '=' + pairs[k] + '&';
+            input.value = text;
+        }
+        ChartCB.Command(chartId, 'ChartCmdzoom', area);
+    },
+    scroll: function (chartId, by) {
+        var bar = ChartZoom.bar(chartId);
+        if (!by) return ChartZoom.send(chartId, null);
+        var offset = Math.max(0, parseInt(bar.getAttribute('scroll'), 10) + by * parseInt(bar.getAttribute('step'), 10));
+        ChartZoom.send(chartId, { 'position-px-h': offset, 'sel-start-px-h': -1, 'sel-end-px-h': -1 });
+    },
+    chartOf: function (t) {
+        var id = !t ? '' : t.tagName == 'AREA' ? t.parentNode.id.replace(/ImageMap$/, '') : t.tagName == 'IMG' ? t.id : '';
+        return id && ChartZoom.bar(id) ? id : null;
+    }
+};
+document.addEventListener('mousedown', function (e) {
+    var id = ChartZoom.chartOf(e.target);
+    ChartZoom.start = id && e.button == 0 ? { id: id, x: e.clientX } : null;
+    if (ChartZoom.start) e.preventDefault();
+}, false);
+document.addEventListener('mouseup', function (e) {
+    var s = ChartZoom.start;
+    ChartZoom.start = null;
+    if (!s || Math.abs(e.clientX - s.x) < 5) return;
+    var bar = ChartZoom.bar(s.id), left = document.getElementById(s.id).getBoundingClientRect().left,
+        lo = parseInt(bar.getAttribute('plotleft'), 10), hi = parseInt(bar.getAttribute('plotright'), 10),
+        scroll = parseInt(bar.getAttribute('scroll'), 10);
+    function px(x) { return scroll + Math.min(hi, Math.max(lo, x - left)) - lo; }
+    ChartZoom.send(s.id, { 'sel-start-px-h': px(s.x), 'sel-end-px-h': px(e.clientX), 'position-px-h': -1 });
+}, false);
