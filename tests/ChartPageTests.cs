@@ -246,5 +246,30 @@ namespace Dundas.Olap.Tests
             byte[] before = Image(Open());
             Assert.NotEqual(before, Image(Command("ErrorBar")));
         }
+
+        static string[] Categories(string reply)
+        {
+            return Regex.Matches(reply, "ALT=\"([^\"]*)\" COORDS=\"[^\"]*\" TABINDEX").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+        }
+
+        /// <summary>The zoom command as the zoom bar sends it: the reply's zoom fields posted, the area's values set as given.</summary>
+        string Zoom(string reply, string values)
+        {
+            string area = Regex.Match(reply, "_Zoom\" area=\"([^\"]*)\"").Groups[1].Value;
+            var fields = Regex.Matches(reply, "<input name=\"(OlapClient1Chart(?:Area|Zoom)[^\"]*)\"[^>]*value=\"([^\"]*)\"").Cast<Match>()
+                .Select(m => m.Groups[1].Value + "=" + HttpUtility.UrlEncode(m.Groups[1].Value.Contains(area) ? values : HttpUtility.HtmlDecode(m.Groups[2].Value)));
+            return Callback("OlapClient1Chart", "OlapChart", "ChartCmdzoom@" + area, string.Join("&", fields) + "&");
+        }
+
+        [Fact]
+        public void TheCategoryAxisZoomsInAndScrolls()
+        {
+            string reply = Open();
+            string zoomed = Zoom(reply, "sel-start-px-h=10&sel-end-px-h=100&");
+            Assert.True(Categories(zoomed).Length < Categories(reply).Length);
+            Match bar = Regex.Match(zoomed, "scroll=\"(\\d+)\" step=\"(\\d+)\"");
+            int next = int.Parse(bar.Groups[1].Value) + int.Parse(bar.Groups[2].Value);
+            Assert.NotEqual(Categories(zoomed), Categories(Zoom(zoomed, "position-px-h=" + next + "&")));
+        }
     }
 }
