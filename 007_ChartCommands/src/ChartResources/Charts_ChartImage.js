@@ -19,6 +19,7 @@ OlapChartCds.Handle = function (chart) {
         store.Rendered = true;
         store.Element = chart;
     }
+    ChartZoom.sync(chart.id);
 };
 
 // The chart's own commands go through the manager named in the chart's client store and come back as its
@@ -65,7 +66,7 @@ document.addEventListener('contextmenu', function (e) {
 // categories dragged over; the arrows scroll the zoomed view by a category; Reset posts no zoom state. Each sends the zoom command.
 var ChartZoom = {
     bar: function (chartId) { return document.getElementById(chartId + '_Zoom'); },
-    send: function (chartId, values) {
+    set: function (chartId, values) {
         var bar = ChartZoom.bar(chartId), area = bar.getAttribute('area'), inputs = bar.getElementsByTagName('input');
         for (var i = 0; i < inputs.length; i++) {
             var input = inputs[i], pairs = {}, text = '';
@@ -76,7 +77,13 @@ var ChartZoom = {
             for (var k in pairs) text += k + '=' + pairs[k] + '&';
             input.value = text;
         }
-        ChartCB.Command(chartId, 'ChartCmdzoom', area);
+        return area;
+    },
+    send: function (chartId, values) { ChartCB.Command(chartId, 'ChartCmdzoom', ChartZoom.set(chartId, values)); },
+    // a chart drawn again posts the scroll position it shows (the zoom fields come back holding the full range there)
+    sync: function (chartId) {
+        var bar = ChartZoom.bar(chartId);
+        if (bar && / value="[^"]*position-px-h=/.test(bar.innerHTML)) ChartZoom.set(chartId, { 'position-px-h': bar.getAttribute('scroll') });
     },
     scroll: function (chartId, by) {
         var bar = ChartZoom.bar(chartId);
