@@ -599,12 +599,9 @@ namespace ChartCommands
 			SaveAxisViewState();
 		}
 
-		// Mono signs with the key modifier alone (not combined with the application's key): it holds a secret of the application too
-		private static readonly string StateKeySecret = Convert.ToBase64String(Guid.NewGuid().ToByteArray()) + Convert.ToBase64String(Guid.NewGuid().ToByteArray());
-
 		private LosFormatter CreateStateFormatter()
 		{
-			return new LosFormatter(true, Chart.ClientID + StateKeySecret);
+			return new LosFormatter(true, Chart.ClientID);
 		}
 
 		private string SerializeStateString(object value)
