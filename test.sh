@@ -12,7 +12,7 @@ out=$(mktemp)
 set +e
 run() { if [ -n "$DISPLAY" ] || ! command -v xvfb-run >/dev/null; then "$@"; else xvfb-run -a "$@"; fi; }
 # Mono sometimes hangs on shutdown once the tests have finished; the run then ends 30 s after they finished.
-setsid bash -c "$(declare -f run); run mono \"\$@\"" _ "$runner" tests/bin/Debug/net48/Dundas.Olap.Tests.dll -noshadow -parallel none "$@" >"$out" 2>&1 &
+setsid bash -c "$(declare -f run); run mono \"\$@\"" _ "$runner" tests/bin/Debug/net48/Dundas.Olap.Tests.dll -noshadow -parallel none -verbose "$@" >"$out" 2>&1 &
 pid=$!; tail -f --pid=$pid "$out" & waited=0
 while kill -0 $pid 2>/dev/null; do
   grep -q "Finished: " "$out" && waited=$((waited + 1)); [ $waited -gt 30 ] && kill -- -$pid
@@ -24,6 +24,9 @@ line=$(grep -E "Total: [0-9]+" "$out" | tail -1 || true)
 total=$(sed -E 's/.*Total: ([0-9]+).*/\1/' <<<"$line"); failed=$(sed -E 's/.*Failed: ([0-9]+).*/\1/' <<<"$line")
 errors=$(sed -E 's/.*Errors: ([0-9]+).*/\1/' <<<"$line"); skipped=$(sed -E 's/.*Skipped: ([0-9]+).*/\1/' <<<"$line")
 total=${total:-0}; failed=$(( ${failed:-0} + ${errors:-0} )); skipped=${skipped:-0}
-if [ -z "$line" ] && [ $waited -gt 30 ]; then failed=$(grep -c "\[FAIL\]" "$out" || true); echo "(no summary: the count of passed tests is lost)"; total=$((failed + 1)); skipped=1; fi
+if [ -z "$line" ] && [ $waited -gt 30 ]; then
+  echo "(no summary: counted from the tests' own lines)"
+  total=$(grep -c "\[FINISHED\]" "$out" || true); failed=$(grep -c "\[FAIL\]" "$out" || true); skipped=$(grep -c "\[SKIP\]" "$out" || true)
+fi
 echo "$(( total - failed - skipped )) passed, $failed failed"
 [ "$code" -eq 0 ] && [ "$failed" -eq 0 ] && [ "$total" -gt 0 ]
