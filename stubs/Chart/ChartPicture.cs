@@ -322,8 +322,11 @@ namespace Dundas.Olap.WebUIControls
                 default: r = new RectangleF(free.X, free.Y, free.Width, size.Height); free.Y += size.Height + Gap; free.Height -= size.Height + Gap; break;
             }
             t.Position.SetAuto(r);
+            // the alignment's column places the title along its side: left (or top) to right (or bottom)
+            StringAlignment along = ((int)t.Alignment & 0x111) != 0 ? StringAlignment.Near : ((int)t.Alignment & 0x444) != 0 ? StringAlignment.Far : StringAlignment.Center;
+            bool vertical = t.Docking == Docking.Left || t.Docking == Docking.Right;
             using (Brush b = new SolidBrush(t.Color))
-            using (StringFormat f = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+            using (StringFormat f = new StringFormat { Alignment = vertical ? StringAlignment.Center : along, LineAlignment = vertical ? along : StringAlignment.Center })
                 g.Graphics.DrawString(t.Text, t.Font, b, g.GetAbsoluteRectangle(r), f);
             return free;
         }
@@ -366,12 +369,13 @@ namespace Dundas.Olap.WebUIControls
                 rel = g.GetRelativeSize(abs);
             }
             RectangleF r;
+            float along = (int)legend.Alignment / 2f; // Near, Center or Far along its side
             switch (legend.Docking)
             {
-                case LegendDocking.Left: r = new RectangleF(free.X, free.Y + (free.Height - rel.Height) / 2, rel.Width, Math.Min(rel.Height, free.Height)); break;
-                case LegendDocking.Top: r = new RectangleF(free.X + (free.Width - rel.Width) / 2, free.Y, rel.Width, rel.Height); break;
-                case LegendDocking.Bottom: r = new RectangleF(free.X + (free.Width - rel.Width) / 2, free.Bottom - rel.Height, rel.Width, rel.Height); break;
-                default: r = new RectangleF(free.Right - rel.Width, free.Y + (free.Height - rel.Height) / 2, rel.Width, Math.Min(rel.Height, free.Height)); break;
+                case LegendDocking.Left: r = new RectangleF(free.X, free.Y + (free.Height - rel.Height) * along, rel.Width, Math.Min(rel.Height, free.Height)); break;
+                case LegendDocking.Top: r = new RectangleF(free.X + (free.Width - rel.Width) * along, free.Y, rel.Width, rel.Height); break;
+                case LegendDocking.Bottom: r = new RectangleF(free.X + (free.Width - rel.Width) * along, free.Bottom - rel.Height, rel.Width, rel.Height); break;
+                default: r = new RectangleF(free.Right - rel.Width, free.Y + (free.Height - rel.Height) * along, rel.Width, Math.Min(rel.Height, free.Height)); break;
             }
             if (!legend.Position.Auto) r = legend.Position.ToRectangleF();
             if (legend.Position.Auto) legend.Position.SetAuto(r);
