@@ -157,6 +157,28 @@ namespace Dundas.Olap.Tests
             Assert.Contains("value=\"Sales by year\"", reply);
         }
 
+        /// <summary>The placement button of a page whose value ends with a docking and alignment.</summary>
+        static string Radio(string dialog, string page, string placement)
+        {
+            return Regex.Matches(dialog, "<input [^>]*>").Cast<Match>().Select(m => m.Value)
+                .First(t => Attribute(t, "type") == "radio" && Attribute(t, "name").Contains("$" + page + "$") && Attribute(t, "value").EndsWith(placement));
+        }
+
+        [Fact]
+        public void PropertiesDialogPlacesTheTitleAndTheLegendAndShowsTheirPlacements()
+        {
+            byte[] before = Image(Open());
+            string dialog = Toolbar("Properties");
+            var fields = DialogFields(dialog);
+            string title = Radio(dialog, "control0", "_Bottom_Right"), legend = Radio(dialog, "control1", "_Left_Far");
+            Assert.DoesNotContain("checked", title + legend);
+            fields[Attribute(title, "name")] = Attribute(title, "value");
+            fields[Attribute(legend, "name")] = Attribute(legend, "value");
+            string reply = Apply(fields);
+            Assert.NotEqual(before, Image(reply));
+            Assert.All(new[] { Radio(reply, "control0", "_Bottom_Right"), Radio(reply, "control1", "_Left_Far") }, t => Assert.Contains("checked", t));
+        }
+
         [Fact]
         public void PropertiesDialogApplies3DAndReadsBackThePerspective()
         {

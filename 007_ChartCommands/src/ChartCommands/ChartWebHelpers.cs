@@ -723,7 +723,7 @@ else
 {
 alignmentName = alignmentName.Replace("Right", "Bottom").Replace("Top", "Left");
 }
-alignment = (System.Drawing.ContentAlignment)Enum.Parse(typeof(System.Drawing.ContentAlignment), "Middle" + alignmentName, true);
+alignment = (System.Drawing.ContentAlignment)Enum.Parse(typeof(System.Drawing.ContentAlignment), "Middle" + alignmentName.Replace("Bottom", "Right"), true);
 }
 
 internal static void ParseLegendDocking(string[] values,out LegendDocking docking,out System.Drawing.StringAlignment alignment) {

@@ -3,6 +3,8 @@
  * dialogs, which a page compiler would generate from their markup: each creates the child
  * controls its code-behind uses, inside one panel, once, before the code-behind uses them.
  */
+using System.Collections.Generic;
+using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using ChartCommands;
@@ -67,6 +69,40 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
             return cell;
         }
 
+        /// <summary>
+        /// The placement buttons of a title or a legend, around a box standing for the chart: one radio group posted
+        /// under the field its page reads, a button for each docking and alignment token. A button posts the page's
+        /// prefix, its docking and its token; its ID is the prefix and what the page's lookup composes from the
+        /// placement that value gives (place returns that and the alignment's order along the side), so the
+        /// current placement shows checked.
+        /// </summary>
+        internal static HtmlTable Placement(Control parent, string caption, string[] tokens, System.Func<string, string, KeyValuePair<int, string>> place)
+        {
+            string prefix = StringDecoder.Decode("ᒽᒹᓈ");
+            HtmlTable table = Add(Group(parent, caption, "PlacementGroup"), new HtmlTable(), "DockingTable");
+            HtmlTableCell[,] cells = new HtmlTableCell[5, 5];
+            for (int r = 0; r < 5; r++)
+            {
+                table.Rows.Add(new HtmlTableRow());
+                for (int c = 0; c < 5; c++)
+                    if (r % 4 == 0 || c % 4 == 0 || (r == 1 && c == 1))
+                        table.Rows[r].Cells.Add(cells[r, c] = new HtmlTableCell());
+            }
+            cells[1, 1].RowSpan = cells[1, 1].ColSpan = 3;
+            cells[1, 1].Style["border"] = "1px solid gray";
+            cells[1, 1].Style["width"] = "60px";
+            foreach (string docking in System.Enum.GetNames(typeof(Docking)))
+            {
+                var placed = tokens.Select(token => new { token, place = place(docking, token) }).OrderBy(p => p.place.Key).ToArray();
+                for (int k = 0; k < placed.Length; k++)
+                {
+                    int r = docking == "Top" ? 0 : docking == "Bottom" ? 4 : k + 1, c = docking == "Left" ? 0 : docking == "Right" ? 4 : k + 1;
+                    Add(cells[r, c], new PlacementRadio { Name = StringDecoder.Decode("ᓈᓙᓕᓊᓌᓎᓖᓎᓗᓝᓈ"), Value = prefix + docking + "_" + placed[k].token }, prefix + placed[k].place.Value);
+                }
+            }
+            return table;
+        }
+
         internal static void Mirror(Control parent, string name, Control source, string suffix, string flag = null)
         {
             MirrorField field = Add(parent, new MirrorField { Source = source, Suffix = suffix }, name);
@@ -84,6 +120,27 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
         {
             this.Attributes["data-from"] = this.Source.ClientID + this.Suffix;
             base.RenderAttributes(writer);
+        }
+    }
+
+    /// <summary>
+    /// A placement button, written with its group name qualified by its page as the page reads it back (Mono writes a
+    /// radio button's group name unqualified).
+    /// </summary>
+    internal class PlacementRadio : HtmlInputRadioButton
+    {
+        protected override void Render(HtmlTextWriter writer)
+        {
+            writer.AddAttribute(HtmlTextWriterAttribute.Type, "radio");
+            writer.AddAttribute(HtmlTextWriterAttribute.Id, this.ClientID);
+            writer.AddAttribute(HtmlTextWriterAttribute.Name, this.UniqueID.Substring(0, this.UniqueID.LastIndexOf(this.IdSeparator) + 1) + this.Name);
+            writer.AddAttribute(HtmlTextWriterAttribute.Value, this.Value);
+            if (this.Checked)
+                writer.AddAttribute(HtmlTextWriterAttribute.Checked, "checked");
+            if (this.Disabled)
+                writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
+            writer.RenderBeginTag(HtmlTextWriterTag.Input);
+            writer.RenderEndTag();
         }
     }
 
@@ -113,24 +170,13 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 row = PageParts.Row(this.OptionsPanel);
                 this.ColorLabel = PageParts.Add(row, new System.Web.UI.WebControls.Label { Text = "Title colour: " }, "ColorLabel");
                 this.ColorPicker = PageParts.Add(row, new ChartCommands.ColorEditor(), StringDecoder.Decode("ᒯᓘᓗᓝᒬᓘᓕᓘᓛ"));
-                // the title placement buttons: their page reads one placement field they do not post, so they are not shown
-                Control placement = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.Panel { Visible = false }, "PlacementPanel");
-                this.StyleLabel = PageParts.Add(placement, new System.Web.UI.WebControls.Label(), "StyleLabel");
-                this.PaletteLabel = PageParts.Add(placement, new System.Web.UI.WebControls.Label(), "PaletteLabel");
-                this.PositionLabel = PageParts.Add(placement, new System.Web.UI.WebControls.Label(), "PositionLabel");
-                this.DockLabel = PageParts.Add(placement, new System.Web.UI.WebControls.Label(), "DockLabel");
-                this.DockTopRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockTopRadio");
-                this.DockBottomRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockBottomRadio");
-                this.DockLeftRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockLeftRadio");
-                this.DockRightRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockRightRadio");
-                this.DockCenterRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockCenterRadio");
-                this.DockNoneRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "DockNoneRadio");
-                this.AlignNearRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignNearRadio");
-                this.AlignCenterRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignCenterRadio");
-                this.AlignFarRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignFarRadio");
-                this.AlignTopRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignTopRadio");
-                this.AlignMiddleRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignMiddleRadio");
-                this.AlignBottomRadio = PageParts.Add(placement, new System.Web.UI.HtmlControls.HtmlInputRadioButton(), "AlignBottomRadio");
+                PageParts.Placement(this.OptionsPanel, "Title placement", new[] { "Top", "Center", "Right" }, (docking, token) =>
+                {
+                    Docking dock;
+                    System.Drawing.ContentAlignment alignment;
+                    ChartWebHelpers.ParseDockingAndAlignment(new[] { docking, token }, out dock, out alignment);
+                    return new KeyValuePair<int, string>((int)alignment, ChartWebHelpers.ResolveDockingValue(dock.ToString(), alignment.ToString()));
+                });
                 this.AppearanceStateField = PageParts.Add(this.OptionsPanel, new System.Web.UI.WebControls.HiddenField(), StringDecoder.Decode("ᒪᓙᓙᓎᓊᓛᓊᓗᓌᓎ"));
             }
             base.FrameworkInitialize();
@@ -155,26 +201,13 @@ namespace Dundas.Olap.WebUIControls.Ajax.ASP
                 row = PageParts.Row(this.LegendPanel);
                 this.StyleLabel = PageParts.Add(row, new Label { Text = "Style: " }, "StyleLabel");
                 this.StyleDropDown = PageParts.Add(row, new DropDownList(), StringDecoder.Decode("ᒵᓎᓐᓎᓗᓍᒼᓝᓢᓕᓎ"));
-                // the placement buttons: their page reads one placement field they do not post, so they are not shown
-                Control placement = PageParts.Add(this.LegendPanel, new Panel { Visible = false }, "PlacementPanel");
-                this.StyleCell = PageParts.Add(placement, new HtmlTableCell(), "StyleCell");
-                this.DockingLabel = PageParts.Add(placement, new Label(), "DockingLabel");
-                this.AlignmentLabel = PageParts.Add(placement, new Label(), "AlignmentLabel");
-                this.TopLeftRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "TopLeftRadio");
-                this.TopCenterRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "TopCenterRadio");
-                this.TopRightRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "TopRightRadio");
-                this.BottomLeftRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "BottomLeftRadio");
-                this.BottomCenterRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "BottomCenterRadio");
-                this.AlignmentRow = PageParts.Add(placement, new HtmlTableRow(), "AlignmentRow");
-                this.MiddleLeftRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "MiddleLeftRadio");
-                this.MiddleCenterRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "MiddleCenterRadio");
-                this.MiddleRightRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "MiddleRightRadio");
-                this.BottomRightRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "BottomRightRadio");
-                this.CenterLeftRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "CenterLeftRadio");
-                this.CenterRightRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "CenterRightRadio");
-                this.DockNoneRadio = PageParts.Add(placement, new HtmlInputRadioButton(), "DockNoneRadio");
-                this.DockingTable = PageParts.Add(placement, new HtmlTable(), "DockingTable");
-                this.DockingCell = PageParts.Add(placement, new HtmlTableCell(), "DockingCell");
+                this.DockingTable = PageParts.Placement(this.LegendPanel, "Legend placement", System.Enum.GetNames(typeof(System.Drawing.StringAlignment)), (docking, token) =>
+                {
+                    LegendDocking dock;
+                    System.Drawing.StringAlignment alignment;
+                    ChartWebHelpers.ParseLegendDocking(new[] { docking, token }, out dock, out alignment);
+                    return new KeyValuePair<int, string>((int)alignment, ChartWebHelpers.ResolveDockingValue(dock.ToString(), alignment.ToString()));
+                });
             }
             base.FrameworkInitialize();
         }
