@@ -188,13 +188,25 @@ namespace Dundas.Olap.WebUIControls
         public void Reset()
         {
             PropertyXml filter = new PropertyXml(SerializableContent, NonSerializableContent, false);
-            filter.Reset(chart, new Chart(), "Chart");
+            Chart freshChart = new Chart();
+            filter.Reset(chart, freshChart, "Chart");
+            filter.Reset(chart.BorderSkin, freshChart.BorderSkin, "BorderSkin");
             foreach (Series s in chart.Series) filter.Reset(s, new Series(s.Name), "Series");
             foreach (ChartArea a in chart.ChartAreas)
             {
                 ChartArea fresh = new ChartArea(a.Name);
                 filter.Reset(a, fresh, "ChartArea");
-                for (int i = 0; i < a.Axes.Count; i++) filter.Reset(a.Axes[i], fresh.Axes[i], "Axis");
+                for (int i = 0; i < a.Axes.Count; i++)
+                {
+                    Axis axis = (Axis)a.Axes[i], freshAxis = (Axis)fresh.Axes[i];
+                    filter.Reset(axis, freshAxis, "Axis");
+                    // the axis' parts a style colours: its labels, grids and tick marks
+                    filter.Reset(axis.LabelStyle, freshAxis.LabelStyle, "LabelStyle");
+                    filter.Reset(axis.MajorGrid, freshAxis.MajorGrid, "Grid");
+                    filter.Reset(axis.MinorGrid, freshAxis.MinorGrid, "Grid");
+                    filter.Reset(axis.MajorTickMark, freshAxis.MajorTickMark, "TickMark");
+                    filter.Reset(axis.MinorTickMark, freshAxis.MinorTickMark, "TickMark");
+                }
             }
             foreach (Legend l in chart.Legends) filter.Reset(l, new Legend(l.Name), "Legend");
             foreach (Title t in chart.Titles) filter.Reset(t, new Title(t.Text), "Title");
@@ -230,8 +242,13 @@ namespace Dundas.Olap.WebUIControls
         private static bool Match(List<string[]> patterns, string cls, string prop)
         {
             foreach (string[] p in patterns)
-                if ((p[0] == "*" || string.Equals(p[0], cls, StringComparison.OrdinalIgnoreCase)) && (p[1] == "*" || string.Equals(p[1], prop, StringComparison.OrdinalIgnoreCase))) return true;
+                if (Like(p[0], cls) && Like(p[1], prop)) return true;
             return false;
+        }
+        // a name against a pattern in which * stands for any run of characters ("Back*")
+        private static bool Like(string pattern, string name)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(name, "^" + System.Text.RegularExpressions.Regex.Escape(pattern).Replace("\\*", ".*") + "$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
         }
         /// <summary>Whether the property is written; a part of an owner (an area's axis) is also taken with its whole owner class.</summary>
         internal bool Allowed(string cls, string prop, string owner = null)
@@ -314,7 +331,7 @@ namespace Dundas.Olap.WebUIControls
         internal void Reset(object target, object fresh, string cls)
         {
             foreach (PropertyInfo p in Simple(target))
-                if (p.Name != "Name" && Allowed(cls, p.Name)) p.SetValue(target, p.GetValue(fresh, null), null);
+                if (p.Name != "Name" && Allowed(cls, p.Name)) p.SetValue(target, fresh.GetType().GetProperty(p.Name, p.PropertyType).GetValue(fresh, null), null);
         }
     }
 
