@@ -78,6 +78,14 @@ namespace Dundas.Olap.WebUIControls
     {
         public LegendCollection() : base(l => l.Name) { }
         public Legend Add(string name) { Legend l = new Legend(name); Add(l); return l; }
+        /// <summary>Adds a legend; names are keys, so one of the same name (the chart's own "Default") gives way to it.</summary>
+        public new int Add(Legend item)
+        {
+            int i = GetIndex(item.Name);
+            if (i < 0) return base.Add(item);
+            this[i] = item;
+            return i;
+        }
     }
 
     public class LegendItem
