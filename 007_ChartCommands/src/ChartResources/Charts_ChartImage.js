@@ -10,6 +10,13 @@ function OlapChartCds(settings) {
     this.id = settings.id;
     this.Rendered = false;
     this.Element = null;
+    // a dimension or measure dropped on the image (or its map areas) from the browser's tree ('NewDim;A<unique name>')
+    // or an axis builder's button ('NewDim;R<axis>,<index>') is added to the report, as the chart's postback reads it
+    var drop = function (drag, target) {
+        DundasDrag.callback(target.managerID, target.uniqueID, 'NewDim;' + (drag.kind == 'tree' ? 'A' + drag.value : 'R' + drag.axis + ',' + drag.index));
+    };
+    for (var id = this.clientID, i = 0; window.DundasDrag && i < 2; id += 'ImageMap', i++)
+        DundasDrag.addTarget(this.path, id, this.id, DundasDrag.AXBCanAccept, drop);
 }
 
 OlapChartCds.Handle = function (chart) {

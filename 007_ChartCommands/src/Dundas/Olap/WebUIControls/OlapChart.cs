@@ -791,7 +791,7 @@ namespace Dundas.Olap.WebUIControls {
 
                 // Should be "Ai", where 'i' is the unique name of the added item.
                 if (eventArgs.StartsWith(PostBackBase.ACharacter)) {
-                    eventArgs = eventArgs.Replace(PostBackBase.ACharacter, "");
+                    eventArgs = eventArgs.Substring(PostBackBase.ACharacter.Length);
                     if (HttpContext.Current != null && HttpContext.Current.Server != null) {
                         eventArgs = HttpContext.Current.Server.UrlDecode(eventArgs);
                     }
@@ -824,7 +824,7 @@ namespace Dundas.Olap.WebUIControls {
                 }
                     // Should be "Rx,y", where 'x' is the axis and 'y' is the index of the dimension in the axis.
                 else if (eventArgs.StartsWith(PostBackBase.RCharacter)) {
-                    string[] ids = eventArgs.Replace(PostBackBase.RCharacter, "").Split(new char[] { ',' });
+                    string[] ids = eventArgs.Substring(PostBackBase.RCharacter.Length).Split(new char[] { ',' });
 
                     if (ids.Length == 2) // Check to make sure the function call provides the right amount of values.
                     {
