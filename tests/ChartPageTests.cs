@@ -128,6 +128,35 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void TheDefaultPaletteAfterAnotherGivesTheDefaultLookBack()
+        {
+            Open();
+            byte[] plain = Image(Toolbar("SelectPaletteGroup/SelectPaletteDefault"));
+            Toolbar("SelectPaletteGroup/SelectPaletteBerry");
+            Assert.Equal(plain, Image(Toolbar("SelectPaletteGroup/SelectPaletteDefault")));
+        }
+
+        [Fact]
+        public void TheLegendShownAgainStaysOnLaterRequests()
+        {
+            Open();
+            byte[] strips = Image(Command("ToggleInterlacedAxes@axes=Default:y"));
+            Toolbar("ToggleLegend");
+            Toolbar("ToggleLegend");
+            Command("ToggleInterlacedAxes@axes=Default:y");
+            Assert.Equal(strips, Image(Command("ToggleInterlacedAxes@axes=Default:y")));
+        }
+
+        [Fact]
+        public void ADimensionButtonDroppedOnTheChartMovesToItsCategories()
+        {
+            Open();
+            string reply = Command("NewDim;RRows,0");
+            Assert.DoesNotContain("id=\"OlapClient1Series_0\"", reply);
+            Assert.Contains("id=\"OlapClient1Categorical_2\"", reply);
+        }
+
+        [Fact]
         public void CopyHandsTheChartsStoredImageToTheClipboardScript()
         {
             Open();
