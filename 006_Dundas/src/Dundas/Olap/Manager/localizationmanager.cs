@@ -390,14 +390,14 @@ namespace Dundas.Olap.Manager
 		}
 
 		/// <summary>
-		/// Gets the translation of a text the controls name by a key, or the key when the
-		/// localization file holds no translation for it.
+		/// Gets the translation of a text the controls name by a key, or the chart's string resource of that
+		/// key when the localization file holds no translation for it (the key when there is none).
 		/// </summary>
 		/// <param name="key">The key of the text.</param>
-		/// <returns>The translated text, or the key.</returns>
+		/// <returns>The translated text, the resource text, or the key.</returns>
 		public string LocalizationString(string key)
 		{
-			return GetTranslatedValue(key, "String", key);
+			return GetTranslatedValue(key, "String", Dundas.Olap.WebUIControls.ChartUI.GetResourceString(key));
 		}
 
 		/// <summary>

@@ -275,7 +275,7 @@ namespace Dundas.Olap.WebUIControls.Ajax
             }
             else
             {
-                this.Text = "PropertyDialogTitle";
+                this.Text = ChartUI.localizationmanager.LocalizationString("PropertyDialogTitle");
             }
 
             if(this.contextArray.Length > 0)
