@@ -166,7 +166,26 @@ namespace Dundas.Olap.WebUIControls
         /// <summary>Active only while images are loaded for design-time use; commands run only when it is not.</summary>
         public bool IsActiveInstance() { return LoadingForDesignTimeUse; }
         public IImageService GetService(Type serviceType) { return serviceType == typeof(IImageService) ? this : null; }
-        public System.Drawing.Image LoadImage(string name) { return System.IO.File.Exists(name) ? System.Drawing.Image.FromFile(name) : null; }
+        /// <summary>
+        /// An image file, or "resources::name", an image of the assembly's resources; null when there is no such image.
+        /// The chart types' resources are the registry's pictures of the types, at 16x16 (blank for a type the stand-in does not draw).
+        /// </summary>
+        public System.Drawing.Image LoadImage(string name)
+        {
+            int split = name.IndexOf("::", StringComparison.Ordinal);
+            if (split < 0) return System.IO.File.Exists(name) ? System.Drawing.Image.FromFile(name) : null;
+            string set = name.Substring(0, split), key = name.Substring(split + 2);
+            if (set == typeof(ChartUI).Namespace + ".SourceCode.Commands.ChartTypes")
+            {
+                System.Drawing.Image type = chartTypes.ResourceManager.GetObject(key) as System.Drawing.Image;
+                Bitmap icon = type == null ? new Bitmap(16, 16) : new Bitmap(type, 16, 16);
+                if (type == null) using (Graphics g = Graphics.FromImage(icon)) g.Clear(Color.White);
+                return icon;
+            }
+            object image = new ResourceManager(set, typeof(ChartUI).Assembly).GetObject(key);
+            return image is System.IO.Stream ? new Bitmap(System.Drawing.Image.FromStream((System.IO.Stream)image)) : image as System.Drawing.Image;
+        }
+        private static readonly ChartTypeRegistry chartTypes = new ChartTypeRegistry();
     }
 
     public interface IImageService
