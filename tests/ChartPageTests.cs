@@ -209,6 +209,19 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void PropertiesDialogShowsItsCaptionAndTheDialogAndMenuImagesAreServed()
+        {
+            Open();
+            string dialog = Toolbar("Properties");
+            Assert.Contains("Properties - Chart", dialog);
+            string menu = Callback("OlapClient1Series", "AxisBuilder,OlapChart,OlapGrid,OlapPager,CubeDimensionBrowser", "popup/0");
+            var images = Regex.Matches(dialog + menu, "(?:src=\"|url\\()/(OlapChartAxd\\.axd\\?(?:rs|cmd)=[^\"')]*)").Cast<Match>()
+                .Select(m => HttpUtility.HtmlDecode(m.Groups[1].Value)).Distinct().ToList();
+            Assert.True(images.Count > 50);
+            foreach (string src in images) Assert.NotEmpty(Download(src));
+        }
+
+        [Fact]
         public void PropertiesDialogApplies3DAndReadsBackThePerspective()
         {
             byte[] flat = Image(Open());
