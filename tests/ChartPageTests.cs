@@ -311,6 +311,16 @@ namespace Dundas.Olap.Tests
             Assert.NotEqual(before, Image(Command("ErrorBar")));
         }
 
+        [Fact]
+        public void IndicatorAndErrorBarsStayOnLaterRequests()
+        {
+            Open();
+            Command("MovingAverage");
+            byte[] added = Image(Command("ErrorBar"));
+            Command("ToggleMajorGridLines@axes=Default:y");
+            Assert.Equal(added, Image(Command("ToggleMajorGridLines@axes=Default:y")));
+        }
+
         static string[] Categories(string reply)
         {
             return Regex.Matches(reply, "ALT=\"([^\"]*)\" COORDS=\"[^\"]*\" TABINDEX").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();

@@ -22,7 +22,7 @@ namespace Dundas.Olap.WebUIControls
 {
     /// <summary>
     /// Saves and loads the chart's properties as XML: the chart's own simple properties as attributes,
-    /// and its series, areas (with their axes), legends and titles as child elements matched by name.
+    /// and its series, areas (with their axes), legends and titles as child elements matched by name, and the series' formulas.
     /// SerializableContent/NonSerializableContent ("Class.Property, ..." with * as a wildcard) choose the properties;
     /// a whole class ("ChartArea") takes its axes too. Content chooses the parts: the properties (Default, Appearance)
     /// and the series' points (Data).
@@ -79,6 +79,13 @@ namespace Dundas.Olap.WebUIControls
             }
             WriteList(filter, root, "Legend", chart.Legends);
             WriteList(filter, root, "Title", chart.Titles);
+            // the series' formulas (indicators, error bars) by the names of their series, so they are made again on later requests
+            string[] entries = chart.UI.Formulas.SaveFormulas();
+            if (entries.Length > 0 && filter.properties && !TemplateMode && filter.Allowed("Series", "Formulas"))
+            {
+                XmlElement formulas = (XmlElement)root.AppendChild(doc.CreateElement("Formulas"));
+                foreach (string entry in entries) formulas.AppendChild(doc.CreateElement("Formula")).InnerText = entry;
+            }
             if ((Content & SerializationContent.Data) != 0)
                 for (int s = 0; s < chart.Series.Count; s++)
                 {
@@ -156,6 +163,8 @@ namespace Dundas.Olap.WebUIControls
                         }
                 }
             }
+            if (root["Formulas"] != null && filter.Allowed("Series", "Formulas"))
+                chart.UI.Formulas.LoadFormulas(root["Formulas"].ChildNodes.OfType<XmlElement>().Select(e => e.InnerText).ToArray());
         }
 
         /// <summary>The element's target: by name, or by position in template mode; missing items are added outside template mode.</summary>

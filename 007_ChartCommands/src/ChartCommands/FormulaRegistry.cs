@@ -245,6 +245,19 @@ namespace ChartCommands
                 }
             }
         }
+        internal void ApplyFormulas( string[] entries )
+        {
+            Chart chart = chartUI.a();
+            foreach ( string entry in entries )
+            {
+                string[] parts = entry.Split( '|' );
+                Command command = parts.Length == 4 ? chartUI.Commands.FindCommand( parts[ 2 ] ) : null;
+                if ( command != null && chart.Series.GetIndex( parts[ 0 ] ) != -1 )
+                {
+                    command.GetCommandDefinition().Execute( command, chart.Series[ parts[ 0 ] ], parts[ 3 ] );
+                }
+            }
+        }
         internal string[] SaveFormulas()
         {
             System.Collections.ArrayList result = new System.Collections.ArrayList();

@@ -1034,6 +1034,7 @@ namespace Dundas.Olap.WebUIControls
 				showLabelAsValue = lastCategorySeries[0].ShowLabelAsValue;
 			}
 			this.EnsureInitialized();
+			string[] formulas = this.UI.Formulas.SaveFormulas();
 			this.RemoveAllStuff();
 			_isAccumilative = IsAccumilativeChart(accChart);
 			this.BindCellSet(cellSet);
@@ -1051,6 +1052,7 @@ namespace Dundas.Olap.WebUIControls
 					}
 				}
 			}
+			this.UI.Formulas.ApplyFormulas(formulas);
             this.ChartAreas[0].incSeries();
 			if (!double.IsNaN(ChartAreas[0].AxisX.View.Position) && !double.IsNaN(ChartAreas[0].AxisX.View.Size))
 			{
