@@ -321,6 +321,17 @@ namespace Dundas.Olap.Tests
             Assert.Equal(added, Image(Command("ToggleMajorGridLines@axes=Default:y")));
         }
 
+        [Fact]
+        public void TheMenuTargetsASeriesNamedWithAComma()
+        {
+            Open();
+            Assert.Contains("series=\"Amount, United States\"", Callback("OlapClient1Series", "OlapChart", "drop@B:[Store]!>>1"));
+            // as the menu's script posts the name: its comma escaped as a list item's, then as a parameter's
+            string reply = Command("Delete@series=Amount\\\\, United States");
+            Assert.DoesNotContain("series=\"Amount, United States\"", reply);
+            Assert.Contains("series=\"Amount, Germany\"", reply);
+        }
+
         static string[] Categories(string reply)
         {
             return Regex.Matches(reply, "ALT=\"([^\"]*)\" COORDS=\"[^\"]*\" TABINDEX").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();

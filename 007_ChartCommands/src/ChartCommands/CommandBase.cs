@@ -518,7 +518,8 @@ namespace ChartCommands
 				{
 					if(type.IndexOf(key) != -1)
 					{
-						string[] collItems = datap[key].Split(new char[]{','});
+						// the items are separated by commas; a comma inside an item (a series named after a tuple) comes escaped as \,
+						string[] collItems = Array.ConvertAll(System.Text.RegularExpressions.Regex.Split(datap[key], @"(?<!\\),"), item => item.Replace("\\,", ","));
 						if(key.CompareTo(StringDecoder.a("ᓊᓛᓎᓊ")) == 0)
 						{
 							foreach(string item in collItems)

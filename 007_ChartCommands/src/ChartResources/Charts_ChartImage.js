@@ -55,8 +55,9 @@ $Chart.contextMenu = function (e, chartId) {
     if (!source || !image) return true;
     var series = (e.target && e.target.getAttribute('series')) || source.getAttribute('series') || '';
     var axis = e.clientY - image.getBoundingClientRect().top > parseInt(source.getAttribute('plotbottom'), 10) ? 'x' : 'y';
-    // a comma in the name escaped as the command parameters read it, then the name put in the item's script string
-    series = series.replace(/,/g, '\\,').replace(/\\/g, '\\\\').replace(/'/g, "\\'")
+    // a comma in the name escaped as an item of the target list, then as the command parameters read it (\\,),
+    // then the name put in the item's script string
+    series = series.replace(/,/g, '\\\\,').replace(/\\/g, '\\\\').replace(/'/g, "\\'")
         .replace(/&/g, '&amp;').replace(/"/g, '&quot;').replace(/</g, '&lt;');
     DundasOlap.showMenu(source.innerHTML.replace(/\{axis\}/g, axis).replace(/\{series\}/g, function () { return series; }));
     if (e.preventDefault) e.preventDefault();
