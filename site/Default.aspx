@@ -3,9 +3,15 @@
 <%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.WebUIControls" TagPrefix="dos" %>
 <script runat="server">
     // Small page sizes, so that the pagers of the axes and the dimension browser's member lists page through the sample cube's members.
-    protected void Page_Init(object sender, EventArgs e) { OlapClient1.OlapManager.CellSetPaging.PageSize = 4; OlapClient1.OlapManager.DimensionTreePageSize = 4; ShowChart3DPage(); }
+    protected void Page_Init(object sender, EventArgs e) { OlapClient1.OlapManager.CellSetPaging.PageSize = 4; OlapClient1.OlapManager.DimensionTreePageSize = 4; ShowChart3DPage(); AddChartMenuItems(); }
     // The chart's properties dialog shows its 3D page too (only the error bar and formula pages are left out).
     void ShowChart3DPage() { OlapClient1.OlapChart.ToolbarSettings.Properties.Parameters = "DisabledTabIndexes=7, DisabledTabIndexes=8"; }
+    // The chart's context menu also shows data labels, 3D, rotation, indicators and error bars beside its default items.
+    void AddChartMenuItems()
+    {
+        foreach (string command in new[] { "Separator", "ToggleDataLabels", "Toggle3D", "RotateLeft", "RotateRight", "Separator", "MovingAverage", "Forecasting", "ErrorBar" })
+            OlapClient1.OlapChart.UI.ContextMenu.Items.Add(new CommandUIItem(command, ""));
+    }
 </script>
 <!DOCTYPE html>
 <html>

@@ -279,7 +279,10 @@ namespace Dundas.Olap.Tests
         [Fact]
         public void Toggle3DAndRotationRedrawTheChart()
         {
-            byte[] flat = Image(Open());
+            string reply = Open();
+            foreach (string item in new[] { "Toggle3D", "RotateLeft", "MovingAverage", "Forecasting", "ErrorBar" })
+                Assert.Contains("'" + item + "', ''", HttpUtility.HtmlDecode(reply));
+            byte[] flat = Image(reply);
             byte[] deep = Image(Command("Toggle3D"));
             Assert.NotEqual(flat, deep);
             Assert.NotEqual(deep, Image(Command("RotateLeft")));
@@ -302,6 +305,14 @@ namespace Dundas.Olap.Tests
         {
             byte[] before = Image(Open());
             Assert.NotEqual(before, Image(Command("MovingAverage")));
+        }
+
+        [Fact]
+        public void DataLabelsFromTheContextMenuAreDrawn()
+        {
+            string reply = Open();
+            Assert.Contains("'ToggleDataLabels', ''", HttpUtility.HtmlDecode(reply));
+            Assert.NotEqual(Image(reply), Image(Command("ToggleDataLabels")));
         }
 
         [Fact]
