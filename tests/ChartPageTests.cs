@@ -237,6 +237,18 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void PropertiesDialogReopenedAfterApplying3DShowsItOn()
+        {
+            Open();
+            string dialog = Toolbar("Properties");
+            var fields = DialogFields(dialog);
+            string enable3D = Field(dialog, "control2", "checkbox", 0);
+            fields[enable3D] = "on";
+            Apply(fields);
+            Assert.Matches("name=\"" + Regex.Escape(enable3D) + "\"[^>]*checked=\"checked\"", Toolbar("Properties"));
+        }
+
+        [Fact]
         public void SaveImageSendsAPngAttachmentAndPreviewDoesNotPrint()
         {
             Open();

@@ -454,6 +454,9 @@ namespace Dundas.Olap.WebUIControls.Ajax
                     {
                     }                
                 }
+                // the pages' snapshot narrowed the serializer: the chart state kept between requests needs all of it
+                this.Chart.Serializer.SerializableContent = "";
+                this.Chart.Serializer.ForceSerializationOfDefaults = false;
             }
         }
 
