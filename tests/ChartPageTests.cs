@@ -301,6 +301,22 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void ContextMenuPropertiesOpensTheDialog()
+        {
+            Assert.Contains("'Properties', ''", HttpUtility.HtmlDecode(Open()));
+            Assert.Contains("<OlapControl id=ds_popup@Properties - Chart@@0>", Command("Properties"));
+        }
+
+        [Fact]
+        public void ContextMenuSelectStyleOffersTheChartTypes()
+        {
+            string reply = HttpUtility.HtmlDecode(Open());
+            Assert.DoesNotContain("'SelectChartGroup'", reply);
+            Assert.Contains("'SelectChartBar', '');\">Bar<", reply);
+            Assert.NotEqual(Image(reply), Image(Command("SelectChartBar")));
+        }
+
+        [Fact]
         public void ASeriesComesToTheFrontAndIsDeleted()
         {
             Open();

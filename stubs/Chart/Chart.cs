@@ -391,7 +391,7 @@ namespace Dundas.Olap.WebUIControls
                 Command command = UI.Commands.FindCommand(item.CommandName);
                 if (command == null) continue;
                 writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-                if (command.CommandType != ChartCommandType.Separator)
+                if (command.CommandType != ChartCommandType.Separator && command.SubCommands.Count == 0)
                 {
                     ContextElementType kinds = command.GetEffectiveElements();
                     List<string> targets = new List<string>();
@@ -407,10 +407,31 @@ namespace Dundas.Olap.WebUIControls
                 writer.RenderBeginTag(HtmlTextWriterTag.Td);
                 if (command.CommandType == ChartCommandType.Separator) writer.Write("<hr/>");
                 else writer.WriteEncodedText(item.Parameters.Length > 0 ? item.Parameters : command.Text);
+                if (command.SubCommands.Count > 0) RenderSubCommands(writer, command);
                 writer.RenderEndTag();
                 writer.RenderEndTag();
             }
             writer.RenderEndTag();
+            writer.RenderEndTag();
+        }
+
+        /// <summary>A container command's enabled sub-commands (the chart types of Select Style) as nested items, as the toolbar lists them.</summary>
+        private void RenderSubCommands(HtmlTextWriter writer, Command command)
+        {
+            writer.AddAttribute("border", "0");
+            writer.RenderBeginTag(HtmlTextWriterTag.Table);
+            foreach (Command sub in command.SubCommands)
+            {
+                if (!sub.Visible || !sub.IsEnabled()) continue;
+                writer.RenderBeginTag(HtmlTextWriterTag.Tr);
+                writer.AddAttribute("onmouseover", "ChartToolbar.tbOverMnu(this)");
+                writer.AddAttribute("onmouseout", "ChartToolbar.tbOutMnu(this)");
+                writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "ChartCB.Command('" + ClientID + "', '" + sub.Name + "', '');");
+                writer.RenderBeginTag(HtmlTextWriterTag.Td);
+                writer.WriteEncodedText(sub.Text);
+                writer.RenderEndTag();
+                writer.RenderEndTag();
+            }
             writer.RenderEndTag();
         }
 
