@@ -400,9 +400,7 @@ namespace Dundas.Olap.WebUIControls
                         if ((kinds & ContextElementType.Axis) != 0) targets.Add("axes=" + area + ":{axis}");
                         if ((kinds & ContextElementType.Series) != 0) targets.Add("series={series}");
                     }
-                    writer.AddAttribute("onmouseover", "ChartToolbar.tbOverMnu(this)");
-                    writer.AddAttribute("onmouseout", "ChartToolbar.tbOutMnu(this)");
-                    writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "ChartCB.Command('" + ClientID + "', '" + command.Name + "', '" + System.Web.HttpUtility.JavaScriptStringEncode(string.Join(",", targets)) + "');");
+                    AddItemAttributes(writer, command.Name, string.Join(",", targets));
                 }
                 writer.RenderBeginTag(HtmlTextWriterTag.Td);
                 if (command.CommandType == ChartCommandType.Separator) writer.Write("<hr/>");
@@ -415,6 +413,14 @@ namespace Dundas.Olap.WebUIControls
             writer.RenderEndTag();
         }
 
+        /// <summary>A menu item's highlight and its click, which runs the command through ChartCB with its targets.</summary>
+        private void AddItemAttributes(HtmlTextWriter writer, string commandName, string targets)
+        {
+            writer.AddAttribute("onmouseover", "ChartToolbar.tbOverMnu(this)");
+            writer.AddAttribute("onmouseout", "ChartToolbar.tbOutMnu(this)");
+            writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "ChartCB.Command('" + ClientID + "', '" + commandName + "', '" + System.Web.HttpUtility.JavaScriptStringEncode(targets) + "');");
+        }
+
         /// <summary>A container command's enabled sub-commands (the chart types of Select Style) as nested items, as the toolbar lists them.</summary>
         private void RenderSubCommands(HtmlTextWriter writer, Command command)
         {
@@ -424,9 +430,7 @@ namespace Dundas.Olap.WebUIControls
             {
                 if (!sub.Visible || !sub.IsEnabled()) continue;
                 writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-                writer.AddAttribute("onmouseover", "ChartToolbar.tbOverMnu(this)");
-                writer.AddAttribute("onmouseout", "ChartToolbar.tbOutMnu(this)");
-                writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "ChartCB.Command('" + ClientID + "', '" + sub.Name + "', '');");
+                AddItemAttributes(writer, sub.Name, "");
                 writer.RenderBeginTag(HtmlTextWriterTag.Td);
                 writer.WriteEncodedText(sub.Text);
                 writer.RenderEndTag();
