@@ -6,10 +6,10 @@
     protected void Page_Init(object sender, EventArgs e) { OlapClient1.OlapManager.CellSetPaging.PageSize = 4; OlapClient1.OlapManager.DimensionTreePageSize = 4; ShowChart3DPage(); AddChartMenuItems(); }
     // The chart's properties dialog shows its 3D page too (only the error bar and formula pages are left out).
     void ShowChart3DPage() { OlapClient1.OlapChart.ToolbarSettings.Properties.Parameters = "DisabledTabIndexes=7, DisabledTabIndexes=8"; }
-    // The chart's context menu also shows data labels, 3D, rotation, indicators and error bars beside its default items.
+    // The chart's context menu also shows data labels, 3D, rotation, indicators, error bars and the save commands beside its default items.
     void AddChartMenuItems()
     {
-        foreach (string command in new[] { "Separator", "ToggleDataLabels", "Toggle3D", "RotateLeft", "RotateRight", "Separator", "MovingAverage", "Forecasting", "ErrorBar" })
+        foreach (string command in new[] { "Separator", "ToggleDataLabels", "Toggle3D", "RotateLeft", "RotateRight", "Separator", "MovingAverage", "Forecasting", "ErrorBar", "Separator", "SaveGroup" })
             OlapClient1.OlapChart.UI.ContextMenu.Items.Add(new CommandUIItem(command, ""));
     }
 </script>

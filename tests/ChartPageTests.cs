@@ -317,6 +317,25 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void ContextMenuSaveAppearancePostsBackForAnXmlAttachment()
+        {
+            Match save = Regex.Match(HttpUtility.HtmlDecode(Open()), @"__doPostBack\('([^']*)','SaveAppearance'\)");
+            Assert.True(save.Success);
+            var request = (HttpWebRequest)WebRequest.Create(site.BaseUrl + "Default.aspx");
+            request.CookieContainer = cookies;
+            request.Method = "POST";
+            request.ContentType = "application/x-www-form-urlencoded";
+            using (var writer = new StreamWriter(request.GetRequestStream()))
+                writer.Write(Form("__EVENTTARGET=" + HttpUtility.UrlEncode(save.Groups[1].Value) + "&__EVENTARGUMENT=SaveAppearance"));
+            using (var response = (HttpWebResponse)request.GetResponse())
+            using (var reader = new StreamReader(response.GetResponseStream()))
+            {
+                Assert.Contains("attachment;filename=chart.xml", response.Headers["Content-Disposition"]);
+                Assert.Contains("<Series", reader.ReadToEnd());
+            }
+        }
+
+        [Fact]
         public void ASeriesComesToTheFrontAndIsDeleted()
         {
             Open();

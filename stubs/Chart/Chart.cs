@@ -400,7 +400,7 @@ namespace Dundas.Olap.WebUIControls
                         if ((kinds & ContextElementType.Axis) != 0) targets.Add("axes=" + area + ":{axis}");
                         if ((kinds & ContextElementType.Series) != 0) targets.Add("series={series}");
                     }
-                    AddItemAttributes(writer, command.Name, string.Join(",", targets));
+                    AddItemAttributes(writer, command, string.Join(",", targets));
                 }
                 writer.RenderBeginTag(HtmlTextWriterTag.Td);
                 if (command.CommandType == ChartCommandType.Separator) writer.Write("<hr/>");
@@ -413,12 +413,18 @@ namespace Dundas.Olap.WebUIControls
             writer.RenderEndTag();
         }
 
-        /// <summary>A menu item's highlight and its click, which runs the command through ChartCB with its targets.</summary>
-        private void AddItemAttributes(HtmlTextWriter writer, string commandName, string targets)
+        /// <summary>
+        /// A menu item's highlight and its click, which runs the command through ChartCB with its targets; a command that
+        /// answers with its own response (a saved file) is posted back instead, as the toolbar posts it.
+        /// </summary>
+        private void AddItemAttributes(HtmlTextWriter writer, Command command, string targets)
         {
             writer.AddAttribute("onmouseover", "ChartToolbar.tbOverMnu(this)");
             writer.AddAttribute("onmouseout", "ChartToolbar.tbOutMnu(this)");
-            writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "ChartCB.Command('" + ClientID + "', '" + commandName + "', '" + System.Web.HttpUtility.JavaScriptStringEncode(targets) + "');");
+            if (command.GetCommandDefinition() is ChartCommands.PostbackCommand && Page != null)
+                writer.AddAttribute(HtmlTextWriterAttribute.Onclick, Page.ClientScript.GetPostBackEventReference(this, command.Name + (targets.Length > 0 ? "@" + targets : "")) + ";");
+            else
+                writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "ChartCB.Command('" + ClientID + "', '" + command.Name + "', '" + System.Web.HttpUtility.JavaScriptStringEncode(targets) + "');");
         }
 
         /// <summary>A container command's enabled sub-commands (the chart types of Select Style) as nested items, as the toolbar lists them.</summary>
@@ -430,7 +436,7 @@ namespace Dundas.Olap.WebUIControls
             {
                 if (!sub.Visible || !sub.IsEnabled()) continue;
                 writer.RenderBeginTag(HtmlTextWriterTag.Tr);
-                AddItemAttributes(writer, sub.Name, "");
+                AddItemAttributes(writer, sub, "");
                 writer.RenderBeginTag(HtmlTextWriterTag.Td);
                 writer.WriteEncodedText(sub.Text);
                 writer.RenderEndTag();
