@@ -301,10 +301,13 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
-        public void ContextMenuPropertiesOpensTheDialog()
+        public void ContextMenuPropertiesOpensTheDialogWithThe3DPage()
         {
-            Assert.Contains("'Properties', ''", HttpUtility.HtmlDecode(Open()));
-            Assert.Contains("<OlapControl id=ds_popup@Properties - Chart@@0>", Command("Properties"));
+            const string pages = "DisabledTabIndexes=7, DisabledTabIndexes=8";
+            Assert.Contains("'Properties', '" + pages + "'", HttpUtility.HtmlDecode(Open()));
+            string dialog = Command("Properties@" + pages);
+            Assert.Contains("<OlapControl id=ds_popup@Properties - Chart@@0>", dialog);
+            Field(dialog, "control2", "checkbox", 0);
         }
 
         [Fact]

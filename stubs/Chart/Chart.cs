@@ -371,7 +371,7 @@ namespace Dundas.Olap.WebUIControls
 
         /// <summary>
         /// The context menu the page shows on a right click of the image (hidden until then): a row per item of
-        /// UI.ContextMenu (its text, else its command's) that runs its command through ChartCB with the targets the command acts on, the first
+        /// UI.ContextMenu (its command's text) that runs its command through ChartCB with the item's parameters and the targets the command acts on, the first
         /// area's axis and the series; the page fills in {axis} (x below the plot, else y) and {series} (the clicked point's).
         /// </summary>
         private void RenderContextMenu(HtmlTextWriter writer)
@@ -400,11 +400,12 @@ namespace Dundas.Olap.WebUIControls
                         if ((kinds & ContextElementType.Axis) != 0) targets.Add("axes=" + area + ":{axis}");
                         if ((kinds & ContextElementType.Series) != 0) targets.Add("series={series}");
                     }
+                    if (item.Parameters.Length > 0) targets.Insert(0, item.Parameters);
                     AddItemAttributes(writer, command, string.Join(",", targets));
                 }
                 writer.RenderBeginTag(HtmlTextWriterTag.Td);
                 if (command.CommandType == ChartCommandType.Separator) writer.Write("<hr/>");
-                else writer.WriteEncodedText(item.Parameters.Length > 0 ? item.Parameters : command.Text);
+                else writer.WriteEncodedText(command.Text);
                 if (command.SubCommands.Count > 0) RenderSubCommands(writer, command);
                 writer.RenderEndTag();
                 writer.RenderEndTag();
