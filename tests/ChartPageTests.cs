@@ -44,7 +44,9 @@ namespace Dundas.Olap.Tests
 
         byte[] Image(string reply)
         {
-            return Download(HttpUtility.HtmlDecode(Regex.Match(reply, "<img id=\"OlapClient1Chart\" src=\"/([^\"]*)\"").Groups[1].Value));
+            Match image = Regex.Match(reply, "<img id=\"OlapClient1Chart\" src=\"/([^\"]*)\"");
+            Assert.True(image.Success, "the reply holds the chart image");
+            return Download(HttpUtility.HtmlDecode(image.Groups[1].Value));
         }
 
         byte[] Download(string src)
@@ -252,13 +254,7 @@ namespace Dundas.Olap.Tests
         public void SaveImageSendsAPngAttachmentAndPreviewDoesNotPrint()
         {
             Open();
-            var request = (HttpWebRequest)WebRequest.Create(site.BaseUrl + "Default.aspx");
-            request.CookieContainer = cookies;
-            request.Method = "POST";
-            request.ContentType = "application/x-www-form-urlencoded";
-            using (var writer = new StreamWriter(request.GetRequestStream()))
-                writer.Write(Form("__EVENTTARGET=OlapClient1ChartToolbar&__EVENTARGUMENT=OlapClient1Chart%2FSaveImage"));
-            using (var response = (HttpWebResponse)request.GetResponse())
+            using (var response = PostBack("OlapClient1ChartToolbar", "OlapClient1Chart/SaveImage"))
             {
                 Assert.Equal("image/png", response.ContentType);
                 Assert.Contains("attachment", response.Headers["Content-Disposition"]);
@@ -324,13 +320,33 @@ namespace Dundas.Olap.Tests
         {
             Match save = Regex.Match(HttpUtility.HtmlDecode(Open()), @"__doPostBack\('([^']*)','SaveAppearance'\)");
             Assert.True(save.Success);
+            AssertAppearanceFile(PostBack(save.Groups[1].Value, "SaveAppearance"));
+        }
+
+        [Fact]
+        public void ThePageToolsOnTheToolbarToggleDataLabelsAndSaveTheAppearance()
+        {
+            byte[] plain = Image(Open());
+            string reply = Callback("OlapClient1ChartToolbar", "OlapToolbar", "OlapClient1ChartTools/ToggleDataLabels");
+            Assert.NotEqual(plain, Image(reply));
+            Assert.Contains("OlapToolbarCommandToggled\">Data Labels<", reply);
+            AssertAppearanceFile(PostBack("OlapClient1ChartToolbar", "OlapClient1ChartTools/SaveAppearance"));
+        }
+
+        HttpWebResponse PostBack(string target, string argument)
+        {
             var request = (HttpWebRequest)WebRequest.Create(site.BaseUrl + "Default.aspx");
             request.CookieContainer = cookies;
             request.Method = "POST";
             request.ContentType = "application/x-www-form-urlencoded";
             using (var writer = new StreamWriter(request.GetRequestStream()))
-                writer.Write(Form("__EVENTTARGET=" + HttpUtility.UrlEncode(save.Groups[1].Value) + "&__EVENTARGUMENT=SaveAppearance"));
-            using (var response = (HttpWebResponse)request.GetResponse())
+                writer.Write(Form("__EVENTTARGET=" + HttpUtility.UrlEncode(target) + "&__EVENTARGUMENT=" + HttpUtility.UrlEncode(argument)));
+            return (HttpWebResponse)request.GetResponse();
+        }
+
+        static void AssertAppearanceFile(HttpWebResponse response)
+        {
+            using (response)
             using (var reader = new StreamReader(response.GetResponseStream()))
             {
                 Assert.Contains("attachment;filename=chart.xml", response.Headers["Content-Disposition"]);
