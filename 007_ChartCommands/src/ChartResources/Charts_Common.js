@@ -234,8 +234,12 @@ function UpdateClientData(result, context) {
 
 // The platform script collects the form's fields once, when the page loads; the fields of a dialog shown
 // since then, and values changed since then, are posted only if they are collected again before each call.
+// A postback answered with a file (a saved chart) leaves the page, and the event it set, in place: a call posts no event.
 DundasOlap.refreshFormData = function () {
     if (typeof window.WebForm_InitCallback == 'function' && typeof window.__theFormPostData == 'string') {
+        var form = window.theForm || document.forms[0];
+        if (form && form.__EVENTTARGET) form.__EVENTTARGET.value = '';
+        if (form && form.__EVENTARGUMENT) form.__EVENTARGUMENT.value = '';
         window.__theFormPostData = '';
         window.__theFormPostCollection = [];
         window.WebForm_InitCallback();
