@@ -31,9 +31,8 @@
         {
             this.chart = chart;
             ID = chart.ID + "Tools";
-            foreach (string name in new[] { "ToggleDataLabels", "SaveAppearance" })
+            foreach (string command in new[] { "ToggleDataLabels", "SaveAppearance" })
             {
-                string command = name;
                 Command chartCommand = chart.UI.Commands.FindCommand(command);
                 OlapToolbarCommand tool = new OlapToolbarCommand(command, "", chartCommand.Text, chartCommand.Description);
                 tool.RequiresPostback = command == "SaveAppearance";
