@@ -952,7 +952,7 @@ namespace Dundas.Olap.Data.AdomdNet
 
         public virtual CellSet ExecuteGetCount(string cubeName, string queryText, string slicer)
         {
-            string template = "WITH {1} FROM [{0}]";
+            string template = StringDecoder.DecodeString("ᓀᒲᒽᒱᒉᓤᒚᓦᒉᒯᒻᒸᒶᒉᓄᓤᒙᓦᓆ");
             string query = string.Format(template, EscapeMdxName(cubeName), queryText);
             if (!string.IsNullOrEmpty(slicer))
                 query += " WHERE " + slicer;
