@@ -140,6 +140,21 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void ExecutesUnpagedAfterAPagedQuery()
+        {
+            CubeDataSchema schema = provider.GetDataSchema("Sales");
+            var axes = new AxisDescriptorCollection { Axis("Time", "[Time].[Year]"), Axis("Product", "[Product].[Subcategory]") };
+            var paging = new CellSetPaging { PageSize = 2 };
+            provider.ExecuteCellSet("Sales", schema, false, axes, null, paging, new ArrayList());
+
+            // paging off sends no count query (the paged one named sets that are dropped by now)
+            paging.PageSize = 0;
+            CellSet cellSet = provider.ExecuteCellSet("Sales", schema, false, axes, null, paging, new ArrayList());
+
+            Assert.Equal(5, cellSet.Axes[1].TupleSet.Count);
+        }
+
+        [Fact]
         public void ExecutesOneFilteredNonEmptyAxis()
         {
             CubeDataSchema schema = provider.GetDataSchema("Sales");

@@ -341,6 +341,8 @@ namespace Dundas.Olap.Data.Mdx
                 m_slicerExpression = GetSetExpression( slicerAxis, true );
             }
 
+            m_countExpression = string.Empty;
+
             if( cellSetPaging.PageSize > 0 )
             {
                 m_countExpression = string.Format( selectExpression, resultExpression, finalCountExpression);
