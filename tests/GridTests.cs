@@ -65,12 +65,27 @@ namespace Dundas.Olap.Tests
                 string grid = browser.Command("GridOrientation/" + orientation);
                 string year2024 = Regex.Matches(grid, "'Expand_Mem',\"([^\"]+)\"").Cast<Match>().Last().Groups[1].Value;
                 string table = Table(browser.GridCallback("DrillDown&" + year2024));
-                // each data cell's tooltip names the header members it stands beside
-                var values = Regex.Matches(table, "<td title=\"[^\"]*Time: ([^,\"]+)[^>]*DataAreaStyle\"><div[^>]*>\\s*([^<\\s]+)").Cast<Match>()
-                    .ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
-                Assert.Equal(new Dictionary<string, string> { { "2023", "17,615.00" }, { "Q1 2024", "4,000.00" }, { "Q2 2024", "1,760.00" } }, values);
+                Assert.Equal(new Dictionary<string, string> { { "2023", "17,615.00" }, { "Q1 2024", "4,000.00" }, { "Q2 2024", "1,760.00" } }, ValuesByTime(table));
                 browser.GridCallback("DrillUp&" + year2024);
             }
+        }
+
+        [Fact]
+        public void ValuesStandBesideTheirHeadersAfterExpandingAMemberOverTheAdomdProvider()
+        {
+            // the separate controls' page: the grid over the ADOMD provider, whose members' parents are asked for one by one
+            var browser = new Browser(site, "Controls.aspx", "Grid1");
+            string year2023 = Regex.Match(browser.Grid, "'Expand_Mem',\"([^\"]+)\"").Groups[1].Value;
+            string table = Table(browser.GridCallback("DrillDown&" + year2023), "Grid1");
+            Assert.Equal(new Dictionary<string, string> { { "Q1 2023", "685.00" }, { "Q2 2023", "10,665.00" }, { "Q3 2023", "2,380.00" }, { "Q4 2023", "3,885.00" }, { "2024", "14,360.00" } },
+                ValuesByTime(table));
+        }
+
+        /// <summary>The values of the data cells that are not totals, by the Time member each cell's tooltip names.</summary>
+        static Dictionary<string, string> ValuesByTime(string table)
+        {
+            return Regex.Matches(table, "<td title=\"[^\"]*Time: ([^,\"]+)[^>]*DataAreaStyle\"><div[^>]*>\\s*([^<\\s]+)").Cast<Match>()
+                .ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
         }
 
         [Fact]
@@ -143,9 +158,9 @@ namespace Dundas.Olap.Tests
         }
 
         /// <summary>The grid's table in a reply.</summary>
-        static string Table(string html)
+        static string Table(string html, string grid = Grid)
         {
-            return Regex.Match(html, "<table id=\"" + Grid + "_Table\".*?</table>", RegexOptions.Singleline).Value;
+            return Regex.Match(html, "<table id=\"" + grid + "_Table\".*?</table>", RegexOptions.Singleline).Value;
         }
 
         static int Cells(string html)
@@ -153,34 +168,36 @@ namespace Dundas.Olap.Tests
             return Regex.Matches(Table(html), "<t[dh][ >]").Count;
         }
 
-        /// <summary>Default.aspx in a browser, switched to its grid.</summary>
+        /// <summary>A page in a browser (Default.aspx switched to its grid, unless another page is named).</summary>
         class Browser
         {
             readonly SiteServer site;
             readonly CookieContainer cookies = new CookieContainer();
-            readonly string fields, manager;
+            readonly string fields, manager, path, grid;
             public readonly string Grid;
 
-            public Browser(SiteServer site)
+            public Browser(SiteServer site, string path = "Default.aspx", string grid = GridTests.Grid)
             {
                 this.site = site;
-                string page = HttpUtility.HtmlDecode(site.Get("Default.aspx", cookies));
+                this.path = path;
+                this.grid = grid;
+                string page = HttpUtility.HtmlDecode(site.Get(path, cookies));
                 fields = string.Join("&", Regex.Matches(page, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\"").Cast<Match>()
                     .Where(m => !m.Groups[1].Value.StartsWith("__EVENT")).Select(m => m.Groups[1].Value + "=" + Uri.EscapeDataString(m.Groups[2].Value)));
                 manager = Regex.Match(page, "WebForm_DoCallback\\('([^']+)',ScriptArguments").Groups[1].Value;
-                Match grid = Regex.Match(page, "'->([^|']+)\\|\\|([^-']*)->(sw/Grid)->->'");
-                Grid = Callback(grid.Groups[1].Value, grid.Groups[2].Value, grid.Groups[3].Value);
+                Match tab = Regex.Match(page, "'->([^|']+)\\|\\|([^-']*)->(sw/Grid)->->'");
+                Grid = tab.Success ? Callback(tab.Groups[1].Value, tab.Groups[2].Value, tab.Groups[3].Value) : page;
             }
 
             public string Callback(string target, string types, string action, bool raw = false)
             {
                 string request = "<controlAction><controlID>" + target + "</controlID><controlIDs>" + types + "</controlIDs><action>" + action + "</action></controlAction>";
-                return (raw ? (Func<string, string>)(t => t) : HttpUtility.HtmlDecode)(site.Send("Default.aspx", "__EVENTTARGET=&__EVENTARGUMENT=&" + fields + "&__CALLBACKID=" + manager + "&__CALLBACKPARAM=" + Uri.EscapeDataString(request), cookies));
+                return (raw ? (Func<string, string>)(t => t) : HttpUtility.HtmlDecode)(site.Send(path, "__EVENTTARGET=&__EVENTARGUMENT=&" + fields + "&__CALLBACKID=" + manager + "&__CALLBACKPARAM=" + Uri.EscapeDataString(request), cookies));
             }
 
             public string GridCallback(string action)
             {
-                return Callback(GridTests.Grid, "OlapGrid", action);
+                return Callback(grid, "OlapGrid", action);
             }
 
             /// <summary>A grid command of the toolbar, by its path under the grid.</summary>

@@ -1123,7 +1123,12 @@ namespace Dundas.Olap.Data.Adomd
                 ADOMD.Member parentAdomdMember = adomdMember.Parent;
                 if ( parentAdomdMember != null )
                 { 
-                    parentMember = ConvertToMember(parentAdomdMember, null, null, false);
+                    CubeDataSchema dataSchema = member.GetDimension().ParentCubeDataSchema;
+                    parentMember = dataSchema.FindMemberByUniqueName(parentAdomdMember.UniqueName, true);
+                    if (parentMember == null)
+                    {
+                        parentMember = ConvertToMember(parentAdomdMember, dataSchema.FindLevelByUniqueName(parentAdomdMember.LevelName), null, false);
+                    }
                 }
             }
             return parentMember;
