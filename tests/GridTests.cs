@@ -230,7 +230,7 @@ namespace Dundas.Olap.Tests
             var grid = Grid = new OlapGrid { ID = "grid", OlapManagerID = "manager", SubTotalsVisible = subtotals };
             grid.HeaderCellRender += (s, e) => headerCells++;
             grid.TitleRender += (s, e) => titles++;
-            grid.DataCellRender += (s, e) => { dataCells++; e.Cell.Attributes["data-cell"] = e.RowIndex + "," + e.ColumnIndex; };
+            grid.DataCellRender += (s, e) => { dataCells++; e.Cell.Attributes["data-cell"] = e.RowIndex + "," + e.ColumnIndex; e.Cell.Attributes["data-value"] = e.Value; };
             grid.OlapDataPopulated += (s, e) => populated++;
         }
 
@@ -267,6 +267,8 @@ namespace Dundas.Olap.Tests
             Assert.Equal("1", result[2]);
             Assert.NotEqual("0", result[3]);
             Assert.Equal(Regex.Matches(table, " data-cell=").Count, int.Parse(result[3]));
+            // the handler is handed the text the cell shows
+            Assert.All(Regex.Matches(table, "data-value=\"([^\"]*)\"[^>]*><div[^>]*>\\s*([^<\\s]+)").Cast<Match>(), m => Assert.Equal(m.Groups[2].Value, m.Groups[1].Value));
             Assert.Equal("1", result[4]);
             foreach (string export in new[] { result[5], result[6] })
             {

@@ -116,12 +116,14 @@ namespace ChartCommands
             // The builder's first index walks the side header (the rows), the second the top one.
             this.tooltipText = withTooltip ? this.grid.GetGridState().GetCellTooltip(row, col, false) : string.Empty;
             object value = table.Rows[row][col];
+            string entry = value == null ? string.Empty : value.ToString();
+            OlapGridBuilder.CellValue shown = OlapGridBuilder.CellValue.Parse(entry);
             OlapGrid.DataCellRenderEventArgs cellRender = new OlapGrid.DataCellRenderEventArgs();
             cellRender.rowIndexValue = row;
             cellRender.columnIndexValue = col;
             cellRender.seriesTupleValue = this.grid.GetGridState().GetRowTuple(row);
             cellRender.categoricalTupleValue = this.grid.GetGridState().GetColumnTuple(col);
-            cellRender.cellText = value == null ? string.Empty : value.ToString();
+            cellRender.cellText = shown == null ? entry : shown.ToString();
             cellRender.totalsFlag = (styles & StyleCombination.Total) == StyleCombination.Total;
             this.grid.OnDataCellRender(cellRender);
             this.CopyControlAttributes(writer, cellRender.Cell);
@@ -134,7 +136,7 @@ namespace ChartCommands
                 return;
             }
 
-            this.RenderCellContent(writer, cellRender.cellText, styles);
+            this.RenderCellContent(writer, entry, styles);
         }
 
         /// <summary>Writes the title and the whole grid table.</summary>
