@@ -175,8 +175,9 @@ DundasOlap.updateControl = function (id, html) {
             var old = document.getElementById(siblings[k].id);
             if (old && old !== siblings[k] && !siblings[k].contains(old)) old.parentNode.replaceChild(siblings[k], old);
         }
-        // style blocks rendered beside it (the grid's cell styles) go with it
+        // style blocks rendered beside it (the grid's cell styles) go with it, in place of those rendered beside it before
         var styles = holder.getElementsByTagName('style');
+        while (styles.length && fresh.nextElementSibling && fresh.nextElementSibling.tagName == 'STYLE') fresh.parentNode.removeChild(fresh.nextElementSibling);
         while (styles.length) fresh.appendChild(styles[0]);
         DundasOlap.runInlineScripts(fresh);
         DundasOlap.runInlineScripts(holder);
