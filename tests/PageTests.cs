@@ -112,6 +112,16 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void TabButtonsArePlacedSideBySideByTheirOffsets()
+        {
+            // the buttons carry their left offsets; a stylesheet the page loads takes them out of the flow to use them
+            string css = string.Concat(Regex.Matches(page, "<script language='javascript' src='/([^']*)'").Cast<Match>().Select(m => site.Get(HttpUtility.HtmlDecode(m.Groups[1].Value))));
+            MatchCollection tabs = Regex.Matches(page, "<div class=\"ds_ppbtn_\\w+ (ds_tabbtn_\\w+)\".*?style=\"width:\\d+px;left:\\d+px;\"");
+            Assert.Equal(2, tabs.Count);
+            Assert.All(tabs.Cast<Match>(), tab => Assert.Matches("\\." + tab.Groups[1].Value + "\\b[^{]*\\{[^}]*position: absolute", css));
+        }
+
+        [Fact]
         public void SimpleViewHidesThePanelsAndAdvancedViewBringsThemBack()
         {
             string simple = Click("OlapClient1/Maximize");
