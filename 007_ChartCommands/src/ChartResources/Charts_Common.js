@@ -153,7 +153,8 @@ DundasOlap.updateControl = function (id, html) {
         var probe = document.createElement('div');
         probe.innerHTML = html;
         var root = probe.firstElementChild;
-        if (!root || !root.id || !document.getElementById(root.id)) {
+        // a menu sent again finds its last copy, hidden in the menu box: it is shown again, not updated there
+        if (!root || !root.id || !document.getElementById(root.id) || document.getElementById(root.id).closest('#DundasOlapMenu')) {
             if (/^\s*<table/i.test(html)) DundasOlap.showMenu(html);
             return;
         }
