@@ -112,7 +112,9 @@ namespace Dundas.Olap.Tests
         [Fact]
         public void AddDimensionDialogPutsTheChosenDimensionOnTheAxis()
         {
-            string dialog = Click(Menu("Rows1"), "ax/and;0");
+            // asked for while the sort and filter dialog is open, whose fields the page posts with the request
+            string dialog = Click(Click(page, "Columns1||->ax/sf") + Menu("Rows1"), "ax/and;0");
+            Assert.EndsWith("return false;", Regex.Match(HttpUtility.HtmlDecode(dialog), "BtnOK\"[^>]*onclick=\"([^\"]*)\"").Groups[1].Value);
             string reply = Click(dialog, "BtnOK", Dlg + "CubeDimensionBrowser_Tree_SelectedNode", "[Product]");
             Assert.Contains("topDialog", reply);
             Assert.Contains("Product", Regex.Match(reply, "<OlapControl id=Rows1>.*?</OlapControl>", RegexOptions.Singleline).Value);

@@ -206,7 +206,8 @@ DundasOlap.showDialog = function (caption, html) {
 
 DundasOlap.closeDialog = function () {
     var box = document.getElementById('DundasOlapDialog');
-    if (box) box.style.display = 'none';
+    // its fields go with it: posted again, they would have the manager build the closed dialog on each later request
+    if (box) { box.style.display = 'none'; box.innerHTML = ''; }
 };
 
 // The callback's result: control renderings by client id (toolbar and tab panels alike), a status message,

@@ -187,6 +187,8 @@ namespace Dundas.Olap.Manager
                 }
 
                 dialog.ID = ClientID + "_dialog";
+                // a dialog shown while another is open (its fields posted, so the request built it again) takes its place, as in the page
+                Controls.Remove(FindControl(dialog.ID));
 
   
                 AddDialogStateFields(dialog, userControlVirtualPath, parameters);
