@@ -173,7 +173,7 @@ namespace Dundas.Olap.Tests
             Assert.Equal(new[] { first, "Second*" }, Reports(loaded));
             Assert.Equal(new[] { first + "*" }, Reports(Click(page, "Toolbar_Remove")));
             string last = Click(page, "Toolbar_Remove");
-            Assert.Contains("alert(", last);
+            Assert.Contains(first, Regex.Match(last, "alert\\(.*?\\)").Value);
             Assert.Empty(Reports(last));
         }
 

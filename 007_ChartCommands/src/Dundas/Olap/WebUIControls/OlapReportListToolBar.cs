@@ -147,7 +147,7 @@ namespace Dundas.Olap.WebUIControls
                     else if (this.allowRemoving && manager.Page != null && manager.Page.IsCallback)
                     {
                         // The last report stays; the user is told why.
-                        manager.RegisterCallbackScriptExpression("oneReport", "alert(" + System.Web.HttpUtility.JavaScriptStringEncode(manager.Messages.OneReportErrorMessage, true) + ");");
+                        manager.RegisterCallbackScriptExpression("oneReport", "alert(" + System.Web.HttpUtility.JavaScriptStringEncode(manager.ReplaceLocalizationKeywords(manager.Messages.OneReportErrorMessage, manager.CurrentOlapReport), true) + ");");
                     }
                     break;
                 case "Rename":
