@@ -153,7 +153,8 @@ DundasOlap.updateControl = function (id, html) {
         var probe = document.createElement('div');
         probe.innerHTML = html;
         var root = probe.firstElementChild;
-        if (!root || !root.id || !document.getElementById(root.id)) {
+        // a menu sent again finds its last copy, hidden in the menu box: it is shown again, not updated there
+        if (!root || !root.id || !document.getElementById(root.id) || document.getElementById(root.id).closest('#DundasOlapMenu')) {
             if (/^\s*<table/i.test(html)) DundasOlap.showMenu(html);
             return;
         }
@@ -206,7 +207,8 @@ DundasOlap.showDialog = function (caption, html) {
 
 DundasOlap.closeDialog = function () {
     var box = document.getElementById('DundasOlapDialog');
-    if (box) box.style.display = 'none';
+    // its fields go with it: posted again, they would have the manager build the closed dialog on each later request
+    if (box) { box.style.display = 'none'; box.innerHTML = ''; }
 };
 
 // The callback's result: control renderings by client id (toolbar and tab panels alike), a status message,
