@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Threading;
 using FontInfo = System.Web.UI.WebControls.FontInfo;
 using FontUnit = System.Web.UI.WebControls.FontUnit;
@@ -444,6 +447,43 @@ namespace Dundas.Olap.Tests
             Assert.Equal("c.png", editor.EditValue(grid, grid, "c.png"));
             Assert.Equal("a.png", editor.EditValue(grid, new DesignHost(), "a.png"));
             Assert.Equal("~/b.png", DesignHost.Make<UITypeEditor>("Dundas.Olap.WebUIControls.Design.CollectionItemUrlEditor").EditValue(grid, new DesignHost(), "a.png"));
+        }
+
+        /// <summary>
+        /// The smart tags' Add Chart Area adds an area under a free name beside the chart's
+        /// "Default" area; Delete Area moves the series drawn in the deleted area to another area.
+        /// </summary>
+        [Fact]
+        public void SmartTagsAddAndDeleteChartAreas()
+        {
+            Chart chart = new Chart();
+            chart.ChartAreas.Add("Default");
+            chart.Series.Add("Sales");
+            object actions = ActionList(chart);
+            Assert.True((bool)Run(actions, "ChartAddAreaCallBack", chart));
+            string added = chart.ChartAreas[1].Name;
+            Assert.NotEqual("", added);
+            Assert.True((bool)Run(actions, "ChartDeleteAreaCallBack", chart.ChartAreas["Default"]));
+            Assert.Equal(new[] { added }, chart.ChartAreas.Cast<ChartArea>().Select(a => a.Name));
+            Assert.Equal(added, chart.Series["Sales"].ChartArea);
+        }
+
+        /// <summary>
+        /// The chart designer's action list. Mono's page-designer base cannot be constructed, so
+        /// the designer is made without its constructor and given only its chart.
+        /// </summary>
+        static object ActionList(Chart chart)
+        {
+            object designer = FormatterServices.GetUninitializedObject(typeof(Chart).Assembly.GetType("Dundas.Charting.WebControl.Design.DundasChartDesigner", true));
+            GC.SuppressFinalize(designer);
+            typeof(ComponentDesigner).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Single(f => f.FieldType == typeof(IComponent)).SetValue(designer, chart);
+            return DesignHost.Make<object>("Dundas.Charting.WebControl.Design.ChartActionList", designer);
+        }
+
+        /// <summary>Runs a smart-tag action's step, as its transaction would.</summary>
+        static object Run(object actions, string callBack, object context)
+        {
+            return actions.GetType().GetMethod(callBack, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(actions, new[] { context });
         }
 
         /// <summary>A collection form's Add button, then its OK button.</summary>

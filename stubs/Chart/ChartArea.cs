@@ -20,7 +20,16 @@ namespace Dundas.Olap.WebUIControls
         public ArrayList Axes { get { return axes; } set { } }
         // set while the area is drawn with its axes swapped (bar types)
         public bool g { get; set; }
-        public List<string> UsedSeries { get; set; } = new List<string>();
+        /// <summary>Names of the series drawn in the area.</summary>
+        public List<string> UsedSeries
+        {
+            get
+            {
+                List<string> names = new List<string>();
+                foreach (Series s in AreaSeries()) names.Add(s.Name);
+                return names;
+            }
+        }
 
         internal string AreaName { get { return ((ChartArea)this).Name; } }
 
@@ -86,7 +95,7 @@ namespace Dundas.Olap.WebUIControls
         }
         public ChartArea(string name) : this() { Name = name; }
 
-        public string Name { get; set; } = "Default";
+        public string Name { get; set; } = "";
         public bool Visible { get; set; } = true;
         public Axis AxisX { get; set; }
         public Axis AxisY { get; set; }
