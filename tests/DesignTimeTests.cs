@@ -59,11 +59,11 @@ namespace Dundas.Olap.Tests
             font.Bold = true;
             yield return new object[] { "ChartCommands.RectangleFConverter", chart, new RectangleF(1.5f, 2f, 10.25f, 20f), "1.5,2,10.25,20" };
             yield return new object[] { "ChartCommands.FloatArrayConverter", chart, new[] { 1.5f, 2f }, "1.5,2" };
-            yield return new object[] { "ChartCommands.ElementPositionConverter", chart, new ElementPosition(1.5f, 2f, 10.25f, 20f), "1.5,2,10.25,20" };
+            yield return new object[] { "Position", chart.ChartAreas["Main"], new ElementPosition(1.5f, 2f, 10.25f, 20f), "1.5,2,10.25,20" };
             yield return new object[] { "ChartCommands.FontInfoConverter", chart, font, null };
             yield return new object[] { "ChartCommands.YValuesConverter", dates.Points[0], new[] { 1.5, 2.0 }, "1.5,2" };
             yield return new object[] { "ChartCommands.XValueConverter", dates.Points[0], dates.Points[0].XValue, null };
-            yield return new object[] { "ChartCommands.ColorArrayConverter", chart, new[] { Color.Red, Color.Blue }, "Red; Blue" };
+            yield return new object[] { "PaletteCustomColors", chart, new[] { Color.Red, Color.Blue }, "Red; Blue" };
             yield return new object[] { "Dundas.Charting.WebControl.Design.AxisIntervalValueConverter", chart, 2.5, null };
             yield return new object[] { "Dundas.Charting.WebControl.Design.AxisElementIntervalValueConverter", chart, double.NaN, null };
             Axis dateAxis = chart.ChartAreas["Main"].AxisX;
@@ -74,14 +74,15 @@ namespace Dundas.Olap.Tests
         }
 
         /// <summary>
-        /// Each converter writes text that it reads back to the same value, under a comma-decimal
-        /// culture too; where the grid persists the text, it is the invariant form.
+        /// Each converter (named, or the one the grid finds for a property of the instance) writes
+        /// text that it reads back to the same value, under a comma-decimal culture too; where the
+        /// grid persists the text, it is the invariant form.
         /// </summary>
         [Theory]
         [MemberData(nameof(TextCases))]
         public void ConverterReadsBackTheTextItWrites(string converterName, object instance, object value, string expected)
         {
-            TypeConverter converter = DesignHost.Make<TypeConverter>(converterName);
+            TypeConverter converter = converterName.Contains(".") ? DesignHost.Make<TypeConverter>(converterName) : TypeDescriptor.GetProperties(instance)[converterName].Converter;
             DesignHost grid = new DesignHost { Instance = instance };
             Assert.True(converter.CanConvertFrom(grid, typeof(string)));
             Assert.True(converter.CanConvertTo(grid, typeof(string)));
@@ -112,12 +113,41 @@ namespace Dundas.Olap.Tests
             Assert.True(typeof(System.Web.UI.Design.ControlDesigner).IsAssignableFrom(designer));
         }
 
+        /// <summary>The grid shows the chart's own properties tab, the one the chart names.</summary>
+        [Fact]
+        public void GridShowsTheChartPropertiesTab()
+        {
+            using (PropertyGrid grid = new PropertyGrid())
+            {
+                grid.SelectedObject = NewChart();
+                Assert.Contains("ChartCommands.ChartPropertyTab", grid.PropertyTabs.Cast<object>().Select(tab => tab.GetType().FullName));
+            }
+        }
+
         static string[] StandardValues(string converterName, DesignHost grid)
         {
             return DesignHost.Make<TypeConverter>(converterName).GetStandardValues(grid).Cast<object>().Select(Convert.ToString).ToArray();
         }
 
-        /// <summary>The name lists of the chart's elements and of the page's components.</summary>
+        /// <summary>The list the grid offers for a property of the grid's object.</summary>
+        static string[] Listed(string property, DesignHost grid)
+        {
+            grid.PropertyDescriptor = TypeDescriptor.GetProperties(grid.Instance)[property];
+            return grid.PropertyDescriptor.Converter.GetStandardValues(grid).Cast<object>().Select(Convert.ToString).ToArray();
+        }
+
+        /// <summary>The editor the grid opens for a property of the grid's object.</summary>
+        static UITypeEditor Editor(string property, DesignHost grid)
+        {
+            grid.PropertyDescriptor = TypeDescriptor.GetProperties(grid.Instance)[property];
+            return (UITypeEditor)grid.PropertyDescriptor.GetEditor(typeof(UITypeEditor));
+        }
+
+        /// <summary>
+        /// The name lists of the chart's elements and of the page's components, as the grid offers
+        /// them for the series' and the chart's properties; the page's data sources include its
+        /// data sets and tables.
+        /// </summary>
         [Fact]
         public void NameConvertersListTheChartElementsAndThePageComponents()
         {
@@ -129,12 +159,14 @@ namespace Dundas.Olap.Tests
             page.Add(new AdomdNetDataProvider(), "Provider1");
             page.Add(new OlapChart(), "Chart1");
             page.Add(new System.Data.DataView(), "View1");
+            page.Add(new System.Data.DataSet(), "Set1");
+            page.Add(new System.Data.DataTable(), "Table1");
             DesignHost grid = new DesignHost { Instance = series, Container = page };
 
-            Assert.Equal(new[] { "Main", "Second" }, StandardValues("ChartCommands.ChartAreaNameConverter", grid));
-            Assert.Equal(new[] { "Default", "Side" }, StandardValues("ChartCommands.LegendNameConverter", grid));
+            Assert.Equal(new[] { "Main", "Second" }, Listed("ChartArea", grid));
+            Assert.Equal(new[] { "Default", "Side" }, Listed("Legend", grid));
             Assert.Equal(new[] { "Sales" }, StandardValues("ChartCommands.SeriesNameConverter", new DesignHost { Instance = new SeriesSource(chart) }));
-            string[] types = StandardValues("ChartCommands.ChartTypeConverter", grid);
+            string[] types = Listed("ChartType", grid);
             Assert.Contains("Column", types);
             Assert.Equal(types.OrderBy(t => t, StringComparer.CurrentCulture), types);
             // a multiple selection of series lists the sub-axes of the first one's axis
@@ -142,8 +174,11 @@ namespace Dundas.Olap.Tests
             DesignHost subAxis = new DesignHost { Instance = new[] { series }, PropertyDescriptor = subAxisName };
             Assert.Equal(new[] { "Right" }, subAxisName.Converter.GetStandardValues(subAxis).Cast<string>());
             // no page designer: no data source fields, only the unset entry
-            Assert.Equal(new[] { "(none)" }, StandardValues("ChartCommands.DataSourceFieldConverter", grid));
-            Assert.Equal(new[] { "View1", "(none)" }, StandardValues("ChartCommands.ComponentNameConverter", grid));
+            Assert.Equal(new[] { "(none)" }, Listed("ValueMemberX", grid));
+            Assert.Equal(new[] { "(none)" }, Listed("ValueMembersY", grid));
+            // the Y value members of a series with two Y values are checked in a drop-down list
+            Assert.Equal(UITypeEditorEditStyle.DropDown, Editor("ValueMembersY", grid).GetEditStyle(grid));
+            Assert.Equal(new[] { "View1", "Set1", "Table1", "(none)" }, Listed("DataSource", new DesignHost { Instance = chart, Container = page }));
 
             string unset = StandardValues("ManagerSupport.DataProviderNameConverter", new DesignHost { Container = new Container() }).Single();
             Assert.Equal(new[] { "Provider1", unset }, StandardValues("ManagerSupport.DataProviderNameConverter", grid));
@@ -151,6 +186,20 @@ namespace Dundas.Olap.Tests
             Assert.Equal(new[] { "Manager1", unset }, StandardValues("ChartCommands.OlapManagerNameConverter", grid));
             Assert.Equal(new[] { "Chart1", unset }, StandardValues("ChartCommands.ChartNameConverter", grid));
             Assert.Equal(new[] { "Chart1", unset }, StandardValues("ChartCommands.ChartNameConverter2", grid));
+        }
+
+        /// <summary>The grid offers the special values of an axis' scale, crossing and intervals in their drop-downs.</summary>
+        [Fact]
+        public void AxisPropertiesOfferTheirSpecialValues()
+        {
+            Axis axis = NewChart().ChartAreas["Main"].AxisY;
+            Func<object, string, object[]> offered = (element, property) =>
+                TypeDescriptor.GetProperties(element)[property].Converter.GetStandardValues(new DesignHost { Instance = element }).Cast<object>().ToArray();
+            Assert.Equal(new object[] { double.NaN }, offered(axis, "Minimum"));
+            Assert.Equal(new object[] { double.NaN, double.MinValue, double.MaxValue }, offered(axis, "Crossing"));
+            Assert.Equal(new object[] { 0.0 }, offered(axis, "Interval"));
+            Assert.Equal(new object[] { double.NaN, 0.0 }, offered(axis.MajorTickMark, "Interval"));
+            Assert.Equal(new object[] { double.NaN, 0.0 }, offered(axis.LabelStyle, "Interval"));
         }
 
         /// <summary>An object the series name list asks for the series it may bind to.</summary>
@@ -213,15 +262,15 @@ namespace Dundas.Olap.Tests
             Assert.Equal(style, DesignHost.Make<UITypeEditor>(editorName).GetEditStyle(grid));
         }
 
-        /// <summary>The hatch, palette and chart type editors paint their preview into the grid's cell.</summary>
+        /// <summary>The hatch, palette and chart type editors of a series paint their preview into the grid's cell.</summary>
         [Theory]
-        [InlineData("ChartCommands.HatchStyleEditor", ChartHatchStyle.Cross)]
-        [InlineData("ChartCommands.ChartPaletteEditor", ChartColorPalette.Pastel)]
-        [InlineData("ChartCommands.ChartTypeImageEditor", "Column")]
-        public void EditorPaintsItsPreview(string editorName, object value)
+        [InlineData("BackHatchStyle", ChartHatchStyle.Cross)]
+        [InlineData("Palette", ChartColorPalette.Pastel)]
+        [InlineData("ChartType", "Column")]
+        public void EditorPaintsItsPreview(string property, object value)
         {
-            UITypeEditor editor = DesignHost.Make<UITypeEditor>(editorName);
             DesignHost grid = new DesignHost { Instance = NewChart().Series[0] };
+            UITypeEditor editor = Editor(property, grid);
             Assert.True(editor.GetPaintValueSupported(grid));
             using (Bitmap cell = new Bitmap(24, 12))
             {
@@ -272,17 +321,18 @@ namespace Dundas.Olap.Tests
         }
 
         /// <summary>
-        /// The form editors return what their form holds on OK: the format picked in the list;
-        /// the title text with its keywords, quotes and backslashes as typed; the series, point and
-        /// annotation the collection forms add.
+        /// The form editors of the chart's properties return what their form holds on OK: the
+        /// label format picked in the list; the label text with its keywords, quotes and
+        /// backslashes as typed; the series, point, annotation, area and title the collection
+        /// forms add.
         /// </summary>
         [Fact]
         public void FormEditorsReturnTheValueTheirFormHolds()
         {
             Series series = NewChart().Series[0];
-            DesignHost grid = new DesignHost { Instance = series, PropertyDescriptor = TypeDescriptor.GetProperties(series)["Label"] };
+            DesignHost grid = new DesignHost { Instance = series };
             grid.Dialog = form => { form.Controls.OfType<ListBox>().Single().SelectedItem = "N2"; return DialogResult.OK; };
-            Assert.Equal("N2", DesignHost.Make<UITypeEditor>("ChartCommands.StringEditor").EditValue(grid, grid, "C"));
+            Assert.Equal("N2", Editor("LabelFormat", grid).EditValue(grid, grid, "C"));
 
             Color keywordColor = Color.Empty, textColor = Color.Empty;
             const string title = "Sales #VALY{N2} of 5\" C:\\temp {x}";
@@ -297,23 +347,26 @@ namespace Dundas.Olap.Tests
                 Descendants(form).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
                 return DialogResult.OK;
             };
-            Assert.Equal(title, DesignHost.Make<UITypeEditor>("ChartCommands.KeywordValueEditor").EditValue(grid, grid, title));
+            Assert.Equal(title, Editor("Label", grid).EditValue(grid, grid, title));
             Assert.NotEqual(textColor, keywordColor);
 
             // the collection forms add an item of the chart: a series under a free name in an
-            // area of the chart, a point of the series, an annotation
+            // area of the chart, a point of the series, an annotation, an area under a free name,
+            // a title
             Chart chart = series.Chart;
             chart.Series.Add(new Series("Series2"));
-            foreach (object[] edit in new[] { new object[] { "ChartCommands.SeriesFactory", chart, "Series", chart.Series },
-                new object[] { "ChartCommands.DataPointCollectionEditor", series, "Points", series.Points },
-                new object[] { "ChartCommands.AnnotationCollectionEditor", chart, "Annotations", chart.Annotations } })
+            foreach (object[] edit in new[] { new object[] { chart, "Series", chart.Series }, new object[] { series, "Points", series.Points },
+                new object[] { chart, "Annotations", chart.Annotations }, new object[] { chart, "ChartAreas", chart.ChartAreas },
+                new object[] { chart, "Titles", chart.Titles } })
             {
-                grid = new DesignHost { Instance = edit[1], PropertyDescriptor = TypeDescriptor.GetProperties(edit[1])[(string)edit[2]], Dialog = Add };
-                DesignHost.Make<UITypeEditor>((string)edit[0]).EditValue(grid, grid, edit[3]);
+                grid = new DesignHost { Instance = edit[0], Dialog = Add };
+                Editor((string)edit[1], grid).EditValue(grid, grid, edit[2]);
             }
             Assert.Equal(new[] { "Sales@Main", "Series2@Default", "Series3@Main" }, chart.Series.Cast<Series>().Select(s => s.Name + "@" + s.ChartArea));
             Assert.Same(series, series.Points[1].Series);
             Assert.Same(chart, chart.Annotations[0].Chart);
+            Assert.Equal(3, chart.ChartAreas.Cast<ChartArea>().Select(a => a.Name).Where(n => n.Length > 0).Distinct().Count());
+            Assert.Equal(1, chart.Titles.Count);
         }
 
         /// <summary>
@@ -366,7 +419,7 @@ namespace Dundas.Olap.Tests
             Assert.Equal(new[] { 0, 1 }, told);
         }
 
-        /// <summary>The axis array form edits the area's axes in a grid that shows its help.</summary>
+        /// <summary>The form the grid opens for an area's axes edits them in a grid that shows its help.</summary>
         [Fact]
         public void AxisArrayEditorEditsTheAxes()
         {
@@ -379,7 +432,7 @@ namespace Dundas.Olap.Tests
                 Descendants(form).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
                 return DialogResult.OK;
             } };
-            Assert.Equal(axes, (Axis[])DesignHost.Make<UITypeEditor>("ChartCommands.AxisArrayEditor").EditValue(grid, grid, axes.Clone()));
+            Assert.Equal(axes, (Axis[])Editor("Axes", grid).EditValue(grid, grid, area.Axes));
             Assert.True(help);
         }
 
@@ -394,14 +447,12 @@ namespace Dundas.Olap.Tests
             Legend legend = chart.Legends["Side"];
             LegendItem item = new LegendItem();
             legend.CustomItems.Add(item);
-            foreach (object[] edit in new[] { new object[] { "ChartCommands.LegendCollectionEditor", chart, chart.Legends },
-                new object[] { "ChartCommands.LegendItemsCollectionEditor", legend, legend.CustomItems },
-                new object[] { "ChartCommands.LegendCellColumnCollectionEditor", legend, legend.CellColumns },
-                new object[] { "ChartCommands.LegendCellColumnCollectionEditor", legend, legend.CellColumns },
-                new object[] { "ChartCommands.LegendCellCollectionEditor", item, item.Cells } })
+            foreach (object[] edit in new[] { new object[] { chart, "Legends", chart.Legends }, new object[] { legend, "CustomItems", legend.CustomItems },
+                new object[] { legend, "CellColumns", legend.CellColumns }, new object[] { legend, "CellColumns", legend.CellColumns },
+                new object[] { item, "Cells", item.Cells } })
             {
-                DesignHost grid = new DesignHost { Instance = edit[1], Dialog = Add };
-                DesignHost.Make<UITypeEditor>((string)edit[0]).EditValue(grid, grid, edit[2]);
+                DesignHost grid = new DesignHost { Instance = edit[0], Dialog = Add };
+                Editor((string)edit[1], grid).EditValue(grid, grid, edit[2]);
             }
             Assert.EndsWith("3", chart.Legends[2].Name);
             Assert.Equal(2, legend.CustomItems.Count);
@@ -466,6 +517,23 @@ namespace Dundas.Olap.Tests
             Assert.True((bool)Run(actions, "ChartDeleteAreaCallBack", chart.ChartAreas["Default"]));
             Assert.Equal(new[] { added }, chart.ChartAreas.Cast<ChartArea>().Select(a => a.Name));
             Assert.Equal(added, chart.Series["Sales"].ChartArea);
+        }
+
+        /// <summary>
+        /// With a series selected, the smart tags hide its value members while the page offers no
+        /// data fields for them (their list holds only the unset entry).
+        /// </summary>
+        [Fact]
+        public void SmartTagsHideValueMembersWithoutDataFields()
+        {
+            Chart chart = NewChart();
+            object actions = ActionList(chart);
+            foreach (string member in new[] { "ValueMemberX", "ValueMembersY" })
+            {
+                PropertyDescriptor smartTag = DesignHost.Make<PropertyDescriptor>("ChartCommands.ChartPropertyDescriptor", chart.Series[0],
+                    TypeDescriptor.GetProperties(chart.Series[0])[member], DesignHost.Make<object>("ChartCommands.PropertyEntry", member), actions);
+                Assert.False(smartTag.IsBrowsable);
+            }
         }
 
         /// <summary>

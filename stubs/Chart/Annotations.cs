@@ -23,6 +23,7 @@ namespace Dundas.Olap.WebUIControls
         public Chart Chart { get { return chart ?? (owner != null ? owner.chart : null); } set { chart = value; } }
         public string Name { get; set; } = "";
         public string ToolTip { get; set; } = "";
+        [TypeConverter(typeof(Dundas.Charting.WebControl.Design.AnchorPointValueConverter))]
         public DataPoint AnchorDataPoint { get; set; }
         public float AnchorOffsetX { get; set; }
         public float AnchorOffsetY { get; set; }

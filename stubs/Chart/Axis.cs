@@ -4,6 +4,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Design;
+using System.ComponentModel;
 using ChartCommands;
 
 namespace Dundas.Olap.WebUIControls
@@ -66,15 +68,19 @@ namespace Dundas.Olap.WebUIControls
         public AxisEnabled Enabled { get; set; } = AxisEnabled.Auto;
         public AxisPosition AxisPosition { get; set; }
         public AxisDataView View { get; set; }
+        [TypeConverter(typeof(NaNValueConverter))]
         public double Minimum { get { return double.IsNaN(userMin) ? min : userMin; } set { userMin = value; } }
+        [TypeConverter(typeof(NaNValueConverter))]
         public double Maximum { get { return double.IsNaN(userMax) ? max : userMax; } set { userMax = value; } }
         private double crossing = double.NaN;
         /// <summary>Where the other axis crosses: the set value, or zero kept inside the visible range.</summary>
+        [TypeConverter(typeof(DoubleSpecialValueConverter))]
         public double Crossing
         {
             get { return double.IsNaN(crossing) ? Math.Max(ViewMin, Math.Min(0, ViewMax)) : crossing; }
             set { crossing = value; }
         }
+        [TypeConverter(typeof(Dundas.Charting.WebControl.Design.AxisIntervalValueConverter))]
         public double Interval { get; set; } = double.NaN;
         public double interval { get { return Interval; } set { Interval = value; } }
         public DateTimeIntervalType IntervalType { get; set; } = DateTimeIntervalType.Auto;
@@ -259,6 +265,7 @@ namespace Dundas.Olap.WebUIControls
         public Color LineColor { get; set; } = Color.Black;
         public int LineWidth { get; set; } = 1;
         public ChartDashStyle LineStyle { get; set; } = ChartDashStyle.Solid;
+        [TypeConverter(typeof(Dundas.Charting.WebControl.Design.AxisElementIntervalValueConverter))]
         public double Interval { get; set; } = double.NaN;
         public double IntervalOffset { get; set; }
         public DateTimeIntervalType IntervalType { get; set; }
@@ -349,7 +356,9 @@ namespace Dundas.Charting.WebControl
         public int FontAngle { get; set; }
         public bool OffsetLabels { get; set; }
         public bool Enabled { get; set; } = true;
+        [Editor(typeof(StringEditor), typeof(UITypeEditor))]
         public string Format { get; set; } = "";
+        [TypeConverter(typeof(Dundas.Charting.WebControl.Design.AxisElementIntervalValueConverter))]
         public double Interval { get; set; } = double.NaN;
         public double IntervalOffset { get; set; }
         public DateTimeIntervalType IntervalType { get; set; }

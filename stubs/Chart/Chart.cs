@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
+using System.Drawing.Design;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
@@ -20,6 +21,8 @@ using Dundas.Charting.WebControl.Utilities;
 namespace Dundas.Olap.WebUIControls
 {
     [Designer(typeof(Dundas.Charting.WebControl.Design.DundasChartDesigner))]
+    [ControlBuilder(typeof(ChartControlBuilder))]
+    [PropertyTab(typeof(ChartPropertyTab), PropertyTabScope.Component)]
     public class Chart : DataBoundControl
     {
         private readonly ServiceContainer container = new ServiceContainer();
@@ -61,11 +64,16 @@ namespace Dundas.Olap.WebUIControls
         public CommonElements ChartPicture { get { return common; } set { } }
         public IServiceContainer Service { get { return container; } set { } }
         public IServiceContainer serviceContainer { get { return container; } set { } }
+        [Editor(typeof(CollectionEditorBase), typeof(UITypeEditor))]
         public ChartAreaCollection ChartAreas { get; set; }
+        [Editor(typeof(SeriesFactory), typeof(UITypeEditor))]
         public SeriesCollection Series { get; set; }
+        [Editor(typeof(CollectionEditorBase), typeof(UITypeEditor))]
         public TitleCollection Titles { get; set; }
+        [Editor(typeof(LegendCollectionEditor), typeof(UITypeEditor))]
         public LegendCollection Legends { get; set; }
         public Legend Legend { get { return Legends.Count > 0 ? Legends[0] : null; } set { if (Legends.Count > 0) Legends.RemoveAt(0); Legends.Insert(0, value); } }
+        [Editor(typeof(AnnotationCollectionEditor), typeof(UITypeEditor))]
         public AnnotationCollection Annotations { get; set; }
         public NamedImagesCollection Images { get; set; }
         public MapAreasCollection MapAreas { get; set; }
@@ -80,14 +88,20 @@ namespace Dundas.Olap.WebUIControls
         internal bool progressNotificationEnabled = true;
         internal bool clientFilteringDisabled;
         public BorderSkinAttributes BorderSkinAttributes { get { return BorderSkin; } set { BorderSkin = value; } }
+        [TypeConverter(typeof(ComponentNameConverter))]
+        public override object DataSource { get { return base.DataSource; } set { base.DataSource = value; } }
 
         // appearance
+        [Editor(typeof(ChartPaletteEditor), typeof(UITypeEditor))]
         public ChartColorPalette Palette { get; set; } = ChartColorPalette.Default;
+        [TypeConverter(typeof(ColorArrayConverter))]
         public Color[] PaletteCustomColors { get; set; } = new Color[0];
         public override Color BackColor { get { return base.BackColor; } set { base.BackColor = value; } }
         public Color BackGradientEndColor { get; set; }
         public GradientType BackGradientType { get; set; }
+        [Editor(typeof(HatchStyleEditor), typeof(UITypeEditor))]
         public ChartHatchStyle BackHatchStyle { get; set; }
+        [Editor(typeof(ChartImageEditor), typeof(UITypeEditor))]
         public string BackImage { get; set; } = "";
         public Color BorderLineColor { get; set; }
         public int BorderLineWidth { get; set; } = 1;

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using ChartCommands;
 using Dundas.Charting.WebControl.ChartTypes;
@@ -89,7 +90,7 @@ namespace Dundas.Olap.WebUIControls
             AxisY2 = new Axis(this, AxisName.Y2);
             AxisX2.Enabled = AxisEnabled.False;
             AxisY2.Enabled = AxisEnabled.False;
-            Axes.Add(AxisX); Axes.Add(AxisY); Axes.Add(AxisX2); Axes.Add(AxisY2);
+            base.Axes.Add(AxisX); base.Axes.Add(AxisY); base.Axes.Add(AxisX2); base.Axes.Add(AxisY2);
             CursorX = new Cursor { axis = AxisX };
             CursorY = new Cursor { axis = AxisY };
         }
@@ -101,18 +102,25 @@ namespace Dundas.Olap.WebUIControls
         public Axis AxisY { get; set; }
         public Axis AxisX2 { get; set; }
         public Axis AxisY2 { get; set; }
+        [TypeConverter(typeof(AxisTypeConverter))]
+        [Editor(typeof(AxisArrayEditor), typeof(UITypeEditor))]
+        public new Axis[] Axes { get { return (Axis[])base.Axes.ToArray(typeof(Axis)); } set { } }
         public ChartArea3DStyle Area3DStyle { get; set; } = new ChartArea3DStyle();
         public Color BackColor { get; set; } = Color.White;
         public GradientType BackGradientType { get; set; }
         public Color BackGradientEndColor { get; set; }
+        [Editor(typeof(HatchStyleEditor), typeof(UITypeEditor))]
         public ChartHatchStyle BackHatchStyle { get; set; }
         public Color BorderColor { get; set; } = Color.Black;
         public ChartDashStyle BorderStyle { get; set; } = ChartDashStyle.NotSet;
         public int BorderWidth { get; set; } = 1;
         public int ShadowOffset { get; set; }
         public int ShadowIntensity { get; set; } = 50;
+        [TypeConverter(typeof(ElementPositionConverter))]
         public ElementPosition Position { get; set; } = new ElementPosition();
+        [TypeConverter(typeof(ElementPositionConverter))]
         public ElementPosition InnerPlotPosition { get; set; } = new ElementPosition();
+        [TypeConverter(typeof(ChartAreaNameConverter))]
         public string AlignWithChartArea { get; set; } = "NotSet";
         public List<string> AttachedSeriesNames { get; set; } = new List<string>();
         public Cursor CursorX { get; set; }

@@ -127,7 +127,7 @@ namespace Dundas.Olap.WebUIControls
             return defaultFamily;
         }
         public static string cwp() { return GetDefaultFontFamily().Name; }
-        public static bool IsDataSourceCompatible(IComponent component) { return component is IEnumerable || component is System.Data.IDataReader; }
+        public static bool IsDataSourceCompatible(IComponent component) { return ChartImage.IsDataSource(component) || component is System.Data.IDataReader; }
 
         public CommonElements op { get { return commonElements; } set { commonElements = value; } }
         public CommonElements Common { get { return commonElements; } set { commonElements = value; } }

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -62,12 +63,16 @@ namespace Dundas.Olap.WebUIControls
         public Font Font { get; set; } = new Font(ChartPicture.GetDefaultFontFamily(), 8f);
         public Color FontColor { get; set; } = Color.Black;
         public bool DockInsideChartArea { get; set; }
+        [TypeConverter(typeof(ChartAreaNameConverter))]
         public string DockToChartArea { get; set; } = "NotSet";
+        [TypeConverter(typeof(ElementPositionConverter))]
         public ElementPosition Position { get; set; } = new ElementPosition();
         public LegendDocking Docking { get; set; } = LegendDocking.Right;
         public StringAlignment Alignment { get; set; }
         public LegendStyle LegendStyle { get; set; }
+        [Editor(typeof(LegendCellColumnCollectionEditor), typeof(UITypeEditor))]
         public LegendCellColumnCollection CellColumns { get; set; } = new LegendCellColumnCollection();
+        [Editor(typeof(LegendItemsCollectionEditor), typeof(UITypeEditor))]
         public LegendItemsCollection CustomItems { get; set; } = new LegendItemsCollection();
         public Chart Chart { get; set; }
         /// <summary>The series shown in this legend, by name.</summary>
@@ -98,6 +103,7 @@ namespace Dundas.Olap.WebUIControls
         public MarkerStyle MarkerStyle { get; set; }
         public Legend Legend { get; set; }
         public string SeriesName { get; set; } = "";
+        [Editor(typeof(LegendCellCollectionEditor), typeof(UITypeEditor))]
         public LegendCellCollection Cells { get; set; } = new LegendCellCollection();
     }
 
@@ -140,7 +146,9 @@ namespace Dundas.Olap.WebUIControls
         public Color Color { get; set; } = Color.Black;
         public Docking Docking { get; set; }
         public ContentAlignment Alignment { get; set; } = ContentAlignment.MiddleCenter;
+        [TypeConverter(typeof(ElementPositionConverter))]
         public ElementPosition Position { get; set; } = new ElementPosition();
+        [TypeConverter(typeof(ChartAreaNameConverter))]
         public string DockToChartArea { get; set; } = "";
         public bool DockInsideChartArea { get; set; } = true;
     }

@@ -205,7 +205,7 @@ namespace Dundas.Olap.WebUIControls
             {
                 ChartArea fresh = new ChartArea(a.Name);
                 filter.Reset(a, fresh, "ChartArea");
-                for (int i = 0; i < a.Axes.Count; i++)
+                for (int i = 0; i < a.Axes.Length; i++)
                 {
                     Axis axis = (Axis)a.Axes[i], freshAxis = (Axis)fresh.Axes[i];
                     filter.Reset(axis, freshAxis, "Axis");

@@ -7,6 +7,7 @@ using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Data;
 using System.Drawing;
+using System.Drawing.Design;
 using System.Globalization;
 using System.Reflection;
 using System.Text;
@@ -55,7 +56,9 @@ namespace Dundas.Olap.WebUIControls
         /// <summary>Attributes used for the marker: the series' empty point style for an empty point, else none.</summary>
         public DataPointAttributes markerAttributes { get { return c && wm != null ? wm.EmptyPointStyle : null; } }
         public Color Color { get { return Get("Color", default(Color)); } set { Set("Color", value); } }
+        [Editor(typeof(HatchStyleEditor), typeof(UITypeEditor))]
         public ChartHatchStyle BackHatchStyle { get { return Get("BackHatchStyle", default(ChartHatchStyle)); } set { Set("BackHatchStyle", value); } }
+        [Editor(typeof(ChartImageEditor), typeof(UITypeEditor))]
         public string BackImage { get { return Get("BackImage", ""); } set { Set("BackImage", value); } }
         public ChartImageWrapMode BackImageMode { get { return Get("BackImageMode", default(ChartImageWrapMode)); } set { Set("BackImageMode", value); } }
         public Color BackImageTranspColor { get { return Get("BackImageTranspColor", default(Color)); } set { Set("BackImageTranspColor", value); } }
@@ -66,7 +69,9 @@ namespace Dundas.Olap.WebUIControls
         public int BorderWidth { get { return Get("BorderWidth", 1); } set { Set("BorderWidth", value); } }
         public ChartDashStyle BorderStyle { get { return Get("BorderStyle", ChartDashStyle.Solid); } set { Set("BorderStyle", value); } }
         public bool ShowLabelAsValue { get { return Get("ShowLabelAsValue", default(bool)); } set { Set("ShowLabelAsValue", value); } }
+        [Editor(typeof(KeywordValueEditor), typeof(UITypeEditor))]
         public string Label { get { return Get("Label", ""); } set { Set("Label", value); } }
+        [Editor(typeof(StringEditor), typeof(UITypeEditor))]
         public string LabelFormat { get { return Get("LabelFormat", ""); } set { Set("LabelFormat", value); } }
         public int FontAngle { get { return Get("FontAngle", default(int)); } set { Set("FontAngle", value); } }
         public Font Font { get { return Get("Font", ChartPicture.DefaultFont); } set { Set("Font", value); } }
@@ -76,6 +81,7 @@ namespace Dundas.Olap.WebUIControls
         public int LabelBorderWidth { get { return Get("LabelBorderWidth", 1); } set { Set("LabelBorderWidth", value); } }
         public ChartDashStyle LabelBorderStyle { get { return Get("LabelBorderStyle", ChartDashStyle.Solid); } set { Set("LabelBorderStyle", value); } }
         public MarkerStyle MarkerStyle { get { return Get("MarkerStyle", default(MarkerStyle)); } set { Set("MarkerStyle", value); } }
+        [Editor(typeof(ChartImageEditor), typeof(UITypeEditor))]
         public string MarkerImage { get { return Get("MarkerImage", ""); } set { Set("MarkerImage", value); } }
         public int MarkerSize { get { return Get("MarkerSize", 5); } set { Set("MarkerSize", value); } }
         public Color MarkerColor { get { return Get("MarkerColor", default(Color)); } set { Set("MarkerColor", value); } }
@@ -85,10 +91,15 @@ namespace Dundas.Olap.WebUIControls
         public int ShadowOffset { get { return Get("ShadowOffset", default(int)); } set { Set("ShadowOffset", value); } }
         public Color ShadowColor { get { return Get("ShadowColor", Color.FromArgb(128, 0, 0, 0)); } set { Set("ShadowColor", value); } }
         public string AxisLabel { get; set; } = "";
+        [Editor(typeof(KeywordValueEditor), typeof(UITypeEditor))]
         public string ToolTip { get { return Get("ToolTip", ""); } set { Set("ToolTip", value); } }
+        [Editor(typeof(KeywordValueEditor), typeof(UITypeEditor))]
         public string Href { get { return Get("Href", ""); } set { Set("Href", value); } }
+        [Editor(typeof(KeywordValueEditor), typeof(UITypeEditor))]
         public string LegendToolTip { get; set; } = "";
+        [Editor(typeof(KeywordValueEditor), typeof(UITypeEditor))]
         public string LegendText { get; set; } = "";
+        [Editor(typeof(KeywordValueEditor), typeof(UITypeEditor))]
         public string LabelToolTip { get; set; } = "";
 
         public string this[string name]
@@ -155,8 +166,12 @@ namespace Dundas.Olap.WebUIControls
         }
 
         public string Name { get; set; }
+        [TypeConverter(typeof(ChartTypeConverter))]
+        [Editor(typeof(ChartTypeImageEditor), typeof(UITypeEditor))]
         public string ChartType { get; set; } = "Column";
+        [TypeConverter(typeof(ChartAreaNameConverter))]
         public string ChartArea { get; set; } = "Default";
+        [TypeConverter(typeof(LegendNameConverter))]
         public string Legend { get; set; } = "Default";
         public bool Enabled { get; set; } = true;
         public bool ShowInLegend { get; set; } = true;
@@ -178,13 +193,19 @@ namespace Dundas.Olap.WebUIControls
         public bool autoXValueType { get; set; }
         public bool autoYValueType { get; set; }
         public int YValuesPerPoint { get; set; }
+        [Editor(typeof(DataPointCollectionEditor), typeof(UITypeEditor))]
         public DataPointCollection Points { get { return points; } set { points = value; } }
         public SmartLabelsStyle SmartLabels { get; set; } = new SmartLabelsStyle();
         public DataPointAttributes EmptyPointStyle { get; set; } = new DataPointAttributes(null, true);
         public int MarkerStep { get; set; } = 1;
+        [Editor(typeof(ChartPaletteEditor), typeof(UITypeEditor))]
         public ChartColorPalette Palette { get; set; } = ChartColorPalette.None;
+        [TypeConverter(typeof(ColorArrayConverter))]
         public Color[] PaletteCustomColors { get; set; } = new Color[0];
+        [TypeConverter(typeof(DataSourceFieldConverter))]
         public string ValueMemberX { get; set; } = "";
+        [TypeConverter(typeof(DataSourceFieldConverter))]
+        [Editor(typeof(YValuesEditor), typeof(UITypeEditor))]
         public string ValueMembersY { get; set; } = "";
         public CustomAttributes CustomAttributesEx { get; set; }
         // set while the palette gives the colour / the marker style was assigned automatically

@@ -904,7 +904,7 @@ namespace Dundas.Charting.WebControl.Design
                             info.editableObject = selectedChartArea;
 
                             // Find index of selected axis
-                            for (int idx = 0; idx < selectedChartArea.Axes.Count; idx++)
+                            for (int idx = 0; idx < selectedChartArea.Axes.Length; idx++)
                             {
                                 if (selectedChartArea.Axes[idx] == selectedAxis)
                                 {
