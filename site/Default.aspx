@@ -1,11 +1,9 @@
 <%@ Page Language="C#" %>
 <%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.Data.AdomdNet" TagPrefix="dos" %>
 <%@ Register Assembly="Dundas.Olap.WebUIControls" Namespace="Dundas.Olap.WebUIControls" TagPrefix="dos" %>
-<%@ Import Namespace="System.Collections.Generic" %>
-<%@ Import Namespace="Dundas.Olap.Manager" %>
 <script runat="server">
     // Small page sizes, so that the pagers of the axes and the dimension browser's member lists page through the sample cube's members.
-    protected void Page_Init(object sender, EventArgs e) { OlapClient1.OlapManager.CellSetPaging.PageSize = 4; OlapClient1.OlapManager.DimensionTreePageSize = 4; ShowChart3DPage(); AddChartMenuItems(); AddChartTools(); }
+    protected void Page_Init(object sender, EventArgs e) { OlapClient1.OlapManager.CellSetPaging.PageSize = 4; OlapClient1.OlapManager.DimensionTreePageSize = 4; ShowChart3DPage(); AddChartMenuItems(); }
     // The chart's properties dialog, from the toolbar or the context menu, shows its 3D page too (only the error bar and formula pages are left out).
     void ShowChart3DPage()
     {
@@ -19,41 +17,6 @@
     {
         foreach (string command in new[] { "Separator", "ToggleDataLabels", "Toggle3D", "RotateLeft", "RotateRight", "Separator", "MovingAverage", "Forecasting", "ErrorBar", "Separator", "SaveGroup" })
             OlapClient1.OlapChart.UI.ContextMenu.Items.Add(new CommandUIItem(command, ""));
-    }
-    // Data Labels and Save Appearance on the OLAP toolbar too, beside the chart's own commands: a toolbar client of the page
-    // (IToolbarClient, registered with the manager as the controls' clients are) whose tools run the chart's commands as the
-    // chart's postback runs them; saving posts the page back, for the file it answers with.
-    class ChartTools : WebControl, IToolbarClient, IOlapCallbackHandler
-    {
-        readonly OlapChart chart;
-        readonly List<ICommand> tools = new List<ICommand>();
-        public ChartTools(OlapChart chart)
-        {
-            this.chart = chart;
-            ID = chart.ID + "Tools";
-            foreach (string command in new[] { "ToggleDataLabels", "SaveAppearance" })
-            {
-                Command chartCommand = chart.UI.Commands.FindCommand(command);
-                OlapToolbarCommand tool = new OlapToolbarCommand(command, "", chartCommand.Text, chartCommand.Description);
-                tool.RequiresPostback = command == "SaveAppearance";
-                tool.Execute += delegate { ((IPostBackEventHandler)chart).RaisePostBackEvent(command); };
-                tools.Add(tool);
-            }
-        }
-        public string ToolbarClientID { get { return ClientID; } }
-        public IEnumerable<ICommand> Commands
-        {
-            get { ((OlapToolbarCommand)tools[0]).Toggled = chart.UI.Commands.FindCommand("ToggleDataLabels").IsToggled(); return tools; }
-        }
-        public int GroupOrderBase { get { return chart.ToolbarSettings.GroupPriority + 1; } }
-        public bool IsChanged { get; set; }
-        public void PopulateCallbackContent(HtmlTextWriter output, string contentType) { }
-    }
-    void AddChartTools()
-    {
-        ChartTools tools = new ChartTools(OlapClient1.OlapChart);
-        form1.Controls.Add(tools);
-        OlapClient1.OlapManager.RegisterCallBackControl(tools);
     }
 </script>
 <!DOCTYPE html>

@@ -323,16 +323,6 @@ namespace Dundas.Olap.Tests
             AssertAppearanceFile(PostBack(save.Groups[1].Value, "SaveAppearance"));
         }
 
-        [Fact]
-        public void ThePageToolsOnTheToolbarToggleDataLabelsAndSaveTheAppearance()
-        {
-            byte[] plain = Image(Open());
-            string reply = Callback("OlapClient1ChartToolbar", "OlapToolbar", "OlapClient1ChartTools/ToggleDataLabels");
-            Assert.NotEqual(plain, Image(reply));
-            Assert.Contains("OlapToolbarCommandToggled\">Data Labels<", reply);
-            AssertAppearanceFile(PostBack("OlapClient1ChartToolbar", "OlapClient1ChartTools/SaveAppearance"));
-        }
-
         HttpWebResponse PostBack(string target, string argument)
         {
             var request = (HttpWebRequest)WebRequest.Create(site.BaseUrl + "Default.aspx");
