@@ -423,5 +423,13 @@ namespace Dundas.Olap.Tests
             int next = int.Parse(bar.Groups[1].Value) + int.Parse(bar.Groups[2].Value);
             Assert.NotEqual(Categories(zoomed), Categories(Zoom(zoomed, "position-px-h=" + next + "&")));
         }
+
+        [Fact]
+        public void ContextMenuDefaultItemsShowTheirTexts()
+        {
+            string reply = HttpUtility.HtmlDecode(Open());
+            foreach (string item in new[] { "ToggleMajorGridLines", "ToggleMinorGridLines", "ToggleInterlacedAxes", "ToggleReverseAxes", "BringToFront", "SendToBack", "Delete" })
+                Assert.Matches("'" + item + "', '[^']*'\\);\">\\w", reply);
+        }
     }
 }
