@@ -425,6 +425,20 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void EveryChartTypeTheToolbarOffersIsDrawn()
+        {
+            Open();
+            var types = Regex.Matches(HttpUtility.HtmlDecode(page), "OlapClient1Chart/SelectChartGroup/(SelectChart\\w+)->").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            Assert.Equal(22, types.Count);
+            foreach (string type in types)
+            {
+                string reply = Toolbar("SelectChartGroup/" + type);
+                Assert.DoesNotContain("Exception", reply);
+                Assert.NotEmpty(Image(reply));
+            }
+        }
+
+        [Fact]
         public void ContextMenuDefaultItemsShowTheirTexts()
         {
             string reply = HttpUtility.HtmlDecode(Open());

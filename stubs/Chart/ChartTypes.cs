@@ -1,6 +1,6 @@
 // Stand-in for the chart engine the OLAP chart derives from and calls (not in this repo):
 // the chart type interface and registry, the base classes the repo's chart types derive from,
-// and plain column, bar, line, area, stock and pie types, all drawing through ChartGraphics.
+// and plain column, bar, line, point, area, stock, pie, funnel and pyramid types, all drawing through ChartGraphics.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -52,7 +52,9 @@ namespace Dundas.Charting.WebControl.ChartTypes
         public ChartTypeRegistry()
         {
             foreach (IChartType t in new IChartType[] {
-                new PlainColumnChartType(), new PlainBarChartType(), new SeriesRendererBase(), new PlainAreaChartType(), new ChartTypeBase2(),
+                new PlainColumnChartType(), new PlainBarChartType(), new SeriesRendererBase(), new PlainAreaChartType("Area"), new ChartTypeBase2(),
+                new SeriesRendererBase("Spline", true), new SeriesRendererBase("FastLine", true), new SeriesRendererBase("Point", false), new SeriesRendererBase("FastPoint", false),
+                new PlainAreaChartType("SplineArea"), new PercentStackedColumnChartType(), new PercentStackedBarChartType(), new FunnelChartType("Funnel"), new FunnelChartType("Pyramid"),
                 new StockChartType(), new PieChartType(), new PieChartType("Doughnut"), new ChartTypeBase(),
                 new BarChartType(), new ColumnChartType(), new RadarChartType(), new StackedRadarChartType(),
                 new RenkoChartType(), new CandleStickChartType(), new PercentStackedSeries(), new LineSeriesRenderer(), new ErrorBarChartType() })
@@ -166,6 +168,14 @@ namespace Dundas.Charting.WebControl.ChartTypes
             return list;
         }
         internal static double XOf(Series s, int i) { return ChartElementExtensions.IsIndexed(s) ? i + 1 : s.Points[i].XValue; }
+        /// <summary>A value as the percentage of the point's total over the series of its chart type in the area (the 100% stacked types).</summary>
+        internal static double Percent(ChartArea area, Series series, int pointIndex, double value)
+        {
+            double total = 0;
+            foreach (Series s in area.AreaSeries())
+                if (string.Compare(s.ChartType, series.ChartType, true) == 0 && pointIndex < s.Points.Count) total += Math.Abs(s.Points[pointIndex].YValues[0]);
+            return total == 0 ? 0 : value / total * 100;
+        }
 
         public virtual void Paint(ChartGraphics graph, CommonElements common, ChartArea area, Series seriesToDraw)
         {
@@ -190,7 +200,7 @@ namespace Dundas.Charting.WebControl.ChartTypes
         }
     }
 
-    /// <summary>Pie (and doughnut): one slice per point, in the area's square.</summary>
+    /// <summary>Pie (and doughnut): one slice per point, in the area's square; the funnel and pyramid draw their bands through PaintPoints.</summary>
     public class PieChartType : PlainChartType
     {
         private readonly string name;
@@ -207,8 +217,11 @@ namespace Dundas.Charting.WebControl.ChartTypes
             if (s == null) return;
             double total = 0;
             foreach (DataPoint p in s.Points) if (!p.Empty) total += Math.Abs(p.YValues[0]);
-            if (total <= 0) return;
-            RectangleF r = graph.GetAbsoluteRectangle(area.PlotArea);
+            if (total > 0) PaintPoints(graph, common, area, s, total, graph.GetAbsoluteRectangle(area.PlotArea));
+        }
+        // the slices, in the plot's pixels
+        internal virtual void PaintPoints(ChartGraphics graph, CommonElements common, ChartArea area, Series s, double total, RectangleF r)
+        {
             float start = -90;
             for (int i = 0; i < s.Points.Count; i++)
             {
@@ -299,10 +312,69 @@ namespace Dundas.Charting.WebControl.ChartTypes
         }
     }
 
+    /// <summary>Areas from the crossing (the plain "Area" type, and "SplineArea" drawn the same way).</summary>
     internal class PlainAreaChartType : ChartTypeBase2
     {
-        public override string Name { get { return "Area"; } }
+        private readonly string name;
+        public PlainAreaChartType(string name) { this.name = name; }
+        public override string Name { get { return name; } }
         public override bool Stacked { get { return false; } }
+    }
+
+    /// <summary>100% stacked columns: the stacked columns of the percentages of each point's total.</summary>
+    internal class PercentStackedColumnChartType : ColumnChartType
+    {
+        public override string Name { get { return "100%StackedColumn"; } }
+        public override bool HundredPercent { get { return true; } }
+        // the segment height (-1) is the point's own share
+        public override double GetYValue(CommonElements common, ChartArea area, Series series, DataPoint point, int pointIndex, int yValueIndex)
+        {
+            return PlainChartType.Percent(area, series, pointIndex, base.GetYValue(common, area, series, point, pointIndex, yValueIndex == -1 ? -2 : yValueIndex));
+        }
+    }
+
+    /// <summary>100% stacked bars: the stacked bars of the percentages of each point's total.</summary>
+    internal class PercentStackedBarChartType : BarChartType
+    {
+        public override string Name { get { return "100%StackedBar"; } }
+        public override bool HundredPercent { get { return true; } }
+        public override double GetYValue(CommonElements common, ChartArea area, Series series, DataPoint point, int pointIndex, int yValueIndex)
+        {
+            return PlainChartType.Percent(area, series, pointIndex, base.GetYValue(common, area, series, point, pointIndex, yValueIndex == -1 ? -2 : yValueIndex));
+        }
+    }
+
+    /// <summary>
+    /// Funnel (wide at the top, narrowing to a neck) and pyramid (from its apex at the top): one band per point, top down,
+    /// each as high as its share of the series' total, in the area's plot.
+    /// </summary>
+    internal class FunnelChartType : PieChartType
+    {
+        public FunnelChartType(string name) : base(name) { }
+        internal override void PaintPoints(ChartGraphics graph, CommonElements common, ChartArea area, Series s, double total, RectangleF r)
+        {
+            float top = r.Top;
+            for (int i = 0; i < s.Points.Count; i++)
+            {
+                DataPoint p = s.Points[i];
+                if (p.Empty) continue;
+                float bottom = top + (float)(r.Height * Math.Abs(p.YValues[0]) / total);
+                float w1 = Width(r, top), w2 = Width(r, bottom), mid = r.X + r.Width / 2;
+                PointF[] band = { new PointF(mid - w1 / 2, top), new PointF(mid + w1 / 2, top), new PointF(mid + w2 / 2, bottom), new PointF(mid - w2 / 2, bottom) };
+                using (Brush b = new SolidBrush(p.Color)) graph.Graphics.FillPolygon(b, band);
+                using (Pen pen = new Pen(p.BorderColor.IsEmpty ? Color.White : p.BorderColor, Math.Max(1, p.BorderWidth))) graph.Graphics.DrawPolygon(pen, band);
+                RectangleF rel = graph.GetRelativeRectangle(RectangleF.FromLTRB(mid - Math.Max(w1, w2) / 2, top, mid + Math.Max(w1, w2) / 2, bottom));
+                Label(graph, common, s, p, i, new PointF(rel.X + rel.Width / 2, rel.Y + rel.Height / 2));
+                HotRegion(graph, common, s, p, i, rel);
+                top = bottom;
+            }
+        }
+        // the width at a height: the pyramid widens from its apex, the funnel narrows to a fifth of the plot's width
+        private float Width(RectangleF r, float y)
+        {
+            float down = (y - r.Top) / r.Height;
+            return r.Width * (Name == "Pyramid" ? down : 1 - 0.8f * down);
+        }
     }
 }
 
@@ -370,12 +442,17 @@ namespace ChartCommands
         }
     }
 
-    /// <summary>Lines through the points (the plain "Line" type); the step line draws its segments through DrawLine.</summary>
+    /// <summary>Lines through the points (the plain "Line", "Spline" and "FastLine" types), or without lines each point's marker, a circle
+    /// when it has none ("Point", "FastPoint"); the step line draws its segments through DrawLine.</summary>
     public class SeriesRendererBase : PlainChartType
     {
-        public override string Name { get { return "Line"; } }
+        private readonly string name;
+        private readonly bool lines;
+        public SeriesRendererBase() : this("Line", true) { }
+        internal SeriesRendererBase(string name, bool lines) { this.name = name; this.lines = lines; }
+        public override string Name { get { return name; } }
         public override bool ZeroCrossing { get { return false; } }
-        public override LegendImageStyle GetLegendImageStyle(Series series) { return LegendImageStyle.Line; }
+        public override LegendImageStyle GetLegendImageStyle(Series series) { return lines ? LegendImageStyle.Line : LegendImageStyle.Marker; }
         public int LastPointIndex3D { get; set; }
         // 3D surfaces: whether the base points are loaded and which back surfaces are drawn
         public bool base3DLoaded { get; set; }
@@ -395,8 +472,9 @@ namespace ChartCommands
                 for (int i = 0; i < pts.Length; i++)
                 {
                     DataPoint p = s.Points[i];
-                    if (i > 0 && !p.Empty && !s.Points[i - 1].Empty) DrawLine(graph, common, p, s, pts, i, 0f);
-                    if (p.MarkerStyle != MarkerStyle.None) graph.DrawMarkerAbs(pts[i], p.MarkerStyle, p.MarkerSize, p.MarkerColor.IsEmpty ? p.Color : p.MarkerColor, p.MarkerBorderColor, p.MarkerBorderWidth, p.MarkerImage, p.MarkerImageTranspColor, 0, Color.Empty, RectangleF.Empty, false);
+                    if (lines && i > 0 && !p.Empty && !s.Points[i - 1].Empty) DrawLine(graph, common, p, s, pts, i, 0f);
+                    MarkerStyle marker = lines || p.MarkerStyle != MarkerStyle.None || p.Empty ? p.MarkerStyle : MarkerStyle.Circle;
+                    if (marker != MarkerStyle.None) graph.DrawMarkerAbs(pts[i], marker, p.MarkerSize, p.MarkerColor.IsEmpty ? p.Color : p.MarkerColor, p.MarkerBorderColor, p.MarkerBorderWidth, p.MarkerImage, p.MarkerImageTranspColor, 0, Color.Empty, RectangleF.Empty, false);
                     RectangleF hot = graph.GetRelativeRectangle(new RectangleF(pts[i].X - 4, pts[i].Y - 4, 8, 8));
                     HotRegion(graph, common, s, p, i, hot);
                     if (!p.Empty) Label(graph, common, s, p, i, graph.GetRelativePoint(pts[i]));
