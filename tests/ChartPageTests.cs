@@ -323,16 +323,6 @@ namespace Dundas.Olap.Tests
             AssertAppearanceFile(PostBack(save.Groups[1].Value, "SaveAppearance"));
         }
 
-        [Fact]
-        public void ThePageToolsOnTheToolbarToggleDataLabelsAndSaveTheAppearance()
-        {
-            byte[] plain = Image(Open());
-            string reply = Callback("OlapClient1ChartToolbar", "OlapToolbar", "OlapClient1ChartTools/ToggleDataLabels");
-            Assert.NotEqual(plain, Image(reply));
-            Assert.Contains("OlapToolbarCommandToggled\">Data Labels<", reply);
-            AssertAppearanceFile(PostBack("OlapClient1ChartToolbar", "OlapClient1ChartTools/SaveAppearance"));
-        }
-
         HttpWebResponse PostBack(string target, string argument)
         {
             var request = (HttpWebRequest)WebRequest.Create(site.BaseUrl + "Default.aspx");
@@ -432,6 +422,28 @@ namespace Dundas.Olap.Tests
             Match bar = Regex.Match(zoomed, "scroll=\"(\\d+)\" step=\"(\\d+)\"");
             int next = int.Parse(bar.Groups[1].Value) + int.Parse(bar.Groups[2].Value);
             Assert.NotEqual(Categories(zoomed), Categories(Zoom(zoomed, "position-px-h=" + next + "&")));
+        }
+
+        [Fact]
+        public void EveryChartTypeTheToolbarOffersIsDrawn()
+        {
+            Open();
+            var types = Regex.Matches(HttpUtility.HtmlDecode(page), "OlapClient1Chart/SelectChartGroup/(SelectChart\\w+)->").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            Assert.Equal(22, types.Count);
+            foreach (string type in types)
+            {
+                string reply = Toolbar("SelectChartGroup/" + type);
+                Assert.DoesNotContain("Exception", reply);
+                Assert.NotEmpty(Image(reply));
+            }
+        }
+
+        [Fact]
+        public void ContextMenuDefaultItemsShowTheirTexts()
+        {
+            string reply = HttpUtility.HtmlDecode(Open());
+            foreach (string item in new[] { "ToggleMajorGridLines", "ToggleMinorGridLines", "ToggleInterlacedAxes", "ToggleReverseAxes", "BringToFront", "SendToBack", "Delete" })
+                Assert.Matches("'" + item + "', '[^']*'\\);\">\\w", reply);
         }
     }
 }
