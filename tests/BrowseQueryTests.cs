@@ -87,6 +87,12 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void KpiNodeHoldsItsValueGoalStatusAndTrend()
+        {
+            Assert.Equal(new[] { "Margin", "Value", "Goal", "Status", "Trend" }, Nodes(page).SkipWhile(n => n != "Margin").Take(5));
+        }
+
+        [Fact]
         public void LevelExpandsToItsMembers()
         {
             Assert.Contains("_HandleClick(&#39;e[Product]/[Product].[Category]$Category$", Post("OlapClient1CubeBrowser_Tree", "p;[Product];[Product]$"));

@@ -421,7 +421,7 @@ namespace Dundas.Olap.WebUIControls
         /// <param name="node">The node to process.</param>
         private void FillKPIs(OlapTreeNode node)
         {
-            Kpi measure = OlapManager.GetDataSchema().KPIs.FindByUniqueName(node.Value);
+            Kpi measure = OlapManager.GetDataSchema().KPIs.FindByUniqueName(HttpUtility.UrlDecode(node.Value));
 
             foreach (OlapTreeNode child in node.Nodes)
             {
