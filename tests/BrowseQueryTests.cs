@@ -168,6 +168,14 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void KpiDropsOntoRows()
+        {
+            string reply = Act("OlapClient1Series", "drop@B:%5bKPIs%5d.%5bMargin%5d!>>1");
+            Assert.Equal("KPIs", Axis(reply, "Series"));
+            Assert.Contains("Value: 1|Time: 2023|Measures: Margin Status", Chart(reply));
+        }
+
+        [Fact]
         public void PagerGoesToTheNextAndPreviousPage()
         {
             string reply = Act("OlapClient1Categorical", "ax/dd;0");

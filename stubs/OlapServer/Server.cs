@@ -154,7 +154,8 @@ namespace OlapServer
                 {
                     Name = Attr(k, "Name"), Caption = Attr(k, "Caption") ?? Attr(k, "Name"), Description = Attr(k, "Description") ?? string.Empty,
                     DisplayFolder = Attr(k, "DisplayFolder") ?? string.Empty, StatusGraphic = Attr(k, "StatusGraphic") ?? string.Empty,
-                    TrendGraphic = Attr(k, "TrendGraphic") ?? string.Empty, Value = Attr(k, "Value"), Goal = Attr(k, "Goal"), Status = Attr(k, "Status"), Trend = Attr(k, "Trend"),
+                    TrendGraphic = Attr(k, "TrendGraphic") ?? string.Empty, Value = KpiMeasure(cube, ml, k, "Value"), Goal = KpiMeasure(cube, ml, k, "Goal"),
+                    Status = KpiMeasure(cube, ml, k, "Status"), Trend = KpiMeasure(cube, ml, k, "Trend"),
                 };
                 kpi.Parent = cube.Kpis.FirstOrDefault(p => p.Name == Attr(k, "Parent"));
                 kpi.MeasureGroup = cube.MeasureGroups.FirstOrDefault(g => g.Name == Attr(k, "MeasureGroup"));
@@ -187,6 +188,20 @@ namespace OlapServer
                 cube.Facts.Add(f);
             }
             return cube;
+        }
+
+        /// <summary>
+        /// The measure of a KPI's value, goal, status or trend: a measure named in the data, or for an expression a hidden
+        /// calculated measure "[Measures].[KPI Part]" that queries can name (it is not listed among the measures).
+        /// </summary>
+        private static string KpiMeasure(Cube cube, Level measures, XElement kpi, string part)
+        {
+            string expression = Attr(kpi, part), name = Attr(kpi, "Name") + " " + part;
+            if (expression == null || cube.FindMeasure(expression) != null) return expression;
+            Member m = new Member { Name = name, Caption = name, UniqueName = "[Measures].[" + Esc(name) + "]", Level = measures, Type = OlapTypes.MemberFormula,
+                Description = string.Empty, Formula = Mdx.Parser.ParseExpression(expression) };
+            cube.Register(m.UniqueName, m);
+            return m.UniqueName;
         }
 
         private static void LoadDimension(Cube cube, XElement d)

@@ -1495,7 +1495,7 @@ namespace Dundas.Olap.WebUIControls
 							{
 								image=true;
 
-								string searchString="handleraction=getkpiimage&id=";
+								string searchString=StringDecoder.Decode("ᓛᓜᒦ");
 								string retVal=imgLoc;
 								int index=imgLoc.IndexOf(searchString);
 								bool handlerURL=false;
@@ -1509,7 +1509,7 @@ namespace Dundas.Olap.WebUIControls
 										retVal=retVal.Substring(0,indexLastChar);
 									}
 									handlerURL=true;
-									retVal=ChartHttpHandler.DecodeState(retVal);
+									retVal=ChartHttpHandler.DecodeState(HttpUtility.UrlDecode(retVal));
 
 								}
 
