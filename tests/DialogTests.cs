@@ -176,6 +176,14 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void RenameDialogRefusesAnEmptyName()
+        {
+            string refused = Click(Click(page, "Toolbar_Rename"), "btnOK", Dlg + "TextBox1", "");
+            Assert.Contains("refuseField", refused);
+            Assert.DoesNotContain("topDialog", refused);
+        }
+
+        [Fact]
         public void RevertReturnsToTheLastSavedReport()
         {
             string menu = Menu("Columns1");

@@ -182,7 +182,7 @@ namespace Dundas.Olap.WebUIControls.Dialogs
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            if (this.olapManager != null && this.olapManager.CurrentOlapReport != null && this.TextBox1.Text.Length == 0)
+            if (this.olapManager != null && this.olapManager.CurrentOlapReport != null && !((IOlapPopupDialog)this).DialogPostBack)
             {
                 this.TextBox1.Text = this.olapManager.CurrentOlapReport.Name;
             }
@@ -202,6 +202,10 @@ namespace Dundas.Olap.WebUIControls.Dialogs
             {
                 this.olapManager.RenameCurrentReport(name);
                 OlapPopupDialogControl.Close(this.olapManager);
+            }
+            else
+            {
+                this.olapManager.RegisterCallbackScriptExpression("nameRefused", "DundasOlap.refuseField('" + this.TextBox1.ClientID + "', 'Please enter a name that no other report has.');");
             }
         }
     }
