@@ -110,6 +110,25 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void MembersDialogOfTheMeasuresListsTheMeasures()
+        {
+            string dialog = Click(page, "Rows1||->onclick<dim_imgBtn_PropsButton0");
+            Assert.Equal(new[] { "[Measures].[Amount]", "[Measures].[Cost]", "[Measures].[Quantity]" },
+                Regex.Matches(dialog, "name=\"OlapManager1_dialog\\$Treeview\\$\\d+\"[^>]*value=\"([^\"]*)\"").Cast<Match>().Select(m => HttpUtility.HtmlDecode(m.Groups[1].Value)));
+        }
+
+        [Fact]
+        public void MembersDialogOfTheSlicerExpandsAllToSliceOnAMember()
+        {
+            string slicer = Click("WebForm_DoCallback('OlapManager1',ScriptArguments, UpdateClientData, '->Slicer1||AxisBuilder,OlapGrid->drop@B:[Product]!>>0->->'", "Slicer1");
+            string dialog = Click(slicer, "Slicer1||->onclick<dim_imgBtn_PropsButton0");
+            string expanded = Click(dialog, "dialog$Treeview||->0");
+            Assert.Contains(">Bikes</label>", expanded);
+            Assert.Equal(new[] { "8,395.00", "5,900.00" }, Regex.Matches(Grid(Click(dialog + expanded, "OkButton", Dlg + "Treeview$0", null, Dlg + "Treeview$1", "on")),
+                "\\d+,\\d{3}\\.\\d\\d").Cast<Match>().Select(m => m.Value).Take(2));
+        }
+
+        [Fact]
         public void AddDimensionDialogPutsTheChosenDimensionOnTheAxis()
         {
             string dialog = Click(Menu("Rows1"), "ax/and;0");

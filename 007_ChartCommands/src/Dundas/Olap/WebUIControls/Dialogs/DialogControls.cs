@@ -4,6 +4,8 @@
  * the code-behind initializes them.
  */
 using System;
+using System.Collections.Generic;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
@@ -256,9 +258,19 @@ namespace Dundas.Olap.WebUIControls.Dialogs
         }
     }
 
-    /// <summary>The tree of members in the dimension members dialog: one node per member, checked when it is shown.</summary>
-    public class DimensionMembersTree : CheckBoxList
+    /// <summary>
+    /// The tree of members in the dimension members dialog: one node per member, checked when it is shown; a member
+    /// with children expands to them (the members of the Measures dimension are its measures).
+    /// </summary>
+    public class DimensionMembersTree : CheckBoxList, IPostBackEventHandler
     {
+        private readonly List<Member> members = new List<Member>();
+        private readonly List<int> depths = new List<int>();
+        private List<string> expanded = new List<string>();
+        private OlapManager manager;
+        private Level level;
+        private DimensionDescriptor descriptor;
+
         /// <summary>The members are listed only once the page has loaded; the posted checks are read then.</summary>
         protected override bool LoadPostData(string postDataKey, System.Collections.Specialized.NameValueCollection postCollection)
         {
@@ -273,15 +285,89 @@ namespace Dundas.Olap.WebUIControls.Dialogs
             }
         }
 
-        internal void Fill(Level level, DimensionDescriptor descriptor)
+        /// <summary>Lists the members of the level (or the measures), each expanded member followed by its children.</summary>
+        internal void Fill(OlapManager manager, Level level, DimensionDescriptor descriptor)
+        {
+            this.manager = manager;
+            this.level = level;
+            this.descriptor = descriptor;
+            this.expanded = new List<string>(this.Page.Request.Form.GetValues(this.UniqueID + "$expanded") ?? new string[0]);
+            this.Refill();
+        }
+
+        private void Refill()
         {
             this.Items.Clear();
-            foreach (Member member in level.Members)
+            this.members.Clear();
+            this.depths.Clear();
+            if (this.level == null && this.descriptor.DimensionName == OlapManager.MeasuresName)
             {
-                ListItem item = new ListItem(member.Caption, member.UniqueName);
-                item.Selected = descriptor.Members.Count == 0 || descriptor.Members.FindByUniqueName(member.UniqueName) != null;
-                this.Items.Add(item);
+                foreach (Measure measure in this.manager.GetDataSchema().Measures)
+                {
+                    this.Add(measure.Caption, measure.UniqueName, null, 0);
+                }
             }
+            else if (this.level != null)
+            {
+                foreach (Member member in this.level.Members)
+                {
+                    this.Add(member.Caption, member.UniqueName, member, 0);
+                }
+            }
+        }
+
+        private void Add(string caption, string uniqueName, Member member, int depth)
+        {
+            ListItem item = new ListItem(caption, uniqueName);
+            item.Selected = (depth == 0 && this.descriptor.Members.Count == 0) || this.descriptor.Members.FindByUniqueName(uniqueName) != null;
+            this.Items.Add(item);
+            this.members.Add(member);
+            this.depths.Add(depth);
+            if (member != null && this.expanded.Contains(uniqueName))
+            {
+                foreach (Member child in member.ChildMembers)
+                {
+                    this.Add(child.Caption, child.UniqueName, child, depth + 1);
+                }
+            }
+        }
+
+        /// <summary>Writes a member indented below its parent, after its expander or the field that keeps it expanded.</summary>
+        protected override void RenderItem(ListItemType itemType, int repeatIndex, RepeatInfo repeatInfo, HtmlTextWriter writer)
+        {
+            Member member = this.members[repeatIndex];
+            writer.Write("<span style=\"display:inline-block;width:12px;margin-left:" + (this.depths[repeatIndex] * 16) + "px\">");
+            if (member != null && this.expanded.Contains(member.UniqueName))
+            {
+                writer.Write("<input type=\"hidden\" name=\"" + this.UniqueID + "$expanded\" value=\"" + HttpUtility.HtmlAttributeEncode(member.UniqueName) + "\" />");
+            }
+            else if (member != null && member.HasChildMembers)
+            {
+                writer.Write("<a href=\"#\" onclick=\"" + this.manager.GetCallbackEventReference(this, repeatIndex.ToString(), string.Empty) + "return false;\">+</a>");
+            }
+            writer.Write("</span>");
+            base.RenderItem(itemType, repeatIndex, repeatInfo, writer);
+        }
+
+        /// <summary>Expands the member of the given index to its children, keeping the checks.</summary>
+        void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
+        {
+            this.ReadChecks(this.Page.Request.Form);
+            List<string> checkedMembers = new List<string>();
+            foreach (ListItem item in this.Items)
+            {
+                if (item.Selected)
+                {
+                    checkedMembers.Add(item.Value);
+                }
+            }
+            this.expanded.Add(this.members[int.Parse(eventArgument)].UniqueName);
+            this.Refill();
+            foreach (ListItem item in this.Items)
+            {
+                item.Selected = checkedMembers.Contains(item.Value);
+            }
+            this.manager.UpdateClientControl(this);
         }
     }
 
@@ -361,10 +447,9 @@ namespace Dundas.Olap.WebUIControls.Dialogs
                 this.a((DataAxisType)Enum.Parse(typeof(DataAxisType), this.Arguments["AxisType"]));
                 this.a(int.Parse(this.Arguments["dimensionDescriptorIndex"]));
             }
-            Level level = this.OlapManager == null ? null : this.Level;
-            if (level != null && this.Treeview.Items.Count == 0)
+            if (this.OlapManager != null && this.Descriptor != null && this.Treeview.Items.Count == 0)
             {
-                this.Treeview.Fill(level, this.Descriptor);
+                this.Treeview.Fill(this.OlapManager, this.Level, this.Descriptor);
             }
         }
 
