@@ -87,6 +87,12 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void KpiNodeHoldsItsValueGoalStatusAndTrend()
+        {
+            Assert.Equal(new[] { "Margin", "Value", "Goal", "Status", "Trend" }, Nodes(page).SkipWhile(n => n != "Margin").Take(5));
+        }
+
+        [Fact]
         public void LevelExpandsToItsMembers()
         {
             Assert.Contains("_HandleClick(&#39;e[Product]/[Product].[Category]$Category$", Post("OlapClient1CubeBrowser_Tree", "p;[Product];[Product]$"));
@@ -159,6 +165,14 @@ namespace Dundas.Olap.Tests
             string reply = Act("OlapClient1Series", "drop@B:[NamedSet].Bike Subcategories!>>1");
             Assert.Equal("Measures,Bike Subcategories", Axis(reply, "Series"));
             Assert.Contains(Chart(reply), t => t.EndsWith("Product: Road Bikes"));
+        }
+
+        [Fact]
+        public void KpiDropsOntoRows()
+        {
+            string reply = Act("OlapClient1Series", "drop@B:%5bKPIs%5d.%5bMargin%5d!>>1");
+            Assert.Equal("KPIs", Axis(reply, "Series"));
+            Assert.Contains("Value: 1|Time: 2023|Measures: Margin Status", Chart(reply));
         }
 
         [Fact]

@@ -110,6 +110,25 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void MembersDialogOfTheMeasuresListsTheMeasures()
+        {
+            string dialog = Click(page, "Rows1||->onclick<dim_imgBtn_PropsButton0");
+            Assert.Equal(new[] { "[Measures].[Amount]", "[Measures].[Cost]", "[Measures].[Quantity]" },
+                Regex.Matches(dialog, "name=\"OlapManager1_dialog\\$Treeview\\$\\d+\"[^>]*value=\"([^\"]*)\"").Cast<Match>().Select(m => HttpUtility.HtmlDecode(m.Groups[1].Value)));
+        }
+
+        [Fact]
+        public void MembersDialogOfTheSlicerExpandsAllToSliceOnAMember()
+        {
+            string slicer = Click("WebForm_DoCallback('OlapManager1',ScriptArguments, UpdateClientData, '->Slicer1||AxisBuilder,OlapGrid->drop@B:[Product]!>>0->->'", "Slicer1");
+            string dialog = Click(slicer, "Slicer1||->onclick<dim_imgBtn_PropsButton0");
+            string expanded = Click(dialog, "dialog$Treeview||->0");
+            Assert.Contains(">Bikes</label>", expanded);
+            Assert.Equal(new[] { "8,395.00", "5,900.00" }, Regex.Matches(Grid(Click(dialog + expanded, "OkButton", Dlg + "Treeview$0", null, Dlg + "Treeview$1", "on")),
+                "\\d+,\\d{3}\\.\\d\\d").Cast<Match>().Select(m => m.Value).Take(2));
+        }
+
+        [Fact]
         public void AddDimensionDialogPutsTheChosenDimensionOnTheAxis()
         {
             // asked for while the sort and filter dialog is open, whose fields the page posts with the request
@@ -175,6 +194,14 @@ namespace Dundas.Olap.Tests
             string last = Click(page, "Toolbar_Remove");
             Assert.Contains(first, Regex.Match(last, "alert\\(.*?\\)").Value);
             Assert.Empty(Reports(last));
+        }
+
+        [Fact]
+        public void RenameDialogRefusesAnEmptyName()
+        {
+            string refused = Click(Click(page, "Toolbar_Rename"), "btnOK", Dlg + "TextBox1", "");
+            Assert.Contains("refuseField", refused);
+            Assert.DoesNotContain("topDialog", refused);
         }
 
         [Fact]
