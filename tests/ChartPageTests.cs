@@ -130,6 +130,15 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void PieAndTheColumnAfterItAreDrawnInTheirLayoutInTheAnswerToTheirClick()
+        {
+            Open();
+            Callback("OlapClient1Series", "OlapChart", "drop@B:[Store]!>>1");
+            foreach (string type in new[] { "Pie", "Column" })
+                Assert.Equal(Image(Toolbar("SelectChartGroup/SelectChart" + type)), Image(Toolbar("SelectChartGroup/SelectChart" + type)));
+        }
+
+        [Fact]
         public void TheDefaultPaletteAfterAnotherGivesTheDefaultLookBack()
         {
             Open();

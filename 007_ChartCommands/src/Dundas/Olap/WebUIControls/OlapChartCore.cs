@@ -1187,6 +1187,11 @@ namespace Dundas.Olap.WebUIControls
 					}
 				}
 			} 
+			// a command that gives the chart a type with its own layout (Pie, Doughnut), or takes it away, binds it again in that layout
+			if (this._populated && this.Series.Count > 0 && this._isAccumilative != this.IsAccumilativeChart(this.Series[0].ChartType))
+			{
+				this.BindData(true);
+			}
 		}
 		
 		private bool IsAnyAccumilativeArea(ChartArea chartArea)
