@@ -260,6 +260,20 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void PropertiesDialogReopenedShowsTheAxisLabelFormatApplied()
+        {
+            Open();
+            var fields = DialogFields(Toolbar("Properties"));
+            string format = fields.Keys.First(k => k.EndsWith("$control6$h"));
+            fields[format] = "C";
+            fields[format.Replace("$h", "$i")] = "1";
+            Apply(fields);
+            string dialog = Toolbar("Properties");
+            Assert.Matches("(?s)name=\"" + Regex.Escape(format) + "\"[^>]*>(?:(?!</select>).)*<option selected=\"selected\" value=\"C\"", dialog);
+            Assert.Matches("LabelDigitsEditorValue\"[^>]*value=\"1\"", dialog);
+        }
+
+        [Fact]
         public void SaveImageSendsAPngAttachmentAndPreviewDoesNotPrint()
         {
             Open();

@@ -63,7 +63,11 @@ namespace Dundas.Olap.WebUIControls
                     axis.ResetComputed();
                     filter.Write(xe, axis, "Axis", "ChartArea");
                     axis.SetComputed(min, max);
-                    if (xe.Attributes.Count > 0) ae.AppendChild(xe);
+                    // the axis' label style (its format, font, angle) is a part of the axis too
+                    XmlElement label = doc.CreateElement("LabelStyle");
+                    filter.Write(label, axis.LabelStyle, "LabelStyle", "ChartArea");
+                    if (label.Attributes.Count > 0) xe.AppendChild(label);
+                    if (xe.Attributes.Count > 0 || xe.HasChildNodes) ae.AppendChild(xe);
                 }
                 // the area's 3D settings and its axes' grids are parts of the area too
                 XmlElement style = doc.CreateElement("Area3DStyle");
@@ -160,6 +164,7 @@ namespace Dundas.Olap.WebUIControls
                             if (axis.Name.StartsWith("Major") || axis.Name.StartsWith("Minor")) continue;
                             Axis a = axis.Name == "AxisX" ? area.AxisX : axis.Name == "AxisY" ? area.AxisY : axis.Name == "AxisX2" ? area.AxisX2 : area.AxisY2;
                             filter.Read(axis, a, "Axis", IgnoreUnknownXmlAttributes, "ChartArea");
+                            if (axis["LabelStyle"] != null) filter.Read(axis["LabelStyle"], a.LabelStyle, "LabelStyle", IgnoreUnknownXmlAttributes, "ChartArea");
                         }
                 }
             }
