@@ -130,6 +130,15 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void PieAndTheColumnAfterItAreDrawnInTheirLayoutInTheAnswerToTheirClick()
+        {
+            Open();
+            Callback("OlapClient1Series", "OlapChart", "drop@B:[Store]!>>1");
+            foreach (string type in new[] { "Pie", "Column" })
+                Assert.Equal(Image(Toolbar("SelectChartGroup/SelectChart" + type)), Image(Toolbar("SelectChartGroup/SelectChart" + type)));
+        }
+
+        [Fact]
         public void TheDefaultPaletteAfterAnotherGivesTheDefaultLookBack()
         {
             Open();
@@ -248,6 +257,20 @@ namespace Dundas.Olap.Tests
             fields[enable3D] = "on";
             Apply(fields);
             Assert.Matches("name=\"" + Regex.Escape(enable3D) + "\"[^>]*checked=\"checked\"", Toolbar("Properties"));
+        }
+
+        [Fact]
+        public void PropertiesDialogReopenedShowsTheAxisLabelFormatApplied()
+        {
+            Open();
+            var fields = DialogFields(Toolbar("Properties"));
+            string format = fields.Keys.First(k => k.EndsWith("$control6$h"));
+            fields[format] = "C";
+            fields[format.Replace("$h", "$i")] = "1";
+            Apply(fields);
+            string dialog = Toolbar("Properties");
+            Assert.Matches("(?s)name=\"" + Regex.Escape(format) + "\"[^>]*>(?:(?!</select>).)*<option selected=\"selected\" value=\"C\"", dialog);
+            Assert.Matches("LabelDigitsEditorValue\"[^>]*value=\"1\"", dialog);
         }
 
         [Fact]
