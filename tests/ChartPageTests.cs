@@ -448,14 +448,14 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
-        public void EveryChartTypeTheToolbarOffersIsDrawn()
+        public void EveryChartTypeTheToolbarOffersIsDrawnFlatAndIn3D()
         {
             Open();
             var types = Regex.Matches(HttpUtility.HtmlDecode(page), "OlapClient1Chart/SelectChartGroup/(SelectChart\\w+)->").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
             Assert.Equal(22, types.Count);
-            foreach (string type in types)
+            foreach (string type in types.Concat(new[] { "Toggle3D" }).Concat(types))
             {
-                string reply = Toolbar("SelectChartGroup/" + type);
+                string reply = type == "Toggle3D" ? Command(type) : Toolbar("SelectChartGroup/" + type);
                 Assert.DoesNotContain("Exception", reply);
                 Assert.NotEmpty(Image(reply));
             }

@@ -156,6 +156,9 @@ namespace Dundas.Olap.WebUIControls
             }
         }
 
+        /// <summary>Names of the series drawn in 3D together with the named one: the area's series of its chart type.</summary>
+        public new ArrayList a(string seriesName) { return base.a(common.Chart.Series[seriesName].ChartType); }
+
         /// <summary>Series of the area that use a polar/radar chart type.</summary>
         public bool IsPolar(string[] names) { return false; }
         public ArrayList GetSeriesNames()
@@ -183,10 +186,25 @@ namespace Dundas.Olap.WebUIControls
             }
         }
 
-        /// <summary>Series drawn in the given order: the names as listed (the stand-in keeps no selection state).</summary>
+        /// <summary>The points of the listed series in drawing order, series by series, placed as the chart type (state) draws them
+        /// flat: at its category's position, as wide as a plain column, from its start to its (stacked) value.</summary>
         internal ArrayList a(ArrayList seriesList, object state, bool selection, COPCoordinates coordinates, bk options, int index, bool all)
         {
-            return seriesList;
+            ArrayList points = new ArrayList();
+            IChartType type = (IChartType)state;
+            foreach (string name in seriesList)
+            {
+                Series s = common.Chart.Series[name];
+                Axis hAxis = GetAxis(AxisName.X, s.XAxisType, s.XSubAxisName), vAxis = GetAxis(AxisName.Y, s.YAxisType, s.YSubAxisName);
+                for (int i = 0; i < s.Points.Count; i++)
+                {
+                    double x = PlainChartType.XOf(s, i), value = type.GetYValue(common, this, s, s.Points[i], i, 0);
+                    points.Add(new DataPoint3D { Point = s.Points[i], index = i + 1, isEmpty = s.Points[i].Empty, xPosition = hAxis.GetPosition(x),
+                        depth = Math.Abs(hAxis.GetPosition(x + 0.4) - hAxis.GetPosition(x - 0.4)), yPosition = vAxis.GetPosition(value),
+                        height = vAxis.GetPosition(value - type.GetYValue(common, this, s, s.Points[i], i, -1)) });
+                }
+            }
+            return points;
         }
 
         /// <summary>Number of points on the circular (radar) category axis.</summary>

@@ -544,7 +544,7 @@ namespace Dundas.Olap.WebUIControls
             foreach (Title t in chart.Titles)
                 if (t.Visible && !string.IsNullOrEmpty(t.Text) && t.DockToChartArea == area.Name && t.DockInsideChartArea) DrawDockedTitle(g, t, plot);
 
-            // series: each chart type once per area, in series order
+            // series: each chart type once per area, in series order, given its first series (3D types draw the series drawn with it)
             List<string> drawn = new List<string>();
             foreach (Series s in new List<Series>(area.AreaSeries()))
             {
@@ -554,7 +554,7 @@ namespace Dundas.Olap.WebUIControls
                 if (drawn.Contains(typeName)) continue;
                 drawn.Add(typeName);
                 g.dje();
-                try { type.Paint(g, picture.Common, area, null); }
+                try { type.Paint(g, picture.Common, area, s); }
                 finally { g.b(); }
             }
             if (!circular && anyAxes && area.BorderStyle != ChartDashStyle.NotSet)
