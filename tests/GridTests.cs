@@ -124,6 +124,7 @@ namespace Dundas.Olap.Tests
                 string headerColor = Regex.Match(appearance, "<ColumnHeader [^>]*backColor=\"(#[0-9A-F]{6})\"").Groups[1].Value;
                 string grid = browser.Command("SelectPaletteGroup/" + name);
                 Assert.Matches("(?i)ColumnsHeaderStyle[^}]*background-color:\\s*" + headerColor, grid);
+                Assert.Matches("(?i)ColumnsHeaderStyle[^}]*border-width:\\s*\\d+px;", grid);
             }
         }
 

@@ -475,7 +475,7 @@ namespace Dundas.Olap.WebUIControls
 																							 this.Padding.Right.ToString() , 
 																							 this.Padding.Bottom.ToString() , 
 																							 this.Padding.Left.ToString() });
-                attribVals[12] = string.Format("{0}px", this.BorderWidth);
+                attribVals[12] = this.BorderWidth.ToString();
 
                 return attribVals;
             }
