@@ -210,9 +210,10 @@ namespace Dundas.Olap.WebUIControls
             {
                 ChartArea fresh = new ChartArea(a.Name);
                 filter.Reset(a, fresh, "ChartArea");
-                for (int i = 0; i < a.Axes.Length; i++)
+                Axis[] axes = a.Axes, freshAxes = fresh.Axes;
+                for (int i = 0; i < axes.Length; i++)
                 {
-                    Axis axis = (Axis)a.Axes[i], freshAxis = (Axis)fresh.Axes[i];
+                    Axis axis = axes[i], freshAxis = freshAxes[i];
                     filter.Reset(axis, freshAxis, "Axis");
                     // the axis' parts a style colours: its labels, grids and tick marks
                     filter.Reset(axis.LabelStyle, freshAxis.LabelStyle, "LabelStyle");
