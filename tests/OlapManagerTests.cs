@@ -144,6 +144,22 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void DrillsAllMembersUp()
+        {
+            OlapManager manager = NewManager();
+            manager.AddAxisDimensionDescriptor(DataAxisType.Categorical, new DimensionDescriptor("Product"), 0);
+            manager.DrillDownMember(FirstMemberOf(manager, 0));
+            var accessories = new Tuple();
+            accessories.Members.Add(manager.GetDataSchema().FindMemberByUniqueName("[Product].[Category].&[2]", false));
+            manager.DrillDownMember(accessories);
+
+            manager.DrillUpAllMembers();
+
+            Assert.False(manager.HasDrilledDownMembers());
+            Assert.Equal(new[] { Bikes, "[Product].[Category].&[2]" }, Tuples(manager, 0).Select(t => t.Split(',')[0]).Distinct());
+        }
+
+        [Fact]
         public void ShowsParentLevels()
         {
             OlapManager manager = NewManager();

@@ -908,7 +908,7 @@ namespace Dundas.Olap.Manager
 					for (int i = 0; i < dimensionDescriptor.Members.Count; i++)
 					{
 						DimensionMemberDescriptor dimMemDescriptor = dimensionDescriptor.Members[i];
-						if( dimMemDescriptor.Properties.FindByName( "Role" ) != null )
+						if( dimMemDescriptor.Properties.FindByName( "TUPLE_NEW" ) != null )
 						{
 							for (int j = 0; j < dimensionDescriptor.ParentList.Count; j++)
 							{
