@@ -155,6 +155,19 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void ExecutesOnePagedAxis()
+        {
+            CubeDataSchema schema = provider.GetDataSchema("Sales");
+            var paging = new CellSetPaging { PageSize = 4 };
+
+            // the count cell set holds one cell when one axis is paged
+            CellSet cellSet = provider.ExecuteCellSet("Sales", schema, false, new AxisDescriptorCollection { Axis("Time", "[Time].[Quarter]") }, null, paging, new ArrayList());
+
+            Assert.Equal(4, cellSet.Axes[0].TupleSet.Count);
+            Assert.Equal(8, paging.CellSetSize.CategoricalCellSetCount);
+        }
+
+        [Fact]
         public void ExecutesOneFilteredNonEmptyAxis()
         {
             CubeDataSchema schema = provider.GetDataSchema("Sales");

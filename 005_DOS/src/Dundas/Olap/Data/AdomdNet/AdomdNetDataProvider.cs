@@ -999,7 +999,7 @@ namespace Dundas.Olap.Data.AdomdNet
                 if (countCellSet != null)
                 {
                     int categoryCount = (int)(countCellSet.GetCell(0).Value != null ? countCellSet.GetCell(0).Value : 0);
-                    int seriesCount = (int)(countCellSet.GetCell(1).Value != null ? countCellSet.GetCell(1).Value : 0);
+                    int seriesCount = requestedAxes.Count > 1 ? (int)(countCellSet.GetCell(1).Value != null ? countCellSet.GetCell(1).Value : 0) : 0;
                     paging.CellSetSize.SeriesCellSetCount = seriesCount;
                     paging.CellSetSize.CategoricalCellSetCount = categoryCount;
                 }
