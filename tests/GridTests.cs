@@ -81,6 +81,20 @@ namespace Dundas.Olap.Tests
                 ValuesByTime(table));
         }
 
+        [Fact]
+        public void TwoRowDimensionsKeepTheirTotalsAfterExpandingAMemberOverTheAdomdProvider()
+        {
+            // Time and Store on the rows of the separate controls' grid, then 2023 expanded: each value beside its own header
+            var browser = new Browser(site, "Controls.aspx", "Grid1");
+            string year2023 = Regex.Match(browser.Callback("Columns1", "OlapGrid", "drop@B:[Store]!>>1"), "'Expand_Mem',\"([^\"]+)\"").Groups[1].Value;
+            string table = Table(browser.GridCallback("DrillDown&" + year2023), "Grid1");
+            string[] rows = Regex.Matches(table, "(?:>\\s*([^<>]*?)\\s*</div></th>)?<td[^>]*DataAreaStyle[^>]*><div[^>]*>\\s*([^<\\s]+)").Cast<Match>()
+                .Select(m => m.Groups[1].Value + " " + m.Groups[2].Value).ToArray();
+            Assert.Equal(new[] { "United States 325.00", "Germany 360.00", "Total 685.00", "United States 6,580.00", "Germany 4,085.00", "Total 10,665.00",
+                "United States 1,860.00", "Germany 520.00", "Total 2,380.00", "United States 2,245.00", "Germany 1,640.00", "Total 3,885.00", "Total 17,615.00",
+                "United States 7,580.00", "Germany 6,780.00", "Total 14,360.00", "Total 31,975.00" }, rows);
+        }
+
         /// <summary>The values of the data cells that are not totals, by the Time member each cell's tooltip names.</summary>
         static Dictionary<string, string> ValuesByTime(string table)
         {

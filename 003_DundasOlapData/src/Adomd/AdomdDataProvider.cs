@@ -816,6 +816,10 @@ namespace Dundas.Olap.Data.Adomd
                                 // Store the unique name for quick lookup
                                 cubeDataSchema.UniqueLevelNameTable[newLevel.UniqueName] = newLevel;
                                 newhierarchy.Levels.Add(newLevel);
+                                if (newLevel.LevelType == LevelType.All)
+                                {
+                                    newhierarchy.IsAggregatable = true;
+                                }
 
                                 // Measures
                                 if (dimension.DimensionType == DimensionType.Measures)

@@ -1009,6 +1009,20 @@ namespace ChartCommands
         {
             MemberCollection members = tuple.Members;
 
+            // a tuple under an expanded tuple stands as the parent of its children; its subtotal follows them
+            if (!tupleIsLastTuple && !tuple.IsTotals)
+            {
+                Tuple leadingTuple = new Tuple();
+                foreach (Member member in members)
+                {
+                    leadingTuple.Members.Add(member);
+                    if (this.myOlapManager.IsMemberDrilledDown(leadingTuple))
+                    {
+                        return;
+                    }
+                }
+            }
+
             if (generateTotals && !tuple.IsTotals)
             {
                 if (this.lastTuples.Count > 0)
@@ -1095,12 +1109,6 @@ namespace ChartCommands
             if (!this.headersVisible)
             {
                 generateTotals = false;
-            }
-
-            // a drilled member stands as the parent of its children; its subtotal follows them
-            if (!tuple.IsTotals && this.myOlapManager.IsMemberDrilledDown(tuple))
-            {
-                return;
             }
 
             this.ComputeDepthOffsets(tuple.Members);
