@@ -308,6 +308,15 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void MinorGridLinesStayOnLaterRequests()
+        {
+            Open();
+            byte[] minor = Image(Command("ToggleMinorGridLines@axes=Default:y"));
+            Toolbar("ToggleLegend");
+            Assert.Equal(minor, Image(Toolbar("ToggleLegend")));
+        }
+
+        [Fact]
         public void Toggle3DAndRotationRedrawTheChart()
         {
             string reply = Open();

@@ -323,6 +323,9 @@ namespace Dundas.Olap.WebUIControls
         {
             if (target is Chart) return null;
             if (target is Axis) return new Axis(null, ((Axis)target).axisType);
+            // an axis' grid against the same grid of a fresh axis (its minor grid starts disabled)
+            Grid grid = target as Grid;
+            if (grid != null && grid.OwnerAxis != null && grid == grid.OwnerAxis.MinorGrid) return new Axis(null, grid.OwnerAxis.axisType).MinorGrid;
             ConstructorInfo c = target.GetType().GetConstructor(Type.EmptyTypes);
             return c == null ? null : c.Invoke(null);
         }
