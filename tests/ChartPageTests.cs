@@ -317,6 +317,16 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void TheCategoryAxisDrawsItsGridLinesAndStrips()
+        {
+            Open();
+            byte[] tan = Image(Toolbar("SelectPaletteGroup/SelectPaletteTan"));
+            byte[] minor = Image(Command("ToggleMinorGridLines@axes=Default:x"));
+            Assert.NotEqual(tan, minor);
+            Assert.NotEqual(minor, Image(Command("ToggleInterlacedAxes@axes=Default:x")));
+        }
+
+        [Fact]
         public void Toggle3DAndRotationRedrawTheChart()
         {
             string reply = Open();

@@ -634,42 +634,50 @@ namespace Dundas.Olap.WebUIControls
             return string.IsNullOrEmpty(format) ? v.ToString("G", CultureInfo.CurrentCulture) : v.ToString(format, CultureInfo.CurrentCulture);
         }
 
+        /// <summary>An axis' interlaced strips (every other interval), minor grid lines (halfway between its ticks) and major grid lines; across: the axis runs across the plot.</summary>
+        private static void DrawGrids(ChartGraphics g, Axis axis, List<double> ticks, RectangleF absPlot, bool across)
+        {
+            Graphics gr = g.Graphics;
+            using (Brush strip = new SolidBrush(Color.FromArgb(48, Color.Gray)))
+            using (Pen minor = new Pen(axis.MinorGrid.LineColor, axis.MinorGrid.LineWidth) { DashStyle = DashStyle.Dot })
+                for (int i = 0; i + 1 < ticks.Count; i++)
+                {
+                    PointF a = g.GetAbsolutePoint(across ? new PointF((float)axis.GetLinearPosition(ticks[i]), 0) : new PointF(0, (float)axis.GetLinearPosition(ticks[i])));
+                    PointF b = g.GetAbsolutePoint(across ? new PointF((float)axis.GetLinearPosition(ticks[i + 1]), 0) : new PointF(0, (float)axis.GetLinearPosition(ticks[i + 1])));
+                    RectangleF band = across ? RectangleF.FromLTRB(Math.Min(a.X, b.X), absPlot.Y, Math.Max(a.X, b.X), absPlot.Bottom) : RectangleF.FromLTRB(absPlot.X, Math.Min(a.Y, b.Y), absPlot.Right, Math.Max(a.Y, b.Y));
+                    if (axis.Interlaced && i % 2 == 0) gr.FillRectangle(strip, band);
+                    if (!axis.MinorGrid.Enabled) continue;
+                    if (across) gr.DrawLine(minor, (a.X + b.X) / 2, absPlot.Y, (a.X + b.X) / 2, absPlot.Bottom);
+                    else gr.DrawLine(minor, absPlot.X, (a.Y + b.Y) / 2, absPlot.Right, (a.Y + b.Y) / 2);
+                }
+            if (!axis.MajorGrid.Enabled) return;
+            using (Pen grid = new Pen(axis.MajorGrid.LineColor, axis.MajorGrid.LineWidth) { DashStyle = g.GetPenStyle(axis.MajorGrid.LineStyle) })
+                foreach (double v in ticks)
+                {
+                    PointF p = g.GetAbsolutePoint(across ? new PointF((float)axis.GetLinearPosition(v), 0) : new PointF(0, (float)axis.GetLinearPosition(v)));
+                    if (across) gr.DrawLine(grid, p.X, absPlot.Y, p.X, absPlot.Bottom);
+                    else gr.DrawLine(grid, absPlot.X, p.Y, absPlot.Right, p.Y);
+                }
+        }
+
         private static void DrawAxes(ChartGraphics g, ChartArea area, List<double> ticks, RectangleF absPlot, int rows, float lineH, Chart chart)
         {
             Graphics gr = g.Graphics;
             Axis cat = area.AxisX, val = area.AxisY;
             bool bars = ((ChartAreaAxes)area).g;
-            // interlaced strips (every other interval) and minor grid lines (halfway between the value ticks)
-            using (Brush strip = new SolidBrush(Color.FromArgb(48, Color.Gray)))
-            using (Pen minor = new Pen(val.MinorGrid.LineColor, val.MinorGrid.LineWidth) { DashStyle = DashStyle.Dot })
-                for (int i = 0; i + 1 < ticks.Count; i++)
-                {
-                    PointF a = g.GetAbsolutePoint(bars ? new PointF((float)val.GetLinearPosition(ticks[i]), 0) : new PointF(0, (float)val.GetLinearPosition(ticks[i])));
-                    PointF b = g.GetAbsolutePoint(bars ? new PointF((float)val.GetLinearPosition(ticks[i + 1]), 0) : new PointF(0, (float)val.GetLinearPosition(ticks[i + 1])));
-                    RectangleF band = bars ? RectangleF.FromLTRB(Math.Min(a.X, b.X), absPlot.Y, Math.Max(a.X, b.X), absPlot.Bottom) : RectangleF.FromLTRB(absPlot.X, Math.Min(a.Y, b.Y), absPlot.Right, Math.Max(a.Y, b.Y));
-                    if (val.Interlaced && i % 2 == 0) gr.FillRectangle(strip, band);
-                    if (!val.MinorGrid.Enabled) continue;
-                    if (bars) gr.DrawLine(minor, (a.X + b.X) / 2, absPlot.Y, (a.X + b.X) / 2, absPlot.Bottom);
-                    else gr.DrawLine(minor, absPlot.X, (a.Y + b.Y) / 2, absPlot.Right, (a.Y + b.Y) / 2);
-                }
-            // value grid lines and labels
-            using (Pen grid = new Pen(val.MajorGrid.LineColor, val.MajorGrid.LineWidth) { DashStyle = g.GetPenStyle(val.MajorGrid.LineStyle) })
+            // grids and strips of the category axis, then of the value axis
+            DrawGrids(g, cat, Ticks(cat), absPlot, !bars);
+            DrawGrids(g, val, ticks, absPlot, bars);
+            // value labels
             using (Brush text = new SolidBrush(val.LabelStyle.FontColor))
             using (StringFormat f = new StringFormat { Alignment = bars ? StringAlignment.Center : StringAlignment.Far, LineAlignment = bars ? StringAlignment.Near : StringAlignment.Center })
             {
                 foreach (double v in ticks)
                 {
+                    if (!val.LabelStyle.Enabled) continue;
                     PointF p = g.GetAbsolutePoint(bars ? new PointF((float)val.GetLinearPosition(v), 0) : new PointF(0, (float)val.GetLinearPosition(v)));
-                    if (bars)
-                    {
-                        if (val.MajorGrid.Enabled) gr.DrawLine(grid, p.X, absPlot.Y, p.X, absPlot.Bottom);
-                        if (val.LabelStyle.Enabled) gr.DrawString(FormatValue(val, v), val.LabelStyle.Font, text, p.X, absPlot.Bottom + 2, f);
-                    }
-                    else
-                    {
-                        if (val.MajorGrid.Enabled) gr.DrawLine(grid, absPlot.X, p.Y, absPlot.Right, p.Y);
-                        if (val.LabelStyle.Enabled) gr.DrawString(FormatValue(val, v), val.LabelStyle.Font, text, absPlot.X - 3, p.Y, f);
-                    }
+                    if (bars) gr.DrawString(FormatValue(val, v), val.LabelStyle.Font, text, p.X, absPlot.Bottom + 2, f);
+                    else gr.DrawString(FormatValue(val, v), val.LabelStyle.Font, text, absPlot.X - 3, p.Y, f);
                 }
             }
             // axis lines
