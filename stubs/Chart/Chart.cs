@@ -386,7 +386,7 @@ namespace Dundas.Olap.WebUIControls
         /// <summary>
         /// The context menu the page shows on a right click of the image (hidden until then): a row per item of
         /// UI.ContextMenu (its command's text) that runs its command through ChartCB with the item's parameters and the targets the command acts on, the first
-        /// area's axis and the series; the page fills in {axis} (x below the plot, else y) and {series} (the clicked point's).
+        /// area's axis and the series; the page fills in {axis} (x below the plot, or left of it on bar charts, else y) and {series} (the clicked point's).
         /// </summary>
         private void RenderContextMenu(HtmlTextWriter writer)
         {
@@ -394,7 +394,10 @@ namespace Dundas.Olap.WebUIControls
             string area = ChartAreas[0].Name;
             writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_ContextMenu");
             writer.AddAttribute("series", Series.Count > 0 ? Series[Series.Count - 1].Name : "");
-            writer.AddAttribute("plotbottom", ((int)(atv.og.GetAbsoluteRectangle(ChartAreas[0].PlotArea).Bottom)).ToString());
+            RectangleF plot = atv.og.GetAbsoluteRectangle(ChartAreas[0].PlotArea);
+            writer.AddAttribute("plotbottom", ((int)plot.Bottom).ToString());
+            // bar charts: the category axis at the left of the plot, the value axis below it
+            if (((ChartAreaAxes)ChartAreas[0]).g) writer.AddAttribute("plotleft", ((int)plot.Left).ToString());
             writer.AddStyleAttribute(HtmlTextWriterStyle.Display, "none");
             writer.RenderBeginTag(HtmlTextWriterTag.Div);
             writer.AddStyleAttribute(HtmlTextWriterStyle.BackgroundColor, "#ffffff");

@@ -48,13 +48,14 @@ ChartCB.Result = function (result, context) {
 
 // The chart's context menu: the hidden menu rendered beside the image, shown where the image (or one of its map
 // areas) was right-clicked; its items act on the clicked point's series (else the last one) and on the x axis
-// when the click was below the plot, else on the y axis.
+// when the click was below the plot (left of it on bar charts, whose category axis is there), else on the y axis.
 window.$Chart = window.$Chart || {};
 $Chart.contextMenu = function (e, chartId) {
     var source = document.getElementById(chartId + '_ContextMenu'), image = document.getElementById(chartId);
     if (!source || !image) return true;
     var series = (e.target && e.target.getAttribute('series')) || source.getAttribute('series') || '';
-    var axis = e.clientY - image.getBoundingClientRect().top > parseInt(source.getAttribute('plotbottom'), 10) ? 'x' : 'y';
+    var box = image.getBoundingClientRect(), left = source.getAttribute('plotleft');
+    var axis = (left ? e.clientX - box.left < parseInt(left, 10) : e.clientY - box.top > parseInt(source.getAttribute('plotbottom'), 10)) ? 'x' : 'y';
     // a comma in the name escaped as an item of the target list, then as the command parameters read it (\\,),
     // then the name put in the item's script string
     series = series.replace(/,/g, '\\\\,').replace(/\\/g, '\\\\').replace(/'/g, "\\'")
