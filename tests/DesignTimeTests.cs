@@ -536,6 +536,18 @@ namespace Dundas.Olap.Tests
             }
         }
 
+        /// <summary>The smart tags' Y value members of a series with two Y values are checked in a drop-down list.</summary>
+        [Fact]
+        public void SmartTagsOfferTheYValueMembersInADropDown()
+        {
+            Chart chart = NewChart();
+            object actions = ActionList(chart);
+            PropertyDescriptor smartTag = DesignHost.Make<PropertyDescriptor>("ChartCommands.ChartPropertyDescriptor", chart.Series[0],
+                TypeDescriptor.GetProperties(chart.Series[0])["ValueMembersY"], DesignHost.Make<object>("ChartCommands.PropertyEntry", "ValueMembersY"), actions);
+            DesignHost panel = new DesignHost { Instance = actions, PropertyDescriptor = smartTag };
+            Assert.Equal(UITypeEditorEditStyle.DropDown, ((UITypeEditor)smartTag.GetEditor(typeof(UITypeEditor))).GetEditStyle(panel));
+        }
+
         /// <summary>
         /// The chart designer's action list. Mono's page-designer base cannot be constructed, so
         /// the designer is made without its constructor and given only its chart.

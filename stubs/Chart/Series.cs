@@ -205,7 +205,7 @@ namespace Dundas.Olap.WebUIControls
         [TypeConverter(typeof(DataSourceFieldConverter))]
         public string ValueMemberX { get; set; } = "";
         [TypeConverter(typeof(DataSourceFieldConverter))]
-        [Editor(typeof(YValuesEditor), typeof(UITypeEditor))]
+        [Editor(typeof(ContextYValuesEditor), typeof(UITypeEditor))]
         public string ValueMembersY { get; set; } = "";
         public CustomAttributes CustomAttributesEx { get; set; }
         // set while the palette gives the colour / the marker style was assigned automatically

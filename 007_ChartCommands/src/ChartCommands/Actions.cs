@@ -232,10 +232,11 @@ namespace ChartCommands
         public override object GetEditor(Type editorBaseType)
         {
             object editor = base.GetEditor(editorBaseType);
-            // Only editors whose type namespace starts with a decoded prefix are wrapped. Painting
+            // Only editors whose type namespace starts with a decoded prefix, or is this class's own
+            // (where the chart's editors are), are wrapped. Painting
             // enum editors become PaintValueEditorWrapper, ContextYValuesEditor becomes
             // ChartEditorWrapper, and all other editors are returned unchanged.
-            if (editor is System.Drawing.Design.UITypeEditor && editor.GetType().Namespace.StartsWith(StringDecoder.Decode("ᒭᓞᓗᓍᓊᓜ")))
+            if (editor is System.Drawing.Design.UITypeEditor && (editor.GetType().Namespace.StartsWith(StringDecoder.Decode("ᒭᓞᓗᓍᓊᓜ")) || editor.GetType().Namespace == typeof(ChartPropertyDescriptor).Namespace))
             {
                 if (this.PropertyType.IsEnum && ((UITypeEditor)editor).GetPaintValueSupported())
                 {
