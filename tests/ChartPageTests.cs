@@ -312,7 +312,7 @@ namespace Dundas.Olap.Tests
         {
             Open();
             byte[] minor = Image(Command("ToggleMinorGridLines@axes=Default:y"));
-            Toolbar("ToggleLegend");
+            Assert.NotEqual(minor, Image(Toolbar("ToggleLegend")));
             Assert.Equal(minor, Image(Toolbar("ToggleLegend")));
         }
 
