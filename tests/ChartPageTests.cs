@@ -308,6 +308,25 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void MinorGridLinesStayOnLaterRequests()
+        {
+            Open();
+            byte[] minor = Image(Command("ToggleMinorGridLines@axes=Default:y"));
+            Assert.NotEqual(minor, Image(Toolbar("ToggleLegend")));
+            Assert.Equal(minor, Image(Toolbar("ToggleLegend")));
+        }
+
+        [Fact]
+        public void TheCategoryAxisDrawsItsGridLinesAndStrips()
+        {
+            Open();
+            byte[] tan = Image(Toolbar("SelectPaletteGroup/SelectPaletteTan"));
+            byte[] minor = Image(Command("ToggleMinorGridLines@axes=Default:x"));
+            Assert.NotEqual(tan, minor);
+            Assert.NotEqual(minor, Image(Command("ToggleInterlacedAxes@axes=Default:x")));
+        }
+
+        [Fact]
         public void Toggle3DAndRotationRedrawTheChart()
         {
             string reply = Open();
