@@ -136,7 +136,7 @@ namespace Dundas.Olap.WebUIControls.Dialogs
 
         private void AddCleanUpInvisibleWebService()
         {
-            BtnOK.Attributes[StringDecoder.Decode("ᓘᓗᓌᓕᓒᓌᓔ")] = OlapManager.GetCallbackEventReference(BtnOK, string.Empty, StringDecoder.Decode("ᒬᓞᓋᓎᒭᓒᓖᓎᓗᓜᓒᓘᓗᒫᓛᓘᓠᓜᓎᓛ")) + "; return false;";
+            BtnOK.Attributes[StringDecoder.Decode("ᓘᓗᓌᓕᓒᓌᓔ")] = OlapManager.GetCallbackEventReference(BtnOK, string.Empty, StringDecoder.Decode("ᒬᓞᓋᓎᒭᓒᓖᓎᓗᓜᓒᓘᓗᒫᓛᓘᓠᓜᓎᓛ")) + StringDecoder.Decode("ᒤᒉᓛᓎᓝᓞᓛᓗᒉᓏᓊᓕᓜᓎᒤ");
             BtnOK.Click -= new EventHandler(BtnOK_Click);
             try
             {
