@@ -205,6 +205,13 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void RenameDialogsOkIsTheButtonEnterPresses()
+        {
+            // Enter in the name box clicks the dialog's submit button, whose callback returns false
+            Assert.Matches("onclick=\"[^\"]*return false;\"[^>]*id=\"\\w*btnOK\" type=\"submit\"", HttpUtility.HtmlDecode(Click(page, "Toolbar_Rename")));
+        }
+
+        [Fact]
         public void RevertReturnsToTheLastSavedReport()
         {
             string menu = Menu("Columns1");

@@ -176,7 +176,7 @@ namespace Dundas.Olap.WebUIControls.Dialogs
         protected override void FrameworkInitialize()
         {
             this.TextBox1 = DialogParts.Add(this, new TextBox(), "TextBox1");
-            this.btnOK = DialogParts.Add(this, new HtmlInputButton { Value = "OK" }, "btnOK");
+            this.btnOK = DialogParts.Add(this, new HtmlInputButton("submit") { Value = "OK" }, "btnOK");
             this.btnOK.ServerClick += this.OkClick;
             base.FrameworkInitialize();
         }
