@@ -134,6 +134,8 @@ namespace Dundas.Olap.Tests
             // asked for while the sort and filter dialog is open, whose fields the page posts with the request
             string dialog = Click(Click(page, "Columns1||->ax/sf") + Menu("Rows1"), "ax/and;0");
             Assert.EndsWith("return false;", Regex.Match(HttpUtility.HtmlDecode(dialog), "BtnOK\"[^>]*onclick=\"([^\"]*)\"").Groups[1].Value);
+            // the script that names the dialog's tree for its expanders comes with the reply
+            Assert.Contains("DimensionBrowserAddDragSource('" + Dlg + "CubeDimensionBrowser_Tree'", dialog);
             string reply = Click(dialog, "BtnOK", Dlg + "CubeDimensionBrowser_Tree_SelectedNode", "[Product]");
             Assert.Contains("topDialog", reply);
             Assert.Contains("Product", Regex.Match(reply, "<OlapControl id=Rows1>.*?</OlapControl>", RegexOptions.Singleline).Value);

@@ -110,7 +110,16 @@ namespace Dundas.Olap.WebUIControls
                 System.Web.UI.Page p = System.Web.HttpContext.Current.Handler as System.Web.UI.Page;
 
                 // write it
-                if (sl != null && p != null && sl.Count > 0)
+                if (sl != null && p != null && sl.Count > 0 && p.IsCallback && "error" == type)
+                {
+                    // drawn in a callback reply: the lines run with the reply's scripts
+                    for (int i = 0; i < sl.Count; i++)
+                    {
+                        ManagerSupport.ClientScriptHelper.RegisterScriptBlock((string)sl.GetKey(i), sl.GetByIndex(i).ToString());
+                    }
+                    sl.Clear();
+                }
+                else if (sl != null && p != null && sl.Count > 0)
                 {
                     StringBuilder b = new StringBuilder();
                     b.Append(Environment.NewLine);
