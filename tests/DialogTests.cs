@@ -126,6 +126,10 @@ namespace Dundas.Olap.Tests
             Assert.Contains(">Bikes</label>", expanded);
             Assert.Equal(new[] { "8,395.00", "5,900.00" }, Regex.Matches(Grid(Click(dialog + expanded, "OkButton", Dlg + "Treeview$0", null, Dlg + "Treeview$1", "on")),
                 "\\d+,\\d{3}\\.\\d\\d").Cast<Match>().Select(m => m.Value).Take(2));
+            // reopened, it shows Bikes (All Products expanded) ticked, and OK keeps it
+            string again = Click(slicer, "Slicer1||->onclick<dim_imgBtn_PropsButton0");
+            Assert.Equal(new[] { "[Product].[Category].&[1]" }, Regex.Matches(again, "checked=\"checked\" value=\"([^\"]*)\"").Cast<Match>().Select(m => HttpUtility.HtmlDecode(m.Groups[1].Value)));
+            Assert.Contains("topDialog", Click(again, "OkButton"));
         }
 
         [Fact]

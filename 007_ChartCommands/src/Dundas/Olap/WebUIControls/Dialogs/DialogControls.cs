@@ -292,6 +292,18 @@ namespace Dundas.Olap.WebUIControls.Dialogs
             this.level = level;
             this.descriptor = descriptor;
             this.expanded = new List<string>(this.Page.Request.Form.GetValues(this.UniqueID + "$expanded") ?? new string[0]);
+            // the chosen members are shown: their parents expanded
+            foreach (DimensionMemberDescriptor chosen in descriptor.Members)
+            {
+                Member member = manager.GetDataSchema().FindMemberByUniqueName(chosen.MemberUniqueName, false);
+                for (Member parent = member == null ? null : member.ParentMember; parent != null; parent = parent.ParentMember)
+                {
+                    if (!this.expanded.Contains(parent.UniqueName))
+                    {
+                        this.expanded.Add(parent.UniqueName);
+                    }
+                }
+            }
             this.Refill();
         }
 
@@ -349,13 +361,15 @@ namespace Dundas.Olap.WebUIControls.Dialogs
             base.RenderItem(itemType, repeatIndex, repeatInfo, writer);
         }
 
-        /// <summary>Expands the member of the given index to its children, keeping the checks.</summary>
+        /// <summary>Expands the member of the given index to its children, keeping the checks; a child is ticked when the dimension holds it.</summary>
         void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
         {
             this.ReadChecks(this.Page.Request.Form);
+            List<string> shownMembers = new List<string>();
             List<string> checkedMembers = new List<string>();
             foreach (ListItem item in this.Items)
             {
+                shownMembers.Add(item.Value);
                 if (item.Selected)
                 {
                     checkedMembers.Add(item.Value);
@@ -365,7 +379,10 @@ namespace Dundas.Olap.WebUIControls.Dialogs
             this.Refill();
             foreach (ListItem item in this.Items)
             {
-                item.Selected = checkedMembers.Contains(item.Value);
+                if (shownMembers.Contains(item.Value))
+                {
+                    item.Selected = checkedMembers.Contains(item.Value);
+                }
             }
             this.manager.UpdateClientControl(this);
         }
