@@ -293,9 +293,10 @@ namespace Dundas.Olap.WebUIControls.Dialogs
             this.descriptor = descriptor;
             this.expanded = new List<string>(this.Page.Request.Form.GetValues(this.UniqueID + "$expanded") ?? new string[0]);
             // the chosen members are shown: their parents expanded
+            CubeDataSchema schema = manager.GetDataSchema();
             foreach (DimensionMemberDescriptor chosen in descriptor.Members)
             {
-                Member member = manager.GetDataSchema().FindMemberByUniqueName(chosen.MemberUniqueName, false);
+                Member member = schema.FindMemberByUniqueName(chosen.MemberUniqueName, false);
                 for (Member parent = member == null ? null : member.ParentMember; parent != null; parent = parent.ParentMember)
                 {
                     if (!this.expanded.Contains(parent.UniqueName))
@@ -365,23 +366,19 @@ namespace Dundas.Olap.WebUIControls.Dialogs
         void IPostBackEventHandler.RaisePostBackEvent(string eventArgument)
         {
             this.ReadChecks(this.Page.Request.Form);
-            List<string> shownMembers = new List<string>();
-            List<string> checkedMembers = new List<string>();
+            Dictionary<string, bool> shownChecks = new Dictionary<string, bool>();
             foreach (ListItem item in this.Items)
             {
-                shownMembers.Add(item.Value);
-                if (item.Selected)
-                {
-                    checkedMembers.Add(item.Value);
-                }
+                shownChecks[item.Value] = item.Selected;
             }
             this.expanded.Add(this.members[int.Parse(eventArgument)].UniqueName);
             this.Refill();
             foreach (ListItem item in this.Items)
             {
-                if (shownMembers.Contains(item.Value))
+                bool check;
+                if (shownChecks.TryGetValue(item.Value, out check))
                 {
-                    item.Selected = checkedMembers.Contains(item.Value);
+                    item.Selected = check;
                 }
             }
             this.manager.UpdateClientControl(this);
