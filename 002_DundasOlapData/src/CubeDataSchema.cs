@@ -443,6 +443,7 @@ namespace Dundas.Olap.Data
 		{
 			// Dimensions are disposed first. Each one disposes its hierarchies and drops its
 			// schema reference.
+			if( m_dimensions != null )
 			foreach( Dimension dimension in m_dimensions )
 			{
 				dimension.Dispose();
@@ -458,6 +459,7 @@ namespace Dundas.Olap.Data
 			// Members are only removed from the table here, not disposed.
 			this.m_uniqueMemberNameTable.Clear();
 
+			if( m_measures != null )
 			foreach( Measure measure in m_measures )
 			{
 				measure.Dispose();
