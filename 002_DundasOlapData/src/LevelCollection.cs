@@ -99,7 +99,14 @@ namespace Dundas.Olap.Data
 
 		protected override void OnInsertComplete(int index, object value)
 		{
-			OnInsertComplete(value, index);
+			for (int i = index; i < InnerList.Count; i++)
+				OnInsertComplete(InnerList[i], i);
+		}
+
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			for (int i = index; i < InnerList.Count; i++)
+				OnInsertComplete(InnerList[i], i);
 		}
 
 		protected override void OnSetComplete(int index, object oldValue, object newValue)
