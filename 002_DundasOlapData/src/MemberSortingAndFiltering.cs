@@ -229,7 +229,10 @@ namespace Dundas.Olap.Data
 		/// </summary>
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return (int)this.filterTopBottomType ^ ((int)this.filterCondition << 8) ^ ((int)this.sortOrder << 16) ^
+				(this.sortMeasureName == null ? 0 : this.sortMeasureName.GetHashCode()) ^
+				(this.filterMeasureName == null ? 0 : this.filterMeasureName.GetHashCode()) ^
+				(this.filterTopBottomMeasureName == null ? 0 : this.filterTopBottomMeasureName.GetHashCode());
 		}
 		/// <summary>
 		/// Overloaded object.Equals()
