@@ -126,6 +126,21 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void PagedQueryAfterCloseReconnects()
+        {
+            CubeDataSchema schema = provider.GetDataSchema("Sales");
+            var axes = new AxisDescriptorCollection();
+            axes.Add(Axis("Measures", "", "[Measures].[Quantity]"));
+            axes.Add(Axis("Time", "[Time].[Year]"));
+            provider.ExecuteCellSet("Sales", schema, false, axes, null, new CellSetPaging { PageSize = 2 }, new ArrayList());
+            provider.Close();
+
+            CellSet cellSet = provider.ExecuteCellSet("Sales", schema, false, axes, null, new CellSetPaging { PageSize = 2 }, new ArrayList());
+
+            Assert.Equal(103.0, cellSet.GetCell(0, 0).Value);
+        }
+
+        [Fact]
         public void TotalsCellSetLeavesTheCurrentOne()
         {
             CubeDataSchema schema = provider.GetDataSchema("Sales");

@@ -1448,6 +1448,7 @@ namespace Dundas.Olap.Data.Adomd
             string dropVisualTotalSet = StringDecoder.DecodeString("ᒭᒻᒸᒹᒉᒿᒲᒼᒾᒪᒵᒉᒽᒸᒽᒪᒵᒼᒉᒯᒸᒻᒉᓄᓤᒙᓦᓆ");
             string dropSet = string.Format(dropVisualTotalSet, cubeName);
 
+            this.CheckConnection();
             ADOMD.CellsetClass localCellSet = new CellsetClass();
 
             localCellSet.Open(dropSet, _connection);

@@ -673,12 +673,12 @@ namespace Dundas.Olap.Data.Adomd
 
                     while (!rsNamedSets.EOF)
                     {
-                        string cube_name = string.Empty;
+                        string set_name = string.Empty;
                         if (
-                            rsNamedSets.Fields[Strings.CubeNameFieldName] != null &&
-                            rsNamedSets.Fields[Strings.CubeNameFieldName].Value is string)
+                            rsNamedSets.Fields[Strings.SetNameColumnName] != null &&
+                            rsNamedSets.Fields[Strings.SetNameColumnName].Value is string)
                         {
-                            cube_name = (string) rsNamedSets.Fields[Strings.CubeNameFieldName].Value;
+                            set_name = (string) rsNamedSets.Fields[Strings.SetNameColumnName].Value;
                         }
 
                         NamedSet newNamedSet = null;
@@ -686,7 +686,7 @@ namespace Dundas.Olap.Data.Adomd
                         foreach (NamedSet existingNamedSet in Retval.NamedSets)
                         {
                             if (
-                                existingNamedSet.Name == cube_name)
+                                existingNamedSet.Name == set_name)
                             {
                                 newNamedSet = existingNamedSet;
                                 break;
@@ -696,7 +696,7 @@ namespace Dundas.Olap.Data.Adomd
                         if (newNamedSet == null)
                         {
                             newNamedSet = new NamedSet();
-                            newNamedSet.Name = cube_name;
+                            newNamedSet.Name = set_name;
 
                             if (
                                 rsNamedSets.Fields[Strings.SetDescriptionColumnName] != null &&
@@ -1107,6 +1107,8 @@ namespace Dundas.Olap.Data.Adomd
         /// </summary>
         public virtual int GetLevelMembersCount(Level level)
         {
+            this.CheckConnection();
+
             //get underlying adomd level
             ADOMD.Level adomdLevel = null;
 
@@ -1297,27 +1299,6 @@ namespace Dundas.Olap.Data.Adomd
         private void FillDASCellSetFromADOMDCellSet(ADOMD.CellsetClass adomdCellSet, CellSet dasCellSet, string cubeName, bool isTotals)
         {
             dasCellSet.Parent = adomdCellSet;
-            //put Axes one and two into das cellset no paging required
-            foreach (ADOMD.Axis adomdAxis in adomdCellSet.Axes)
-            {
-                Axis dasAxis = new Axis(dasCellSet);
-                dasAxis.Name = adomdAxis.Name;
-                dasCellSet.Axes.Add(dasAxis);
-
-                //put Tuples in Axes
-                foreach (ADOMD.Position adomdPosition in adomdAxis.Positions)
-                {
-                    Tuple dasTuple = new Tuple();
-                    dasAxis.TupleSet.Add(dasTuple);
-
-                    //put Members in Tuples in Axes
-                    foreach (ADOMD.Member adomdMember in adomdPosition.Members)
-                    {
-                        Member dasMember = this.CreateDasDataProviderMemberFromAdomdMember(adomdMember, null, null, true);
-                        dasTuple.Members.Add(dasMember);
-                    }
-                }
-            }
 
             //start paging
             foreach (ADOMD.Axis adomdAxis in adomdCellSet.Axes)
@@ -1451,6 +1432,7 @@ namespace Dundas.Olap.Data.Adomd
         /// <inheritdoc />
         public override void Dispose()
         {
+            this.Disconnect(true);
             base.Dispose();
         }
 
@@ -1556,6 +1538,8 @@ namespace Dundas.Olap.Data.Adomd
         {
             string free_cmdtextTotal = @"DROP VISUAL TOTALS FROM [{0}].[{0}]";
             string free_tempcallTotal = string.Format(free_cmdtextTotal, EscapeIdentifier(cubeName));
+
+            this.CheckConnection();
 
             ADOMD.CellsetClass free_queryTotal = new ADOMD.CellsetClass();
 
