@@ -163,7 +163,10 @@ namespace Dundas.Olap.Data.Mdx {
                 int[] setPageSizes = new int[requestedAxes.Count];
                 namedSets.Clear();
                 setPageSizes[0] = cellSetPaging.CategoricalPageIndex * cellSetPaging.PageSize;
-                setPageSizes[1] = cellSetPaging.SeriesPageIndex * cellSetPaging.PageSize;
+                if (setPageSizes.Length > 1)
+                {
+                    setPageSizes[1] = cellSetPaging.SeriesPageIndex * cellSetPaging.PageSize;
+                }
                 int i = 0;
                 for (; i < requestedAxes.Count; ++i)
                 {
@@ -260,14 +263,14 @@ namespace Dundas.Olap.Data.Mdx {
                                 int index = i == 0 ? 1 : 0;
                                 if (hasDimensionsCalculatedMeasures || string.IsNullOrEmpty(calculatedMemberName))
                                 {
-                                    expression1a = string.Format("NONEMPTY({0}({{{1}}}", axisExpression, index);
-                                    expression2a = string.Format("NONEMPTYCROSSJOIN(SUM({0}({{{1}}}", axisExpression, index);
+                                    expression1a = string.Format("NONEMPTY({0}, {{{1}}})", axisExpression, index);
+                                    expression2a = string.Format("NONEMPTYCROSSJOIN({0}, {{{1}}})", axisExpression, index);
 
                                 }
                                 else
                                 {
-                                    expression1a = string.Format("NONEMPTY({0}, {{{1}}})", axisExpression, calculatedMemberName);
-                                    expression2a = string.Format("NONEMPTYCROSSJOIN({0}, {{{1}}})", axisExpression, calculatedMemberName);
+                                    expression1a = string.Format("NONEMPTY({0}, {{{{{1}}}}})", axisExpression, calculatedMemberName);
+                                    expression2a = string.Format("NONEMPTYCROSSJOIN({0}, {{{{{1}}}}})", axisExpression, calculatedMemberName);
 
                                 }
                             }
@@ -486,19 +489,18 @@ namespace Dundas.Olap.Data.Mdx {
                     {
                         axisExpression += string.Format(
                          @"IIF({0} IS NULL OR {0}.COUNT < 1, 
-                                {1}.{2}.MEMBERS,
+                                {1}.MEMBERS,
                                 {0})"
-                        , setName, i, level.LevelDepth);
+                        , setName, level.UniqueName);
                     }
                     else
                     {
-                        axisExpression += string.Format(
+                        axisExpression = string.Format(
 @"
-CROSSJOIN({0}, 
 IIF({0} IS NULL OR {0}.COUNT < 1, 
-    {1}.{2}.MEMBERS, 
-    {0}))"
-                        , setName, i, level.LevelDepth);
+    CROSSJOIN({2}, {1}.MEMBERS), 
+    {0})"
+                        , setName, level.UniqueName, axisExpression);
                     }
                 }
                 else
@@ -509,17 +511,16 @@ IIF({0} IS NULL OR {0}.COUNT < 1,
                          @"IIF({0} IS NULL OR {0}.COUNT < 1, 
                                 {1}.ALLMEMBERS,
                                 {0})"
-                        , setName, i);
+                        , setName, BuildDimensionReference(dimensionDescriptor.DimensionName));
                     }
                     else
                     {
-                        axisExpression += string.Format(
+                        axisExpression = string.Format(
 @"
-CROSSJOIN({0}, 
 IIF({0} IS NULL OR {0}.COUNT < 1, 
-    {1}.ALLMEMBERS, 
-    {0}))"
-                        , setName, i);
+    CROSSJOIN({2}, {1}.ALLMEMBERS), 
+    {0})"
+                        , setName, BuildDimensionReference(dimensionDescriptor.DimensionName), axisExpression);
                     }
                 }
             }
@@ -875,21 +876,21 @@ IIF({0} IS NULL OR {0}.COUNT < 1,
                 StringBuilder sb = new StringBuilder();
                 if (s.FilterCondition != FilterCondition.Undefined && s.FilterMeasure.Length > 0)
                 {
-					sb.Append("EXISTS(" + setName);
+					sb.Append("FILTER(" + setName);
                     if (s.FilterCondition != FilterCondition.Between && s.FilterCondition != FilterCondition.NotBetween)
                     {
-						sb.Append("," + BuildMemberReference(s.FilterMeasure) + ")");
+						sb.Append("," + BuildMemberReference(s.FilterMeasure));
                         sb.Append(GetFilterConditionString(s.FilterCondition));
                         sb.Append("" + s.FilterValue.ToString());
                     }
                     else
                     {
-						sb.Append("," + BuildMemberReference(s.FilterMeasure) + ")");
+						sb.Append("," + BuildMemberReference(s.FilterMeasure));
                         FilterCondition mins = s.FilterCondition == FilterCondition.Between ? FilterCondition.GreaterThanOrEqualTo : FilterCondition.LessThan;
                         sb.Append(GetFilterConditionString(mins));
                         sb.Append("" + s.FilterValue.ToString());
                         string rel = s.FilterCondition == FilterCondition.Between ? " AND " : " OR ";
-						sb.Append(rel + "EXISTS(" + BuildMemberReference(s.FilterMeasure) + ")");
+						sb.Append(rel + BuildMemberReference(s.FilterMeasure));
                         FilterCondition maxs = s.FilterCondition == FilterCondition.Between ? FilterCondition.LessThanOrEqualTo : FilterCondition.GreaterThan;
                         sb.Append(GetFilterConditionString(maxs));
                         sb.Append("" + s.FilterValue2.ToString());
@@ -921,7 +922,7 @@ IIF({0} IS NULL OR {0}.COUNT < 1,
                 if (s.SortOrder != MemberSortOrder.Undefined && s.SortMeasure.Length > 0)
                 {
                     sb = new StringBuilder("ORDER(" + setName);
-                    sb.Append("," + BuildMemberReference(s.SortMeasure) + ")");
+                    sb.Append("," + BuildMemberReference(s.SortMeasure));
                     sb.Append(", " + BuildMemberSortString(s));
                     sb.Append(")");
                     setName = sb.ToString();
@@ -1180,7 +1181,7 @@ IIF({0} IS NULL OR {0}.COUNT < 1,
 			if (count != 0)
 			{
 				string mdx =
-					"  SELECT ({{[Measures]}} * {0}) ON 0\r\n" +
+					"  SELECT ({{[Measures]}} * SUBSET({0}, {1}, {2})) ON 0\r\n" +
 					"  FROM [{3}]\r\n";
 				return string.Format(
 					mdx,
@@ -1222,7 +1223,7 @@ IIF({0} IS NULL OR {0}.COUNT < 1,
 			if (count != 0)
 			{
 				string mdx =
-					"  SELECT ({{[Measures]}} * {0}) ON 0\r\n" +
+					"  SELECT ({{[Measures]}} * SUBSET({0}, {1}, {2})) ON 0\r\n" +
 					"  FROM [{3}]\r\n";
 				return string.Format(
 					mdx,
