@@ -31,7 +31,7 @@ namespace Dundas.Olap.Manager
                 {
                     if (dimensionDescriptor.DimensionName == lastSelectedMemberDimension.Name)
                     {
-                        dimensionDescriptor.ParentList.Remove(tuple.ToUniqueString());
+                        dimensionDescriptor.ParentList.Remove(lastSelectedMemberToDrill.UniqueName);
                         if (this.CubeBrowserSettings.AllowMultipleHierarchiesFromSameDimensionOnAxis)
                         {
                             Hierarchy dimensionDescriptorHierarchy = this.GetDimensionDescriptorHierarchy(dimensionDescriptor);
@@ -58,7 +58,6 @@ namespace Dundas.Olap.Manager
                             {
                                 insertToMemberIndex = i;
                                 insertToMemberPropertyCollection = dimensionMemberDescriptor.Properties;
-                                dimensionDescriptor.Members.RemoveAt(i);
                                 break;
                             }
                         }
@@ -72,6 +71,11 @@ namespace Dundas.Olap.Manager
                         {
                             this.OnErrorDetected(ex);
                             return;
+                        }
+
+                        if (insertToMemberIndex >= 0)
+                        {
+                            dimensionDescriptor.Members.RemoveAt(insertToMemberIndex);
                         }
 
                         this.RemoveMembersRecursive(lastSelectedMemberChildMembers, dimensionDescriptor);
