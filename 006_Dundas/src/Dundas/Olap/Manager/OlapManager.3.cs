@@ -766,6 +766,10 @@ namespace Dundas.Olap.Manager
 					}
 					if (dimDescr.DimensionName == KpisName)
 					{
+						if (retStr.Length > 0)
+						{
+							retStr += "; ";
+						}
 						foreach (DimensionMemberDescriptor memberDescr in dimDescr.Members)
 						{
 							// Find corresponding KPI in the schema by mdx.
