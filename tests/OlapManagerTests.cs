@@ -221,6 +221,21 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void AFileWithAReportOfAnotherKindLeavesTheEventsOn()
+        {
+            OlapManager manager = NewManager();
+            var stream = new MemoryStream();
+            manager.SaveReports(stream);
+            string reports = Encoding.UTF8.GetString(stream.ToArray()).Replace("</olap-reports>", "<report-of-another-kind /></olap-reports>");
+            Assert.Throws<FormatException>(() => manager.LoadReports(new MemoryStream(Encoding.UTF8.GetBytes(reports))));
+
+            int changes = 0;
+            manager.CellSetChanged += (s, e) => changes++;
+            manager.AddAxisDimensionDescriptor(DataAxisType.Slicer, new DimensionDescriptor("Store"));
+            Assert.Equal(1, changes);
+        }
+
+        [Fact]
         public void AddsRenamesDeletesRevertsAndSwitchesReports()
         {
             OlapManager manager = NewManager();

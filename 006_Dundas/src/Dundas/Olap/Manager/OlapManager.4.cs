@@ -119,6 +119,8 @@ namespace Dundas.Olap.Manager
 
 				// Suspend 'ReportsChanged' and 'CurrentReportChanged' events while loading reports
 				BeginUpdate();
+				try
+				{
 
 				// Load reports
 				foreach (XmlNode reportNode in documentElement.ChildNodes)
@@ -141,8 +143,12 @@ namespace Dundas.Olap.Manager
 					this.OnOlapReportsChanged();
 				}
 
+				}
+				finally
+				{
 				// Enable events and throw 'ReportsChanged' and 'CurrentReportChanged' events
 				EndUpdate();
+				}
 			}
 			else
 			{
@@ -880,6 +886,8 @@ namespace Dundas.Olap.Manager
 								break;
 							}
 						}
+						if (hierarchy != null)
+							break;
 					}
 				}
 			}
@@ -1133,6 +1141,7 @@ namespace Dundas.Olap.Manager
 		if (this.LocalizationManager.Enabled)
 		{
 			CubeDataSchema schema = this.GetDataSchema();
+			if (schema != null)
 			schema.GetLocalizedKpiMethodCaption += new LocalizedKpiMethodCaptionGetter(this.GetLocalizedMeasureCaption);
 		}
 
