@@ -813,6 +813,10 @@ namespace Dundas.Olap.Manager
 				if (this.CurrentOlapReport.CubeName != value)
 				{
 					this.CurrentOlapReport.CubeName = value;
+					if (this.cellSet != null)
+					{
+						this.cellSet.Dispose();
+					}
 					this.cellSet = null;
 					if (this.activeReport != null) {
 						this.activeReport.ExpandedTuples.Clear();
