@@ -220,6 +220,8 @@ namespace Dundas.Olap.Manager
 		{
 			// Save translation file
 			m_saving=true;
+			try
+			{
 			m_loadFile = string.Format(m_localizationFile, CurrentCulture);
             
 			// Get mapped path to the file
@@ -250,7 +252,11 @@ namespace Dundas.Olap.Manager
 				}
 			}
 
-			m_saving = false;
+			}
+			finally
+			{
+				m_saving = false;
+			}
 		}
 
 		/// <summary>
@@ -416,13 +422,25 @@ namespace Dundas.Olap.Manager
 
 			XPathNavigator nav = doc.CreateNavigator();
             		
-			XPathNodeIterator iter = nav.Select(String.Format(@"//control[@type='{0}' and @id='{1}']/property[@name='{2}']/locString[@en='{3}']", 
-				ctrlTypeName, locId, "Text", engValue));
+			XPathNodeIterator iter = nav.Select(String.Format(@"//control[@type='{0}' and @id='{1}']/property[@name='{2}']/locString[@en={3}]", 
+				ctrlTypeName, locId, "Text", XPathLiteral(engValue)));
 			while (iter.MoveNext())
 			{
 				return iter.Current.GetAttribute("Loc", "");
 			}
 			return engValue;
+		}
+
+		/// <summary>
+		/// Builds an XPath string literal for the given value
+		/// </summary>
+		private static string XPathLiteral(string value)
+		{
+			if (value == null || value.IndexOf('\'') < 0)
+				return "'" + value + "'";
+			if (value.IndexOf('"') < 0)
+				return "\"" + value + "\"";
+			return "concat('" + value.Replace("'", "',\"'\",'") + "')";
 		}
 		
 
@@ -1134,6 +1152,7 @@ namespace Dundas.Olap.Manager
 				{
 					object childObj = Activator.CreateInstance(pi.PropertyType);
 					ExtractObjProp(childNode, childObj);
+					pi.SetValue(itemObj, childObj, null);
 					
 				}
 			}
@@ -1160,7 +1179,8 @@ namespace Dundas.Olap.Manager
 				Dictionary<string, ListItem> dictionary = new Dictionary<string, ListItem>();
 				foreach(ListItem i in select.Items)
 				{
-					dictionary.Add(i.Text, i);
+					if (!dictionary.ContainsKey(i.Text))
+						dictionary.Add(i.Text, i);
 				}
 				foreach(XmlNode entry in element.ChildNodes)
 				{
@@ -1189,12 +1209,14 @@ namespace Dundas.Olap.Manager
 				IEnumerable complexItemColl = (IEnumerable) complexItemProp.GetValue(ctrl, null);
 				foreach(object item in complexItemColl)
                 {
-                    PropertyInfo propIdInfo = item.GetType().GetProperty("ID");
+                    PropertyInfo propIdInfo = item.GetType().GetProperty("Text");
                     if (propIdInfo == null)
                     {
-                        propIdInfo = item.GetType().GetProperty("ID", BindingFlags.Instance | BindingFlags.NonPublic);
+                        propIdInfo = item.GetType().GetProperty("Text", BindingFlags.Instance | BindingFlags.NonPublic);
                     }
-                    customComplexItemDictionary.Add((string)propIdInfo.GetValue(item, null), item);
+                    string itemKey = (string)propIdInfo.GetValue(item, null);
+                    if (itemKey != null && !customComplexItemDictionary.ContainsKey(itemKey))
+                        customComplexItemDictionary.Add(itemKey, item);
 				}
 				
 				foreach(XmlNode entry in element.ChildNodes)
@@ -1204,7 +1226,7 @@ namespace Dundas.Olap.Manager
                         object itemn = customComplexItemDictionary[entry.Attributes["Id"].Value];
 						if (itemn != null)
 						{
-							PropertyInfo propInfo = itemn.GetType().GetProperty("Label");
+							PropertyInfo propInfo = itemn.GetType().GetProperty("Label") ?? itemn.GetType().GetProperty("Text");
 							propInfo.SetValue(itemn, entry.Attributes["Text"].Value, null);
 						}
 					}
