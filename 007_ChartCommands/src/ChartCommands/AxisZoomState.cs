@@ -70,6 +70,8 @@ namespace ChartCommands
 
 		private Font savedLabelFont = new Font(ChartPicture.GetDefaultFontFamily(), 8.25f);
 
+		private bool savedLabelFontOwned = true;
+
 		private int savedLabelFontAngle;
 
 		private bool savedOffsetLabels;
@@ -619,6 +621,11 @@ namespace ChartCommands
 			}
 			this.savedLabelsAutoFit = this.axis.LabelsAutoFit;
 			this.savedLabelsAutoFitStyle = this.axis.LabelsAutoFitStyle;
+			if (this.savedLabelFontOwned)
+			{
+				this.savedLabelFont.Dispose();
+				this.savedLabelFontOwned = false;
+			}
 			this.savedLabelFont = this.axis.LabelStyle.Font;
 			this.savedOffsetLabels = this.axis.LabelStyle.OffsetLabels;
 			this.savedLabelFontAngle = this.axis.LabelStyle.FontAngle;
@@ -783,7 +790,7 @@ namespace ChartCommands
 
 		public void Dispose()
 		{
-			if (this.savedLabelFont != null)
+			if (this.savedLabelFont != null && this.savedLabelFontOwned)
 			{
 				this.savedLabelFont.Dispose();
 				this.savedLabelFont = null;
