@@ -1151,7 +1151,10 @@ namespace ChartCommands
                 {
                     if (labelSize.IsEmpty)
                     {
-                        labelSize = graph.GetRelativeSize(graph.MeasureString(text, point.Font, new SizeF(1000f, 1000f), new StringFormat(StringFormat.GenericTypographic)));
+                        using (StringFormat measureFormat = new StringFormat(StringFormat.GenericTypographic))
+                        {
+                            labelSize = graph.GetRelativeSize(graph.MeasureString(text, point.Font, new SizeF(1000f, 1000f), measureFormat));
+                        }
                     }
                     RectangleF borderRect = RectangleF.Empty;
                     SizeF boxSize = new SizeF(labelSize.Width, labelSize.Height);
