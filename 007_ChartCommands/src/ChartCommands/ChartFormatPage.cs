@@ -122,8 +122,8 @@ namespace ChartCommands
 			Color color = ColorEditor.ParseColor( GetRequestValue(StringDecoder.Decode("ᒫᓘᓛᓍᓎᓛᒬᓘᓕᓘᓛᒿᓊᓕᓞᓎ")) );
 
 			Series serie = obj as Series;
-			// Line-like series take the colour through the property tested first. For example, a
-			// Spline series gets it there, while a series of any other type, or a non-series,
+			// Line-like series in an existing 2D area take the colour through the property tested
+			// first. For example, such a Spline series gets it there, while a series of any other type, or a non-series,
 			// falls through to the three candidates below in order.
 			if( ChartWebHelpers.GetPropertyValue( obj, StringDecoder.Decode("ᒬᓘᓕᓘᓛ") ) != null &&
 				serie != null &&
@@ -134,9 +134,10 @@ namespace ChartCommands
 				(serie.Type == SeriesChartType.Polar) ||
 				(serie.Type == SeriesChartType.Spline) ||
 				(serie.Type == SeriesChartType.StepLine) ||
-				(serie.Type == SeriesChartType.Stock) ||
-				(serie.Type == SeriesChartType.ThreeLineBreak)
-				))
+				(serie.Type == SeriesChartType.Stock)
+				) &&
+				GetChart().ChartAreas.GetIndex(serie.ChartArea) >= 0 &&
+				!GetChart().ChartAreas[serie.ChartArea].Area3DStyle.Enable3D)
 			{
 				ChartWebHelpers.SetPropertyValue( obj, StringDecoder.Decode("ᒬᓘᓕᓘᓛ"), color );
 			}
@@ -342,6 +343,7 @@ namespace ChartCommands
 			string[] dashStyles = Enum.GetNames(typeof(ChartDashStyle));
 			// The item text and value are both the enum name. This lets OnPreRender select an item
 			// with FindByValue(Enum.GetName(...)).
+			cmbLineStyle.Items.Clear();
 			foreach(string style in dashStyles)
 			{
 				cmbLineStyle.Items.Add(new ListItem(style, style));
