@@ -91,7 +91,7 @@ namespace ChartCommands
 
             string systemLabelAttributeName;
             Type valueLabelEnumType;
-            this.GetCrackedAttribInfo(out systemLabelAttributeName, out valueLabelEnumType);
+            this.GetCrackedAttribInfo(series, out systemLabelAttributeName, out valueLabelEnumType);
 
             if (systemLabelAttributeName != string.Empty)
             {
@@ -192,7 +192,14 @@ namespace ChartCommands
         /// <param name="valueLabelEnumType">Returns alignment enum representing attribute values.</param>
         private void GetCrackedAttribInfo(out string systemLabelAttributeName, out Type valueLabelEnumType)
         {
-            Series series = this.GetFirstSelectedSeries();
+            this.GetCrackedAttribInfo(this.GetFirstSelectedSeries(), out systemLabelAttributeName, out valueLabelEnumType);
+        }
+
+        /// <summary>
+        /// Set up labels alignment attribute for the given series.
+        /// </summary>
+        private void GetCrackedAttribInfo(Series series, out string systemLabelAttributeName, out Type valueLabelEnumType)
+        {
 
             // Labels are aligned depending on the chart type
             systemLabelAttributeName = StringDecoder.Decode("ᒵᓊᓋᓎᓕᒼᓝᓢᓕᓎ");
