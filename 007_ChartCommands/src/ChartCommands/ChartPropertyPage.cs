@@ -189,7 +189,7 @@ internal class ChartPropertyPage : ChartPropertyControls {
         }
 
         this.CustomAppearanceList.Text = this.GetChart().UI.GetLocalizationManager().GetTranslatedValue(this.CustomAppearanceList, this.CustomAppearanceList.Text);
-        this.CustomAppearanceList.Value = chartTypeCommand.Name;
+        this.CustomAppearanceList.Value = ((chartTypeCommand != null) ? chartTypeCommand.Name : string.Empty);
         this.CustomAppearanceList.SelectedImageUrl = this.ChartAppearanceList.SelectedImageUrl;
         this.CustomAppearanceList.Width = new System.Web.UI.WebControls.Unit(130, System.Web.UI.WebControls.UnitType.Pixel);
 
