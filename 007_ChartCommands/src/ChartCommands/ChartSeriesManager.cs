@@ -750,7 +750,7 @@ namespace ChartCommands
                 }
 
                 negativeStackedValue = System.Math.Min(negativeStackedValue, localMinValue);
-                if (negativeStackedValue == 0)
+                if (negativeStackedValue == 0 && this.seriesCollection[seriesName[0]].Points.Count > 0)
                 {
                     // No negative values: use the last value of the first series
                     negativeStackedValue = this.seriesCollection[seriesName[0]].Points[this.seriesCollection[seriesName[0]].Points.Count - 1].YValues[index];
