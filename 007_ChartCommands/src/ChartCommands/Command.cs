@@ -254,7 +254,7 @@ namespace ChartCommands
 				
 				// escape characters for the script
 				string tmpString;
-				tmpString = data.ToString().Replace("\"", "\"").Replace(StringDecoder.a("ᑳ"), StringDecoder.a("ᓅᓗ")).Replace(StringDecoder.a("ᑶ"), StringDecoder.a("ᓅᓛ")).Replace(StringDecoder.a("ᑲ"), StringDecoder.a("ᓅᓝ"));
+				tmpString = data.ToString().Replace("\"", "\\\"").Replace(StringDecoder.a("ᑳ"), StringDecoder.a("ᓅᓗ")).Replace(StringDecoder.a("ᑶ"), StringDecoder.a("ᓅᓛ")).Replace(StringDecoder.a("ᑲ"), StringDecoder.a("ᓅᓝ"));
 				
 				chart.CallbackManager.AddCallbackOutput(
 					StringDecoder.a("ᓓᓊᓟᓊᓜᓌᓛᓒᓙᓝ"), 
@@ -536,11 +536,16 @@ namespace ChartCommands
 			}
 
 			chart.Serializer.IgnoreUnknownXmlAttributes = true;
-			chart.Serializer.Load(stream);
-
-			// restore serialization settings
-			chart.Serializer.SerializableContent = serializableContents;
-			chart.Serializer.NonSerializableContent = nonSerializableContents;
+			try
+			{
+				chart.Serializer.Load(stream);
+			}
+			finally
+			{
+				// restore serialization settings
+				chart.Serializer.SerializableContent = serializableContents;
+				chart.Serializer.NonSerializableContent = nonSerializableContents;
+			}
 		}
 
 
