@@ -554,7 +554,8 @@ Examples:
 		private void OnPlaceChanged(object sender, System.EventArgs e)
 		{
 		    if(this.m_decimalPlacesTextBox.Text.Length >= 1 && !Char.IsDigit(this.m_decimalPlacesTextBox.Text[0]) ||
-		        this.m_decimalPlacesTextBox.Text.Length >= 2 && (!Char.IsDigit(this.m_decimalPlacesTextBox.Text[0]) || !Char.IsDigit(this.m_decimalPlacesTextBox.Text[1])))
+		        this.m_decimalPlacesTextBox.Text.Length >= 2 && (!Char.IsDigit(this.m_decimalPlacesTextBox.Text[0]) || !Char.IsDigit(this.m_decimalPlacesTextBox.Text[1])) ||
+		        this.m_decimalPlacesTextBox.Text.Length > 2)
 		    {
 		        System.Windows.Forms.MessageBox.Show(this, "The decimal place value string is invalid.\nIt should be between 0 and 9.", "Validation");
 		        this.m_decimalPlacesTextBox.Text = "";
