@@ -47,6 +47,7 @@ namespace ChartCommands
    internal class OlapManagerSiteDesigner : System.Web.UI.Design.ControlDesigner
    {
       private static bool s_IsDialogInitialized = false;
+      private static object s_InitializedApplication = null;
       private System.ComponentModel.Design.IComponentChangeService m_changeService;
 
       private string DatabindedProvider
@@ -177,7 +178,7 @@ namespace ChartCommands
 
       internal static void ConfigureWebApplication(System.IServiceProvider serviceProvider)
       {
-         if( s_IsDialogInitialized )
+         if( s_IsDialogInitialized && serviceProvider.GetService( typeof( IWebApplication ) ) == s_InitializedApplication )
             return;
 
          IWebApplication webApplication = serviceProvider.GetService( typeof( IWebApplication ) ) as IWebApplication;
@@ -221,10 +222,11 @@ namespace ChartCommands
                   }
                   config.Save( ConfigurationSaveMode.Modified );            
                }
+
+               s_IsDialogInitialized = true;
+               s_InitializedApplication = webApplication;
             }
          }
-
-         s_IsDialogInitialized = true;
       }
    }
 
