@@ -71,7 +71,10 @@ namespace ChartCommands
         {
             if (disposing)
             {
-                this.elementStyle.Dispose();
+                if (this.elementStyle != null)
+                {
+                    this.elementStyle.Dispose();
+                }
                 this.elementStyle = null;
                 this.caption = null;
             }
