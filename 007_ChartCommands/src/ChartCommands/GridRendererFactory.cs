@@ -31,6 +31,7 @@ namespace ChartCommands
 			}
 			DataTable dt = olapGridObj.GetGridState().GetGridTable();
 			dt.Clear();
+			dt.Columns.Clear();
 			int count = olapGridObj.GetGridState().GetHeaderStyle().Visible ? 3 : 2;
 			for (int i = 0; i < count; i++)
 			{
@@ -43,7 +44,7 @@ namespace ChartCommands
 				{
                     dCol.ExtendedProperties.Add(StringDecoder.a("ᓝᓘᓝᓊᓕ"), true);
 				}
-				dt.Columns.Add(new DataColumn());
+				dt.Columns.Add(dCol);
 			}
 			for (int i = 0; i < 2; i++)
 			{
