@@ -142,7 +142,7 @@ namespace ChartCommands
         private void AddStyleItem(OlapChart olapChart, string id, DundasImageListBoxItem item, bool isCurrent)
         {
             item.Text = olapChart.OlapManager.LocalizationManager.GetTranslatedValue(id, GetType(), item.Text);
-            item.SetSelected(true);
+            item.SetSelected(isCurrent);
             Items.Add(item);
             if (isCurrent)
             {
