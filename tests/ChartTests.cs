@@ -147,6 +147,19 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void OscillatorIsTheFastAverageLessTheSlowOneInPercentOfTheSlowOne()
+        {
+            var chart = new Chart();
+            Series prices = new Series("Prices");
+            chart.Series.Add(prices);
+            for (int i = 1; i <= 12; i++) prices.Points.Add(new DataPoint(i, i * i));
+            chart.DataManipulator.Formula("Oscillator", "3,10,true", "Prices", "Out");
+            // the last point: the fast average of the squares of 10 to 12 against the slow one of 3 to 12
+            double fast = (100 + 121 + 144) / 3.0, slow = Enumerable.Range(3, 10).Sum(i => i * i) / 10.0;
+            Assert.Equal((fast - slow) / slow * 100, chart.Series["Out"].Points[2].YValues[0], 6);
+        }
+
+        [Fact]
         public void ChartImageDrawsTheChartAtTheGivenResolution()
         {
             OlapManager manager = OlapManagerTests.NewManager();

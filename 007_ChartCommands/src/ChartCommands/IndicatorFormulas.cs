@@ -218,7 +218,7 @@ namespace ChartCommands
             for (int YD = 0; YD < xds.Length; YD++)
             {
                 outputValues[0][YD] = inputValues[0][YD + pPeriod2 - 1];
-                outputValues[1][YD] = XDB[YD + pPeriod1] - xds[YD];
+                outputValues[1][YD] = XDB[YD + pPeriod2 - pPeriod1] - xds[YD];
                 if (pCalcAsPercentage)
                 {
                     if (xds[YD] == 0.0)
@@ -227,7 +227,7 @@ namespace ChartCommands
                     }
                     else
                     {
-                        outputValues[1][YD] = (outputValues[1][YD] / XDB[YD + pPeriod1]) * 100.0;
+                        outputValues[1][YD] = (outputValues[1][YD] / xds[YD]) * 100.0;
                     }
                 }
             }
