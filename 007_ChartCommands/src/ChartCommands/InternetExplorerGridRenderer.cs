@@ -54,7 +54,9 @@ namespace ChartCommands
 					HorizontalSpanHeader uh = (HorizontalSpanHeader) header;
 					if (uh.GetSpanBuckets().Count == 0)
 					{
+						writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 						this.RenderHeaderCell(writer, uh, 1, 1, grid.GetScriptBlockEnd(), false);
+						writer.RenderEndTag();
 					}
 					else
 					{
