@@ -87,7 +87,7 @@ namespace ChartCommands
                         path.AddLine( temp, cur );
                         using( Pen pen = new Pen( point.Color, point.BorderWidth + 2 ) )
                         {
-                            if( ChartGraphics.IsZeroLengthPath( path ) )
+                            if( !ChartGraphics.IsZeroLengthPath( path ) )
                             {
                                 path.Widen( pen );
                             }
@@ -121,7 +121,7 @@ namespace ChartCommands
                     try
                     {
                         path.AddLine( prev, temp );
-                        if( ChartGraphics.IsZeroLengthPath( path ) )
+                        if( !ChartGraphics.IsZeroLengthPath( path ) )
                         {
                             using( Pen pen = new Pen( point.Color, point.BorderWidth + 2 ) )
                             {
