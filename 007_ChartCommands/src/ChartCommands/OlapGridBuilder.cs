@@ -512,6 +512,7 @@ namespace ChartCommands
 
             memberDimensionCacheByHierarchy = new Dictionary<string, DimensionDescriptor>();
             bool containsKpiAxis = false;
+            this.dimensionsPresent = false;
 
             foreach (DataAxisType axis in Enum.GetValues(typeof(DataAxisType)))
             {
@@ -1401,7 +1402,7 @@ namespace ChartCommands
 
         private void ConvertMemberListToDataTable()
         {
-            using (DataTable swap = new DataTable())
+            DataTable swap = new DataTable();
             {
                 for (int x = 0; x < this.tableData.Rows.Count; x++)
                 {
