@@ -2,7 +2,7 @@
  * Turns each point's Y value into its percentage of the category total, taken across all visible
  * series of this chart type in the same chart area, so the stacked bars fill a 0–100 range. Paint
  * clears the cached totals. The first GetYValue call of that paint then sums the values per point
- * index, which assumes every such series has at least as many points as the one being drawn.
+ * index, over the series that have a point at that index.
  * GetYValue also records per point whether the total was zero, and AllPointsZero reads that
  * record.
  */
@@ -72,16 +72,24 @@ namespace ChartCommands
 						}
 					}
 					((Dundas.Olap.WebUIControls.FormulaData)common.DataManipulator).UpdateSeriesArea(stackedSeries);
-					this.pointTotals = new double[series.Points.Count];
-                    zeroTotalFlags = new bool[series.Points.Count];
-					for (int pointIdx = 0; pointIdx < series.Points.Count; pointIdx++)
+					int totalCount = series.Points.Count;
+					foreach (Dundas.Olap.WebUIControls.Series sized in stackedSeries)
+					{
+						totalCount = Math.Max(totalCount, sized.Points.Count);
+					}
+					this.pointTotals = new double[totalCount];
+                    zeroTotalFlags = new bool[totalCount];
+					for (int pointIdx = 0; pointIdx < totalCount; pointIdx++)
 					{
 						this.pointTotals[pointIdx] = 0.0;
 						foreach (Dundas.Olap.WebUIControls.Series stacked in stackedSeries)
 						{
 							// Absolute values are summed, so values 30 and -10 give a total of 40
 							// and shares of 75 and -25.
-							this.pointTotals[pointIdx] = this.pointTotals[pointIdx] + Math.Abs(stacked.Points[pointIdx].YValues[0]);
+							if (pointIdx < stacked.Points.Count)
+							{
+								this.pointTotals[pointIdx] = this.pointTotals[pointIdx] + Math.Abs(stacked.Points[pointIdx].YValues[0]);
+							}
 						}
 					}
 				}
