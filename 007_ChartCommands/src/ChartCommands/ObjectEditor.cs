@@ -84,7 +84,7 @@ namespace ChartCommands
 
             PropertyDescriptor prp = TypeDescriptor.GetProperties(obj).Find("Name", true);
             if( prp != null )
-                return obj.GetType().Name + " (" + prp.GetValue(obj).ToString() + ")";
+                return obj.GetType().Name + " (" + prp.GetValue(obj) + ")";
             else
                 return obj.GetType().Name;
         }

@@ -115,7 +115,7 @@ namespace ChartCommands
 
                 PropertyDescriptor prp = TypeDescriptor.GetProperties(obj).Find("Name", true);
                 if( prp != null )
-                    label1.Text = obj.GetType().Name + " (" + prp.GetValue(obj).ToString() + ")"; 
+                    label1.Text = obj.GetType().Name + " (" + prp.GetValue(obj) + ")"; 
                 else
                     label1.Text = obj.GetType().Name;
             }
