@@ -23,7 +23,7 @@ namespace ChartCommands
 	{
 		/// <summary>
 		/// Absolute positions of the series most recently passed to GetPointsPosition, indexed by
-		/// point index; GetLinePath, the marker pass and AddSmartLabelMarkerPositions all read it.
+		/// point index; GetLinePath and the marker pass read it.
 		/// </summary>
 		private PointF[] _points;
 
@@ -329,12 +329,6 @@ namespace ChartCommands
 					throw (new InvalidOperationException(StringDecoder.Decode("ᒼᓎᓛᓒᓎᓜᒉᓠᓒᓝᓑᒉᓌᓑᓊᓛᓝᒉᓝᓢᓙᓎᒉᒋ") + series.ChartType + StringDecoder.Decode("ᒋᒉᓌᓊᓗᒉᓗᓘᓝᒉᓋᓎᒉᓍᓒᓜᓙᓕᓊᓢᓎᓍᒉᓒᓗᒉᓝᓑᓎᒉᓌᓑᓊᓛᓝᒉᓊᓛᓎᓊᒗᒉᒸᓗᓕᓢᒉ") + Name + StringDecoder.Decode("ᒉᓌᓑᓊᓛᓝᒉᓝᓢᓙᓎᓜᒉᓌᓊᓗᒉᓋᓎᒉᓞᓜᓎᓍᒗ")));
 				}
 
-				if(!selection)
-				{
-					// Fire paint event for this series
-					common.DataManager.FireMarker(series, new ChartPaintEventArgs(graph, common, area.Position.ToRectangleF()));
-				}
-
 				// Check if we have secondary axis
 				if( series.YAxisType == AxisType.Secondary )
 				{
@@ -530,6 +524,7 @@ namespace ChartCommands
 					{
 						if(!common.ProcessModeRegions)
 						{
+							path.Dispose();
 							break;
 						}
 						path.Dispose();
@@ -544,6 +539,7 @@ namespace ChartCommands
 							point ,
 							series.Name ,
 							visPointIndex );
+						path.Dispose();
 						break;
 					}
 
@@ -965,8 +961,17 @@ namespace ChartCommands
 		/// <param name="list">The list.</param>
 		public override void AddSmartLabelMarkerPositions( CommonElements common, ChartArea area ,Series series , System.Collections.ArrayList list)
 		{
-			// Reads _points, so it depends on the last GetPointsPosition call having been made for
-			// this same series.
+			// Computes this series' own point positions rather than reading _points; a stacked
+			// series is put on the totals of the visible series before it, as the passes do.
+			this._sumOfValues.Clear();
+			foreach( Series below in common.DataManager.Series )
+			{
+				if( below == series || !Stacked )
+					break;
+				if( below.ChartArea == area.Name && below.IsVisible() )
+					GetPointsPosition(common.graph, area, below);
+			}
+			PointF[] seriesPoints = GetPointsPosition(common.graph, area, series);
 			int visPointIndex = 0;
 			int markerNum = 0;
 
@@ -999,7 +1004,7 @@ namespace ChartCommands
                     // Add markers according to the marker step
                     if (markerNum == 0)
                     {
-                        PointF pos = common.graph.GetRelativePoint(_points[visPointIndex]);
+                        PointF pos = common.graph.GetRelativePoint(seriesPoints[visPointIndex]);
                         // Converted to relative units so the rectangle is in the same coordinates
                         // as pos.
                         markerSize = common.graph.GetRelativeSize(markerSize);
