@@ -193,7 +193,7 @@ namespace ChartCommands
 					{
 						minValue = point.YValues[highIndex];
 					}
-					else if (point.YValues[lowIndex] < minValue)
+					if (point.YValues[lowIndex] < minValue)
 					{
 						minValue = point.YValues[lowIndex];
 					}
@@ -392,7 +392,7 @@ namespace ChartCommands
 							else if (point.YValues[lowIndex] >= brickTop + boxSize)
 							{
 								isAdjusted = true;
-								brickCount = (int)System.Math.Floor((brickTop - point.YValues[lowIndex]) / boxSize);
+								brickCount = (int)System.Math.Floor((point.YValues[lowIndex] - brickTop) / boxSize);
 								if (series.Points.Count > 0)
 								{
 									series.Points[series.Points.Count - 1].YValues[1] += (double)brickCount * boxSize;
