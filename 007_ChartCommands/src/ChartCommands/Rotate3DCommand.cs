@@ -301,7 +301,7 @@ namespace ChartCommands
                 }
                 if (xAngle < -90 || xAngle > 90)
                 {
-                    xAngle = (direction == Directions.Up) ? -90 : 90;
+                    xAngle = (xAngle > 90) ? 90 : -90;
                 }
 
                 // Update the angles
