@@ -274,6 +274,13 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void PropertiesDialogShowsStandardForAnAxisWithoutALabelFormat()
+        {
+            Open();
+            Assert.Matches("(?s)name=\"[^\"]*\\$control6\\$h\"[^>]*>(?:(?!</select>).)*<option selected=\"selected\" value=\"\"", Toolbar("Properties"));
+        }
+
+        [Fact]
         public void SaveImageSendsAPngAttachmentAndPreviewDoesNotPrint()
         {
             Open();

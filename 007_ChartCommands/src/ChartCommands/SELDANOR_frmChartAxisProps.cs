@@ -318,7 +318,7 @@ namespace ChartCommands
 				}
 				else
 				{
-					LabelFormatList.Items[1].Selected = true;
+					LabelFormatList.Items[0].Selected = true;
 					LabelDigitsEditor.Value = 0;
 				}
 			}
