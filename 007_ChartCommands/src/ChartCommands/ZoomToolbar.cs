@@ -130,7 +130,7 @@ namespace ChartCommands
 			base.RenderControl(writer);
 			if( Page != null && !Page.IsCallback )
 			{
-				Page.ClientScript.RegisterStartupScript(GetType(), StringDecoder.Decode("ᓗᓖᓍ"), script, true);
+				Page.ClientScript.RegisterStartupScript(GetType(), StringDecoder.Decode("ᓗᓖᓍ") + this.ClientID, script, true);
 			}
 			else
 			{
