@@ -829,6 +829,7 @@ namespace Dundas.Charting.WebControl.Design
                     {
                         return false;
                     }
+                    throw;
                 }
             }
             return true;
