@@ -173,7 +173,7 @@ namespace Dundas.Olap.WebUIControls.Ajax
 
             // Calculate the textPanel width
             string value = inputHiddenFont.Value;
-            textPanel.Width = (Unit)((int)Width.Value - 12 - 16);
+            textPanel.Width = (Unit)Math.Max(0, (int)Width.Value - 12 - 16);
 
             // This style is vital as it makes sure the text will fit into
             // the panel
@@ -205,10 +205,10 @@ namespace Dundas.Olap.WebUIControls.Ajax
 				url = Dundas.Olap.WebUIControls.ChartCallbackManager.AddCallbackToUrl(
 					'{0}', 
 					Dundas.Olap.WebUIControls.ChartCallbackManager.afp + '_dafe',
-					{1}.value
+					document.getElementById('{2}Hidden').value
 				);
 				res = Dundas.Olap.WebUIControls.ChartEditorLinkUtil.PopupCompareControl(url, 
-					{1}.value, 
+					document.getElementById('{2}Hidden').value, 
 					350, 
 					380, 
 					'Help', 
@@ -225,8 +225,9 @@ namespace Dundas.Olap.WebUIControls.Ajax
 					'deFont', 
 					Dundas.Olap.WebUIControls.ChartEditorLinkUtil.GetTheme());
 				if (res != null) {{ 
-					{1}.value = res.value;
-					{1}.onchange();
+					var fld = document.getElementById('{2}Hidden');
+					fld.value = res.value;
+					if (fld.onchange) fld.onchange();
 					return false;
 				}}", 
                 chart.UniqueID, ChartCallbackManager.afw + "_dafe", ClientID
