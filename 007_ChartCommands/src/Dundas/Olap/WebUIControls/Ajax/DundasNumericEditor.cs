@@ -232,7 +232,7 @@ namespace Dundas.Olap.WebUIControls.Ajax
       cell11.Controls.Add(hidValue);
       HtmlInputText txtValue = new HtmlInputText();
       txtValue.ID = ID + StringDecoder.a("ᒿᓊᓕᓞᓎ");
-      txtValue.Value = Value.ToString();
+      txtValue.Value = Value.ToString(CultureInfo.InvariantCulture);
       txtValue.MaxLength = MaxLength;
       txtValue.Size = Columns;
 
@@ -288,10 +288,10 @@ namespace Dundas.Olap.WebUIControls.Ajax
       string strInitEvent = string.Format(strInit, 
         this.ClientID + StringDecoder.a("ᒿᓊᓕᓞᓎ"),
         strDecimalSymbol,
-        !Double.IsNaN(this.MaxValue) ? this.MaxValue.ToString() : StringDecoder.a("ᒷᓞᓖᓋᓎᓛᒗᒷᓊᒷ"),
-        !Double.IsNaN(this.MinValue) ? this.MinValue.ToString() : StringDecoder.a("ᒷᓞᓖᓋᓎᓛᒗᒷᓊᒷ"),
+        !Double.IsNaN(this.MaxValue) ? this.MaxValue.ToString(CultureInfo.InvariantCulture) : StringDecoder.a("ᒷᓞᓖᓋᓎᓛᒗᒷᓊᒷ"),
+        !Double.IsNaN(this.MinValue) ? this.MinValue.ToString(CultureInfo.InvariantCulture) : StringDecoder.a("ᒷᓞᓖᓋᓎᓛᒗᒷᓊᒷ"),
         this.Decimals,
-        this.IncrementBy);
+        this.IncrementBy.ToString(CultureInfo.InvariantCulture));
       string initFunctionCall = StringDecoder.a("ᓠᓒᓗᓍᓘᓠᒗ") + this.ClientID + StringDecoder.a("ᓈᒿᓊᓕᓒᓍᓊᓝᓘᓛᒉᒦᒉᓤ") + strInitEvent + StringDecoder.a("ᓦ");
       if (chart != null)
       {
@@ -308,11 +308,16 @@ namespace Dundas.Olap.WebUIControls.Ajax
 
     bool IPostBackDataHandler.LoadPostData(string postDataKey, NameValueCollection postCollection)
     {
-      string presentValue = this.Value.ToString();
+      string presentValue = this.Value.ToString(CultureInfo.InvariantCulture);
       string postedValue = postCollection[postDataKey];
       if (!presentValue.Equals(postedValue, StringComparison.Ordinal))
       {
-        this.Value = Double.Parse(postedValue, CultureInfo.InvariantCulture);
+        double parsedValue;
+        if (!Double.TryParse(postedValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsedValue))
+        {
+          return false;
+        }
+        this.Value = parsedValue;
         return true;
       }
       return false;
