@@ -174,6 +174,16 @@ namespace Dundas.Olap.Tests
             }
         }
 
+        [Fact]
+        public void ChartImageThatCannotBeMadeFailsInsteadOfRetryingForever()
+        {
+            var chart = new OlapChart();
+            chart.atv.Width = 0;
+            chart.atv.Height = 300;
+            var drawing = System.Threading.Tasks.Task.Run(() => chart.atv.GetImage(96f));
+            Assert.Throws<AggregateException>(() => drawing.Wait(10000));
+        }
+
         /// <summary>Heights in pixels of the runs of columns (wider than a legend mark) that hold the colour, measured at the middle column of each run.</summary>
         static IEnumerable<double> BarHeights(Bitmap png, int color)
         {

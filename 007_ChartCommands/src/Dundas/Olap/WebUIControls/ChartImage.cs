@@ -272,6 +272,10 @@ namespace Dundas.Olap.WebUIControls
 					// The resolution halves but never drops below 96. For example, at 300 dpi with
 					// Width 3000, res is 150 and Width becomes ceil(3000 * 150 / 300) = 1500.
 					float res = Math.Max(resolution / 2f, 96f);
+					if(res >= resolution)
+					{
+						throw;
+					}
 					Width = (int) Math.Ceiling( (double) (this.Width * res / resolution));
 					Height = (int) Math.Ceiling( (double) (this.Height * res / resolution));
 					resolution = res;
@@ -460,6 +464,8 @@ namespace Dundas.Olap.WebUIControls
                         {
 							// Get column names
                             dataCommand.Connection.Open();
+                            try
+                            {
                             OleDbDataReader dataReader = dataCommand.ExecuteReader();
 							// Columns are listed only after a first row is read, so a query
 							// returning no rows adds no names.
@@ -474,7 +480,11 @@ namespace Dundas.Olap.WebUIControls
 								}
 							}
 							dataReader.Close();
+                            }
+                            finally
+                            {
                             dataCommand.Connection.Close();
+                            }
                         }
 					}
 					else if(dataSource is SqlCommand)
@@ -484,6 +494,8 @@ namespace Dundas.Olap.WebUIControls
                         {
 							// Get column names
                             dataCommand.Connection.Open();
+                            try
+                            {
                             SqlDataReader dataReader = dataCommand.ExecuteReader();
 							if(dataReader.Read())
 							{
@@ -496,7 +508,11 @@ namespace Dundas.Olap.WebUIControls
 								}
 							}
 							dataReader.Close();
+                            }
+                            finally
+                            {
                             dataCommand.Connection.Close();
+                            }
                         }
 					}
 					
@@ -603,12 +619,18 @@ namespace Dundas.Olap.WebUIControls
                     // The command's connection must be closed before this call, because it is
                     // opened here and closed after the reader is consumed.
                     dataCommand.Connection.Open();
-                    OleDbDataReader dataReader = dataCommand.ExecuteReader();
-                    // The reader is bound as an enumerable, so BindSeriesPoints sees a
-                    // DbEnumerator and skips its reset.
-                    BindSeriesPoints(dataReader, null);
-                    dataReader.Close();
-                    dataCommand.Connection.Close();
+                    try
+                    {
+                        OleDbDataReader dataReader = dataCommand.ExecuteReader();
+                        // The reader is bound as an enumerable, so BindSeriesPoints sees a
+                        // DbEnumerator and skips its reset.
+                        BindSeriesPoints(dataReader, null);
+                        dataReader.Close();
+                    }
+                    finally
+                    {
+                        dataCommand.Connection.Close();
+                    }
                     // Command sources are fully bound here, so the general bind at the end is
                     // skipped.
                     return;
@@ -617,10 +639,16 @@ namespace Dundas.Olap.WebUIControls
                 {
                     SqlCommand dataCommand = (SqlCommand)dataEnumerable;
                     dataCommand.Connection.Open();
-                    SqlDataReader dataReader = dataCommand.ExecuteReader();
-                    BindSeriesPoints(dataReader, null);
-                    dataReader.Close();
-                    dataCommand.Connection.Close();
+                    try
+                    {
+                        SqlDataReader dataReader = dataCommand.ExecuteReader();
+                        BindSeriesPoints(dataReader, null);
+                        dataReader.Close();
+                    }
+                    finally
+                    {
+                        dataCommand.Connection.Close();
+                    }
                     return;
                 }
 				else if( dataEnumerable is IList)
@@ -1550,6 +1578,8 @@ namespace Dundas.Olap.WebUIControls
             // throw, and IsRegistryInstalled catches that.
             if (ieKey != null)
             {
+                try
+                {
                 // Get root install folder
                 string rootFolder = (string)ieKey.GetValue("InstallRoot");
 
@@ -1571,6 +1601,11 @@ namespace Dundas.Olap.WebUIControls
                 {
                     // Only the existence of the file is checked; it is never opened or loaded.
                     exists = true;
+                }
+                }
+                finally
+                {
+                    ieKey.Close();
                 }
             }
             return exists;
