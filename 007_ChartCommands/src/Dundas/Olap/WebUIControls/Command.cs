@@ -1645,7 +1645,7 @@ namespace Dundas.Olap.WebUIControls
 					if (m_transparentColor != Color.Empty)
 						transpColor = m_transparentColor;
 				
-					if (CommandType != ChartCommandType.Separator && CommandType == ChartCommandType.Spacer)
+					if (CommandType != ChartCommandType.Separator && CommandType != ChartCommandType.Spacer)
 						if (((Bitmap)retImage).Height < 16 || ((Bitmap)retImage).Width < 16)
 						{
 							RectangleF  rectF = FitRectangle(new RectangleF(0, 0, 16, 16), retImage.Size, true);
@@ -2156,7 +2156,7 @@ namespace Dundas.Olap.WebUIControls
 						if (image != null)
 						{
 							// Draw the command image
-							e.Graphics.DrawImage(c1.GetImage(), e.Bounds);
+							e.Graphics.DrawImage(image, e.Bounds);
 						}
 					}
 				}
