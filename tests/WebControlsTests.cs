@@ -92,6 +92,21 @@ namespace Dundas.Olap.Tests
             Assert.NotEmpty(result.Skip(1));
             Assert.All(result.Skip(1), id => Assert.Contains("id=\"" + id, result[0]));
         }
+
+        [Fact]
+        public void BrowserGivenAnotherManagerIdUsesThatManager()
+        {
+            var page = new Page();
+            var first = new OlapManager { ID = "first" };
+            var second = new OlapManager { ID = "second" };
+            var browser = new CubeDimensionBrowser { OlapManagerID = "first" };
+            page.Controls.Add(first);
+            page.Controls.Add(second);
+            page.Controls.Add(browser);
+            Assert.Same(first, browser.OlapManager);
+            browser.OlapManagerID = "second";
+            Assert.Same(second, browser.OlapManager);
+        }
     }
 
     /// <summary>An ASP.NET application in a temporary folder holding the test output, in which <see cref="ControlsRunner"/> renders pages.</summary>

@@ -166,9 +166,9 @@ namespace Dundas.Olap.WebUIControls
 
             set
             {
-                this._olapManagerID = ((value == null) ? string.Empty : value);
+                string newID = ((value == null) ? string.Empty : value);
 
-                if (_olapManagerID != value)
+                if (_olapManagerID != newID)
                 {
                     this.OlapManager = null;
                     this._olapManagerID = ((value == null) ? string.Empty : value);
@@ -517,6 +517,12 @@ namespace Dundas.Olap.WebUIControls
 
                 CubeDataSchema cds = this.OlapManager.GetDataSchema();
 
+                // We cannot generate dimension tree if the schema does not exist
+                if (cds == null)
+                {
+                    return;
+                }
+
                 if (cds.Measures.Count > 0 && this.AxisType != DataAxisType.Page)
                 {
                     // top-level measures node
@@ -573,7 +579,7 @@ namespace Dundas.Olap.WebUIControls
                                     Level detailHierachyLevel = null;
                                     foreach (Level level in hierarchy.Levels)
                                     {
-                                        if (level.LevelType == LevelType.All || level.Visible == false)
+                                        if (level.LevelType == LevelType.All)
                                         {
                                             isAllMemberLevelVisible = true;
                                         }
