@@ -30,6 +30,7 @@ namespace Dundas.Olap.WebUIControls
         /// <param name="e">Event arguments.</param>
         protected override void OnInit(EventArgs e)
         {
+            base.OnInit(e);
             Response.Cache.SetMaxAge(TimeSpan.FromMinutes((double)60.00));
             Response.Cache.SetCacheability(HttpCacheability.Server);
             Response.Cache.VaryByParams[StringDecoder.a("ᒓ")] = true;
@@ -202,8 +203,13 @@ namespace Dundas.Olap.WebUIControls
                 int.Parse(parameterValues[StringDecoder.a("ᓋᓠᓒᓍᓝᓑ")]) : 1;												
             bool	moveOut = (parameterValues[StringDecoder.a("ᓑᓟ")] == StringDecoder.a("ᒚ"));
         
-            Bitmap bmp = BorderImages.a(new Size(60, borderWidth), backImageColor, 
-                defaultPageColor, maskColor, moveOut, borderStyle);
+            if(response != null)
+            {
+                response.ContentType = StringDecoder.a("ᓒᓖᓊᓐᓎᒘᓙᓗᓐ");
+            }
+            using(Bitmap bmp = BorderImages.a(new Size(60, borderWidth), backImageColor, 
+                defaultPageColor, maskColor, moveOut, borderStyle))
+            {
 
             if(skinCase == StringDecoder.a("ᓕ"))
             {
@@ -275,6 +281,7 @@ namespace Dundas.Olap.WebUIControls
             }
 
 
+            }
             return StringDecoder.a("ᒗᓙᓗᓐ");
 
         }
@@ -491,10 +498,13 @@ namespace Dundas.Olap.WebUIControls
                 Stream image = OpenEmbeddedResource(resourceName);
                 if (image != null) 
                 {
-                    byte[] buffer = new byte[image.Length];
-                    image.Read(buffer, 0, buffer.Length);
-                    output.Write(buffer, 0, buffer.Length);
-                    buffer = null;
+                    using(image)
+                    {
+                        byte[] buffer = new byte[image.Length];
+                        image.Read(buffer, 0, buffer.Length);
+                        output.Write(buffer, 0, buffer.Length);
+                        buffer = null;
+                    }
                 }
                 else
                 {
@@ -641,7 +651,7 @@ namespace Dundas.Olap.WebUIControls
                 if(filter)
                 {
                     fileName = name.Replace(type.Namespace + StringDecoder.a("ᒗᒻᓎᓜᓘᓞᓛᓌᓎᓜᒗ"), StringDecoder.a(""));
-                    Stream stream = type.Assembly.GetManifestResourceStream( name );
+                    using(Stream stream = type.Assembly.GetManifestResourceStream( name ))
                     using(FileStream file = File.Create(tempFilesPath + fileName))
                     {
                         byte[] unpackedBuffer = new byte[stream.Length];
@@ -668,6 +678,7 @@ namespace Dundas.Olap.WebUIControls
                 if (memoryStream != null) 
                 {
                     // Create a new file
+                    using(memoryStream)
                     using(FileStream file = File.Create(fileName))
                     {
                         byte[] unpackedBuffer = new byte[memoryStream.Length];
@@ -777,8 +788,11 @@ namespace Dundas.Olap.WebUIControls
             // Create a new stream, draw the image and save the stream
             string newFileKey = CreateCachedFile(physicalName, tmpDirectory);
 
-            FilenameMapping.Remove(physicalName);
-            FilenameMapping.Add(physicalName, newFileKey);
+            lock (typeof(DundasGetResPage))
+            {
+                FilenameMapping.Remove(physicalName);
+                FilenameMapping.Add(physicalName, newFileKey);
+            }
 
             return UpdateFilenameCache(physicalName, tmpDirectory);
         }
@@ -827,7 +841,7 @@ namespace Dundas.Olap.WebUIControls
             {
                 lock (typeof(DundasGetResPage))
                 {
-                    _chartResourceManager = new ResourceManager(typeof(DundasGetResPage).Namespace + StringDecoder.a("ᒗᒻᓎᓜᓘᓞᓛᓌᓎᓜ"), Assembly.GetEntryAssembly());
+                    _chartResourceManager = new ResourceManager(typeof(DundasGetResPage).Namespace + StringDecoder.a("ᒗᒻᓎᓜᓘᓞᓛᓌᓎᓜ"), typeof(DundasGetResPage).Assembly);
                     _chartResourceManager.IgnoreCase = true;
                 }
             }
