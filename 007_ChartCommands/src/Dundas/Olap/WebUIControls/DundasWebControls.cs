@@ -194,8 +194,8 @@ namespace Dundas.Olap.WebUIControls
         /// <returns>index of the new collection item.</returns>
         public int Add(NamedImage img)
         {
-            // Appends the item as it is and returns its new position from ArrayList.Add.
-            return this.innerList.Add(img);
+            // Applies the same name rules as Add(object) and returns the new position.
+            return this.Add((object)img);
         }
         public int Add(object value)
         {
@@ -251,6 +251,10 @@ namespace Dundas.Olap.WebUIControls
                 {
                     ((NamedImage)value).Name = newName;
                 }
+            }
+            if ( this.GetIndex(((NamedImage)value).Name) != -1 )
+            {
+                throw(new ArgumentException("Name must be unique (NamedImage with "+((NamedImage)value).Name+" already exists)."));
             }
             this.innerList.Insert(index, value);
         }
