@@ -78,6 +78,14 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void ReportListLowerThanItsToolbarListsTheReports()
+        {
+            string[] result = site.Runner.Render("lowreports");
+            Assert.NotEmpty(result.Skip(1));
+            Assert.All(result.Skip(1), name => Assert.Contains(name, result[0]));
+        }
+
+        [Fact]
         public void PagerShowsThePageCount()
         {
             string[] result = site.Runner.Render("pager");
@@ -212,6 +220,7 @@ namespace Dundas.Olap.Tests
                 case "browser": control = new CubeDimensionBrowser { ID = "browser", OlapManagerID = "manager" }; break;
                 case "cubes": control = new CubeSelector { ID = "cubes", OlapManagerID = "manager" }; break;
                 case "reports": control = new OlapReportList { ID = "reports", OlapManagerID = "manager" }; break;
+                case "lowreports": control = new OlapReportList { ID = "reports", OlapManagerID = "manager", Height = 20 }; break;
                 case "pager":
                     manager.CellSetPaging.PageSize = 1;
                     control = new OlapPager { ID = "pager", OlapManagerID = "manager" };
@@ -271,6 +280,7 @@ namespace Dundas.Olap.Tests
                     Expected = manager.GetCubesInfo().Cast<CubeInfo>().Select(c => c.Name).ToArray();
                     break;
                 case "reports":
+                case "lowreports":
                     Expected = manager.OlapReports.Cast<OlapReport>().Select(r => r.Name).ToArray();
                     break;
                 case "client":

@@ -700,7 +700,7 @@ namespace Dundas.Olap.WebUIControls
             {
                 if (Height.Type == UnitType.Pixel)
                 {
-                    reportListBox.Height = (Unit)((int)Height.Value - 26);
+                    reportListBox.Height = (Unit)Math.Max(0, (int)Height.Value - 26);
                 }
                 else
                 {
