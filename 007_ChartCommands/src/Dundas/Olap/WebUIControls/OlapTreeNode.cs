@@ -328,6 +328,10 @@ namespace Dundas.Olap.WebUIControls
                             ParentNode.CheckedState = NodeCheckState.Multiple;
                         }
                     }
+                    else if (ParentNode != null && ParentNode._checkedState == NodeCheckState.Multiple)
+                    {
+                        ParentNode.CheckedState = NodeCheckState.Unchecked;
+                    }
 
                     _checkedState = value;
                 }
@@ -885,7 +889,7 @@ namespace Dundas.Olap.WebUIControls
                     }
                 }
 
-                divControl.Style[HtmlTextWriterStyle.Visibility] = (Expanded == true) ? "visible" : "hidden";
+                divControl.Style[HtmlTextWriterStyle.Display] = (Expanded == true) ? "block" : "none";
 
                 renderableObjects.Add(divControl);
             }
