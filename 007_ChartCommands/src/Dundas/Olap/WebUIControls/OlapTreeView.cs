@@ -40,6 +40,8 @@ namespace Dundas.Olap.WebUIControls
 
         private bool _needSelectAllItems = false;
 
+        private bool _selectionChangedOnLoad = false;
+
         protected bool postbackProcessed = false;
 
         protected Dundas.Olap.Manager.OlapManager olapManager;
@@ -633,7 +635,7 @@ namespace Dundas.Olap.WebUIControls
                 //if the tree is not covered by UpdatePanel, it might not be here locally, so, load data here first
                 if (this.Nodes.Count > 0)
                 {
-                    ((IPostBackDataHandler)this).LoadPostData(this.ClientID, this.Page.Request.Params);
+                    _selectionChangedOnLoad = ((IPostBackDataHandler)this).LoadPostData(this.ClientID, this.Page.Request.Params);
                 }
             }
 
@@ -872,7 +874,7 @@ namespace Dundas.Olap.WebUIControls
                 _selectPath = postCollection[szSize];
                 OlapTreeNode previousNode = SelectedNode;
                 SetSelectedNode(Nodes.FindNodeByPath(_selectPath));
-                if (previousNode != SelectedNode)
+                if (previousNode != SelectedNode || _selectionChangedOnLoad)
                     return true;
             }           
 
