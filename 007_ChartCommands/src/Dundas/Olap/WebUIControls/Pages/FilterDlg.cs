@@ -145,6 +145,13 @@ namespace Dundas.Olap.WebUIControls.Pages
 
         private void btnOK_Click(object sender, System.EventArgs e)
         {
+            // numbers that do not parse keep the dialog open and change nothing
+            double number;
+            if ((checkBoxFiltertopBottom.Checked && !Double.TryParse(this.numericUpDownTopBottomValue.Text, out number))
+                || (checkBoxFilter.Checked && !Double.TryParse(this.textBoxFilterValue.Text, out number))
+                || (checkBoxFilter.Checked && this.textBoxFilterValue2.Enabled && !Double.TryParse(this.textBoxFilterValue2.Text, out number)))
+                return;
+
             if (checkBoxFiltertopBottom.Checked)
             {
                 this.m_memberSortingAndFiltering.FilterTopBottomType =
