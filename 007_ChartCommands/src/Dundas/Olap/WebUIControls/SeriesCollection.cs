@@ -127,6 +127,9 @@ namespace Dundas.Olap.WebUIControls
 				// Check if series with given name already exist
 				int index = this.GetIndex(value.Name);
 
+				// Set new series reference to the service continer
+				value.ServiceContainer = this.serviceContainer;
+
 				// Searching by index
 				if( parameter is int )
 				{
@@ -353,7 +356,15 @@ namespace Dundas.Olap.WebUIControls
 			// Generate new series name
 			if( ((Series)value).Name.Length == 0 )
 			{
-				((Series)value).Name = StringDecoder.a("ᒼᓎᓛᓒᓎᓜ") + (list.Count + 1).ToString(CultureInfo.InvariantCulture);
+				int defSeriesIndex = list.Count + 1;
+				((Series)value).Name = StringDecoder.a("ᒼᓎᓛᓒᓎᓜ") + defSeriesIndex.ToString(CultureInfo.InvariantCulture);
+
+				// Add suffix if series with such name already exist
+				while( this.GetIndex(((Series)value).Name) != -1 )
+				{
+					++defSeriesIndex;
+					((Series)value).Name = StringDecoder.a("ᒼᓎᓛᓒᓎᓜ") + defSeriesIndex.ToString(CultureInfo.InvariantCulture);
+				}
 			}
 
 			// Check if series with such name already exist
