@@ -63,10 +63,9 @@ namespace Dundas.Olap.WebUIControls
 				{
 					foreach(SubAxis subAxis in List)
 					{	
-						// This is an exact, case-sensitive match, while FindByName and the insert
-						// uniqueness check ignore case, so a name that blocks an insertion can
-						// still miss on this lookup.
-						if(subAxis.Name == (string)parameter)
+						// Like FindByName and the insert uniqueness check, this match ignores
+						// case.
+						if(string.Compare(subAxis.Name,(string)parameter,true,System.Globalization.CultureInfo.CurrentCulture) == 0)
 						{
 							return subAxis;
 						}
@@ -116,12 +115,12 @@ namespace Dundas.Olap.WebUIControls
 					// The index is counted alongside the foreach so the matching member can be
 					// replaced in place. If no member has the name, nothing is stored, yet the
 					// setter still reaches Invalidate. Replacing through List[...] goes through
-					// CollectionBase's set hooks, not OnInsert or OnInsertComplete, so the new
-					// member is not linked to the owner axis by this setter.
+					// CollectionBase's set hooks, OnSet and OnSetComplete, which check the name
+					// and link the new member to the owner axis.
 					int index = 0;
 					foreach(SubAxis subAxis in List)
 					{	
-						if(subAxis.Name == (string)parameter)
+						if(string.Compare(subAxis.Name,(string)parameter,true,System.Globalization.CultureInfo.CurrentCulture) == 0)
 						{
 							// Check for index range
 							if(itemIndex != -1 && itemIndex != index)
@@ -249,6 +248,36 @@ namespace Dundas.Olap.WebUIControls
 
 			// Invalidate chart
 			Invalidate();
+		}
+
+		/// <summary>
+		/// OnSet method rejects a name held by a member other than the replaced one.
+		/// </summary>
+		/// <param name="index"></param>
+		/// <param name="oldValue"></param>
+		/// <param name="newValue"></param>
+		override protected void OnSet(int index, object oldValue, object newValue)
+		{
+			SubAxis sameName = FindByName(((SubAxis)newValue).Name);
+			if(oldValue != newValue && sameName != null && sameName != oldValue)
+			{
+				throw(new InvalidOperationException(StringDecoder.Decode("ᒼᓞᓋᒪᓡᓒᓜᒉᓗᓊᓖᓎᒉᓖᓞᓜᓝᒉᓋᓎᒉᓞᓗᓒᓚᓞᓎᒗᒉᒼᓞᓋᒪᓡᓒᓜᒉᓠᓒᓝᓑᒉᓗᓊᓖᓎᒉᒐ") + ((SubAxis)newValue).Name + StringDecoder.Decode("ᒐᒉᓊᓕᓛᓎᓊᓍᓢᒉᓎᓡᓜᓒᓜᓝᓜᒉᓒᓗᒉᓝᓑᓎᒉᓌᓘᓕᓕᓎᓌᓝᓒᓘᓗᒗ")));
+			}
+		}
+
+		/// <summary>
+		/// OnSetComplete method unlinks the replaced member and links the new one.
+		/// </summary>
+		/// <param name="index"></param>
+		/// <param name="oldValue"></param>
+		/// <param name="newValue"></param>
+		override protected void OnSetComplete(int index, object oldValue, object newValue)
+		{
+			if(oldValue != newValue)
+			{
+				((SubAxis)oldValue).axis = null;
+				OnInsertComplete(index, newValue);
+			}
 		}
 
 		/// <summary>
