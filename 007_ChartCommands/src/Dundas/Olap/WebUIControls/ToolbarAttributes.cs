@@ -351,7 +351,7 @@ namespace Dundas.Olap.WebUIControls
                     }
 
                     ElementPosition pos = new ElementPosition();
-                    pos.Auto = true;
+                    pos.Auto = false;
                     pos.SetPositionNoAuto( _position.X, _position.Y, _position.Width, _position.Height );
                     return pos;
                 }
@@ -1138,7 +1138,7 @@ namespace Dundas.Olap.WebUIControls
                     if(!pageColor.IsEmpty && pageColor != Color.Transparent)
                     {
                         // Paint chart background
-                        graph.FillRectangle(boundingRect, this.BorderSkin.PageColor, ChartHatchStyle.None, "", ChartImageWrapMode.Tile, Color.Empty, ChartImageAlign.Center,
+                        graph.FillRectangle(graph.GetRelativeRectangle(boundingRect), this.BorderSkin.PageColor, ChartHatchStyle.None, "", ChartImageWrapMode.Tile, Color.Empty, ChartImageAlign.Center,
                             GradientType.None, Color.Empty, this._borderSkinAttributes.PageColor, 1, ChartDashStyle.Solid, PenAlignment.Inset);
                     }
 
@@ -1159,7 +1159,7 @@ namespace Dundas.Olap.WebUIControls
                             Color backColorForSkin = chart.BackColor;
                             if(backColorForSkin.IsEmpty || chart.BackColor == Color.Transparent)
                             {
-                                backColor = Color.White;
+                                this.BorderSkin.PageColor = Color.White;
                             }
                             else
                             {
@@ -1389,9 +1389,9 @@ namespace Dundas.Olap.WebUIControls
                 currentToggled = command.IsToggled(null, commandItem.Parameters);
 
                 // Save values
-                currentValues.Add(CommandProperty.Text.GetHashCode(), command.Text);
-                currentValues.Add(CommandProperty.Description.GetHashCode(), command.Description);
-                currentValues.Add(CommandProperty.Image.GetHashCode(), command.Image);
+                currentValues[CommandProperty.Text.GetHashCode()] = command.Text;
+                currentValues[CommandProperty.Description.GetHashCode()] = command.Description;
+                currentValues[CommandProperty.Image.GetHashCode()] = command.Image;
             }
 
             /// <summary>
