@@ -127,19 +127,20 @@ DundasOlap.findElementById = function (root, id) {
     return null;
 };
 
-// Options of a list control from <tagData tag name isSelected> (cube selector) or
+// Options of a list control from <tagData tag name isSelected> (cube selector, HTML-encoded) or
 // <olapreport value caption selected/> (report list, URL-encoded) items.
 DundasOlap.fillList = function (element, items) {
     var list = element.tagName == 'SELECT' ? element : element.getElementsByTagName('select')[0];
     if (!list) return;
     function decode(s) { return decodeURIComponent((s || '').replace(/\+/g, ' ')); }
+    function text(s) { var t = document.createElement('textarea'); t.innerHTML = s || ''; return t.value; }
     list.options.length = 0;
-    var item = /<(tagData|olapreport)\b([^>]*)>/gi, attribute = /(\w+)="([^"]*)"/g, m, a;
+    var item = /<(tagData|olapreport)\b((?:"[^"]*"|[^>"])*)>/gi, attribute = /(\w+)="([^"]*)"/g, m, a;
     while ((m = item.exec(items)) != null) {
         var values = {};
         while ((a = attribute.exec(m[2])) != null) values[a[1]] = a[2];
         var isTag = m[1].toLowerCase() == 'tagdata';
-        var option = isTag ? new Option(values.name, values.tag) : new Option(decode(values.caption), decode(values.value));
+        var option = isTag ? new Option(text(values.name), text(values.tag)) : new Option(decode(values.caption), decode(values.value));
         list.options[list.options.length] = option;
         if ((isTag ? values.isSelected : values.selected) == 'true') list.selectedIndex = list.options.length - 1;
     }

@@ -92,8 +92,8 @@ namespace Dundas.Olap.WebUIControls
             }
             set
             {
-                _olapManagerID = value == null ? string.Empty : value;
-                if (_olapManagerID != value)
+                string newOlapManagerID = value == null ? string.Empty : value;
+                if (_olapManagerID != newOlapManagerID)
                 {
                     OlapManager = null;
                     _olapManagerID = value == null ? string.Empty : value;
@@ -292,7 +292,7 @@ namespace Dundas.Olap.WebUIControls
 
             foreach (ListItem li in this.Items)
             {
-                output.Write("<tagData tag=\"{0}\" name=\"{1}\" isSelected=\"{2}\"></tagData>", li.Value, li.Text, li.Selected.ToString().ToLower());
+                output.Write("<tagData tag=\"{0}\" name=\"{1}\" isSelected=\"{2}\"></tagData>", HttpUtility.HtmlAttributeEncode(li.Value), HttpUtility.HtmlAttributeEncode(li.Text), li.Selected.ToString().ToLower());
             }
         }
 
