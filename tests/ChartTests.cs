@@ -53,7 +53,7 @@ namespace Dundas.Olap.Tests
             OlapManager manager = OlapManagerTests.NewManager();
             manager.DrillDownLevel("Time");
             var registry = new Dundas.Charting.WebControl.ChartTypes.ChartTypeRegistry();
-            // the first commit's chart types are registered beside the plain ones
+            // the product's chart types are registered beside the plain ones
             Assert.Subset(new HashSet<string>(registry.bub.Values.Cast<object>().Select(t => t.GetType().Name)), new HashSet<string> { "BarChartType", "ColumnChartType",
                 "RadarChartType", "StackedRadarChartType", "RenkoChartType", "CandleStickChartType", "PercentStackedSeries", "LineSeriesRenderer" });
             var drawn = new Dictionary<string, int>();

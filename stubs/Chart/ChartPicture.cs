@@ -234,7 +234,7 @@ namespace Dundas.Olap.WebUIControls
             RectangleF free = new RectangleF(1, 1, 98, 98);
             RectangleF whole = new RectangleF(0, 0, 100, 100);
             Color back = chart.BackColor.IsEmpty ? Color.White : chart.BackColor;
-            ChartArea2 skin = chart.BorderSkin.SkinStyle == BorderSkinStyle.None ? null : new ImageLoader(picture.Common).GetSkin(chart.BorderSkin.SkinStyle.ToString());
+            IBorderSkin skin = chart.BorderSkin.SkinStyle == BorderSkinStyle.None ? null : new ImageLoader(picture.Common).GetSkin(chart.BorderSkin.SkinStyle.ToString());
             if (skin != null)
             {
                 // page colour around a framed chart

@@ -107,7 +107,7 @@ namespace Dundas.Olap.WebUIControls
         public ImageLoader() { }
         internal ImageLoader(CommonElements common) { this.common = common; }
         /// <summary>Painter of a border skin by style name; null for no skin.</summary>
-        internal ChartArea2 GetSkin(string styleName)
+        internal IBorderSkin GetSkin(string styleName)
         {
             BorderSkinStyle style;
             if (!Enum.TryParse(styleName, out style) || style == BorderSkinStyle.None) return null;
@@ -179,7 +179,7 @@ namespace Dundas.Olap.WebUIControls
     }
 
     /// <summary>Every border skin drawn as a frame band of a few pixels around the page.</summary>
-    internal class PlainBorderSkin : ChartArea2
+    internal class PlainBorderSkin : IBorderSkin
     {
         private readonly BorderSkinStyle style;
         internal PlainBorderSkin(BorderSkinStyle style) { this.style = style; }

@@ -25,7 +25,7 @@ namespace ChartCommands
     /// <summary>
     /// Border skin drawing.
     /// </summary>
-    internal interface ChartArea2
+    internal interface IBorderSkin
     {
         string Name { get; }
 

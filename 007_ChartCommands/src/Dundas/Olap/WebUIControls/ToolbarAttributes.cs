@@ -949,7 +949,7 @@ namespace Dundas.Olap.WebUIControls
             if(this.BorderSkin.SkinStyle != BorderSkinStyle.None)
             {
                 // Get skin styles
-                ChartArea2 skin = this.GetChartUI().GetChart().ChartPicture.GetImageLoader().GetSkin(this.BorderSkin.SkinStyle.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                IBorderSkin skin = this.GetChartUI().GetChart().ChartPicture.GetImageLoader().GetSkin(this.BorderSkin.SkinStyle.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 if(skin != null)
                 {
                     // Get skin adjust position
