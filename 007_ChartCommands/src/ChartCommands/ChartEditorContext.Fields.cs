@@ -19,11 +19,6 @@ namespace ChartCommands
             return this.Chart;
         }
 
-        public Chart a()
-        {
-            return this.Chart;
-        }
-
         /// <summary>The objects being edited; a null entry stands for the chart itself.</summary>
         public object[] GetSelectedObjects()
         {
@@ -56,17 +51,7 @@ namespace ChartCommands
             return this.GetRequestValue(name);
         }
 
-        public string a(string name)
-        {
-            return this.GetRequestValue(name);
-        }
-
         public object GetFieldObject(string name)
-        {
-            return this.GetRequestValue(name);
-        }
-
-        public object cwg(string name)
         {
             return this.GetRequestValue(name);
         }
@@ -106,12 +91,6 @@ namespace ChartCommands
             set { this.CaptionText = value; }
         }
 
-        public string lr
-        {
-            get { return this.CaptionText; }
-            set { this.CaptionText = value; }
-        }
-
         public string PageImageUrl
         {
             get { return this.ImageUrl; }
@@ -119,12 +98,6 @@ namespace ChartCommands
         }
 
         public string imageUrl
-        {
-            get { return this.ImageUrl; }
-            set { this.ImageUrl = value; }
-        }
-
-        public string ls
         {
             get { return this.ImageUrl; }
             set { this.ImageUrl = value; }

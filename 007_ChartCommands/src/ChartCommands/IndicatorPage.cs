@@ -79,7 +79,7 @@ namespace ChartCommands
                         this.chart.Series.RemoveAt(index);
                     }
                 }
-                string attribute = this.a(StringDecoder.a("ᒯᓘᓛᓖᓞᓕᓊ"));
+                string attribute = this.GetFieldValue(StringDecoder.a("ᒯᓘᓛᓖᓞᓕᓊ"));
                 if (attribute != StringDecoder.a("ᒷᓘᓗᓎ"))
                 {
                     ChartCommandType type = (ChartCommandType) Enum.Parse(typeof(ChartCommandType), attribute, true);
@@ -87,19 +87,19 @@ namespace ChartCommands
                     string parameters = string.Empty;
                     if (StringDecoder.a("ᒽᓢᓙᓒᓌᓊᓕᒹᓛᓒᓌᓎᒕᒶᓎᓍᓒᓊᓗᒹᓛᓒᓌᓎᒕᓀᓎᓒᓐᓑᓝᓎᓍᒬᓕᓘᓜᓎ").IndexOf(attribute) == -1)
                     {
-                        parameters = parameters + this.cwg(StringDecoder.a("ᒹᓎᓛᓒᓘᓍᒿᓊᓕᓞᓎ")) + StringDecoder.a("ᓅᒕ");
+                        parameters = parameters + this.GetFieldObject(StringDecoder.a("ᒹᓎᓛᓒᓘᓍᒿᓊᓕᓞᓎ")) + StringDecoder.a("ᓅᒕ");
                     }
                     if (attribute == StringDecoder.a("ᒯᓘᓛᓎᓌᓊᓜᓝᓒᓗᓐ"))
                     {
-                        parameters = this.cwg(StringDecoder.a("ᒹᓘᓕᓢᓗᓘᓖᒿᓊᓕᓞᓎ")) + StringDecoder.a("ᓅᒕ") + parameters;
+                        parameters = this.GetFieldObject(StringDecoder.a("ᒹᓘᓕᓢᓗᓘᓖᒿᓊᓕᓞᓎ")) + StringDecoder.a("ᓅᒕ") + parameters;
                     }
                     else if (attribute == StringDecoder.a("ᒮᓗᓟᓎᓕᓘᓙᓎᓜ"))
                     {
-                        parameters = parameters + this.cwg(StringDecoder.a("ᒹᓎᓛᓌᓎᓗᓝᒶᒪᒿᓊᓕᓞᓎ")) + StringDecoder.a("ᓅᒕ");
+                        parameters = parameters + this.GetFieldObject(StringDecoder.a("ᒹᓎᓛᓌᓎᓗᓝᒶᒪᒿᓊᓕᓞᓎ")) + StringDecoder.a("ᓅᒕ");
                     }
                     else if (attribute == StringDecoder.a("ᒫᓘᓕᓕᓒᓗᓐᓎᓛᒫᓊᓗᓍᓜ"))
                     {
-                        parameters = parameters + this.cwg(StringDecoder.a("ᒷᓞᓖᓋᓎᓛᒭᒼᒿᓊᓕᓞᓎ")) + StringDecoder.a("ᓅᒕ");
+                        parameters = parameters + this.GetFieldObject(StringDecoder.a("ᒷᓞᓖᓋᓎᓛᒭᒼᒿᓊᓕᓞᓎ")) + StringDecoder.a("ᓅᒕ");
                     }
                     parameters = parameters.TrimEnd(new char[] { ',', '\\' });
                     command.Execute(this.dataSeries, StringDecoder.a("ᒹᓊᓛᓊᓖᓜᒦ") + parameters);
@@ -108,7 +108,7 @@ namespace ChartCommands
                     {
                         this.indicatorSeries = binding.FormulaSeries;
                     }
-                    string legendText = this.a(StringDecoder.a("ᒵᓎᓐᓎᓗᓍᒽᓎᓡᓝ"));
+                    string legendText = this.GetFieldValue(StringDecoder.a("ᒵᓎᓐᓎᓗᓍᒽᓎᓡᓝ"));
                     if (legendText.Length > 0)
                     {
                         this.indicatorSeries.ShowInLegend = true;
@@ -126,13 +126,13 @@ namespace ChartCommands
         internal override void InitPage(PropertyPagesClassControl control)
         {
             base.InitPage(control);
-            base.lr = StringDecoder.a("ᒯᓘᓛᓖᓞᓕᓊᓜ");
-            Command command = base.a().UI.Commands.FindCommand(ChartCommandType.Forecasting);
+            base.PageTitle = StringDecoder.a("ᒯᓘᓛᓖᓞᓕᓊᓜ");
+            Command command = base.GetChart().UI.Commands.FindCommand(ChartCommandType.Forecasting);
             if (command != null)
             {
-                base.ls = ChartHttpHandler.GetCommandImageUrl(command);
+                base.PageImageUrl = ChartHttpHandler.GetCommandImageUrl(command);
             }
-            this.chart = base.a();
+            this.chart = base.GetChart();
             this.selectedObjects = base.GetSelectedObjects();
             this.dataSeries = null;
             this.indicatorSeries = null;
@@ -170,7 +170,7 @@ namespace ChartCommands
             this.ThirdPeriodEditor.Chart = this.chart;
             this.FindSeries(this.selectedObjects);
             this.CommandTable.CellSpacing = 3;
-            CommandCollection commands = base.a().UI.Commands;
+            CommandCollection commands = base.GetChart().UI.Commands;
             foreach (ChartCommandType type in IndicatorCommands)
             {
                 Command command = commands.FindCommand(type);
