@@ -228,7 +228,7 @@ namespace Dundas.Olap.WebUIControls
         public void RaisePostBackEvent(string eventArgument)
         {
             if (string.IsNullOrEmpty(eventArgument) || UI == null || UI.Commands == null) return;
-            if (eventArgument.StartsWith(ChartCallbackManager.afw, StringComparison.OrdinalIgnoreCase))
+            if (eventArgument.StartsWith(ChartCallbackManager.CommandPrefix, StringComparison.OrdinalIgnoreCase))
             {
                 ChartZoomController zoom = LoadZoom();
                 Save(Stream.Null);

@@ -301,7 +301,7 @@ namespace ChartCommands
                                     }
                                 }
                                 bool isCallback = false;
-                                if ((common != null) && common.Chart.CallbackManager.a().b())
+                                if ((common != null) && common.Chart.CallbackManager.GetCommand().IsCallback())
                                 {
                                     isCallback = true;
                                 }

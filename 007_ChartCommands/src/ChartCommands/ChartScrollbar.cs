@@ -532,10 +532,10 @@ namespace ChartCommands
 				this._chart.UniqueID,
 				this.Maximum,
 				this.ExtraState,
-				string.Concat(ChartCallbackManager.afw, StringDecoder.a("ᓣᓘᓘᓖᓛᓜᓝᒣᒣ"), this._resetParams.Replace(StringDecoder.a("ᒐ"), StringDecoder.a("ᒐ"))),
+				string.Concat(ChartCallbackManager.CommandPrefix, StringDecoder.a("ᓣᓘᓘᓖᓛᓜᓝᒣᒣ"), this._resetParams.Replace(StringDecoder.a("ᒐ"), StringDecoder.a("ᒐ"))),
 				this.Value);
 
-			if (this._chart.CallbackManager.a().c())
+			if (this._chart.CallbackManager.GetCommand().IsCallback())
 			{
 				//Create items script and add to the callback
 				this._chart.CallbackManager.AddCallbackOutput(StringDecoder.a("ᓓᓊᓟᓊᓜᓌᓛᓒᓙᓝ"), javascript);

@@ -693,7 +693,7 @@ return string.Format("{{\"tab\":\"{0}\",\"vertical\":\"{1}\",\"hotPointX\":{2},\
 }
 
 internal static string BuildCallbackScript(Chart chart,string argument) {
-return string.Format("{{\"name\":\"{0}\",\"checksum\":\"{1}\"}}", chart.UniqueID, ChartCallbackManager.afw + "_" + argument.Replace("\"", "\""));
+return string.Format("{{\"name\":\"{0}\",\"checksum\":\"{1}\"}}", chart.UniqueID, ChartCallbackManager.CommandPrefix + "_" + argument.Replace("\"", "\""));
 }
 
 internal static string ResolveDockingValue(string docking,string alignment) {

@@ -146,10 +146,10 @@ namespace ChartCommands
 		{
 			if (IsAsyncCallback())
 			{
-				GetCallbackManager().a(control);
+				GetCallbackManager().RenderControlOutput(control);
 				return;
 			}
-			GetCallbackManager().a().Controls.Add(control);
+			GetCallbackManager().GetCommand().Controls.Add(control);
 		}
 
 		internal string GetAreaKey(ChartArea area)
@@ -452,7 +452,7 @@ namespace ChartCommands
 						HtmlInputHidden field = new HtmlInputHidden();
 						field.ID = fieldId;
 						field.Value = values;
-						GetCallbackManager().a().Controls.AddAt(0, field);
+						GetCallbackManager().GetCommand().Controls.AddAt(0, field);
 					}
 				}
 				string state = SerializeStateString(SaveViewStateObject());
@@ -462,12 +462,12 @@ namespace ChartCommands
 					GetCallbackManager().AddCallbackOutput(stateFieldId, state);
 					return;
 				}
-				HtmlInputHidden stateField = (HtmlInputHidden)GetCallbackManager().a().FindControl(stateFieldId);
+				HtmlInputHidden stateField = (HtmlInputHidden)GetCallbackManager().GetCommand().FindControl(stateFieldId);
 				if (stateField == null)
 				{
 					stateField = new HtmlInputHidden();
 					stateField.ID = stateFieldId;
-					GetCallbackManager().a().Controls.AddAt(0, stateField);
+					GetCallbackManager().GetCommand().Controls.AddAt(0, stateField);
 				}
 				stateField.Value = state;
 			}
@@ -664,9 +664,9 @@ namespace ChartCommands
 		internal bool HandleCallbackCommand()
 		{
 			SelectedAreaName = string.Empty;
-			System.Web.UI.WebControls.CommandEventArgs command = GetCallbackManager().a();
+			System.Web.UI.WebControls.CommandEventArgs command = GetCallbackManager().GetCommand();
 			string commandName = command.CommandName.ToLower();
-			if (commandName.Equals(ChartCallbackManager.afw + StringDecoder.a("ᓣᓘᓘᓖ"), StringComparison.InvariantCultureIgnoreCase))
+			if (commandName.Equals(ChartCallbackManager.CommandPrefix + StringDecoder.a("ᓣᓘᓘᓖ"), StringComparison.InvariantCultureIgnoreCase))
 			{
 				int areaIndex = ParseAreaIndex((string)command.CommandArgument);
 				if (areaIndex != -1)
@@ -689,7 +689,7 @@ namespace ChartCommands
 				}
 				return true;
 			}
-			if (commandName.Equals(ChartCallbackManager.afw + StringDecoder.a("ᓣᓘᓘᓖᓛᓜᓝ"), StringComparison.InvariantCultureIgnoreCase))
+			if (commandName.Equals(ChartCallbackManager.CommandPrefix + StringDecoder.a("ᓣᓘᓘᓖᓛᓜᓝ"), StringComparison.InvariantCultureIgnoreCase))
 			{
 				string[] arguments = ((string)command.CommandArgument).Split(new string[] { StringDecoder.a("ᓧᓧ") }, StringSplitOptions.RemoveEmptyEntries);
 				if (arguments.Length == 2)
@@ -735,7 +735,7 @@ namespace ChartCommands
 					return true;
 				}
 			}
-			else if (commandName.Equals(ChartCallbackManager.afw + StringDecoder.a("ᓣᓘᓘᓖᓒᓖᓐ"), StringComparison.InvariantCultureIgnoreCase))
+			else if (commandName.Equals(ChartCallbackManager.CommandPrefix + StringDecoder.a("ᓣᓘᓘᓖᓒᓖᓐ"), StringComparison.InvariantCultureIgnoreCase))
 			{
 				SortedList parameters = ChartWebHelpers.ParseKeyValuePairs((string)command.CommandArgument, StringDecoder.a("ᒏ"));
 				RenderZoomImages(parameters);
@@ -803,8 +803,8 @@ namespace ChartCommands
 								}
 							}
 							GetCallbackManager().AddCallbackOutput(StringDecoder.a("ᓓᓊᓟᓊᓜᓌᓛᓒᓙᓝ"), output.ToString());
-							GetCallbackManager().a(true);
-							GetCallbackManager().b(false);
+							GetCallbackManager().SetUpdateImage(true);
+							GetCallbackManager().SetRenderImage(false);
 						}
 					}
 				}

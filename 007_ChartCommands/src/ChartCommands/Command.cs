@@ -492,7 +492,7 @@ namespace ChartCommands
 			else
 			{
 				// Callback
-				string param		= chart.CallbackManager.a(
+				string param		= chart.CallbackManager.GetHandlerArgument(
 					StringDecoder.a("ᓌᓖᓍ"), 
 					ChartWebHelpers.BuildMapAreaString(cmd.Name, StringDecoder.a("ᓏᓒᓕᓎᒦᒍᒑᓏᓒᓕᓎᒒ"), false, System.Drawing.Point.Empty));
  				string strScript	= StringDecoder.a("ᒥᓒᓏᓛᓊᓖᓎᒉᒉᓜᓛᓌᒦᒋ") + 

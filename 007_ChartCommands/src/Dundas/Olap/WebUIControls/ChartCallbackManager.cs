@@ -19,7 +19,7 @@ namespace Dundas.Olap.WebUIControls
     public class ChartCallbackManager
     {
         /// <summary>Prefix of the chart's callback command names (zoom, scroll, dialogs).</summary>
-        internal const string afw = "ChartCmd";
+        internal const string CommandPrefix = "ChartCmd";
 
         /// <summary>Prefix of the callback arguments the chart's editors send.</summary>
         internal const string ChartCallbackKeyword = "ChartCallback";
@@ -96,7 +96,7 @@ namespace Dundas.Olap.WebUIControls
         }
 
         /// <summary>The callback being answered: its command and argument, whether a callback runs, and the controls shown with the chart.</summary>
-        public ChartCallbackCommand a()
+        public ChartCallbackCommand GetCommand()
         {
             if (this.command == null)
             {
@@ -131,7 +131,7 @@ namespace Dundas.Olap.WebUIControls
         }
 
         /// <summary>Renders a control into the reply, under its client id.</summary>
-        public void a(object control)
+        public void RenderControlOutput(object control)
         {
             Control c = control as Control;
             if (c == null)
@@ -147,18 +147,8 @@ namespace Dundas.Olap.WebUIControls
             }
         }
 
-        public void a(bool update)
-        {
-            this.SetUpdateImage(update);
-        }
-
-        public void b(bool render)
-        {
-            this.SetRenderImage(render);
-        }
-
         /// <summary>The argument of a handler request that runs the named command with its argument.</summary>
-        public string a(string command, string argument)
+        public string GetHandlerArgument(string command, string argument)
         {
             return HttpUtility.UrlEncode(this.chart.UniqueID + ":" + command + ":" + argument);
         }
@@ -366,13 +356,7 @@ namespace Dundas.Olap.WebUIControls
         }
 
         /// <summary>True while the chart answers a callback.</summary>
-        public bool b()
-        {
-            return this.manager.IsCallback;
-        }
-
-        /// <summary>True while the chart answers a callback.</summary>
-        public bool c()
+        public bool IsCallback()
         {
             return this.manager.IsCallback;
         }

@@ -230,7 +230,7 @@ namespace Dundas.Olap.WebUIControls.Ajax
 					if (fld.onchange) fld.onchange();
 					return false;
 				}}", 
-                chart.UniqueID, ChartCallbackManager.afw + "_dafe", ClientID
+                chart.UniqueID, ChartCallbackManager.CommandPrefix + "_dafe", ClientID
                 );
                 inputButton.Attributes["onClick"] = onClickScript;
             }
