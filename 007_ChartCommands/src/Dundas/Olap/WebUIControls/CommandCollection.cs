@@ -183,11 +183,11 @@ namespace Dundas.Olap.WebUIControls
                 Command c = this.FindCommand( command.CommandType );
                 if ( c != null && this.IndexOf( c ) != -1 )
                 {
-                    this[this.IndexOf( c )].b( command );
+                    this[this.IndexOf( c )].CopySettingsFrom( command );
                     index = this.IndexOf( c );
                 }
             }
-            else if ( !this.jo && command.Index != -1 && command.Index < this.Count )
+            else if ( !this.IsUpdateSuspended && command.Index != -1 && command.Index < this.Count )
             {
                 this.Insert( command.Index, command );
                 index = command.Index;
@@ -241,7 +241,7 @@ namespace Dundas.Olap.WebUIControls
                 Command c = this.FindCommand( command.CommandType );
                 if ( c != null && this.IndexOf( c ) != -1 )
                 {
-                    this[this.IndexOf( c )].b( command );
+                    this[this.IndexOf( c )].CopySettingsFrom( command );
                     return;
                 }
             }
@@ -331,7 +331,7 @@ namespace Dundas.Olap.WebUIControls
 
             Command command2 = this.FindCommand( ChartCommandType.SaveImage );
 
-            base.a( false );
+            base.SetModified( false );
         }
 
         internal bool HasFlaggedCommand()
@@ -397,7 +397,7 @@ namespace Dundas.Olap.WebUIControls
             foreach ( Command cmd in this )
             {
 
-                int iIndex = base.a( cmd );
+                int iIndex = base.IndexOf( cmd );
                 if ( cmd.index != iIndex )
                 {
                     cmd.index = iIndex;

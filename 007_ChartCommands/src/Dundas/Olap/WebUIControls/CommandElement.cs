@@ -77,7 +77,7 @@ namespace Dundas.Olap.WebUIControls
         }
 
         /// <summary>Takes the settings of a command of the same type (a command defined again by the user).</summary>
-        public void b(Command command)
+        public void CopySettingsFrom(Command command)
         {
             Command self = this as Command;
             if (self != null && command != null && command != self)
@@ -163,7 +163,7 @@ namespace Dundas.Olap.WebUIControls
         }
 
         /// <summary>While set, elements are appended where they come instead of at their stored index.</summary>
-        public bool jo
+        public bool IsUpdateSuspended
         {
             get { return this.suspended; }
         }
@@ -199,22 +199,12 @@ namespace Dundas.Olap.WebUIControls
             this.modified = value;
         }
 
-        public void a(bool value)
-        {
-            this.SetModified(value);
-        }
-
         public void NotifyDirty(bool value)
         {
             this.SetModified(value);
         }
 
         /// <summary>Position of the element in the collection, -1 when it is not in it.</summary>
-        public int a(object element)
-        {
-            return this.InnerList.IndexOf(element);
-        }
-
         public int IndexOf(CommandElement element)
         {
             return this.InnerList.IndexOf(element);
