@@ -471,7 +471,7 @@ namespace ChartCommands
         internal override CommandResult Execute(Command cmd, object selectedObject, string parameters)
         {
             CommandResult commandResult = base.Execute(cmd, selectedObject, parameters);
-            if (commandResult.b())
+            if (commandResult.Success())
             {
                 try
                 {

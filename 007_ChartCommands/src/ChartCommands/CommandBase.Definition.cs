@@ -91,7 +91,7 @@ namespace ChartCommands
         }
 
         /// <summary>Reads the texts and the image of the command again when those parts change.</summary>
-        public void a(UpdateUIPart part)
+        public void OnUpdateUI(UpdateUIPart part)
         {
             if (part == UpdateUIPart.Text || part == UpdateUIPart.Image)
             {

@@ -170,7 +170,7 @@ namespace ChartCommands
 				CommandBase cmd;
 				foreach(ChartCommandType type in GetSubCommandTypes())
 				{
-					cmd = CommandDefinitionRegistry.a(type);
+					cmd = CommandDefinitionRegistry.CreateCommandMetadata(type);
 					if(cmd != null)
 						res.Add(cmd);
 				}

@@ -12,11 +12,6 @@ namespace ChartCommands
     {
         private static ChartCommandType[] topLevelTypes;
 
-        internal static CommandBase a(ChartCommandType type)
-        {
-            return GetCommand(type);
-        }
-
         internal static CommandBase CreateCommandMetadata(ChartCommandType type)
         {
             return GetCommand(type);
@@ -42,7 +37,7 @@ namespace ChartCommands
         /// The command types a chart UI offers from the start: every type that is not the
         /// sub-command of a group (those come with their group), nor user defined, a separator or a spacer.
         /// </summary>
-        public static ChartCommandType[] aem
+        public static ChartCommandType[] TopLevelTypes
         {
             get
             {

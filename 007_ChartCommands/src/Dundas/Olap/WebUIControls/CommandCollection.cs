@@ -199,7 +199,7 @@ namespace Dundas.Olap.WebUIControls
             }
             if ( command.GetCommandDefinition() != null && !command.IsInDesignMode() )
             {
-                command.GetCommandDefinition().a( UpdateUIPart.State );
+                command.GetCommandDefinition().OnUpdateUI( UpdateUIPart.State );
             }
             return index;
         }
@@ -323,7 +323,7 @@ namespace Dundas.Olap.WebUIControls
         internal void AddPredefinedCommands()
         {
             Command command;
-            foreach ( ChartCommandType type in ChartCommands.CommandDefinitionRegistry.aem )
+            foreach ( ChartCommandType type in ChartCommands.CommandDefinitionRegistry.TopLevelTypes )
             {
                 command = new Command( type );
                 this.Add( command );

@@ -22,11 +22,6 @@ namespace Dundas.Olap.WebUIControls
             return this.success;
         }
 
-        public bool b()
-        {
-            return this.success;
-        }
-
         public bool HasError
         {
             get { return !this.success; }
