@@ -182,27 +182,27 @@ namespace ChartCommands {
                 editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
                 if (editorService != null) {
                     ValueSelector selector = new ValueSelector();
-                    selector.a(new System.EventHandler(this.OnValueSelected));
+                    selector.SetValueSelectedHandler(new System.EventHandler(this.OnValueSelected));
                     // Records whether the incoming value was an int or a byte, so the result is
                     // returned as the same type the property holds.
                     bool isInt = true;
                     if (value is int) {
-                        selector.a((int)value);
+                        selector.SetValue((int)value);
                     }
                     else if (value is byte) {
                         isInt = false;
                         // A byte is widened to int for the selector, and the result is cast back
                         // to byte below.
-                        selector.a((int)(byte)value);
+                        selector.SetValue((int)(byte)value);
                     }
                     // DropDownControl blocks until CloseDropDown is called or the user dismisses
                     // the drop-down, and only then is the selector's value read.
                     editorService.DropDownControl(selector);
                     if (isInt) {
-                        value = selector.b();
+                        value = selector.GetValue();
                     }
                     else {
-                        value = (byte)selector.b();
+                        value = (byte)selector.GetValue();
                     }
                 }
             }
@@ -472,7 +472,7 @@ namespace ChartCommands {
         /// </summary>
         protected override object CreateInstance(System.Type itemType) {
             if (base.Context != null && base.Context.Instance != null) {
-                global::Dundas.Olap.WebUIControls.Chart chart = (global::Dundas.Olap.WebUIControls.Chart)CollectionEditorBase.a(base.Context.Instance);
+                global::Dundas.Olap.WebUIControls.Chart chart = CollectionEditorBase.GetChart(base.Context.Instance);
                 return SeriesFactory.CreateSeries(chart, string.Empty);
             }
             return base.CreateInstance(itemType);

@@ -25,7 +25,7 @@ namespace ChartCommands
 		/// </summary>
 		/// <param name="instance">Context instance of the editor.</param>
 		/// <returns>Owning chart, or null when none is found.</returns>
-		public static Chart a(object instance)
+		public static Chart GetChart(object instance)
 		{
 			Array selection = instance as Array;
 			if (selection != null)

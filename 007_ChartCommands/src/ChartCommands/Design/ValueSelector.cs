@@ -32,7 +32,7 @@ namespace ChartCommands
 		/// <summary>
 		/// Sets the handler called when a value is chosen.
 		/// </summary>
-		public void a(EventHandler handler)
+		public void SetValueSelectedHandler(EventHandler handler)
 		{
 			this.valueSelected = handler;
 		}
@@ -40,7 +40,7 @@ namespace ChartCommands
 		/// <summary>
 		/// Sets the value shown.
 		/// </summary>
-		public void a(int value)
+		public void SetValue(int value)
 		{
 			this.valueBox.Value = value;
 		}
@@ -48,7 +48,7 @@ namespace ChartCommands
 		/// <summary>
 		/// Gets the value shown.
 		/// </summary>
-		public int b()
+		public int GetValue()
 		{
 			return (int)this.valueBox.Value;
 		}

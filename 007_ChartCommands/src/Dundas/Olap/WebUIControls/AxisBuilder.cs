@@ -1412,10 +1412,10 @@ namespace Dundas.Olap.WebUIControls
             {
                 System.IO.TextWriter writer3 = new System.IO.StreamWriter(stream3);
                 HtmlTextWriter output3 = new HtmlTextWriter(writer3);
-                dlg3.a(OlapManager);
+                dlg3.SetOlapManager(OlapManager);
                 dlg3.InitializeAsUserControl(null);
-                dlg3.a(m_dataAxisType);
-                dlg3.a(0);
+                dlg3.SetAxisType(m_dataAxisType);
+                dlg3.SetDimensionIndex(0);
                 dlg3.RenderControl(output3);
             }
             manager.SaveControl(dialogs, dlg3);

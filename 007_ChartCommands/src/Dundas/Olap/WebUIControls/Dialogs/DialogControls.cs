@@ -419,17 +419,17 @@ namespace Dundas.Olap.WebUIControls.Dialogs
         private DataAxisType axisType;
         private int dimensionIndex;
 
-        public void a(OlapManager manager)
+        public void SetOlapManager(OlapManager manager)
         {
             this.olapManager = manager;
         }
 
-        public void a(DataAxisType type)
+        public void SetAxisType(DataAxisType type)
         {
             this.axisType = type;
         }
 
-        public void a(int index)
+        public void SetDimensionIndex(int index)
         {
             this.dimensionIndex = index;
         }
@@ -458,8 +458,8 @@ namespace Dundas.Olap.WebUIControls.Dialogs
             base.OnLoad(e);
             if (this.Arguments["AxisType"] != null)
             {
-                this.a((DataAxisType)Enum.Parse(typeof(DataAxisType), this.Arguments["AxisType"]));
-                this.a(int.Parse(this.Arguments["dimensionDescriptorIndex"]));
+                this.SetAxisType((DataAxisType)Enum.Parse(typeof(DataAxisType), this.Arguments["AxisType"]));
+                this.SetDimensionIndex(int.Parse(this.Arguments["dimensionDescriptorIndex"]));
             }
             if (this.OlapManager != null && this.Descriptor != null && this.Treeview.Items.Count == 0)
             {
