@@ -67,8 +67,8 @@ namespace ChartCommands
         protected OlapGridElementStyle GetElementStyle(StyleCombination combination, out StyleCombination errorCombination)
         {
             OlapGridElementStyle[] testStyle = new OlapGridElementStyle[] { grid.GetGridState().GetGridStyle(),
-                grid.GetGridState().GetColumnHeaders().GetHeaderCellStyle(),
-                grid.GetGridState().GetRowHeaders().GetStyle(),
+                grid.GetGridState().GetColumnHeaders().GetElementStyle(),
+                grid.GetGridState().GetRowHeaders().GetElementStyle(),
                 grid.GetGridState().GetAlternateRowStyle() };
             errorCombination = combination & (StyleCombination.Data | StyleCombination.RowHeader | StyleCombination.ColumnHeader | StyleCombination.Interlaced);
             if (errorCombination == 0)
@@ -518,8 +518,8 @@ namespace ChartCommands
             StringBuilder sb = new StringBuilder();
             OlapGridElementStyle[] styles = new OlapGridElementStyle[]
             {
-                grid.GetGridState().GetRowHeaders().GetStyle(),
-                grid.GetGridState().GetColumnHeaders().GetHeaderCellStyle(),
+                grid.GetGridState().GetRowHeaders().GetElementStyle(),
+                grid.GetGridState().GetColumnHeaders().GetElementStyle(),
                 grid.GetGridState().GetGridStyle(),
                 grid.GetGridState().GetAlternateRowStyle(),
                 grid.GetGridState().GetHeaderStyle(),

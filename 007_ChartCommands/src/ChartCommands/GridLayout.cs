@@ -5,7 +5,6 @@
  */
 using System;
 using System.Collections.Generic;
-using System.Data;
 using System.Text;
 using Dundas.Olap.Data;
 using Dundas.Olap.WebUIControls;
@@ -31,33 +30,11 @@ namespace ChartCommands
             get { return (GridHeader)this; }
         }
 
-        public string abf
+        /// <summary>Name of the header element; client ids are built from it.</summary>
+        public string Name
         {
             get { return this.name; }
             set { this.name = value; }
-        }
-
-        public OlapGridElementStyle abi
-        {
-            get { return this.Header.GetElementStyle(); }
-            set { this.Header.SetElementStyle(value); }
-        }
-
-        public DataTable abj
-        {
-            get { return this.Header.GetDataTable(); }
-            set { this.Header.SetDataTable(value); }
-        }
-
-        /// <summary>Name of the header element; client ids are built from it.</summary>
-        public object c()
-        {
-            return this.name;
-        }
-
-        internal Direction q()
-        {
-            return this.Header.GetDirection();
         }
 
         /// <summary>0 for the header down the side (rows), 1 for the header across the top.</summary>
@@ -66,56 +43,10 @@ namespace ChartCommands
             return (int)this.Header.GetDirection();
         }
 
-        public OlapGridElementStyle GetStyle()
-        {
-            return this.abi;
-        }
-
-        public void SetStyle(OlapGridElementStyle value)
-        {
-            this.abi = value;
-        }
-
-        public OlapGridElementStyle GetHeaderCellStyle()
-        {
-            return this.abi;
-        }
-
-        public OlapGridElementStyle r()
-        {
-            return this.abi;
-        }
-
-        public IDisposable a()
-        {
-            return this.abj;
-        }
-
-        public void b(DataTable table)
-        {
-            this.abj = table;
-        }
-
         /// <summary>Sets the root items and lays the header out again.</summary>
-        internal void n(List<HeaderItem> roots)
+        internal void LayOutRootItems(List<HeaderItem> roots)
         {
             this.Header.ReplaceRootItems(roots ?? new List<HeaderItem>());
-        }
-
-        internal List<HeaderItem> j()
-        {
-            return this.Header.GetRootItems();
-        }
-
-        /// <summary>The leaves in layout order: one per grid row or column.</summary>
-        internal List<HeaderItem> e()
-        {
-            return this.Header.GetLeafItems();
-        }
-
-        public List<HeaderLevel> l()
-        {
-            return this.Header.GetLevels();
         }
     }
 

@@ -66,8 +66,8 @@ namespace ChartCommands
                 dRow.ItemArray = new object[] { StringDecoder.a("ᒽᓘᓝᓊᓕ"), StringDecoder.a("ᒽᓘᓝᓊᓕ"), StringDecoder.a("ᒽᓘᓝᓊᓕ") };
 				dt.Rows.Add(dRow);
 			}
-			olapGridObj.GetGridState().GetColumnHeaders().n(hoList);
-			olapGridObj.GetGridState().GetRowHeaders().n(voList);
+			olapGridObj.GetGridState().GetColumnHeaders().LayOutRootItems(hoList);
+			olapGridObj.GetGridState().GetRowHeaders().LayOutRootItems(voList);
 		}
 
 		/// <summary>Returns the grid renderer. Current implementations include Design, InternetExplorer, 

@@ -47,8 +47,8 @@ namespace ChartCommands
                 return;
             }
 
-            List<HeaderLevel> levels = header.l();
-            int sideLevels = Math.Max(1, this.grid.GetGridState().GetColumnHeaders().l().Count);
+            List<HeaderLevel> levels = header.GetLevels();
+            int sideLevels = Math.Max(1, this.grid.GetGridState().GetColumnHeaders().GetLevels().Count);
             int rowCount = Math.Max(1, levels.Count);
             for (int level = 0; level < rowCount; level++)
             {

@@ -23,11 +23,11 @@ namespace ChartCommands
 			// Write main header div start tag.
 			if (header != null) 
 			{			
-				writer.AddAttribute(HtmlTextWriterAttribute.Id, grid.ClientID+StringDecoder.a("ᓁ")+header.c()+StringDecoder.a("ᒭᓒᓟ")
+				writer.AddAttribute(HtmlTextWriterAttribute.Id, grid.ClientID+StringDecoder.a("ᓁ")+header.Name+StringDecoder.a("ᒭᓒᓟ")
 					);
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, StringDecoder.a("ᓍᓜᓈᓍᓟ"));
 
-				if (header.q() != Direction.Vertical)
+				if (header.GetDirection() != Direction.Vertical)
 				{
 					writer.AddStyleAttribute(StringDecoder.a("ᓏᓕᓘᓊᓝ"), StringDecoder.a("ᓕᓎᓏᓝ"));
 				}
@@ -35,10 +35,10 @@ namespace ChartCommands
                 writer.RenderBeginTag(HtmlTextWriterTag.Div);
 
 				// Write the inner header div.
-				this.AddRowIndexAttribute(writer, header.q() == Direction.Horisontal ? 1 : 0);
+				this.AddRowIndexAttribute(writer, header.GetDirection() == Direction.Horisontal ? 1 : 0);
 
 				// Write table control.
-				writer.AddAttribute(HtmlTextWriterAttribute.Id, grid.ClientID+StringDecoder.a("ᓁ")+header.c());
+				writer.AddAttribute(HtmlTextWriterAttribute.Id, grid.ClientID+StringDecoder.a("ᓁ")+header.Name);
                 writer.AddAttribute(HtmlTextWriterAttribute.Cellpadding, StringDecoder.a("ᒙ"));
                 writer.AddAttribute(HtmlTextWriterAttribute.Cellspacing, StringDecoder.a("ᒙ"));
 				writer.AddStyleAttribute(HtmlTextWriterStyle.BorderColor, StringDecoder.a("ᓛᓎᓍ"));                
@@ -48,8 +48,8 @@ namespace ChartCommands
 				writer.RenderBeginTag(HtmlTextWriterTag.Table);
 
 				// Write header items.
-				OlapGridElementStyle style = header.r();
-				if(header.q() == Direction.Horisontal)
+				OlapGridElementStyle style = header.GetElementStyle();
+				if(header.GetDirection() == Direction.Horisontal)
 				{
 					HorizontalSpanHeader uh = (HorizontalSpanHeader) header;
 					if (uh.GetSpanBuckets().Count == 0)
@@ -73,7 +73,7 @@ namespace ChartCommands
 					}
 
 				} else {
-					if (header.l().Count == 0)
+					if (header.GetLevels().Count == 0)
 					{
 						writer.RenderBeginTag(HtmlTextWriterTag.Tr);
 						this.RenderHeaderCell(writer, header, 1, 1, grid.GetScriptBlockStart(), false);
@@ -81,10 +81,10 @@ namespace ChartCommands
 					}
 					else
 					{
-						for (int i = 0; i < header.l().Count; i++ )
+						for (int i = 0; i < header.GetLevels().Count; i++ )
 						{
 							writer.RenderBeginTag(HtmlTextWriterTag.Tr); 
-							var ph = header.l()[i];
+							var ph = header.GetLevels()[i];
 							foreach (HeaderItem oh in ph.a()) 
 							{
 								writer.AddStyleAttribute(HtmlTextWriterStyle.BorderWidth, style.BorderWidth.ToString());
@@ -141,14 +141,14 @@ namespace ChartCommands
 			DataTable dtData = grid.GetGridState().GetGridTable();
 			if (dtData.Rows.Count > 0) 
 			{
-				int rows = Math.Min(grid.GetGridState().GetColumnHeaders().e().Count, dtData.Rows.Count);
-				int cols = Math.Min(grid.GetGridState().GetRowHeaders().e().Count, dtData.Columns.Count);
+				int rows = Math.Min(grid.GetGridState().GetColumnHeaders().GetLeafItems().Count, dtData.Rows.Count);
+				int cols = Math.Min(grid.GetGridState().GetRowHeaders().GetLeafItems().Count, dtData.Columns.Count);
 
 				for(int row = 0; row < rows; row++) 
 				{
 					DataRow dRow = dtData.Rows[row];
 					StyleCombination sc = (grid.GetGridState().IsAlternateRow(row)) ? StyleCombination.Interlaced : StyleCombination.Data;
-					HeaderItem roh = grid.GetGridState().GetColumnHeaders().e()[row];
+					HeaderItem roh = grid.GetGridState().GetColumnHeaders().GetLeafItems()[row];
 					if (OlapGridBuilder.IsTotalHeader(roh))
 					{
 						sc = sc | StyleCombination.Total;

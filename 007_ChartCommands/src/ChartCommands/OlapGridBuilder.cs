@@ -595,14 +595,14 @@ namespace ChartCommands
 
             for (int i = 0; i < this.myOlapManager.CurrentOlapReport.AxisDescriptors.Length - 1; i++)
             {
-                if (headers[i].a() != null)
+                if (headers[i].GetDataTable() != null)
                 {
-                    headers[i].a().Dispose();
-                    headers[i].b(null);
+                    headers[i].GetDataTable().Dispose();
+                    headers[i].SetDataTable(null);
                 }
 
-                headers[i].b(tableData);
-                headers[i].n(outList[i]);
+                headers[i].SetDataTable(tableData);
+                headers[i].LayOutRootItems(outList[i]);
             }
 
             this.RaiseRenderCompleted(this, EventArgs.Empty);
@@ -706,9 +706,9 @@ namespace ChartCommands
 
         internal bool IsTotalRowHeader(int row)
         {
-            if (row < this.columnHeaders.e().Count)
+            if (row < this.columnHeaders.GetLeafItems().Count)
             {
-                HeaderItem currentItem = this.columnHeaders.e()[row];
+                HeaderItem currentItem = this.columnHeaders.GetLeafItems()[row];
                 if (currentItem != null)
                 {
                     return currentItem.d() == HeaderItemType.Total;
@@ -723,14 +723,14 @@ namespace ChartCommands
             HeaderItem currentColumnItem = null;
             HeaderItem currentRowItem = null;
 
-            if (col < this.columnHeaders.e().Count)
+            if (col < this.columnHeaders.GetLeafItems().Count)
             {
-                currentColumnItem = this.columnHeaders.e()[col];
+                currentColumnItem = this.columnHeaders.GetLeafItems()[col];
             }
 
-            if (row < this.rowHeaders.e().Count)
+            if (row < this.rowHeaders.GetLeafItems().Count)
             {
-                currentRowItem = this.rowHeaders.e()[row];
+                currentRowItem = this.rowHeaders.GetLeafItems()[row];
             }
 
             if (currentColumnItem == null || currentRowItem == null)
@@ -1330,17 +1330,17 @@ namespace ChartCommands
 
         private void SwapHeaderItems()
         {
-            if (this.rowHeaders.j() == null)
+            if (this.rowHeaders.GetRootItems() == null)
             {
                 return;
             }
 
             List<HeaderItem> items = new List<HeaderItem>();
-            items.AddRange(this.rowHeaders.j());
+            items.AddRange(this.rowHeaders.GetRootItems());
 
-            this.rowHeaders.n(this.columnHeaders.j());
+            this.rowHeaders.LayOutRootItems(this.columnHeaders.GetRootItems());
 
-            this.columnHeaders.n(items);
+            this.columnHeaders.LayOutRootItems(items);
 
             this.ConvertMemberListToDataTable();
         }
@@ -2365,9 +2365,9 @@ namespace ChartCommands
                 header = this.rowHeaders;
             }
 
-            if (index < header.e().Count)
+            if (index < header.GetLeafItems().Count)
             {
-                HeaderItem item = header.e()[index];
+                HeaderItem item = header.GetLeafItems()[index];
                 tuple = item.t();
             }
 

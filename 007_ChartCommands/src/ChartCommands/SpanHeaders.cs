@@ -14,8 +14,8 @@ namespace ChartCommands {
         public HorizontalSpanHeader() : 
                 base(Dundas.Olap.WebUIControls.Direction.Horisontal) {
             
-            this.abf = StringDecoder.a("ᓛᓘᓠᒱᓎᓊᓍᓎᓛ");
-            this.abi = new Dundas.Olap.WebUIControls.OlapGridElementStyle(StringDecoder.a("ᒻᓘᓠᒱᓎᓊᓍᓎᓛ"));
+            this.Name = StringDecoder.a("ᓛᓘᓠᒱᓎᓊᓍᓎᓛ");
+            this.SetElementStyle(new Dundas.Olap.WebUIControls.OlapGridElementStyle(StringDecoder.a("ᒻᓘᓠᒱᓎᓊᓍᓎᓛ")));
         }
         
         internal PointF ShiftByWidth(PointF point, Size size) {
@@ -47,14 +47,14 @@ namespace ChartCommands {
             if (oldPosition < 0) {
                 return;
             }
-            DataRow row = this.abj.NewRow();
-            row.ItemArray = this.abj.Rows[oldPosition].ItemArray;
-            this.abj.Rows.RemoveAt(oldPosition);
-            this.abj.Rows.InsertAt(row, newPosition);
+            DataRow row = this.GetDataTable().NewRow();
+            row.ItemArray = this.GetDataTable().Rows[oldPosition].ItemArray;
+            this.GetDataTable().Rows.RemoveAt(oldPosition);
+            this.GetDataTable().Rows.InsertAt(row, newPosition);
         }
         
         protected override int GetMaxPosition() {
-            return (this.abj.Rows.Count - 1);
+            return (this.GetDataTable().Rows.Count - 1);
         }
         
         internal System.Collections.Generic.List<System.Collections.Generic.List<HeaderItem>> GetSpanBuckets() {
@@ -62,11 +62,11 @@ namespace ChartCommands {
         }
         
         public Dundas.Olap.WebUIControls.OlapGridElementStyle GetRowStyle() {
-            return this.abi;
+            return this.GetElementStyle();
         }
         
         public void SetRowStyle(Dundas.Olap.WebUIControls.OlapGridElementStyle style) {
-            this.abi = style;
+            this.SetElementStyle(style);
         }
         
         public override void Dispose(bool disposing) {
@@ -86,8 +86,8 @@ namespace ChartCommands {
         public VerticalSpanHeader() : 
                 base(Dundas.Olap.WebUIControls.Direction.Vertical) {
             
-            this.abf = StringDecoder.a("ᓌᓘᓕᓞᓖᓗᒱᓎᓊᓍᓎᓛ");
-            this.abi = new Dundas.Olap.WebUIControls.OlapGridElementStyle(StringDecoder.a("ᒬᓘᓕᓞᓖᓗᒱᓎᓊᓍᓎᓛ"));
+            this.Name = StringDecoder.a("ᓌᓘᓕᓞᓖᓗᒱᓎᓊᓍᓎᓛ");
+            this.SetElementStyle(new Dundas.Olap.WebUIControls.OlapGridElementStyle(StringDecoder.a("ᒬᓘᓕᓞᓖᓗᒱᓎᓊᓍᓎᓛ")));
         }
         
         protected override void AssignSpan(HeaderItem item, int val) {
@@ -104,21 +104,21 @@ namespace ChartCommands {
             if (oldPosition < 0) {
                 return;
             }
-            DataColumn column = this.abj.Columns[oldPosition];
+            DataColumn column = this.GetDataTable().Columns[oldPosition];
             column.SetOrdinal(newPosition);
             column.ExtendedProperties[StringDecoder.a("ᓝᓘᓝᓊᓕ")] = true;
         }
         
         protected override int GetMaxPosition() {
-            return (this.abj.Columns.Count - 1);
+            return (this.GetDataTable().Columns.Count - 1);
         }
         
         public Dundas.Olap.WebUIControls.OlapGridElementStyle GetColumnStyle() {
-            return this.abi;
+            return this.GetElementStyle();
         }
         
         public void SetColumnStyle(Dundas.Olap.WebUIControls.OlapGridElementStyle style) {
-            this.abi = style;
+            this.SetElementStyle(style);
         }
     }
 }

@@ -333,8 +333,8 @@ namespace Dundas.Olap.WebUIControls
             {
                 base.BackColor = value;
                 m_olapGridProperties.GetGridStyle().BackColor = value;
-                m_olapGridProperties.GetRowHeaders().GetStyle().BackColor = value;
-                m_olapGridProperties.GetColumnHeaders().GetStyle().BackColor = value;
+                m_olapGridProperties.GetRowHeaders().GetElementStyle().BackColor = value;
+                m_olapGridProperties.GetColumnHeaders().GetElementStyle().BackColor = value;
                 m_olapGridProperties.GetHeaderStyle().BackColor = value;
             }
         }
@@ -465,13 +465,13 @@ namespace Dundas.Olap.WebUIControls
         {
             get
             {
-                return m_olapGridProperties.GetColumnHeaders().GetStyle();
+                return m_olapGridProperties.GetColumnHeaders().GetElementStyle();
             }
 
             set
             {
-                m_olapGridProperties.GetColumnHeaders().SetStyle(value);
-                m_olapGridProperties.GetColumnHeaders().GetStyle().ID = "RowsHeader";
+                m_olapGridProperties.GetColumnHeaders().SetElementStyle(value);
+                m_olapGridProperties.GetColumnHeaders().GetElementStyle().ID = "RowsHeader";
             }
         }
         /// <summary>
@@ -510,12 +510,12 @@ namespace Dundas.Olap.WebUIControls
         {
             get
             {
-                return m_olapGridProperties.GetRowHeaders().GetStyle();
+                return m_olapGridProperties.GetRowHeaders().GetElementStyle();
             }
             set
             {
-                m_olapGridProperties.GetRowHeaders().SetStyle(value);
-                m_olapGridProperties.GetRowHeaders().GetStyle().ID = "ColumnsHeader";
+                m_olapGridProperties.GetRowHeaders().SetElementStyle(value);
+                m_olapGridProperties.GetRowHeaders().GetElementStyle().ID = "ColumnsHeader";
             }
         }
         /// <summary>
@@ -989,8 +989,8 @@ namespace Dundas.Olap.WebUIControls
             this.m_olapGridProperties.GetHeaderStyle().Name = "TotalsStyle";
             this.m_olapGridProperties.GetGridStyle().Name = "DataAreaStyle";
             this.m_olapGridProperties.GetAlternateRowStyle().Name = "InterlacedStyle";
-            this.m_olapGridProperties.GetColumnHeaders().GetStyle().Name = "RowsHeaderStyle";
-            this.m_olapGridProperties.GetRowHeaders().GetStyle().Name = "ColumnsHeaderStyle";
+            this.m_olapGridProperties.GetColumnHeaders().GetElementStyle().Name = "RowsHeaderStyle";
+            this.m_olapGridProperties.GetRowHeaders().GetElementStyle().Name = "ColumnsHeaderStyle";
 
             //Set the parent font.
             FontInfo fontInfo = null;
@@ -1016,9 +1016,9 @@ namespace Dundas.Olap.WebUIControls
 
             m_olapGridProperties.GetAlternateRowStyle().parentFont = fontInfo;
 
-            m_olapGridProperties.GetColumnHeaders().GetStyle().parentFont = fontInfo;
+            m_olapGridProperties.GetColumnHeaders().GetElementStyle().parentFont = fontInfo;
 
-            m_olapGridProperties.GetRowHeaders().GetStyle().parentFont = fontInfo;
+            m_olapGridProperties.GetRowHeaders().GetElementStyle().parentFont = fontInfo;
 
             //Register Javascripts.
             if (!this.Page.IsCallback)
@@ -1044,8 +1044,8 @@ namespace Dundas.Olap.WebUIControls
 
             m_olapGridProperties.GetGridStyle().InnerFont.MergeWith(Font);
             m_olapGridProperties.GetAlternateRowStyle().InnerFont.MergeWith(Font);
-            m_olapGridProperties.GetColumnHeaders().GetStyle().InnerFont.MergeWith(Font);
-            m_olapGridProperties.GetRowHeaders().GetStyle().InnerFont.MergeWith(Font);
+            m_olapGridProperties.GetColumnHeaders().GetElementStyle().InnerFont.MergeWith(Font);
+            m_olapGridProperties.GetRowHeaders().GetElementStyle().InnerFont.MergeWith(Font);
             m_olapGridProperties.GetHeaderStyle().InnerFont.MergeWith(Font);
             m_olapGridProperties.GetCornerHeader().GetStyle().InnerFont.MergeWith(Font);
 
@@ -1103,8 +1103,8 @@ namespace Dundas.Olap.WebUIControls
                 SetStyleToGridPadding(m_olapGridProperties.GetHeaderStyle());
                 SetStyleToGridPadding(m_olapGridProperties.GetGridStyle());
                 SetStyleToGridPadding(InterlacedRowsStyle);
-                SetStyleToGridPadding(m_olapGridProperties.GetColumnHeaders().GetStyle());
-                SetStyleToGridPadding(m_olapGridProperties.GetRowHeaders().GetStyle());
+                SetStyleToGridPadding(m_olapGridProperties.GetColumnHeaders().GetElementStyle());
+                SetStyleToGridPadding(m_olapGridProperties.GetRowHeaders().GetElementStyle());
                 m_renderer.RegisterStyleSheet();
             }
             base.OnPreRender(e);
@@ -1441,24 +1441,24 @@ namespace Dundas.Olap.WebUIControls
             //Make sure that the styles don't copy the Default properties.
             m_olapGridProperties.GetGridStyle().UseDefaultCopy = false;
             m_olapGridProperties.GetAlternateRowStyle().UseDefaultCopy = false;
-            m_olapGridProperties.GetColumnHeaders().GetStyle().UseDefaultCopy = false;
-            m_olapGridProperties.GetRowHeaders().GetStyle().UseDefaultCopy = false;
+            m_olapGridProperties.GetColumnHeaders().GetElementStyle().UseDefaultCopy = false;
+            m_olapGridProperties.GetRowHeaders().GetElementStyle().UseDefaultCopy = false;
             m_olapGridProperties.GetHeaderStyle().UseDefaultCopy = false;
             m_olapGridProperties.GetCornerHeader().GetStyle().UseDefaultCopy = false;
 
             //Apply the registered styles.
             StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetGridStyle());
             StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetAlternateRowStyle());
-            StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetColumnHeaders().GetStyle());
-            StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetRowHeaders().GetStyle());
+            StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetColumnHeaders().GetElementStyle());
+            StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetRowHeaders().GetElementStyle());
             StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetHeaderStyle());
             StyleRegistry.Instance.ApplyRegisteredStyle(m_olapGridProperties.GetCornerHeader().GetStyle());
 
             //Merge the DefaultCopy styles with the Designers styles.
             m_olapGridProperties.GetGridStyle().UseDefaultCopy = true;
             m_olapGridProperties.GetAlternateRowStyle().UseDefaultCopy = true;
-            m_olapGridProperties.GetColumnHeaders().GetStyle().UseDefaultCopy = true;
-            m_olapGridProperties.GetRowHeaders().GetStyle().UseDefaultCopy = true;
+            m_olapGridProperties.GetColumnHeaders().GetElementStyle().UseDefaultCopy = true;
+            m_olapGridProperties.GetRowHeaders().GetElementStyle().UseDefaultCopy = true;
             m_olapGridProperties.GetHeaderStyle().UseDefaultCopy = true;
             m_olapGridProperties.GetCornerHeader().GetStyle().UseDefaultCopy = true;
         }
