@@ -33,7 +33,7 @@ namespace ChartCommands
 
         protected string caption = string.Empty;
         /// <summary>
-        /// Collects, in depth-first order, every item whose n() list is empty, as BuildLevels
+        /// Collects, in depth-first order, every item whose GetChildren() list is empty, as BuildLevels
         /// reaches it.
         /// </summary>
         protected System.Collections.Generic.List<HeaderItem> leafItems = new System.Collections.Generic.List<HeaderItem>();
@@ -207,9 +207,9 @@ namespace ChartCommands
                 this.levels.Add(new HeaderLevel(this));
             }
 
-            if (((item.n().Count > 0)))
+            if (((item.GetChildren().Count > 0)))
             {
-                System.Collections.Generic.List<HeaderItem>.Enumerator enumerator = item.n().GetEnumerator();
+                System.Collections.Generic.List<HeaderItem>.Enumerator enumerator = item.GetChildren().GetEnumerator();
                 try
                 {
                     while (enumerator.MoveNext())
@@ -224,7 +224,7 @@ namespace ChartCommands
                     enumerator.Dispose();
                 }
 
-                if ((item.n().Count == 0))
+                if ((item.GetChildren().Count == 0))
                 {
                     this.leafItems.Add(item);
                 }
@@ -238,7 +238,7 @@ namespace ChartCommands
         }
 
         /// <summary>
-        /// Each item with an empty n() list gets the number of levels from its own depth to the
+        /// Each item with an empty GetChildren() list gets the number of levels from its own depth to the
         /// bottom. With 3 levels, for example, a leaf at depth 1 gets 2 and a leaf at depth 2 gets
         /// 1.
         /// </summary>
@@ -251,7 +251,7 @@ namespace ChartCommands
                 int itemIndex = 0;
                 while ((itemIndex < level.a().Count))
                 {
-                    if ((level.a()[itemIndex].n().Count == 0))
+                    if ((level.a()[itemIndex].GetChildren().Count == 0))
                     {
                         this.AssignSpan(level.a()[itemIndex], (this.levels.Count - levelIndex));
                     }
@@ -281,7 +281,7 @@ namespace ChartCommands
             // When the first root is a Total item it is moved to the end, so [Total, A, B] becomes
             // [A, B, Total], and ExchangeTotal is told to move it from position 0 to
             // GetMaxPosition(). The cast requires that item to be a HeaderLeaf.
-            if ((Dundas.Olap.WebUIControls.HeaderItemType.Total == this.rootItems[0].d()))
+            if ((Dundas.Olap.WebUIControls.HeaderItemType.Total == this.rootItems[0].GetItemType()))
             {
                 HeaderLeaf totalItem = ((HeaderLeaf)(object)(this.rootItems[0]));
                 this.rootItems.RemoveAt(0);
@@ -309,7 +309,7 @@ namespace ChartCommands
         }
 
         /// <summary>
-        /// Returns the number of leaf positions under the item: the sum of what its n() entries
+        /// Returns the number of leaf positions under the item: the sum of what its GetChildren() entries
         /// return, or 1 when that list is empty. The start index is read from totalSpanCount before
         /// recursing, and each leaf raises totalSpanCount by one, so siblings get consecutive
         /// ranges. For example, a root with two leaf entries and totalSpanCount at 0 gives start 0
@@ -320,7 +320,7 @@ namespace ChartCommands
         {
             int span = 0;
             int startIndex = this.totalSpanCount;
-            System.Collections.Generic.List<HeaderItem>.Enumerator enumerator = item.n().GetEnumerator();
+            System.Collections.Generic.List<HeaderItem>.Enumerator enumerator = item.GetChildren().GetEnumerator();
             try
             {
                 while (enumerator.MoveNext())
@@ -338,8 +338,8 @@ namespace ChartCommands
                 span = (span + 1);
                 this.totalSpanCount = (this.totalSpanCount + 1);
             }
-            // Passed to s() after the children, so a parent's start equals its first leaf's start.
-            item.s(startIndex);
+            // Passed to SetStart() after the children, so a parent's start equals its first leaf's start.
+            item.SetStart(startIndex);
             return span;
         }
 

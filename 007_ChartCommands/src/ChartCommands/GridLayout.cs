@@ -78,24 +78,24 @@ namespace ChartCommands
         }
 
         /// <summary>Sets the number of grid columns the cell spans.</summary>
-        public void k(int val)
+        public void SetWidth(int val)
         {
             this.width = val;
         }
 
         /// <summary>Sets the number of grid rows the cell spans.</summary>
-        public void m(int span)
+        public void SetHeight(int span)
         {
             this.height = span;
         }
 
         /// <summary>The first leaf position the cell covers.</summary>
-        public int r()
+        public int GetStart()
         {
             return this.start;
         }
 
-        public void s(int startIndex)
+        public void SetStart(int startIndex)
         {
             this.start = startIndex;
         }
@@ -115,12 +115,7 @@ namespace ChartCommands
             return this.tuple;
         }
 
-        public Tuple t()
-        {
-            return this.tuple;
-        }
-
-        public void u(Tuple memberTuple)
+        public void SetTuple(Tuple memberTuple)
         {
             this.tuple = memberTuple;
         }
@@ -130,7 +125,7 @@ namespace ChartCommands
             return this.state;
         }
 
-        internal void g(HeaderState value)
+        internal void SetState(HeaderState value)
         {
             this.state = value;
         }
@@ -158,54 +153,54 @@ namespace ChartCommands
             return this.caption;
         }
 
-        public void q(string value)
+        public void SetCaption(string value)
         {
             this.caption = value ?? string.Empty;
         }
 
-        internal List<HeaderItem> n()
+        internal List<HeaderItem> GetChildren()
         {
             return this.children;
         }
 
-        internal HeaderItemType d()
+        internal HeaderItemType GetItemType()
         {
             return this.itemType;
         }
 
-        protected void SetItemType(HeaderItemType value)
+        internal void SetItemType(HeaderItemType value)
         {
             this.itemType = value;
         }
 
         /// <summary>Unique name of the member the cell stands for.</summary>
-        public string v()
+        public string GetKey()
         {
             return this.key;
         }
 
-        public void w(string keyValue)
+        public void SetKey(string keyValue)
         {
             this.key = keyValue ?? string.Empty;
         }
 
-        internal HeaderItem h()
+        internal HeaderItem GetParent()
         {
             return this.parent;
         }
 
-        internal void i(HeaderItem parentHeaderItem)
+        internal void SetParent(HeaderItem parentHeaderItem)
         {
             this.parent = parentHeaderItem;
         }
 
         /// <summary>The total cell that sums this cell's children, if any.</summary>
-        internal HeaderLeaf b()
+        internal HeaderLeaf GetTotal()
         {
             return this.total;
         }
 
-        internal void c(HeaderLeaf totalParent)
+        internal void SetTotal(HeaderLeaf totalParent)
         {
             this.total = totalParent;
         }
@@ -226,11 +221,6 @@ namespace ChartCommands
 
         internal HeaderLeaf(string caption, HeaderState state, HeaderItemType type)
             : base(caption, state)
-        {
-            this.SetItemType(type);
-        }
-
-        internal void e(HeaderItemType type)
         {
             this.SetItemType(type);
         }

@@ -387,7 +387,7 @@ namespace ChartCommands
 
         internal static bool IsTotalHeader(HeaderItem item)
         {
-            return HeaderItemType.Total == item.d() || HeaderItemType.MeasureTotal == item.d();
+            return HeaderItemType.Total == item.GetItemType() || HeaderItemType.MeasureTotal == item.GetItemType();
         }
 
         internal static bool IsMeasureOrKpiMember(Member member)
@@ -409,26 +409,26 @@ namespace ChartCommands
         {
             string caption = !string.IsNullOrEmpty(member.Caption) ? member.Caption : member.Name;
             HeaderItem rowHeaderItem = new HeaderItem(caption, this.GetHeaderState(member, memberTuple));
-            rowHeaderItem.w(keyValue);
-            rowHeaderItem.i(parentHeaderItem);
+            rowHeaderItem.SetKey(keyValue);
+            rowHeaderItem.SetParent(parentHeaderItem);
             this.SetHeaderStorage(rowHeaderItem, index);
 
             if (parentHeaderItem != null)
             {
                 if (sumChildren)
                 {
-                    if (parentHeaderItem.b() == null && member.LevelDepth > 0)
+                    if (parentHeaderItem.GetTotal() == null && member.LevelDepth > 0)
                     {
                         totalParent = this.GetHeaderItem(member.ParentMember.UniqueName, parentHeaderItem, memberTuple);
                         if (totalParent != null)
                         {
-                            parentHeaderItem.c(totalParent);
-                            parentHeaderItem.n().Add(totalParent);
+                            parentHeaderItem.SetTotal(totalParent);
+                            parentHeaderItem.GetChildren().Add(totalParent);
                         }
                     }
                 }
 
-                parentHeaderItem.n().Add(rowHeaderItem);
+                parentHeaderItem.GetChildren().Add(rowHeaderItem);
                 generateSum = false;
             }
 
@@ -711,7 +711,7 @@ namespace ChartCommands
                 HeaderItem currentItem = this.columnHeaders.GetLeafItems()[row];
                 if (currentItem != null)
                 {
-                    return currentItem.d() == HeaderItemType.Total;
+                    return currentItem.GetItemType() == HeaderItemType.Total;
                 }
             }
 
@@ -740,7 +740,7 @@ namespace ChartCommands
 
             string newrow = string.Empty;
 
-            newrow = this.GetXmlSafeHeaderCaption(currentColumnItem.t(), convertTooltipFormat);
+            newrow = this.GetXmlSafeHeaderCaption(currentColumnItem.GetTuple(), convertTooltipFormat);
 
             if (newrow.Length > 0)
             {
@@ -754,7 +754,7 @@ namespace ChartCommands
                 }
             }
 
-            newrow += this.GetXmlSafeHeaderCaption(currentRowItem.t(), convertTooltipFormat);
+            newrow += this.GetXmlSafeHeaderCaption(currentRowItem.GetTuple(), convertTooltipFormat);
 
             return newrow;
         }
@@ -831,7 +831,7 @@ namespace ChartCommands
                 }
                 else if (this.drillDownEnabled && this.GetOlapManager().CanDrillDownMembers() && null != this.dimensionDescriptor)
                 {
-                    lastHeaderItem.g(HeaderState.Expanded);
+                    lastHeaderItem.SetState(HeaderState.Expanded);
                 }
 
                 if (dimensionDescriptor == null
@@ -903,7 +903,7 @@ namespace ChartCommands
                 return true;
             }
 
-            outList1 = lastRowParent.n();
+            outList1 = lastRowParent.GetChildren();
             parentHeaderItem = lastRowParent;
             return true;
         }
@@ -934,15 +934,15 @@ namespace ChartCommands
 
                 if (this.generateTotals && parentHeaderItem != null && null != dimensionDescriptor)
                 {
-                    HeaderLeaf totalHeader = this.GetHeaderItem(parentHeaderItem.v(), parentHeaderItem, memberTuple);
+                    HeaderLeaf totalHeader = this.GetHeaderItem(parentHeaderItem.GetKey(), parentHeaderItem, memberTuple);
                     if (totalHeader != null)
                     {
                         if (member.GetDimension().DimensionType == DimensionType.Measure)
                         {
-                            totalHeader.e(HeaderItemType.MeasureTotal);
+                            totalHeader.SetItemType(HeaderItemType.MeasureTotal);
                         }
 
-                        parentHeaderItem.c(totalHeader);
+                        parentHeaderItem.SetTotal(totalHeader);
                         outList1.Add(totalHeader);
                     }
                 }
@@ -968,10 +968,10 @@ namespace ChartCommands
                     {
                         if (parentHeaderItem != null)
                         {
-                            HeaderLeaf totalHeader = this.GetHeaderItem(parentHeaderItem.v(), parentHeaderItem, memberTuple);
+                            HeaderLeaf totalHeader = this.GetHeaderItem(parentHeaderItem.GetKey(), parentHeaderItem, memberTuple);
                             if (totalHeader != null)
                             {
-                                parentHeaderItem.c(totalHeader);
+                                parentHeaderItem.SetTotal(totalHeader);
                                 outList1.Add(totalHeader);
                             }
                         }
@@ -989,12 +989,12 @@ namespace ChartCommands
 
         private string GetMeasureCaption(HeaderLeaf item)
         {
-            if (item.t() == null)
+            if (item.GetTuple() == null)
             {
                 return string.Empty;
             }
 
-            foreach (Member member in item.t().Members)
+            foreach (Member member in item.GetTuple().Members)
             {
                 Dimension dimension = member.GetDimension();
                 if (dimension != null && dimension.DimensionType == DimensionType.Measure)
@@ -1058,33 +1058,33 @@ namespace ChartCommands
                     HeaderLeaf totalHeader = this.GetHeaderItem(tuple.ToUniqueString(), null, tuple);
                     if (totalHeader != null)
                     {
-                        totalHeader.u(tuple);
+                        totalHeader.SetTuple(tuple);
                         int count = outList1.Count;
                         if (count > 0)
                         {
                             HeaderItem lastItem = outList1[count - 1];
-                            if (lastItem.t() != null && OlapGridBuilder.IsMeasureOrKpiMember(lastItem.t().Members[0]))
+                            if (lastItem.GetTuple() != null && OlapGridBuilder.IsMeasureOrKpiMember(lastItem.GetTuple().Members[0]))
                             {
-                                lastItem.c(totalHeader);
-                                totalHeader.i(lastItem);
-                                lastItem.n().Add(totalHeader);
+                                lastItem.SetTotal(totalHeader);
+                                totalHeader.SetParent(lastItem);
+                                lastItem.GetChildren().Add(totalHeader);
                             }
-                            else if (lastItem.d() == HeaderItemType.MeasureTotal)
+                            else if (lastItem.GetItemType() == HeaderItemType.MeasureTotal)
                             {
-                                if (lastItem.n().Count == 0)
+                                if (lastItem.GetChildren().Count == 0)
                                 {
                                     HeaderLeaf measureParent = new HeaderLeaf(this.GetGridId(), HeaderState.None, HeaderItemType.MeasureTotal);
                                     outList1.Remove(lastItem);
-                                    measureParent.n().Add(lastItem);
-                                    measureParent.n().Add(totalHeader);
+                                    measureParent.GetChildren().Add(lastItem);
+                                    measureParent.GetChildren().Add(totalHeader);
                                     outList1.Add(measureParent);
-                                    lastItem.q(this.GetMeasureCaption(lastItem as HeaderLeaf));
-                                    totalHeader.q(this.GetMeasureCaption(totalHeader));
+                                    lastItem.SetCaption(this.GetMeasureCaption(lastItem as HeaderLeaf));
+                                    totalHeader.SetCaption(this.GetMeasureCaption(totalHeader));
                                 }
                                 else
                                 {
-                                    lastItem.n().Add(totalHeader);
-                                    totalHeader.q(this.GetMeasureCaption(totalHeader));
+                                    lastItem.GetChildren().Add(totalHeader);
+                                    totalHeader.SetCaption(this.GetMeasureCaption(totalHeader));
                                 }
                             }
                             else
@@ -1918,25 +1918,25 @@ namespace ChartCommands
             bool addDrillUpHeader = true;
             HeaderLeaf matchingHeaderItem = null;
 
-            if (parentItem != null && parentItem.b() != null)
+            if (parentItem != null && parentItem.GetTotal() != null)
             {
-                if (parentItem.b().d() == HeaderItemType.MeasureTotal)
+                if (parentItem.GetTotal().GetItemType() == HeaderItemType.MeasureTotal)
                 {
-                    if (parentItem.b().n().Count == 0)
+                    if (parentItem.GetTotal().GetChildren().Count == 0)
                     {
                         HeaderLeaf measureParent = new HeaderLeaf(this.GetGridId(), HeaderState.None, HeaderItemType.MeasureTotal);
-                        measureParent.n().Add(parentItem.b());
-                        parentItem.n().Remove(parentItem.b());
-                        parentItem.b().q(this.GetMeasureCaption(parentItem.b()));
-                        parentItem.c(measureParent);
+                        measureParent.GetChildren().Add(parentItem.GetTotal());
+                        parentItem.GetChildren().Remove(parentItem.GetTotal());
+                        parentItem.GetTotal().SetCaption(this.GetMeasureCaption(parentItem.GetTotal()));
+                        parentItem.SetTotal(measureParent);
                         addDrillUpHeader = false;
 
-                        parentItem.n().Add(measureParent);
+                        parentItem.GetChildren().Add(measureParent);
                         parentItem = measureParent;
                     }
                     else
                     {
-                        parentItem = parentItem.b();
+                        parentItem = parentItem.GetTotal();
                         addDrillUpHeader = false;
                     }
                 }
@@ -1950,36 +1950,36 @@ namespace ChartCommands
 
             string memberCaptionKey = this.GetGridId();
             HeaderLeaf newItem = new HeaderLeaf(memberCaptionKey, HeaderState.None);
-            newItem.i(parentItem);
-            newItem.e(headerType);
+            newItem.SetParent(parentItem);
+            newItem.SetItemType(headerType);
 
             if (parentItem != null)
             {
                 if (!measuresOnAxis)
                 {
-                    newItem.u(parentItem.t());
+                    newItem.SetTuple(parentItem.GetTuple());
                 }
                 else
                 {
-                    newItem.u(completeTuple);
+                    newItem.SetTuple(completeTuple);
                 }
             }
 
             if (!addDrillUpHeader)
             {
-                newItem.q(this.GetMeasureCaption(newItem));
+                newItem.SetCaption(this.GetMeasureCaption(newItem));
             }
 
-            if (parentItem != null && HeaderItemType.MeasureTotal != parentItem.d())
+            if (parentItem != null && HeaderItemType.MeasureTotal != parentItem.GetItemType())
             {
-                parentItem.c(newItem);
+                parentItem.SetTotal(newItem);
             }
 
-            newItem.w(uniqueName + StringDecoder.a("ᒗᒽᓘᓝᓊᓕ"));
+            newItem.SetKey(uniqueName + StringDecoder.a("ᒗᒽᓘᓝᓊᓕ"));
 
             if (!addDrillUpHeader)
             {
-                parentItem.n().Add(newItem);
+                parentItem.GetChildren().Add(newItem);
             }
 
             if (matchingHeaderItem == null)
@@ -2026,7 +2026,7 @@ namespace ChartCommands
             }
 
             HeaderItem item = this.headerItemsByIndex[(int)index];
-            if (item != null && item.v() == uniqueName)
+            if (item != null && item.GetKey() == uniqueName)
             {
                 return item;
             }
@@ -2041,20 +2041,20 @@ namespace ChartCommands
             {
                 foreach (HeaderItem orphan in orphans)
                 {
-                    HeaderItem oldParent = orphan.h();
+                    HeaderItem oldParent = orphan.GetParent();
                     if (oldParent != null)
                     {
-                        oldParent.n().Remove(orphan);
+                        oldParent.GetChildren().Remove(orphan);
                     }
 
-                    orphan.i(headerItem);
+                    orphan.SetParent(headerItem);
                     outList1.Remove(orphan);
                 }
 
-                headerItem.n().AddRange(orphans);
+                headerItem.GetChildren().AddRange(orphans);
                 foreach (HeaderItem orphan in orphans)
                 {
-                    orphan.i(headerItem);
+                    orphan.SetParent(headerItem);
                 }
 
                 this.orphanHeaderItems.Remove(key);
@@ -2062,13 +2062,13 @@ namespace ChartCommands
 
             if (memberTuple.IsTotals)
             {
-                if (headerItem.b() == null)
+                if (headerItem.GetTotal() == null)
                 {
                     HeaderLeaf totalHeader = this.GetHeaderItem(member.UniqueName, headerItem, memberTuple);
                     if (totalHeader != null)
                     {
-                        headerItem.c(totalHeader);
-                        headerItem.n().Add(totalHeader);
+                        headerItem.SetTotal(totalHeader);
+                        headerItem.GetChildren().Add(totalHeader);
                     }
                 }
 
@@ -2107,9 +2107,9 @@ namespace ChartCommands
 
                 Dimension parentDimension = null;
                 Hierarchy parentHierarchy = null;
-                if (parentHeaderItem != null && parentHeaderItem.t().Members.Count > 0)
+                if (parentHeaderItem != null && parentHeaderItem.GetTuple().Members.Count > 0)
                 {
-                    Member parentMember = parentHeaderItem.t().Members[parentHeaderItem.t().Members.Count - 1];
+                    Member parentMember = parentHeaderItem.GetTuple().Members[parentHeaderItem.GetTuple().Members.Count - 1];
                     parentDimension = parentMember.GetDimension();
                     if (parentMember.ParentLevel != null)
                     {
@@ -2147,13 +2147,13 @@ namespace ChartCommands
             {
                 if (memberTuple.IsTotals)
                 {
-                    if (headerItem.b() == null)
+                    if (headerItem.GetTotal() == null)
                     {
                         totalHeader = this.GetHeaderItem(member.UniqueName, headerItem, memberTuple);
                         if (totalHeader != null)
                         {
-                            headerItem.c(totalHeader);
-                            headerItem.n().Add(totalHeader);
+                            headerItem.SetTotal(totalHeader);
+                            headerItem.GetChildren().Add(totalHeader);
                         }
                     }
 
@@ -2185,7 +2185,7 @@ namespace ChartCommands
                 }
             }
 
-            headerItem.u(memberTuple);
+            headerItem.SetTuple(memberTuple);
             return isNew;
         }
 
@@ -2368,7 +2368,7 @@ namespace ChartCommands
             if (index < header.GetLeafItems().Count)
             {
                 HeaderItem item = header.GetLeafItems()[index];
-                tuple = item.t();
+                tuple = item.GetTuple();
             }
 
             return tuple;

@@ -29,16 +29,16 @@ namespace ChartCommands {
         }
         
         protected override void AssignSpan(HeaderItem item, int val) {
-            item.k(val);
+            item.SetWidth(val);
         }
         
         public override int CalcSpan(HeaderItem item) {
             int span = base.CalcSpan(item);
-            item.m(span);
-            for (int missing = ((item.r() - this.spanBuckets.Count) + 1), index = 0; index < missing; index++) {
+            item.SetHeight(span);
+            for (int missing = ((item.GetStart() - this.spanBuckets.Count) + 1), index = 0; index < missing; index++) {
                 this.spanBuckets.Add(new List<HeaderItem>());
             }
-            List<HeaderItem> bucket = this.spanBuckets[item.r()];
+            List<HeaderItem> bucket = this.spanBuckets[item.GetStart()];
             bucket.Insert(0, item);
             return span;
         }
@@ -91,12 +91,12 @@ namespace ChartCommands {
         }
         
         protected override void AssignSpan(HeaderItem item, int val) {
-            item.m(val);
+            item.SetHeight(val);
         }
         
         public override int CalcSpan(HeaderItem item) {
             int span = base.CalcSpan(item);
-            item.k(span);
+            item.SetWidth(span);
             return span;
         }
         
