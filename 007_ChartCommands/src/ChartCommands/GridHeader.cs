@@ -197,7 +197,7 @@ namespace ChartCommands
         /// <summary>
         /// A depth-first walk. A new HeaderLevel is added the first time a depth is reached; this
         /// works because recursion goes down one depth at a time, so levels.Count is never below
-        /// level. The item goes to its level's e() only after all its descendants are done, and
+        /// level. The item goes to its level's AddItem() only after all its descendants are done, and
         /// totalOffset is passed down unchanged.
         /// </summary>
         private void BuildLevels(HeaderItem item, int level, int totalOffset)
@@ -234,7 +234,7 @@ namespace ChartCommands
                 this.leafItems.Add(item);
             }
 
-            (this.levels[level]).e(item);
+            (this.levels[level]).AddItem(item);
         }
 
         /// <summary>
@@ -249,11 +249,11 @@ namespace ChartCommands
             {
                 HeaderLevel level = this.levels[levelIndex];
                 int itemIndex = 0;
-                while ((itemIndex < level.a().Count))
+                while ((itemIndex < level.GetItems().Count))
                 {
-                    if ((level.a()[itemIndex].GetChildren().Count == 0))
+                    if ((level.GetItems()[itemIndex].GetChildren().Count == 0))
                     {
-                        this.AssignSpan(level.a()[itemIndex], (this.levels.Count - levelIndex));
+                        this.AssignSpan(level.GetItems()[itemIndex], (this.levels.Count - levelIndex));
                     }
 
                     itemIndex = (itemIndex + 1);

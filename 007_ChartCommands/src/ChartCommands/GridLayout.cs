@@ -242,12 +242,12 @@ namespace ChartCommands
             this.header = header;
         }
 
-        internal void e(HeaderItem item)
+        internal void AddItem(HeaderItem item)
         {
             this.items.Add(item);
         }
 
-        internal List<HeaderItem> a()
+        internal List<HeaderItem> GetItems()
         {
             return this.items;
         }
@@ -265,12 +265,7 @@ namespace ChartCommands
             return this.style;
         }
 
-        public OlapGridElementStyle a()
-        {
-            return this.style;
-        }
-
-        public void a(OlapGridElementStyle value)
+        public void SetStyle(OlapGridElementStyle value)
         {
             if (value != null)
             {

@@ -60,7 +60,7 @@ namespace ChartCommands
 
                 if (level < levels.Count)
                 {
-                    foreach (HeaderItem item in levels[level].a())
+                    foreach (HeaderItem item in levels[level].GetItems())
                     {
                         this.RenderHeaderCell(writer, header, item);
                     }

@@ -85,7 +85,7 @@ namespace ChartCommands
 						{
 							writer.RenderBeginTag(HtmlTextWriterTag.Tr); 
 							var ph = header.GetLevels()[i];
-							foreach (HeaderItem oh in ph.a()) 
+							foreach (HeaderItem oh in ph.GetItems()) 
 							{
 								writer.AddStyleAttribute(HtmlTextWriterStyle.BorderWidth, style.BorderWidth.ToString());
 								this.RenderHeaderCell(writer, header, oh);

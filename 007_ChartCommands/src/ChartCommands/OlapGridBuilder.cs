@@ -134,7 +134,7 @@ namespace ChartCommands
             gridId = StringDecoder.a("ᒽᓘᓝᓊᓕ");
             headerStyle = new OlapGridElementStyle(StringDecoder.a("ᒽᓘᓝᓊᓕ"));
             cornerHeader = new CornerHeader();
-            cornerHeader.a().Visible = true;
+            cornerHeader.GetStyle().Visible = true;
             headersVisible = true;
             columnHeaders = new HorizontalSpanHeader();
             alternateRowStyle = new OlapGridElementStyle(StringDecoder.a("ᒲᓗᓝᓎᓛᓕᓊᓌᓎᓍ"));
@@ -147,7 +147,7 @@ namespace ChartCommands
         {
             gridStyle = (OlapGridElementStyle)info.GetValue(StringDecoder.a("ᒻᓘᓠᒼᓝᓢᓕᓎ"), typeof(OlapGridElementStyle));
             alternateRowStyle = (OlapGridElementStyle)info.GetValue(StringDecoder.a("ᒲᓗᓝᓎᓛᓕᓊᓌᓎᓍᒻᓘᓠᒼᓝᓢᓕᓎ"), typeof(OlapGridElementStyle));
-            this.GetCornerHeader().a((OlapGridElementStyle)info.GetValue(StringDecoder.a("ᒽᓒᓝᓕᓎᒼᓝᓢᓕᓎ"), typeof(OlapGridElementStyle)));
+            this.GetCornerHeader().SetStyle((OlapGridElementStyle)info.GetValue(StringDecoder.a("ᒽᓒᓝᓕᓎᒼᓝᓢᓕᓎ"), typeof(OlapGridElementStyle)));
             this.SetAxesSwapped(info.GetBoolean(StringDecoder.a("ᒽᓛᓊᓗᓜᓙᓘᓜᓎᓍ")));
             this.columnHeaders.SetRowStyle((OlapGridElementStyle)info.GetValue(StringDecoder.a("ᒻᓘᓠᒱᓎᓊᓍᓎᓛᒼᓝᓢᓕᓎ"), typeof(OlapGridElementStyle)));
             this.rowHeaders.SetColumnStyle((OlapGridElementStyle)info.GetValue(StringDecoder.a("ᒬᓘᓕᓞᓖᓗᒱᓎᓊᓍᓎᓛᒼᓝᓢᓕᓎ"), typeof(OlapGridElementStyle)));
@@ -373,7 +373,7 @@ namespace ChartCommands
         {
             info.AddValue(StringDecoder.a("ᒻᓘᓠᒼᓝᓢᓕᓎ"), this.gridStyle);
             info.AddValue(StringDecoder.a("ᒲᓗᓝᓎᓛᓕᓊᓌᓎᓍᒻᓘᓠᒼᓝᓢᓕᓎ"), this.alternateRowStyle);
-            info.AddValue(StringDecoder.a("ᒽᓒᓝᓕᓎᒼᓝᓢᓕᓎ"), this.cornerHeader.a());
+            info.AddValue(StringDecoder.a("ᒽᓒᓝᓕᓎᒼᓝᓢᓕᓎ"), this.cornerHeader.GetStyle());
             info.AddValue(StringDecoder.a("ᒽᓛᓊᓗᓜᓙᓘᓜᓎᓍ"), this.axesSwapped);
             info.AddValue(StringDecoder.a("ᒻᓘᓠᒱᓎᓊᓍᓎᓛᒼᓝᓢᓕᓎ"), this.GetColumnHeaders().GetRowStyle());
             info.AddValue(StringDecoder.a("ᒬᓘᓕᓞᓖᓗᒱᓎᓊᓍᓎᓛᒼᓝᓢᓕᓎ"), this.GetRowHeaders().GetColumnStyle());
@@ -690,7 +690,7 @@ namespace ChartCommands
             }
 
             this.headerStyle.StyleApplier += handler;
-            this.cornerHeader.a().StyleApplier += handler;
+            this.cornerHeader.GetStyle().StyleApplier += handler;
             this.rowHeaders.GetColumnStyle().StyleApplier += handler;
             this.columnHeaders.GetRowStyle().StyleApplier += handler;
             this.gridStyle.StyleApplier += handler;
@@ -1146,7 +1146,7 @@ namespace ChartCommands
             if (disposing)
             {
                 this.headerStyle.StyleApplier -= new StyleApplierDelegate(OlapGridElementStyle.RunTimeStyleApplier);
-                this.cornerHeader.a().StyleApplier -= new StyleApplierDelegate(OlapGridElementStyle.RunTimeStyleApplier);
+                this.cornerHeader.GetStyle().StyleApplier -= new StyleApplierDelegate(OlapGridElementStyle.RunTimeStyleApplier);
                 this.rowHeaders.GetColumnStyle().StyleApplier -= new StyleApplierDelegate(OlapGridElementStyle.RunTimeStyleApplier);
                 this.columnHeaders.GetRowStyle().StyleApplier -= new StyleApplierDelegate(OlapGridElementStyle.RunTimeStyleApplier);
 
