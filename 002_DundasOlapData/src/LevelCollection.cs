@@ -12,7 +12,7 @@ namespace Dundas.Olap.Data
 
 		#region Private Methods and Constructors
 
-		private Hierarchy ck;
+		private Hierarchy parentHierarchy;
 
 		/// <summary>
 		/// Creates a level collection that belongs to the specified hierarchy.
@@ -20,7 +20,7 @@ namespace Dundas.Olap.Data
 		/// <param name="parentHierarchy">Parent hierarchy.</param>
 		public LevelCollection(Hierarchy parentHierarchy)
 		{
-			ck = parentHierarchy;
+			this.parentHierarchy = parentHierarchy;
 		}
 
 		private LevelCollection()
@@ -120,7 +120,7 @@ namespace Dundas.Olap.Data
 			Level l = value as Level;
 			if (l != null)
 			{
-				l.ParentHierarchy = ck;
+				l.ParentHierarchy = parentHierarchy;
 				l.SetLevelDepth(index);
 			}
 		}

@@ -12,7 +12,7 @@ namespace Dundas.Olap.Data
 
 		#region Private Methods and Constructors
 
-		private CubeDataSchema cd;
+		private CubeDataSchema parentCubeDataSchema;
 
 		/// <summary>
 		/// Creates a named set collection that belongs to the specified cube data schema.
@@ -20,7 +20,7 @@ namespace Dundas.Olap.Data
 		/// <param name="parentCubeDataSchema">Parent cube data schema.</param>
 		public NamedSetCollection(CubeDataSchema parentCubeDataSchema)
 		{
-			cd = parentCubeDataSchema;
+			this.parentCubeDataSchema = parentCubeDataSchema;
 		}
 
 		private NamedSetCollection()
@@ -119,7 +119,7 @@ namespace Dundas.Olap.Data
 			NamedSet namedSet = value as NamedSet;
 			if (namedSet != null)
 			{
-				namedSet.ParentCubeDataSchema=cd;
+				namedSet.ParentCubeDataSchema=parentCubeDataSchema;
 			}
 		}
 		#endregion
