@@ -297,19 +297,7 @@ namespace Dundas.Olap.WebUIControls
 				throw(new System.ArgumentException(StringDecoder.a("ᒭᓊᓝᓊᒉᓜᓎᓛᓒᓎᓜᒉᓘᓋᓓᓎᓌᓝᒉᓛᓎᓚᓞᓒᓛᓎᓍ")));
 			}
 
-			// Generate new series name
-			if( ((Series)value).Name.Length == 0 )
-			{
-				int defSeriesIndex = list.Count + 1;
-				((Series)value).Name = StringDecoder.a("ᒼᓎᓛᓒᓎᓜ") + defSeriesIndex.ToString(CultureInfo.InvariantCulture);
-
-				// Add suffix if series with such name already exist
-				while( this.GetIndex(((Series)value).Name) != -1 )
-				{
-					++defSeriesIndex;
-					((Series)value).Name = StringDecoder.a("ᒼᓎᓛᓒᓎᓜ") + defSeriesIndex.ToString(CultureInfo.InvariantCulture);
-				}
-			}
+			this.SetDefaultName((Series)value);
 
 			// Check if series with such name already exist
 			if(this.GetIndex(((Series)value).Name) != -1)
@@ -324,6 +312,27 @@ namespace Dundas.Olap.WebUIControls
 			this.AddChartAreaName(((Series)value).ChartArea);
 
 			return list.Add(value);
+		}
+
+		/// <summary>
+		/// Gives a series without a name the first free default name.
+		/// </summary>
+		/// <param name="series">The series being added.</param>
+		private void SetDefaultName(Series series)
+		{
+			// Generate new series name
+			if( series.Name.Length == 0 )
+			{
+				int defSeriesIndex = list.Count + 1;
+				series.Name = StringDecoder.a("ᒼᓎᓛᓒᓎᓜ") + defSeriesIndex.ToString(CultureInfo.InvariantCulture);
+
+				// Add suffix if series with such name already exist
+				while( this.GetIndex(series.Name) != -1 )
+				{
+					++defSeriesIndex;
+					series.Name = StringDecoder.a("ᒼᓎᓛᓒᓎᓜ") + defSeriesIndex.ToString(CultureInfo.InvariantCulture);
+				}
+			}
 		}
 
 		/// <summary>
@@ -353,19 +362,7 @@ namespace Dundas.Olap.WebUIControls
 				throw(new System.ArgumentException(StringDecoder.a("ᒭᓊᓝᓊᒉᓜᓎᓛᓒᓎᓜᒉᓘᓋᓓᓎᓌᓝᒉᓛᓎᓚᓞᓒᓛᓎᓍ")));
 			}
 
-			// Generate new series name
-			if( ((Series)value).Name.Length == 0 )
-			{
-				int defSeriesIndex = list.Count + 1;
-				((Series)value).Name = StringDecoder.a("ᒼᓎᓛᓒᓎᓜ") + defSeriesIndex.ToString(CultureInfo.InvariantCulture);
-
-				// Add suffix if series with such name already exist
-				while( this.GetIndex(((Series)value).Name) != -1 )
-				{
-					++defSeriesIndex;
-					((Series)value).Name = StringDecoder.a("ᒼᓎᓛᓒᓎᓜ") + defSeriesIndex.ToString(CultureInfo.InvariantCulture);
-				}
-			}
+			this.SetDefaultName((Series)value);
 
 			// Check if series with such name already exist
 			if(this.GetIndex(((Series)value).Name) != -1)
