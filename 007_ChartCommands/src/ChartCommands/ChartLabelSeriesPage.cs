@@ -186,18 +186,11 @@ namespace ChartCommands
         #region Refresh callback
 
         /// <summary>
-        /// Set up labels alignment attribute.
-        /// </summary>
-        /// <param name="systemLabelAttributeName">Returns name of attribite of selected chart type.</param>
-        /// <param name="valueLabelEnumType">Returns alignment enum representing attribute values.</param>
-        private void GetCrackedAttribInfo(out string systemLabelAttributeName, out Type valueLabelEnumType)
-        {
-            this.GetCrackedAttribInfo(this.GetFirstSelectedSeries(), out systemLabelAttributeName, out valueLabelEnumType);
-        }
-
-        /// <summary>
         /// Set up labels alignment attribute for the given series.
         /// </summary>
+        /// <param name="series">The series whose chart type decides the attribute.</param>
+        /// <param name="systemLabelAttributeName">Returns name of attribite of selected chart type.</param>
+        /// <param name="valueLabelEnumType">Returns alignment enum representing attribute values.</param>
         private void GetCrackedAttribInfo(Series series, out string systemLabelAttributeName, out Type valueLabelEnumType)
         {
 
