@@ -171,7 +171,7 @@ namespace Dundas.Olap.WebUIControls
                 if (_olapManagerID != newID)
                 {
                     this.OlapManager = null;
-                    this._olapManagerID = ((value == null) ? string.Empty : value);
+                    this._olapManagerID = newID;
                     if (_olapManagerID != string.Empty && this.NamingContainer != null)
                     {
                         this.OlapManager = (OlapManager)OlapHelpers.FindControlOrField(this.NamingContainer, _olapManagerID);

@@ -96,7 +96,7 @@ namespace Dundas.Olap.WebUIControls
                 if (_olapManagerID != newOlapManagerID)
                 {
                     OlapManager = null;
-                    _olapManagerID = value == null ? string.Empty : value;
+                    _olapManagerID = newOlapManagerID;
                     if (_olapManagerID != string.Empty && NamingContainer != null)
                     {
                         OlapManager = (OlapManager)OlapHelpers.FindControlOrField(NamingContainer, _olapManagerID);
