@@ -160,6 +160,19 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void PercentagePriceOscillatorIsTheFastAverageLessTheSlowOneInPercentOfTheSlowOne()
+        {
+            var chart = new Chart();
+            Series prices = new Series("Prices");
+            chart.Series.Add(prices);
+            for (int i = 1; i <= 12; i++) prices.Points.Add(new DataPoint(i, i));
+            chart.DataManipulator.Formula("PPO", "3,10", "Prices", "Out");
+            // on a straight line each exponential average lags the price by half its period less one
+            double fast = 12 - 1, slow = 12 - 4.5;
+            Assert.Equal((fast - slow) / slow * 100, chart.Series["Out"].Points[2].YValues[0], 6);
+        }
+
+        [Fact]
         public void ChartImageDrawsTheChartAtTheGivenResolution()
         {
             OlapManager manager = OlapManagerTests.NewManager();

@@ -450,7 +450,7 @@ namespace ChartCommands
             for (int i = biggerAverage - 1; i < inputValues[0].Length; i++)
             {
                 outputValues[0][j] = inputValues[0][i];
-                outputValues[1][j] = smallerCumulative[j + biggerAverage - smallerAverage] - biggerCumulative[j];
+                outputValues[1][j] = (smallerCumulative[j + biggerAverage - smallerAverage] - biggerCumulative[j]) / biggerCumulative[j] * 100;
                 j++;
             }
         }
