@@ -157,6 +157,19 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void AxisDescriptorLoadReplacesTheExpandedTuplesItHeld()
+        {
+            var doc = new XmlDocument();
+            var node = doc.AppendChild(doc.CreateElement(Resources_MONIKERS.Resource_AxisDescriptorXmlNodeName));
+            SampleAxis().SaveAsXmlNode(doc, node);
+            var axis = SampleAxis();
+            axis.LoadFromXmlNode(node);
+            Assert.Single(axis.ExpandedTuples);
+            axis.LoadFromXmlNode(doc.CreateElement(Resources_MONIKERS.Resource_AxisDescriptorXmlNodeName));
+            Assert.Empty(axis.ExpandedTuples);
+        }
+
+        [Fact]
         public void AxisDescriptorCloneOwnsItsExpandedTuplesAndKeepsTotals()
         {
             var axis = SampleAxis();

@@ -169,11 +169,12 @@ namespace Dundas.Olap.Data
             this.SortingAndFiltering.LoadFromXmlNode(xmlNode);
 
 
+            this.ExpandedTuples.Clear();
             XmlNode expandedMembersNode = FindChildNode(xmlNode, (Resources_MONIKERS.Resource_ExpandedTuplePathsXmlNodeName));
             if (expandedMembersNode != null)
             {
                 // As with dimensions, this container exists only when paths were saved, so its
-                // absence leaves ExpandedTuples untouched.
+                // absence leaves ExpandedTuples empty after the Clear above.
                 LoadExpandedMembers(expandedMembersNode);
             }
         }
