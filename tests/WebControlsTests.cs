@@ -102,18 +102,23 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
-        public void BrowserGivenAnotherManagerIdUsesThatManager()
+        public void BrowserAndAxisBuilderGivenAnotherManagerIdUseThatManager()
         {
             var page = new Page();
             var first = new OlapManager { ID = "first" };
             var second = new OlapManager { ID = "second" };
             var browser = new CubeDimensionBrowser { OlapManagerID = "first" };
+            var axis = new AxisBuilder { OlapManagerID = "first" };
             page.Controls.Add(first);
             page.Controls.Add(second);
             page.Controls.Add(browser);
+            page.Controls.Add(axis);
             Assert.Same(first, browser.OlapManager);
+            Assert.Same(first, axis.OlapManager);
             browser.OlapManagerID = "second";
+            axis.OlapManagerID = "second";
             Assert.Same(second, browser.OlapManager);
+            Assert.Same(second, axis.OlapManager);
         }
     }
 

@@ -278,15 +278,16 @@ namespace Dundas.Olap.WebUIControls
             }
             set
             {
+                string newOlapManagerId;
                 if (value == null)
                 {
-                    m_olapManagerId = string.Empty;
+                    newOlapManagerId = string.Empty;
                 }
                 else
                 {
-                    m_olapManagerId = value;
+                    newOlapManagerId = value;
                 }
-                if (m_olapManagerId != value)
+                if (m_olapManagerId != newOlapManagerId)
                 {
                     OlapManager = null;
 
