@@ -232,8 +232,8 @@ namespace Dundas.Olap.Tests
 namespace Dundas.Olap.Tests
 {
     /// <summary>
-    /// A grid as a page developer uses it: counts the render events it raises, then exports itself to a
-    /// stream and a file and keeps a changed appearance in the current report.
+    /// A grid as a page developer uses it: counts the render events it raises, then exports itself (under a title
+    /// with an ampersand) to a stream and a file and keeps a changed appearance in the current report.
     /// </summary>
     public class GridSurface
     {
@@ -253,6 +253,7 @@ namespace Dundas.Olap.Tests
         public string[] Report(Dundas.Olap.Manager.OlapManager manager)
         {
             string[] counts = { headerCells.ToString(), titles.ToString(), dataCells.ToString(), populated.ToString() };
+            manager.CurrentOlapReport.DataTitleFormat = "Sales & Costs";
             var stream = new MemoryStream();
             Grid.Export(stream);
             string file = Path.GetTempFileName();
@@ -287,7 +288,8 @@ namespace Dundas.Olap.Tests
             Assert.Equal("1", result[4]);
             foreach (string export in new[] { result[5], result[6] })
             {
-                Assert.StartsWith("<table>", export.Substring(export.IndexOf('<')));
+                // the title before the table is text: its ampersand is written as an entity
+                Assert.StartsWith("Sales &amp; Costs<table>", export);
                 Assert.All(Regex.Matches(table, "DataAreaStyle[^>]*><div[^>]*>\\s*([^<\\s]+)").Cast<Match>(), m => Assert.Contains(m.Groups[1].Value, export));
             }
             Assert.Equal("True", result[7]);

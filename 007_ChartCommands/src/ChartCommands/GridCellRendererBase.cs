@@ -439,7 +439,7 @@ namespace ChartCommands
             }
             if (tooltipsEnabled == false)
             {
-                writer.Write(grid.GetGridState().GetChartTitle());
+                writer.WriteEncodedText(grid.GetGridState().GetChartTitle());
                 return;
             }
 
