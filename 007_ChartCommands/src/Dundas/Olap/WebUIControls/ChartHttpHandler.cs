@@ -136,7 +136,7 @@ namespace Dundas.Olap.WebUIControls
 		/// <param name="context">HttpContext object.</param>
 		private void UploadControlImage(HttpContext context)
 		{
-			string script = GetHandlerBaseUrl() + StringDecoder.Decode("ᓌᓖᓍᓜᒦ") + context.Request[StringDecoder.Decode("ᓌᓖᓍᓜ")];
+			string script = GetHandlerBaseUrl() + StringDecoder.Decode("ᓌᓖᓍᓜᒦ") + HttpUtility.UrlEncode(context.Request[StringDecoder.Decode("ᓌᓖᓍᓜ")]);
 
 			if(context.Request.Files.Count == 0)
 			{
@@ -152,7 +152,7 @@ namespace Dundas.Olap.WebUIControls
 			Settings.CreateImageHandler().Store(Settings, imageName, imageData);
 
 			string result = Dundas.Olap.WebUIControls.SourceCode.Ajax.Images.LoadDialog.Replace(StringDecoder.Decode("ᒍᒑᓊᓌᓝᓒᓘᓗᒒ"), script);
-			result = result.Replace(StringDecoder.Decode("ᒥᓋᓘᓍᓢᒧ"), string.Format(StringDecoder.Decode("ᒥᓋᓘᓍᓢᒉᓘᓗᓕᓘᓊᓍᒦᒋᓙᓊᓛᓎᓗᓝᒗᓤᒙᓦᒋᒧᒉ"), context.Request[StringDecoder.Decode("ᓌᓖᓍᓜ")].Replace(StringDecoder.Decode("ᒬᓑᓊᓛᓝᒬᒫᒗᓌᓊᓕᓕᒑ"), StringDecoder.Decode("ᒬᓑᓊᓛᓝᒽᓘᓘᓕᓋᓊᓛᒗᓕᓘᓊᓍᒬᓑᓊᓛᓝᒬᓘᓖᓙᓕᓎᓝᓎᒑ"))));
+			result = result.Replace(StringDecoder.Decode("ᒥᓋᓘᓍᓢᒧ"), string.Format(StringDecoder.Decode("ᒥᓋᓘᓍᓢᒉᓘᓗᓕᓘᓊᓍᒦᒋᓙᓊᓛᓎᓗᓝᒗᓤᒙᓦᒋᒧᒉ"), HttpUtility.HtmlAttributeEncode(context.Request[StringDecoder.Decode("ᓌᓖᓍᓜ")].Replace(StringDecoder.Decode("ᒬᓑᓊᓛᓝᒬᒫᒗᓌᓊᓕᓕᒑ"), StringDecoder.Decode("ᒬᓑᓊᓛᓝᒽᓘᓘᓕᓋᓊᓛᒗᓕᓘᓊᓍᒬᓑᓊᓛᓝᒬᓘᓖᓙᓕᓎᓝᓎᒑ")))));
 			result = result.Replace(StringDecoder.Decode("ᒍᒑᓏᓒᓕᓎᒒ"), imageName);
 			context.Response.Write(result);
 		}
