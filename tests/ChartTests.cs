@@ -197,6 +197,14 @@ namespace Dundas.Olap.Tests
             Assert.Throws<AggregateException>(() => drawing.Wait(10000));
         }
 
+        [Fact]
+        public void ChartWithoutAManagerBindsACellSetWithPointTooltips()
+        {
+            var chart = new OlapChart();
+            chart.OlapDataBind(OlapManagerTests.NewManager().GetCurrentData());
+            Assert.StartsWith("Value: ", chart.Series[0].Points[0].ToolTip);
+        }
+
         /// <summary>Heights in pixels of the runs of columns (wider than a legend mark) that hold the colour, measured at the middle column of each run.</summary>
         static IEnumerable<double> BarHeights(Bitmap png, int color)
         {

@@ -1490,7 +1490,7 @@ namespace Dundas.Olap.WebUIControls
 
 						#region IMAGES
 						bool image = false;
-						if (!this._isAccumilative && this._showKpiImages)
+						if (!this._isAccumilative && this._showKpiImages && this.OlapManager != null)
 						{
 							string imgPosition=string.Empty;
 
@@ -1736,7 +1736,7 @@ namespace Dundas.Olap.WebUIControls
             {
                 newLineChars = "\r\n";
             }	
-			if (this.OlapManager.LocalizationManager.Enabled)
+			if (this.OlapManager != null && this.OlapManager.LocalizationManager.Enabled)
             {
                 tooltip = tooltip + this.OlapManager.LocalizableStrings.ValueCaption + ": ";
             }	
