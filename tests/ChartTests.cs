@@ -198,6 +198,13 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void TemplateOfAChartWithAPopupShadowIsSaved()
+        {
+            var chart = new OlapChart { UseInternalDialogs = true, MovablePopupShadow = true };
+            Assert.NotEmpty(chart.SaveTemplateIntoString());
+        }
+
+        [Fact]
         public void ChartWithoutAManagerBindsACellSetWithPointTooltips()
         {
             var chart = new OlapChart();

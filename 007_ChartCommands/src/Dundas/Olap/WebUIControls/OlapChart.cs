@@ -306,7 +306,7 @@ namespace Dundas.Olap.WebUIControls {
             if (UseInternalDialogs) {
                 result += "|DialogManagerPath=" + DialogManagerPath
                          + "|MovablePopupOpacity=" + MovablePopupOpacity.ToString("0.00", CultureInfo.InvariantCulture.NumberFormat)
-                         + "|MovablePopupShadow=" + (string.Format(CultureInfo.InvariantCulture, MovablePopupShadow ? "{0}" : "none"))
+                         + "|MovablePopupShadow=" + (string.Format(CultureInfo.InvariantCulture, MovablePopupShadow ? "{0}" : "none", MovablePopupShadow))
                          + "|MovablePopupBehaviorOnClose=" + MovablePopupBehaviorOnClose.ToString();
             }
 
