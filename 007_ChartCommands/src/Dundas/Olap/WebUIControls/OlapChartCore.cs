@@ -1528,8 +1528,13 @@ namespace Dundas.Olap.WebUIControls
 									{
 										System.IO.MemoryStream ms=new System.IO.MemoryStream();
 										ChartHttpHandler.WriteResource(retVal,ms);
-										//make stream into image
-										Bitmap bmp=new Bitmap(ms);
+										//make stream into image, read from its start and copied, as the stream is closed
+										ms.Position=0;
+										Bitmap bmp;
+										using (Bitmap source=new Bitmap(ms))
+										{
+											bmp=new Bitmap(source);
+										}
 										ms.Close();
 
 										//Images insertion
