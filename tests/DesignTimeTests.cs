@@ -96,6 +96,15 @@ namespace Dundas.Olap.Tests
                 Assert.Equal(expected, texts[0]);
             Assert.Equal(texts[0], texts[1]);
         }
+
+        /// <summary>The rectangle converter shows a rectangle in the grid by its X, Y, Width and Height.</summary>
+        [Fact]
+        public void RectangleConverterShowsTheFourValuesOfARectangle()
+        {
+            TypeConverter converter = DesignHost.Make<TypeConverter>("ChartCommands.RectangleFConverter");
+            PropertyDescriptorCollection shown = converter.GetProperties(new DesignHost { Instance = NewChart() }, new RectangleF(1.5f, 2f, 10.25f, 20f), null);
+            Assert.Equal(new[] { "Height", "Width", "X", "Y" }, shown.Cast<PropertyDescriptor>().Select(p => p.Name).OrderBy(n => n));
+        }
         /// <summary>Each control names the page designer that keeps its links and shows it.</summary>
         [Theory]
         [InlineData(typeof(Chart), "Dundas.Charting.WebControl.Design.DundasChartDesigner")]

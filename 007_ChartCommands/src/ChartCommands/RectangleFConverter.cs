@@ -38,7 +38,11 @@ namespace ChartCommands
             if (context != null && context.Instance != null)
             {
                 // Keep only the X, Y, Width and Height properties
-                PropertyDescriptorCollection props = base.GetProperties(context, value, attributes);
+                PropertyDescriptorCollection props = new PropertyDescriptorCollection(null);
+                foreach (PropertyDescriptor prop in TypeDescriptor.GetProperties(value, attributes))
+                {
+                    props.Add(prop);
+                }
                 for (int i = 0; i < props.Count; i++)
                 {
                     if (props[i].Name != StringDecoder.a("ᓁ") && props[i].Name != StringDecoder.a("ᓂ") &&
