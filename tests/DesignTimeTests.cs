@@ -378,6 +378,32 @@ namespace Dundas.Olap.Tests
             Assert.Equal(1, chart.Titles.Count);
         }
 
+        /// <summary>A keyword inserted while the caret stands inside another keyword goes after that keyword.</summary>
+        [Fact]
+        public void KeywordEditorInsertsAKeywordAfterTheKeywordAtTheCaret()
+        {
+            DesignHost grid = new DesignHost { Instance = NewChart().Series[0] };
+            grid.Dialog = form =>
+            {
+                RichTextBox text = Descendants(form).OfType<RichTextBox>().Single();
+                text.Select(text.Text.IndexOf("#VALY") + 3, 0);
+                var answer = new System.Windows.Forms.Timer { Interval = 50 };
+                answer.Tick += (s, e) =>
+                {
+                    Form keyword = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "KeywordFormatDialog" && f.Visible);
+                    if (keyword == null)
+                        return;
+                    answer.Dispose();
+                    keyword.AcceptButton.PerformClick();
+                };
+                answer.Start();
+                Descendants(form).OfType<Button>().Single(b => b.Text == "Insert Keyword...").PerformClick();
+                Descendants(form).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                return DialogResult.OK;
+            };
+            Assert.Matches("^Sales #VALY\\{N2\\} #\\w+ of 5$", (string)Editor("Label", grid).EditValue(grid, grid, "Sales #VALY{N2} of 5"));
+        }
+
         /// <summary>
         /// The object editor shows the object, or the selected item of a list, in its property
         /// grid under the item's type and name; a list without a selected item is refused.

@@ -199,7 +199,7 @@ namespace ChartCommands
             {
                 if (m_keywordLength > 0)
                 {
-                    richTextBox.SelectionStart = richTextBox.SelectionStart + richTextBox.SelectionLength;
+                    richTextBox.SelectionStart = m_keywordStart + m_keywordLength;
                     richTextBox.SelectionLength = 0;
                     richTextBox.SelectedText = " " + keywordEditor.keyword;
                 }
