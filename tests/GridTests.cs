@@ -172,6 +172,23 @@ namespace Dundas.Olap.Tests
             Assert.DoesNotContain("<script", preview);
         }
 
+        /// <summary>A header laid out again with no root items keeps no leaves of its earlier layout.</summary>
+        [Fact]
+        public void HeaderLaidOutWithoutRootsHasNoLeaves()
+        {
+            object header = DesignHost.Make<object>("ChartCommands.HorizontalSpanHeader");
+            Type item = header.GetType().Assembly.GetType("ChartCommands.HeaderItem", true);
+            var roots = (System.Collections.IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(item));
+            roots.Add(Activator.CreateInstance(item));
+            Func<object, int> layOut = list =>
+            {
+                header.GetType().GetMethod("LayOutRootItems", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(header, new[] { list });
+                return ((System.Collections.IList)header.GetType().GetMethod("GetLeafItems", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(header, null)).Count;
+            };
+            Assert.Equal(1, layOut(roots));
+            Assert.Equal(0, layOut(Activator.CreateInstance(roots.GetType())));
+        }
+
         /// <summary>The grid's table in a reply.</summary>
         static string Table(string html, string grid = Grid)
         {

@@ -27,7 +27,7 @@ namespace ChartCommands
         private Point offset;
         private Size size;
         /// <summary>
-        /// A null or empty list makes InitHeader stop after resetting levels and totalSpanCount.
+        /// A null or empty list makes InitHeader stop after resetting levels, leafItems and totalSpanCount.
         /// </summary>
         private System.Collections.Generic.List<HeaderItem> rootItems;
 
@@ -264,19 +264,18 @@ namespace ChartCommands
         }
 
         /// <summary>
-        /// Levels and totalSpanCount are reset before the empty check, but leafItems is cleared
-        /// only after it.
+        /// Levels, leafItems and totalSpanCount are reset before the empty check.
         /// </summary>
         protected virtual void InitHeader()
         {
             this.levels.Clear();
+            this.leafItems.Clear();
             this.totalSpanCount = 0;
             if (((this.rootItems == null) || (this.rootItems.Count == 0)))
             {
                 return;
             }
 
-            this.leafItems.Clear();
             int totalOffset = 0;
             // When the first root is a Total item it is moved to the end, so [Total, A, B] becomes
             // [A, B, Total], and ExchangeTotal is told to move it from position 0 to
