@@ -189,6 +189,17 @@ namespace Dundas.Olap.Tests
             Assert.Equal(0, layOut(Activator.CreateInstance(roots.GetType())));
         }
 
+        /// <summary>A style that keeps the registered default font writes its CSS before a grid has given it the grid's font.</summary>
+        [Fact]
+        public void RegisteredStylesWriteTheirCssWithoutTheGridsFont()
+        {
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+            Type registry = typeof(OlapGrid).Assembly.GetType("ChartCommands.StyleRegistry", true);
+            object styles = registry.GetField("requiredStyles", flags).GetValue(registry.GetProperty("Instance", flags).GetValue(null));
+            foreach (OlapGridElementStyle style in ((System.Collections.IDictionary)styles).Values)
+                Assert.Contains("font-family:Arial;", (string)typeof(OlapGridElementStyle).GetMethod("ToCSSString", flags).Invoke(style, null));
+        }
+
         /// <summary>The grid's table in a reply.</summary>
         static string Table(string html, string grid = Grid)
         {

@@ -314,7 +314,7 @@ namespace Dundas.Olap.WebUIControls
                 {
                     FontInfo currFont = Font;
 
-                    if (currFont == null)
+                    if (currFont == null && parentFont != null)
                     {
                         currFont = parentFont;
                         currFont.MergeWith(InnerFont);
