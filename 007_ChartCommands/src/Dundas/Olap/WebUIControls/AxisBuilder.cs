@@ -291,14 +291,7 @@ namespace Dundas.Olap.WebUIControls
                 {
                     OlapManager = null;
 
-                    if (value == null)
-                    {
-                        m_olapManagerId = string.Empty;
-                    }
-                    else
-                    {
-                        m_olapManagerId = value;
-                    }
+                    m_olapManagerId = newOlapManagerId;
                     if (m_olapManagerId != string.Empty && NamingContainer != null)
                     {
                         OlapManager = (OlapManager)OlapHelpers.FindControlOrField(NamingContainer, m_olapManagerId);
