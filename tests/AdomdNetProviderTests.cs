@@ -74,6 +74,8 @@ namespace Dundas.Olap.Tests
             CubeDataSchema schema = provider.GetDataSchema("Sales");
             Level subcategory = schema.FindLevelByUniqueName("[Product].[Subcategory]");
             Member bikes = provider.GetLevelMembers(schema.FindLevelByUniqueName("[Product].[Category]"))[0];
+            // counting opens the connection again after Close
+            provider.Close();
 
             Assert.Equal(5, provider.GetLevelMembersCount(subcategory));
             Assert.Equal(3, provider.GetChildMembersCount(bikes));

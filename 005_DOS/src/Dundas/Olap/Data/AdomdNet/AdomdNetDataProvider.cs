@@ -1701,6 +1701,7 @@ namespace Dundas.Olap.Data.AdomdNet
 
         internal int? ExecuteScalarCount(string queryStr)
         {
+            CheckConnection();
             using (AdomdCommand cmd = new AdomdCommand())
             {
                 cmd.Connection = _conn;
