@@ -148,6 +148,8 @@ namespace Dundas.Olap.Tests
             var axes = new AxisDescriptorCollection { Axis("Time", "[Time].[Year]"), Axis("Product", "[Product].[Subcategory]") };
             var paging = new CellSetPaging { PageSize = 2 };
             provider.ExecuteCellSet("Sales", schema, false, axes, null, paging, new ArrayList());
+            // a query without paging after it keeps all of its tuples, the All member and the five subcategories
+            Assert.Equal(6, provider.ExecuteCellSet("Sales", schema, false, axes, null, true).Axes[1].TupleSet.Count);
 
             // paging off sends no count query (the paged one named sets that are dropped by now)
             paging.PageSize = 0;

@@ -1008,6 +1008,7 @@ namespace Dundas.Olap.Data.AdomdNet
             this._singleAxisPageSize = paging.PageSize;
 
             CellSet cs = this.ExecuteCellSet(cubeName, nonEmpty, priQueryText);
+            this._singleAxisPageSize = 0;
 
             if (this._dropSessionSetsEnabled)
             {
