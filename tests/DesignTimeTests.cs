@@ -231,6 +231,17 @@ namespace Dundas.Olap.Tests
             Assert.True(new OlapClient { DataProviderID = "Provider1" }.ShouldSerializeDataProviderID());
         }
 
+        /// <summary>Word wrapping, on by default, is written into the page's markup once it is turned off.</summary>
+        [Fact]
+        public void GridWritesWordWrappingTurnedOff()
+        {
+            var grid = new OlapGrid();
+            PropertyDescriptor wrapping = TypeDescriptor.GetProperties(grid)["EnableWordWrapping"];
+            Assert.False(wrapping.ShouldSerializeValue(grid));
+            grid.EnableWordWrapping = false;
+            Assert.True(wrapping.ShouldSerializeValue(grid));
+        }
+
         /// <summary>
         /// The custom attributes of a series show as one property each, typed and range checked,
         /// stored as invariant text; the whole string reads and writes the series' attributes.

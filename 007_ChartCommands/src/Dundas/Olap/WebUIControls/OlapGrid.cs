@@ -182,7 +182,7 @@ namespace Dundas.Olap.WebUIControls
         }
 
         [
-        DefaultValue(false)
+        DefaultValue(true)
         ]
         public bool EnableWordWrapping
         {
