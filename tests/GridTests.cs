@@ -321,6 +321,8 @@ namespace Dundas.Olap.Tests
                 Assert.All(Regex.Matches(table, "DataAreaStyle[^>]*><div[^>]*>\\s*([^<\\s]+)").Cast<Match>(), m => Assert.Contains(m.Groups[1].Value, export));
             }
             Assert.Equal("True", result[7]);
+            // an export into a folder that is not there fails instead of passing as done
+            Assert.Throws<DirectoryNotFoundException>(() => new OlapGrid().Export(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString(), "grid.html")));
 
             // without subtotals the drilled member has no total row of its own
             string withoutSubtotals = site.Runner.Render("gridsurface&subtotals=false")[0];

@@ -1914,6 +1914,7 @@ namespace Dundas.Olap.WebUIControls
             }
             catch
             {
+                throw;
             }
         }
 
