@@ -142,6 +142,8 @@ namespace Dundas.Olap.Tests
             // the chart's toolbar shows the commands of its chart's manager
             Assert.Matches("id=\"ChartToolbar1\">\\s*<a ", controls);
             Assert.Contains("id=\"Pager1", controls);
+            // the pager's style gives its fonts as CSS reads them: style and size first, the family last
+            Assert.Contains("FONT:bold 8pt trebuchet ms ;", controls);
             string grid = Regex.Match(controls, "id=\"Grid1\".*", RegexOptions.Singleline).Value;
             Assert.All(YearAmounts(), amount => Assert.Contains(amount, grid));
             Assert.Contains("&nbsp;Time&nbsp;", Regex.Match(controls, "id=\"Columns1\".*?id=\"Rows1\"", RegexOptions.Singleline).Value);

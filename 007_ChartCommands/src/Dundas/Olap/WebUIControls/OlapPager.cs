@@ -788,11 +788,6 @@ namespace Dundas.Olap.WebUIControls
         private string FontToString( FontInfo fontInfo )
         {
             string str = "";
-            if ( !string.IsNullOrEmpty( fontInfo.Name ) )
-            {
-                str = str + fontInfo.Name.ToLower() + " ";
-            }
-
             if ( fontInfo.Italic )
             {
                 str += "italic ";
@@ -804,7 +799,12 @@ namespace Dundas.Olap.WebUIControls
             FontUnit size = fontInfo.Size;
             if ( !size.IsEmpty )
             {
-                str = str + "size:" + fontInfo.Size.ToString() + " ";
+                str = str + fontInfo.Size.ToString() + " ";
+            }
+
+            if ( !string.IsNullOrEmpty( fontInfo.Name ) )
+            {
+                str = str + fontInfo.Name.ToLower() + " ";
             }
 
             return str;           
