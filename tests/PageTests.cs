@@ -142,8 +142,9 @@ namespace Dundas.Olap.Tests
             // the chart's toolbar shows the commands of its chart's manager
             Assert.Matches("id=\"ChartToolbar1\">\\s*<a ", controls);
             Assert.Contains("id=\"Pager1", controls);
-            // the pager's style gives its fonts as CSS reads them: style and size first, the family last
+            // the pager's style gives its fonts as CSS reads them: style and size first, the family last; and its colours with the alpha last
             Assert.Contains("FONT:bold 8pt trebuchet ms ;", controls);
+            Assert.Contains("COLOR: #0000FFFF;", controls);
             string grid = Regex.Match(controls, "id=\"Grid1\".*", RegexOptions.Singleline).Value;
             Assert.All(YearAmounts(), amount => Assert.Contains(amount, grid));
             Assert.Contains("&nbsp;Time&nbsp;", Regex.Match(controls, "id=\"Columns1\".*?id=\"Rows1\"", RegexOptions.Singleline).Value);

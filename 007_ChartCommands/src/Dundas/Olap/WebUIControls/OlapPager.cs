@@ -745,7 +745,7 @@ namespace Dundas.Olap.WebUIControls
             {
                 return "none";
             }
-            return "#" + color.A.ToString( "X2" ) + color.R.ToString( "X2" ) + color.G.ToString( "X2" ) + color.B.ToString( "X2" );
+            return "#" + color.R.ToString( "X2" ) + color.G.ToString( "X2" ) + color.B.ToString( "X2" ) + color.A.ToString( "X2" );
         }
 
         private FontInfo GetDefaultLinkFontInfo()
