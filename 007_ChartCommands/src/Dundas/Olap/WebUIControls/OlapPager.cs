@@ -1385,6 +1385,8 @@ Dundas.olap[""{0}""].init();
             BorderWidth = new Unit( 1 );
             BorderStyle = BorderStyle.Solid;
             BorderColor = Color.Gray;
+
+            inRender = false;
         }
         #region IOlapCallbackHandler Members
 
