@@ -410,7 +410,7 @@ src, Environment.NewLine, callback
         internal static string ComponentDisplayName(IComponent c)
         {
             string typeName = c.GetType().Name;
-            string name = c.Site.Name;
+            string name = c.Site == null ? null : c.Site.Name;
             if ((name != null) && (name.Length > 0))
             {
                 string[] strings = { "'", typeName, "'/'", name, "'" };
