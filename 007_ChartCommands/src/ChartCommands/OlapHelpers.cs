@@ -290,8 +290,8 @@ namespace ChartCommands
       else
         {
           var query = from kpi in schema.KPIs
-            from m in kpi.Methods
-            where m.UniqueName.GetHashCode() == @is || kpi.UniqueName.GetHashCode() == @is
+            from m in kpi.Methods.DefaultIfEmpty()
+            where (m != null && m.UniqueName.GetHashCode() == @is) || kpi.UniqueName.GetHashCode() == @is
             select new { kpi = kpi, method = m };
             
           var addressLocatorItems = query.FirstOrDefault();
@@ -301,7 +301,7 @@ namespace ChartCommands
               return null;
             }
             
-          if (addressLocatorItems.method == null)
+          if (addressLocatorItems.kpi.UniqueName.GetHashCode() == @is)
             {
               return addressLocatorItems.kpi;
             }
