@@ -173,6 +173,19 @@ namespace Dundas.Olap.Tests
         }
 
         [Fact]
+        public void CommodityChannelIndexIsTheTypicalPriceLessItsAverageInUnitsOfItsMeanDeviation()
+        {
+            var chart = new Chart();
+            Series prices = new Series("Prices");
+            chart.Series.Add(prices);
+            // high, low and close: the typical price climbs by one a day
+            for (int i = 1; i <= 6; i++) prices.Points.Add(new DataPoint(i, (i + 1) + "," + (i - 1) + "," + i));
+            chart.DataManipulator.Formula("CCI", "3", "Prices:Y,Prices:Y2,Prices:Y3", "Out");
+            // over three days the price is 1 above its average, and the mean deviation is 2/3
+            Assert.Equal(new[] { 100.0, 100, 100, 100 }, chart.Series["Out"].Points.Select(p => Math.Round(p.YValues[0], 6)));
+        }
+
+        [Fact]
         public void ChartImageDrawsTheChartAtTheGivenResolution()
         {
             OlapManager manager = OlapManagerTests.NewManager();

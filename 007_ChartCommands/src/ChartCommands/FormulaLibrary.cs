@@ -150,17 +150,41 @@ namespace ChartCommands
                 throw new ArgumentException(InvalidError + "ValueFormulaError" + FormulaError);
             }
             ValidateInputValue(inputValues, 3);
-            outputValues = new double[2][];
-            outputValues[0] = new double[inputValues[0].Length - 1];
-            outputValues[1] = new double[inputValues[0].Length - 1];
+            int period;
+            try
             {
-                double rh, k;
-                for (int i = 1; i < inputValues[0].Length; i++)
+                period = int.Parse(parameterList[0], NumberFormatInfo.InvariantInfo);
+            }
+            catch (Exception)
+            {
+                period = 10;
+            }
+            if (period <= 0)
+            {
+                throw new InvalidOperationException("Period value for formula must be greater than zero");
+            }
+            // typical price (high + low + close) / 3 against its moving average, in units of 0.015 mean deviations
+            double[] typicalPrice = new double[inputValues[0].Length];
+            for (int i = 0; i < typicalPrice.Length; i++)
+            {
+                typicalPrice[i] = (inputValues[1][i] + inputValues[2][i] + inputValues[3][i]) / 3;
+            }
+            double[] average;
+            PerformSimpleMovingAverages(typicalPrice, out average, period, false);
+            outputValues = new double[2][];
+            outputValues[0] = new double[average.Length];
+            outputValues[1] = new double[average.Length];
+            {
+                double meanDeviation;
+                for (int i = 0; i < average.Length; i++)
                 {
-                    outputValues[0][i - 1] = inputValues[0][i];
-                    rh = ((inputValues[1][i] + inputValues[2][i]) / 2) - ((inputValues[1][i - 1] + inputValues[2][i - 1]) / 2);
-                    k = inputValues[3][i] / (inputValues[1][i] - inputValues[2][i]);
-                    outputValues[1][i - 1] = rh / k;
+                    meanDeviation = 0;
+                    for (int j = i; j < i + period; j++)
+                    {
+                        meanDeviation += Math.Abs(typicalPrice[j] - average[i]) / period;
+                    }
+                    outputValues[0][i] = inputValues[0][i + period - 1];
+                    outputValues[1][i] = (typicalPrice[i + period - 1] - average[i]) / (0.015 * meanDeviation);
                 }
             }
         }
