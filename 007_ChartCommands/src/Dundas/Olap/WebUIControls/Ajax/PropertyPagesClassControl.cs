@@ -468,7 +468,7 @@ namespace Dundas.Olap.WebUIControls.Ajax
             {
                 XmlAttribute newAttribute = finalNode.Attributes[attribute.Name];
                 string propertyPath = GetNodePath(attribute);
-                if (!CompareChartValues(String.Format("{0}-{1}", attribute.Name, propertyPath), attribute.Value, newAttribute.Value))
+                if (!CompareChartValues(String.Format("{0}-{1}", propertyPath, attribute.Name), attribute.Value, newAttribute.Value))
                 {
                     string nodePath = propertyPath;
                     int backwardsLookUp = propertyPath.LastIndexOf("-");
